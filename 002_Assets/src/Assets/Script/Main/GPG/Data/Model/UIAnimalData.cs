@@ -1,0 +1,27 @@
+namespace Jalsato.Service.Eden
+{
+    public class UIAnimalData
+    {
+        public int AssetId;
+        public int Level;
+        public float Scaling;
+        public bool IsAnimating;
+        public bool ShadowVisible;
+        public int CharmId;
+
+        public UIAnimalData(int pAssetId, int pLevel = 3, bool pIsAnimating = false, bool pShadowVisible = true, int charmId = 0)
+        {
+            AssetId = pAssetId;
+            Level = pLevel;
+			Scaling = 1f;
+            IsAnimating = pIsAnimating;
+            ShadowVisible = pShadowVisible;
+            CharmId = charmId;
+
+            if (IsAnimating && !ShadowVisible)
+            {
+                Ville.ErrorEngine.LogWarning("ShadowVisible is invalid because animal is animating");
+            }
+        }
+    }
+}

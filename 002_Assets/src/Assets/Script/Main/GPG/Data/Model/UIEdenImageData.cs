@@ -1,0 +1,14 @@
+namespace Jalsato.Service.Eden
+{
+    public class UIEdenImageData
+    {
+		public UIEdenImageData(string itemName, int itemType)
+        {
+			this.ItemName = itemName;
+			this.ItemType = itemType;
+		}
+		
+		public string ItemName { get; set; }
+		public int ItemType { get; set; }
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Text;
+using System.Collections.Generic;
+
+using Jalsato.Ville;
+using Jalsato.Ville.LitJson;
+using Jalsato.Ville.DB;
+
+namespace Jalsato.Service.Eden
+{
+    public class HuntEventAnimalMasterLoader
+    {
+        public HuntEventAnimalMasterLoader()
+        {
+        }
+
+        public static readonly string NAME = "HuntEventAnimal";
+        public static readonly string FILE_PATH = EdenConstants.MASTER_DATA_PATH
+                + "HuntEventAnimal.txt";
+
+        private static volatile HuntEventAnimalMasterLoader sInst = null;
+        private static object sLock = new object();
+
+        public static HuntEventAnimalMasterLoader Instance
+        {
+            get
+            {
+                if (sInst == null)
+                {
+                    lock (sLock)
+                    {
+                        if (sInst == null)
+                        {
+                            sInst = new HuntEventAnimalMasterLoader();
+                        }
+                    }
+                }
+                return sInst;
+            }
+        }
+
+        public static void DestroyInstance()
+        {
+            if (sInst != null)
+            {
+                sInst = null;
+            }
+        }
+
+        public void Load()
+        {
+            MasterHuntEventAnimalModel.Truncate ();
+            
+            byte[] bytes = TripleDESUtility.ReadEncryptedBytes(FILE_PATH);
+            if (bytes == null) {
+                // データが取得できなかったら落とす
+                throw new AnimalException (AnimalError.MASTER_DATA_LOAD_FROM_FILE_FAILED, "Master data file for " + NAME + "Text could not be found");
+            }
+            
+            // JSONのデータ格納用
+            Dictionary<string, object> jsonData = new Dictionary<string, object>();
+            
+            JsonData json = JsonMapper.ToObject(new UTF8Encoding().GetString(bytes));
+            foreach (string key in json.Keys) {
+                jsonData [key] = new Dictionary<string, object> ();
+                JsonData data = json [key];
+                (jsonData [key] as Dictionary<string, object>).Add ("EventMasterId", Convert.ToInt32 (data ["event_master_id"].ToString ()));
+
+                (jsonData [key] as Dictionary<string, object>).Add ("AnimalMasterId", Convert.ToInt32 (data ["animal_master_id"].ToString ()));
+
+            }
+            
+            DictionaryDatabase database = (DictionaryDatabase)AnimalDatabaseConnector.GetInstance("Dictionary").GetDatabase();
+
+            // テーブルの作成
+            Dictionary<string, object> data_master = database.Data;
+            if (!data_master.ContainsKey("Master"))
+            {
+                data_master.Add("Master", new Dictionary<string, object>());
+            }
+            
+            ((Dictionary<string, object>)data_master["Master"])[NAME] = jsonData;
+            
+        }
+        
+    }
+}

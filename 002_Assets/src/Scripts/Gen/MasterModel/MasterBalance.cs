@@ -1,0 +1,178 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Jalsato.Ville;
+
+namespace Jalsato.Service.Eden
+{
+	/// <summary>
+	/// このクラスは自動生成されました。編集しても再生成時に上書きされます。
+	/// </summary>
+	public class MasterBalanceModel : Model
+	{
+		private static AnimalDatabaseConnector sConnector;
+		private static Dictionary<string, Type> sFields;
+		
+		public static readonly string ROOT_KEY = "Master.Balance";
+		
+		public static void Initializer(AnimalDatabaseConnector pConnector)
+		{
+			sConnector = pConnector;
+			sFields = new Dictionary<string, Type>
+			{
+				{ "Level", typeof(int) },
+				{ "Exp", typeof(int) },
+				{ "FriendMax", typeof(int) },
+			};
+			sConnector.RegisterModel<MasterBalanceModel>(ROOT_KEY, new string[] { "Level" });
+		}
+		
+		public override string RootIdentifier
+		{
+			get { return "Master.Balance"; }
+		}
+		
+		public override string[] PrimaryIdentifier
+		{
+			get { return new string[] { "Level" }; }
+		}
+		
+		/// <summary>
+		/// DBに保存されているすべてのインスタンスのキーを返す。
+		/// </summary>
+		public static ICollection Keys
+		{
+			get { return sConnector.GetKeys(ROOT_KEY); }
+		}
+		
+		/// <summary>
+		/// このインスタンスをクリアする。
+		/// </summary>
+		/// <param name="pNotify">クリアした結果をリスナーに通知するかどうか</param>
+		public void Clear(bool pNotify)
+		{
+			sConnector.Remove(this, pNotify);
+		}
+		
+		/// <summary>
+		/// テーブルが存在するかどうかを返す。
+		/// </summary>
+		public static bool TableExists
+		{
+			get { return sConnector.TableExists<MasterBalanceModel>(); }
+		}
+		
+		/// <summary>
+		/// Del_Flg=0の全インスタンスのバインドを更新する。
+		/// </summary>
+		public static void NotifyAll()
+		{
+			sConnector.NotifyAll<MasterBalanceModel>();
+		}
+		
+		/// <summary>
+		/// テーブルの全てのレコードを削除する。
+		/// </summary>
+		/// <param name="pNotify">削除したレコードの数をリスナーに通知するかどうか</param>
+		public static void Truncate(bool pNotify)
+		{
+			sConnector.Truncate<MasterBalanceModel>(pNotify);
+		}
+		
+		protected override DatabaseConnector DBConnector
+		{
+			get { return sConnector; }
+		}
+		
+		public override Dictionary<string, Type> Fields
+		{
+			get { return sFields; }
+		}
+		
+		/// <summary>
+		/// フィールド Level を返す。
+		/// <summary>
+		public int Level
+		{
+			get { return getData<int>("Level"); }
+		}
+		
+		/// <summary>
+		/// フィールド Exp を返す。
+		/// <summary>
+		public int Exp
+		{
+			get { return getData<int>("Exp"); }
+		}
+		
+		/// <summary>
+		/// フィールド FriendMax を返す。
+		/// <summary>
+		public int FriendMax
+		{
+			get { return getData<int>("FriendMax"); }
+		}
+		
+		/// <summary>
+		/// プライマリキーによって、DBからインスタンスを取得する。
+		/// </summary>
+		/// <param name="pLevel">Level</param>
+		/// <returns>見つかったインスタンス。ただし見つからない場合はnull</returns>
+		public static MasterBalanceModel Get(int pLevel)
+		{
+			if (sConnector == null) return null;
+			return sConnector.Get<MasterBalanceModel>(new object[]{pLevel}, false);
+		}
+		
+		/// <summary>
+		/// Del_Flgが0であるインスタンスの数を取得する
+		/// </summary>
+		/// <returns>Del_Flg=0のインスタンスの数</returns>
+		public static int Count
+		{
+			get { return sConnector.Count<MasterBalanceModel>(); }
+		}
+		
+		/// <summary>
+		/// インスタンスの数が0であるかどうかを取得する
+		/// </summary>
+		/// <returns>Del_Flgが0のインスタンスが存在しなければtrue</returns>
+		public static bool IsEmpty
+		{
+			get { return sConnector.IsEmpty<MasterBalanceModel>(); }
+		}
+		
+		/// <summary>
+		/// Del_Flgが0であるインスタンスを抽出する
+		/// </summary>
+		/// <returns>Where句によって検索されたインスタンス</returns>
+		public static IEnumerable<MasterBalanceModel> Find()
+		{
+			IEnumerable<MasterBalanceModel> values = sConnector.Find<MasterBalanceModel>();
+			return values;
+		}
+		
+		/// <summary>
+		/// Del_Flagが0であるインスタンスを、始めのインスタンスからpIndex番目のものを返す。
+		/// </summary>
+		/// <returns>インスタンス</returns>
+		/// <param name="pIndex">インデックス</param>
+		/// <param name="pOrderByAttr">pIndexのインスタンスを取得するために参照したい属性</param>
+		/// <param name="pAscending">昇順であるかどうか</param>
+		public static MasterBalanceModel ElementAt(int pIndex, string pOrderByAttr = null, bool pAscending = true)
+		{
+			if (sConnector == null) return null;
+			return sConnector.ElementAt<MasterBalanceModel>(pIndex, pOrderByAttr, pAscending);
+		}
+		
+		/// <summary>
+		/// pConditionField のValue が pConditionValueであるインスタンスを一度に更新する。
+		/// </summary>
+		/// <returns>Where句によって検索され更新されたインスタンスの数</returns>
+		public static int UpdateAll(string pUpdateField, object pUpdateValue, string pConditionField = null, object pConditionValue = null)
+		{
+			if (sConnector == null) return 0;
+			return sConnector.UpdateAll<MasterBalanceModel>(pUpdateField, pUpdateValue, pConditionField, pConditionValue);
+		}
+	}
+}

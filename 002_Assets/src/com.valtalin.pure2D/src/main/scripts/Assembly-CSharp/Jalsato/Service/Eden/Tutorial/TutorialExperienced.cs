@@ -1,0 +1,8 @@
+namespace Jalsato.Service.Eden.Tutorial
+{
+    public class TutorialExperienced : TutorialSet
+    {
+        public TutorialExperienced() {
+        } 
+    }
+}
