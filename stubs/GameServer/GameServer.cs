@@ -10,7 +10,7 @@ using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 
-namespace GameServer
+namespace EdenServer
 {
     /// <summary>The game's server on 127.0.0.1: answers each action from the request and the player's state.</summary>
     public partial class GameServer

@@ -7,7 +7,7 @@ using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
-namespace GameServer
+namespace EdenServer
 {
     /// <summary>
     /// The masters of Data/master: the file &lt;Name&gt;.json is the master "master_&lt;snake_name&gt;" (the client stores it

@@ -2,7 +2,7 @@
 using System.IO;
 using Newtonsoft.Json.Linq;
 
-namespace GameServer
+namespace EdenServer
 {
     /// <summary>The player: the session, the next tutorial and the user data in the shape api_boot gives it.</summary>
     public class Player

@@ -2,7 +2,7 @@
 using System;
 using System.Threading;
 
-namespace GameServer
+namespace EdenServer
 {
     public static class Program
     {

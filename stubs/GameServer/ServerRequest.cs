@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-namespace GameServer
+namespace EdenServer
 {
     /// <summary>A request the server received: its action, its parameters and its session.</summary>
     public class ServerRequest

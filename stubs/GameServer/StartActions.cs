@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
-namespace GameServer
+namespace EdenServer
 {
     public partial class GameServer
     {
