@@ -35,6 +35,7 @@ namespace EdenServer
         private readonly HashSet<string> mOpenActions = new HashSet<string>();
         private readonly Dictionary<string, int> mErrors = new Dictionary<string, int>();
         private readonly List<ServerRequest> mRequests = new List<ServerRequest>();
+        private readonly List<JArray> mClientLogs = new List<JArray>();
         private readonly object mLock = new object();
 
         private HttpListener mListener;
@@ -54,8 +55,11 @@ namespace EdenServer
         public Player Player { get; private set; }
         /// <summary>login's config (asset_download_url is added from this server's address).</summary>
         public JObject Config { get; private set; }
-        /// <summary>The entry lists api_log_client delivered.</summary>
-        public List<JArray> ClientLogs { get; } = new List<JArray>();
+        /// <summary>The entry lists api_log_client delivered, oldest first.</summary>
+        public List<JArray> ClientLogs
+        {
+            get { lock (mLock) { return new List<JArray>(mClientLogs); } }
+        }
         public int Port { get; private set; }
         /// <summary>The API endpoint, e.g. http://127.0.0.1:8080/ .</summary>
         public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }

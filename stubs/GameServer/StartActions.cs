@@ -110,7 +110,7 @@ namespace EdenServer
             if (tEntries.Count == 0) {
                 throw new ActionException(CODE_LOGGER_WRITE_ARRAY_EMPTY, "entry_array is empty");
             }
-            ClientLogs.Add(tEntries);
+            mClientLogs.Add(tEntries);
             return new JObject();
         }
     }
