@@ -12,6 +12,8 @@ namespace UnityEngine
     /// <summary>
     /// The host's entry into the engine: run frames, pause, quit, send native callbacks, feed input, and the
     /// settings Unity would take from the device (data folder, assets root, platform, reachability).
+    /// The host builds the scene itself (new GameObject + AddComponent); the main camera is the one on the
+    /// object named "Main Camera".
     /// </summary>
     public static class PlayerLoop
     {
@@ -214,7 +216,7 @@ namespace UnityEngine
         /// <summary>The parameterless (or given-parameter) method of that name, private ones included, up the base chain.</summary>
         internal static MethodInfo FindMessage(Type pType, string pName, Type[] pParameters)
         {
-            string tKey = pType.AssemblyQualifiedName + ":" + pName + ":" + pParameters.Length;
+            string tKey = pType.AssemblyQualifiedName + ":" + pName + "(" + string.Join<Type>(",", pParameters) + ")";
             MethodInfo tMethod;
             if (sMessages.TryGetValue(tKey, out tMethod)) return tMethod;
             for (Type t = pType; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
