@@ -1,6 +1,8 @@
 // Stands in for the Unity engine (UnityEngine.dll, Unity 4): the Android bridge (AndroidJavaObject, AndroidJavaClass,
-// AndroidJNI). There is no Java VM here: every call returns its type's default and never throws. Each call made on
-// the bridge is kept in AndroidJavaObject.Calls (class, method, arguments), so a caller's work can be seen.
+// AndroidJNI). There is no Java VM here: every call returns its type's default and never throws, except that a call
+// returning a Java object returns an inert bridge object of the class it was called on (as getInstance() would), so
+// that a chain of calls reaches the bridge. Each call made on the bridge is kept in AndroidJavaObject.Calls
+// (class, method, arguments), so a caller's work can be seen.
 using System;
 using System.Collections.Generic;
 
@@ -38,13 +40,19 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Note(methodName, args); }
 
-        public T Call<T>(string methodName, params object[] args) { Note(methodName, args); return default(T); }
+        public T Call<T>(string methodName, params object[] args) { Note(methodName, args); return Result<T>(); }
 
         public void CallStatic(string methodName, params object[] args) { Note(methodName, args); }
 
-        public T CallStatic<T>(string methodName, params object[] args) { Note(methodName, args); return default(T); }
+        public T CallStatic<T>(string methodName, params object[] args) { Note(methodName, args); return Result<T>(); }
 
-        public T GetStatic<T>(string fieldName) { Note(fieldName, null); return default(T); }
+        public T GetStatic<T>(string fieldName) { Note(fieldName, null); return Result<T>(); }
+
+        T Result<T>()
+        {
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(mClassName, true);
+            return default(T);
+        }
 
         public void Dispose() { }
     }

@@ -9,10 +9,6 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13,
@@ -235,9 +231,6 @@ namespace UnityEngine
 
     public enum ScreenOrientation
     {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
         LandscapeLeft = 3,
         LandscapeRight = 4,
         AutoRotation = 5,
@@ -252,7 +245,14 @@ namespace UnityEngine
         public static int width { get { return sWidth; } }
         public static int height { get { return sHeight; } }
         public static float dpi { get { return PlayerLoop.Dpi; } }
-        public static ScreenOrientation orientation { get; set; }
+        static ScreenOrientation sOrientation = ScreenOrientation.LandscapeLeft;
+
+        /// <summary>The screen's orientation; setting AutoRotation leaves it as it is.</summary>
+        public static ScreenOrientation orientation
+        {
+            get { return sOrientation; }
+            set { if (value != ScreenOrientation.AutoRotation) sOrientation = value; }
+        }
         public static bool autorotateToPortrait { get; set; }
         public static bool autorotateToPortraitUpsideDown { get; set; }
         public static bool autorotateToLandscapeLeft { get; set; }
@@ -267,9 +267,6 @@ namespace UnityEngine
 
     public enum DeviceType
     {
-        Unknown = 0,
-        Handheld = 1,
-        Console = 2,
         Desktop = 3,
     }
 

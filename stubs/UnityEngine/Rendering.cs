@@ -104,9 +104,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; color = Color.white; }
+        public Material(Shader shader) { color = Color.white; }
 
-        internal Shader shader;
         public Color color { get; set; }
         public Texture mainTexture { get; set; }
     }
