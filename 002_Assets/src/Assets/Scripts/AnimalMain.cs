@@ -323,11 +323,11 @@ public class AnimalMain : MonoBehaviour
 		CommandEngine.DestroyInstance();
 		DatabaseInspector.DestroyInstance();
 		TimeLibrary.DestroyInstance();
-		Jalsato.Ville.SoundEngine.DestroyInstance();
+		SoundEngine.DestroyInstance();
 
 		AssetDownloadEngine.DestroyInstance();
 		TutorialEngine.DestroyInstance();
-		Jalsato.Ville.ViewEngine.DestroyInstance();
+		ViewEngine.DestroyInstance();
 		LwfHandler.DestroyInstance();
 		AnimalHuntEngine.DestroyInstance();
 		ArchiveCache.SharedInstance().Clear();

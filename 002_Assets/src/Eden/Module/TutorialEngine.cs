@@ -1,7 +1,7 @@
 using Jalsato.Service.Eden.Tutorial;
 using Jalsato.Ville;
 using Jalsato.Ville.LitJson;
-using Logger.Trace;
+using static Jalsato.Service.Eden.Logger;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

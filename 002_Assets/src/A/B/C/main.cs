@@ -1044,7 +1044,7 @@ namespace Jalsato.Service.Eden
             if (ViewEngine.GetInstance ().IsPrepared ("Window.Movie.Opening")) {
                 // 黒窓が消えて演劇が始まる
                 SoundEngine.GetInstance().PlayBGM(new[] {"BGM.Opening1", "BGM.Opening2"}, false,
-                            new SoundEngine.PlayAttr() { FadeOut = new System.TimeSpan(50000000L), Period = new System.TimeSpan(200000000L) });
+                            new[] { new SoundEngine.PlayAttr() { FadeOut = new System.TimeSpan(50000000L), Period = new System.TimeSpan(200000000L) } });
                 SoundEngine.GetInstance().PlaySE("BGM.OpeningSE");
                 mStateMachine.SwitchTo (StateWaitOpening);
             }

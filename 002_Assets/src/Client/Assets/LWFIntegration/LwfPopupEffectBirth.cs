@@ -1,7 +1,7 @@
 using UnityEngine;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
-using Jalsato.Service.Eden.Main;
+using static Jalsato.Service.Eden.Main;
 
 public class LwfPopupEffectBirth : LwfIntegration
 {

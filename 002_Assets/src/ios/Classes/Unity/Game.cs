@@ -6,7 +6,7 @@ using System.Linq;
 using Jalsato.Ville;
 using Jalsato.Ville.Support;
 
-using Main;
+using static Jalsato.Service.Eden.Main;
 using Jalsato.Service.Eden.MiniGame.Concentration;
 
 namespace Jalsato.Service.Eden

@@ -237,7 +237,7 @@ namespace Jalsato.Service.Eden.Tutorial
                     .AddActionAsTrigger(new Message())
                     .AddAction(new Girl())
                     .AddPostAction(new Action(() => {
-                        Android.Logger.Trace.Progress.Add(Android.Logger.Trace.Progress.CheckPoint.ANIMAL);
+                        Logger.Trace.Progress.Add(Logger.Trace.Progress.CheckPoint.ANIMAL);
                     }))
                     .Build()
                 ,

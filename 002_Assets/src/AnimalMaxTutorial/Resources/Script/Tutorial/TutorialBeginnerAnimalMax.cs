@@ -111,7 +111,7 @@ namespace Jalsato.Service.Eden.Tutorial
                     })))
 
                     .AddPostAction(new Action(() => {
-                        Android.Logger.Trace.Progress.Add(Android.Logger.Trace.Progress.CheckPoint.ANIMAL_MAX);
+                        Logger.Trace.Progress.Add(Logger.Trace.Progress.CheckPoint.ANIMAL_MAX);
                     }))
                     .Build()
                 ,

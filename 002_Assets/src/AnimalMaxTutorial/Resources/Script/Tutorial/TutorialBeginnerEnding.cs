@@ -2,7 +2,6 @@ using System;
 using Jalsato.Framework;
 using Jalsato.Ville;
 using Jalsato.Ville.LitJson;
-using Android;
 
 namespace Jalsato.Service.Eden.Tutorial
 {
@@ -222,7 +221,7 @@ namespace Jalsato.Service.Eden.Tutorial
                         api.ResetNotification("quest");
                         NotificationQuestModel.Truncate();
 
-                        Android.Logger.Trace.Progress.Add(Android.Logger.Trace.Progress.CheckPoint.ENDING);
+                        Logger.Trace.Progress.Add(Logger.Trace.Progress.CheckPoint.ENDING);
                         global::AnimalMain.Instance.IsImmediatelyAfterTutorial = true;
                     }))
                     .Build()

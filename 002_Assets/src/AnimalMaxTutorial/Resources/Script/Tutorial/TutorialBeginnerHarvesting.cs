@@ -171,7 +171,7 @@ namespace Jalsato.Service.Eden.Tutorial
                     .AddAction(new Girl())
                     .AddPostAction(new Action(() => {
                         unlock();
-                        Android.Logger.Trace.Progress.Add(Android.Logger.Trace.Progress.CheckPoint.HARVESTING);
+                        Logger.Trace.Progress.Add(Logger.Trace.Progress.CheckPoint.HARVESTING);
                     }))
                     .Build()
                 ,

@@ -50,7 +50,7 @@ namespace Jalsato.Service.Eden.Tutorial
                         .AddActionAsTrigger(new Message())
                         .AddAction(new Girl())
                         .AddPostAction(new Action(() => {
-                            Android.Logger.Trace.Progress.Add(Android.Logger.Trace.Progress.CheckPoint.INTRODUCTION);
+                            Logger.Trace.Progress.Add(Logger.Trace.Progress.CheckPoint.INTRODUCTION);
                         }))
                         .Build()
                     ,

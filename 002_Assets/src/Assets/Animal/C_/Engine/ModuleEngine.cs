@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Jalsato.Ville;
 
 namespace Jalsato.Animal

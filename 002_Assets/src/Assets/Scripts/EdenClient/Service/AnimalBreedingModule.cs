@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Main;
+using static Jalsato.Service.Eden.Main;
 using Jalsato.Ville.LitJson;
 using Jalsato.Ville;
 using UnityEngine;

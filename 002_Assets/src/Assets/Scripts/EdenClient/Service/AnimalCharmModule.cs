@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using Jalsato.Ville;
 using Jalsato.Ville.LitJson;
-using Main;
+using static Jalsato.Service.Eden.Main;
 using UnityEngine;
 
 namespace Jalsato.Service.Eden

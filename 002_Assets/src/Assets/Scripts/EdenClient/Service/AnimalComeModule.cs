@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Main;
+using static Jalsato.Service.Eden.Main;
 
 namespace Jalsato.Service.Eden
 {

@@ -1,6 +1,6 @@
 using System.Linq;
 using UnityEngine;
-using Main;
+using static Jalsato.Service.Eden.Main;
 
 namespace Jalsato.Service.Eden
 {

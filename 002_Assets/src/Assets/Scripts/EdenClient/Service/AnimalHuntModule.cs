@@ -1,7 +1,7 @@
 using System;
 using Jalsato.Ville;
 using Jalsato.Ville.LitJson;
-using Main;
+using static Jalsato.Service.Eden.Main;
 
 namespace Jalsato.Service.Eden
 {

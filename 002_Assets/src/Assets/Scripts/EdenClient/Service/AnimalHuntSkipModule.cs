@@ -1,6 +1,6 @@
 using System;
 using Jalsato.Ville.LitJson;
-using Main;
+using static Jalsato.Service.Eden.Main;
 
 namespace Jalsato.Service.Eden
 {

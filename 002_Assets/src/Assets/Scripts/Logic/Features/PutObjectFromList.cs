@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Jalsato.Ville;
-using GemLogger = Logger.Trace.Gem;
+using GemLogger = Jalsato.Service.Eden.Logger.Trace.Gem;
 using Jalsato.Ville.LitJson;
 
 namespace Jalsato.Service.Eden

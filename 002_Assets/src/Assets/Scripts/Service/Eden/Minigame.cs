@@ -120,7 +120,7 @@ namespace Jalsato.Service.Eden
                 this.mFinishedMinigamePlayDataCom = false;
                 CommunicationModule module = new CommunicationModule();
 
-                System.Action<Jalsato.Ville.Response> successCallback = (res) =>
+                System.Action<Response> successCallback = (res) =>
                 {
                     if (res.IsStatusOK)
                     {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Jalsato.Ville;
 using Jalsato.Service.Eden;
-using Jalsato.Service.Eden.Main;
+using static Jalsato.Service.Eden.Main;
 
 public class LwfWindowMessageUserLevelupunlock : LwfIntegration
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Jalsato.Ville;
 using Jalsato.Service.Eden;
-using Jalsato.Service.Eden.Main;
+using static Jalsato.Service.Eden.Main;
 
 public class LwfWindowNeighborTransition : LwfIntegration
 {

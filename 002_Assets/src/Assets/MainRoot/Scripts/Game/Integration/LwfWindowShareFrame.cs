@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Jalsato.Ville;
 using Jalsato.Service.Eden;
-using Jalsato.Service.Eden.Main;
+using static Jalsato.Service.Eden.Main;
 
 public class LwfWindowShareFrame : LwfIntegration
 {

@@ -85,8 +85,8 @@ namespace Jalsato.Service.Eden
 		var module = new CommunicationModule();
 		module.FollowAdd
 		(	
-			userId:			userId,
-			completed:		(Response res) =>
+			followUserId:			userId,
+			onResponse:		(Response res) =>
 			{
 				if(res.IsStatusOK){
 					new FollowerUserModule().Follow(userId);
@@ -135,7 +135,7 @@ namespace Jalsato.Service.Eden
 				}
 				if (completed != null) completed(isSuccess);
 			},
-			ignoreErrorCodeList: new System.Collections.Generic.List<int>(){31503, 31506, 31901}
+			errors: new System.Collections.Generic.List<int>(){31503, 31506, 31901}
 		);
 	}
 
@@ -144,8 +144,8 @@ namespace Jalsato.Service.Eden
 		var module = new CommunicationModule();
 		module.FollowRemove
 		(
-			userId:				userId,
-			completed:			(Response res) => 
+			followUserId:				userId,
+			onResponse:			(Response res) => 
 			{
 				if(res.IsStatusOK){
 					new FollowerUserModule().Unfollow(userId);

@@ -1,5 +1,5 @@
 using Jalsato.Ville.LitJson;
-using Main;
+using static Jalsato.Service.Eden.Main;
 
 namespace Jalsato.Service.Eden
 {

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Main;
+using static Jalsato.Service.Eden.Main;
 using Jalsato.Ville;
 using Jalsato.Ville.LitJson;
 

@@ -251,13 +251,13 @@ namespace Jalsato.Service.Eden
 
 		private void StateStartBuyAnimalCapacity ()
 		{
-			mBuyAnimalCapacity = new BuyAnimalCapacity (Jalsato.Ville.Logger.Trace.Gem.RouteCode.EXPAND_ANIMAL_MAX_AT_ANIMAL_STORED);
+			mBuyAnimalCapacity = new BuyAnimalCapacity (Logger.Trace.Gem.RouteCode.EXPAND_ANIMAL_MAX_AT_ANIMAL_STORED);
 			mStateMachine.SwitchTo (StateWaitBuyAnimalCapacity);
 		}
 		
 		private void StateStartBuyStoredCapacity ()
 		{
-			mBuyAnimalStoredCapacity = new BuyAnimalStoredCapacity (Jalsato.Ville.Logger.Trace.Gem.RouteCode.EXPAND_ANIMAL_STORED_MAX_AT_PLUS_TAP);
+			mBuyAnimalStoredCapacity = new BuyAnimalStoredCapacity (Logger.Trace.Gem.RouteCode.EXPAND_ANIMAL_STORED_MAX_AT_PLUS_TAP);
 			mStateMachine.SwitchTo (StateWaitBuyStoredCapacity);
 		}
 

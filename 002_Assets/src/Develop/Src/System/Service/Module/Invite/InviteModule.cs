@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Jalsato.Ville.LitJson;
-using Logger.Trace;
+using static Jalsato.Service.Eden.Logger.Trace;
 
 namespace Jalsato.Service.Eden
 {

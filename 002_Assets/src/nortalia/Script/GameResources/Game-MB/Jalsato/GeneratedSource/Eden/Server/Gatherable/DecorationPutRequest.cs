@@ -91,7 +91,7 @@ namespace Jalsato.Service.Eden
 			
 			onReceive = (Response res) => {
 				if (res.ErrorCode != 200) {
-					throw new EdenException ("error in response. request=" + deco.ToJson (), res.ErrorCode);
+					throw new EdenException (res.ErrorCode, "error in response. request={0}", deco.ToJson ());
 				}
 
 			    PresentationActiveMapElementModel activeModel = null;

@@ -96,7 +96,7 @@ namespace Jalsato.Service.Eden
 			
 			onReceive = (Response res) => {
 				if (res.ErrorCode != 200) {
-					throw new EdenException ("error in response. request=" + plant.ToJson (), res.ErrorCode);
+					throw new EdenException (res.ErrorCode, "error in response. request={0}", plant.ToJson ());
 				}
 
 				PresentationActiveMapElementModel activeModel = null;

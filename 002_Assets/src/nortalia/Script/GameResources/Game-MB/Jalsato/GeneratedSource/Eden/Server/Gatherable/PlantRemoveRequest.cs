@@ -18,7 +18,7 @@ namespace Jalsato.Service.Eden
 		public PlantRemoveRequest (int islandMasterId, long instanceId, System.Action<Response> onReceive) : base("api_plant_remove")
 		{
 			parameter = new Dictionary<string, object> ();
-			parameter.Add (ISLAND_MASTER_ID_FIELD, islandMasterId);
+			parameter.Add (ISLAND_MASTER_ID_FIELD, islandMasterId.ToString ());
 			parameter.Add (INSTANCE_IDS_FIELD, new List<long>(){ instanceId });
 			
 			this.onReceive = (Response res) => {
