@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Threading;
 
 using Ggeeplugin;
+using Util;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
 using Jalsato.Ville.LitJson;
@@ -246,6 +247,71 @@ namespace Jalsato.Service.Eden
 		#endregion
 
 
+		#region "signRequest"
+        private void signRequest(ref Dictionary<string, string> httpHeaders, ref Dictionary<string, string> httpParameters, string method)
+        {
+            OAuth.OAuthBase auth = new OAuth.OAuthBase();
+            Dictionary<string, string> signParam = new Dictionary<string, string>();
+
+            // opensocial_app_id as parameter
+
+            signParam.Add("opensocial_app_id", 33.ToString());
+            httpParameters.Add("opensocial_app_id", 33.ToString());
+
+            // opensocial_owner_id and _viewer_id as oauth param
+            User localUser = Platform.GetLocalUser();
+
+            if (localUser != null)
+            {
+                signParam.Add("opensocial_owner_id", localUser.id.ToString());
+                signParam.Add("opensocial_viewer_id", localUser.id.ToString());
+                httpParameters.Add("opensocial_owner_id", localUser.id.ToString());
+                httpParameters.Add("opensocial_viewer_id", localUser.id.ToString());
+            }
+
+
+
+            Uri uri = new Uri(URL);
+            string timestamp = auth.GenerateTimeStamp();
+            string nonce = auth.GenerateNonce();
+
+            if (string.IsNullOrEmpty(mConsumerKey) || string.IsNullOrEmpty(mConsumerSecret))
+            {
+                mConsumerKey = NativeMisc.GetConsumerKey();
+                mConsumerSecret = NativeMisc.GetConsumerSecret();
+            }
+
+            string token = "token";
+            string tokenSecret = "tokenSecret";
+
+            foreach (KeyValuePair<string, string> pair in httpParameters)
+            {
+                if (!signParam.ContainsKey(pair.Key))
+                {
+                    signParam.Add(Uri.EscapeUriString(pair.Key), Uri.EscapeUriString(pair.Value));
+                }
+            }
+
+            ErrorEngine.Log("mConsumerKey: " + mConsumerKey);
+            ErrorEngine.Log("mConsumerSecret: " + (string.IsNullOrEmpty(mConsumerSecret) ? "(empty)" : "(set)"));
+            ErrorEngine.Log("token: " + token);
+            ErrorEngine.Log("tokenSecret: " + (string.IsNullOrEmpty(tokenSecret) ? "(empty)" : "(set)"));
+
+            if (string.IsNullOrEmpty(token) || string.IsNullOrEmpty(tokenSecret))
+            {
+                ErrorEngine.LogError("Token or TokenSecret is null");
+                AnimalMain.Instance.Restart();
+            }
+
+            string signature = auth.GenerateSignature(uri, signParam, mConsumerKey, mConsumerSecret, token, tokenSecret, method, timestamp, nonce);
+            ErrorEngine.Log("signature: " + signature);
+
+            string authHeader = "OAuth realm=\"\", oauth_consumer_key=\"" + mConsumerKey + "\", oauth_token=\"" + token + "\", oauth_signature_method=\"HMAC-SHA1\", oauth_signature=\"" + WWW.EscapeURL(signature) + "\", oauth_timestamp=\"" + timestamp + "\", oauth_nonce=\"" + nonce + "\", oauth_version=\"1.0\"";
+            httpHeaders.Add("Authorization", authHeader);
+        }
+		#endregion
+
+
 		private byte[] readToEnd(BinaryReader reader)
         {
             List<ArraySegment<byte>> segmentList = new List<ArraySegment<byte>>();
@@ -272,6 +338,142 @@ namespace Jalsato.Service.Eden
             return result;
         }
 
+
+        private void requestWithSign(
+           string url,
+           string method,
+           Dictionary<string, string> param,
+           Dictionary<string, string> headers,
+           Action<int, Hashtable, string> onSuccess,
+           Action<int, Hashtable, string> onFailure)
+        {
+            if (string.IsNullOrEmpty(mUserAgent))
+            {
+                mUserAgent = WebViewEngine.Instance.GetUserAgent();
+            }
+
+            if (method.ToUpper() == "GET")
+            {
+                url = makeGetUrl(URL, param);
+            }
+
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.KeepAlive = true;
+            request.UserAgent = mUserAgent + " AppVersion/1.0.2394";
+            request.Timeout = 20000;
+            request.ContentType = "application/json";
+            request.Method = method;
+            request.ContentLength = 0;
+            request.Headers.Add("Accept-Encoding", "gzip");
+            // HTTPヘッダを設定する
+            foreach (KeyValuePair<string, string> v in headers)
+            {
+                request.Headers.Add(v.Key, v.Value);
+            }
+            if (method.ToUpper() == "POST")
+            {
+                // dataのサイズは looks like --> a=1&b=2
+                request.ContentType = "application/x-www-form-urlencoded";
+                byte[] bodyData = Encoding.UTF8.GetBytes(joinParameter(param));
+                request.ContentLength = bodyData.Length;
+
+                using (var stream = request.GetRequestStream())
+                using (var writer = new BinaryWriter(stream))
+                {
+                    writer.Write(bodyData);
+                    writer.Flush();
+                    writer.Close();
+                }
+            }
+
+            request.BeginGetResponse(new AsyncCallback((ar) =>
+            {
+                ErrorEngine.Try(() =>
+                {
+                    var req = (WebRequest)ar.AsyncState;
+                    WebResponse resp = null;
+                    try
+                    {
+                        resp = req.EndGetResponse(ar);
+
+                        if ((resp != null) && (resp.GetType() == typeof(HttpWebResponse)))
+                        {
+
+                            HttpWebResponse parameters1 = (HttpWebResponse)resp;
+
+                            ErrorEngine.Log("StatusCode " + parameters1.StatusCode);
+                            ErrorEngine.Log("StatusDescription " + parameters1.StatusDescription);
+                            ErrorEngine.Log("Server " + parameters1.Server);
+                            ErrorEngine.Log("CharacterSet " + parameters1.CharacterSet);
+                            ErrorEngine.Log("ContentEncoding " + parameters1.ContentEncoding);
+                            ErrorEngine.Log("ContentType " + parameters1.ContentType);
+                            ErrorEngine.Log("ContentLength " + parameters1.ContentLength);
+                            ErrorEngine.Log("ResponseUri " + parameters1.ResponseUri);
+                            ErrorEngine.Log("Cookies " + parameters1.Cookies);
+
+                        }
+
+
+                        var respStm = resp.GetResponseStream();
+                        var respReader = new BinaryReader(respStm);
+
+                        if (resp.ContentLength > int.MaxValue)
+                        {
+                            throw new NotSupportedException();
+                        }
+
+                        byte[] readData;
+                        int contentLength32 = (int)resp.ContentLength;
+
+                        if (contentLength32 == -1)
+                        {
+                            readData = readToEnd(respReader);
+                        }
+                        else
+                        {
+                            readData = respReader.ReadBytes(contentLength32);
+                        }
+
+                        byte[] readDataContent = Util.GZIP.Decompress(readData);
+
+                        if (onSuccess != null)
+                        {
+                            Jalsato.Ville.CommunicationEngine.GetInstance().AddAction(() =>
+                            {
+                                Hashtable headersTable = null;
+                                foreach (string key in resp.Headers.AllKeys)
+                                {
+                                    if (headersTable == null)
+                                    {
+                                        headersTable = new Hashtable();
+                                    }
+                                    headersTable.Add(key, resp.Headers[key]);
+                                }
+                                onSuccess(200, headersTable, new System.Text.UTF8Encoding().GetString(readDataContent));
+                            });
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        if (onFailure != null)
+                        {
+                            Hashtable headersTable = new Hashtable();
+                            if (resp != null)
+                            {
+                                foreach (string key in resp.Headers.AllKeys)
+                                {
+                                    headersTable.Add(key, resp.Headers[key]);
+                                }
+                            }
+                            Jalsato.Ville.CommunicationEngine.GetInstance().AddAction(() =>
+                            {
+                                onFailure(400, headersTable, e.ToString());
+                            });
+                        }
+                    }
+                });
+            }), request);
+        }
 
         public void SendWebContentsRequest(string url, Action<string> onResponse = null, string method = "GET")
         {
