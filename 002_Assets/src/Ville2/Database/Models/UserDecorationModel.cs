@@ -61,8 +61,8 @@ namespace Jalsato.Service.Eden
 			set { setData("Direction", value); }
 		}
 		
-		public static UserDecorationModel Get(Int64 pId, bool pCreateIfNotExisting = true) { return sConnector==null ? null : sConnector.Get<UserDecorationModel>(pId, pCreateIfNotExisting); }
-		public static UserDecorationModel Create(Int64 pId) { return sConnector==null ? null : sConnector.Create<UserDecorationModel>(pId); }
+		public static UserDecorationModel Get(Int64 pId, bool pCreateIfNotExisting = true) { return sConnector==null ? null : sConnector.Get<UserDecorationModel>(new object[]{pId}, pCreateIfNotExisting); }
+		public static UserDecorationModel Create(Int64 pId) { return sConnector==null ? null : sConnector.Create<UserDecorationModel>(new object[]{pId}); }
 		public static int Count { get { return sConnector.Count<UserDecorationModel>(); } }
 		public static bool IsEmpty { get { return sConnector.IsEmpty<UserDecorationModel>(); } }
 		public static IEnumerable<UserDecorationModel> Find() { 

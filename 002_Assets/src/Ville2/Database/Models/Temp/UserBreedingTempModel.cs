@@ -71,8 +71,8 @@ namespace Jalsato.Service.Eden
 			set { setData("Step", value); }
 		}
 		
-		public static UserBreedingTempModel Get(Int64 pId, bool pCreateIfNotExisting = true) { return sConnector==null ? null : sConnector.Get<UserBreedingTempModel>(pId, pCreateIfNotExisting); }
-		public static UserBreedingTempModel Create(Int64 pId) { return sConnector==null ? null : sConnector.Create<UserBreedingTempModel>(pId); }
+		public static UserBreedingTempModel Get(Int64 pId, bool pCreateIfNotExisting = true) { return sConnector==null ? null : sConnector.Get<UserBreedingTempModel>(new object[]{pId}, pCreateIfNotExisting); }
+		public static UserBreedingTempModel Create(Int64 pId) { return sConnector==null ? null : sConnector.Create<UserBreedingTempModel>(new object[]{pId}); }
 		public static int Count { get { return sConnector.Count<UserBreedingTempModel>(); } }
 		public static bool IsEmpty { get { return sConnector.IsEmpty<UserBreedingTempModel>(); } }
 		public static IEnumerable<UserBreedingTempModel> Find() { 

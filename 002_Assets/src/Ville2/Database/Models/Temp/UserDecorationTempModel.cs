@@ -61,8 +61,8 @@ namespace Jalsato.Service.Eden
 			set { setData("Direction", value); }
 		}
 		
-		public static UserDecorationTempModel Get(Int64 pId, bool pCreateIfNotExisting = true) { return sConnector==null ? null : sConnector.Get<UserDecorationTempModel>(pId, pCreateIfNotExisting); }
-		public static UserDecorationTempModel Create(Int64 pId) { return sConnector==null ? null : sConnector.Create<UserDecorationTempModel>(pId); }
+		public static UserDecorationTempModel Get(Int64 pId, bool pCreateIfNotExisting = true) { return sConnector==null ? null : sConnector.Get<UserDecorationTempModel>(new object[]{pId}, pCreateIfNotExisting); }
+		public static UserDecorationTempModel Create(Int64 pId) { return sConnector==null ? null : sConnector.Create<UserDecorationTempModel>(new object[]{pId}); }
 		public static int Count { get { return sConnector.Count<UserDecorationTempModel>(); } }
 		public static bool IsEmpty { get { return sConnector.IsEmpty<UserDecorationTempModel>(); } }
 		public static IEnumerable<UserDecorationTempModel> Find() { 
