@@ -86,17 +86,17 @@ namespace Jalsato.Ville.LitJson.Extension
                 case JsonToken.StartObject:
                     JsonData tObject = new JsonData();
                     tObject.ToObjectType();
-                    while (pReader.Read() && pReader.TokenType != JsonToken.EndObject)
+                    while (Next(pReader) && pReader.TokenType != JsonToken.EndObject)
                     {
                         string tKey = (string)pReader.Value;
-                        if (!pReader.Read()) break;
+                        Next(pReader);
                         tObject[tKey] = ReadValue(pReader);
                     }
                     return tObject;
                 case JsonToken.StartArray:
                     JsonData tArray = new JsonData();
                     tArray.ToArrayType();
-                    while (pReader.Read() && pReader.TokenType != JsonToken.EndArray)
+                    while (Next(pReader) && pReader.TokenType != JsonToken.EndArray)
                     {
                         tArray.Add(ReadValue(pReader));
                     }
@@ -117,6 +117,12 @@ namespace Jalsato.Ville.LitJson.Extension
                 default:
                     throw new JsonException("Unexpected token " + pReader.TokenType + " at " + pReader.Path);
             }
+        }
+
+        static bool Next(JsonTextReader pReader)
+        {
+            if (!pReader.Read()) throw new JsonException("Unexpected end of JSON text");
+            return true;
         }
 
         internal static void WriteValue(JsonTextWriter pWriter, JsonData pData)

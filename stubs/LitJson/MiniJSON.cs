@@ -47,16 +47,16 @@ public class MiniJSON
         {
             case JsonToken.StartObject:
                 Hashtable tTable = new Hashtable();
-                while (pReader.Read() && pReader.TokenType != JsonToken.EndObject)
+                while (Next(pReader) && pReader.TokenType != JsonToken.EndObject)
                 {
                     string tKey = (string)pReader.Value;
-                    pReader.Read();
+                    Next(pReader);
                     tTable[tKey] = ReadValue(pReader);
                 }
                 return tTable;
             case JsonToken.StartArray:
                 ArrayList tList = new ArrayList();
-                while (pReader.Read() && pReader.TokenType != JsonToken.EndArray)
+                while (Next(pReader) && pReader.TokenType != JsonToken.EndArray)
                 {
                     tList.Add(ReadValue(pReader));
                 }
@@ -70,6 +70,12 @@ public class MiniJSON
             default:
                 return null;
         }
+    }
+
+    static bool Next(JsonTextReader pReader)
+    {
+        if (!pReader.Read()) throw new JsonReaderException("Unexpected end of JSON text");
+        return true;
     }
 
     static void WriteValue(JsonTextWriter pWriter, object pValue)
