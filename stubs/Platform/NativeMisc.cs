@@ -1,0 +1,38 @@
+// Stand-in for NativeMisc, the game's native OS helper: no other app is installed, nothing is deleted, the iOS no-backup
+// flag and the OS auto-rotate lock do not exist here, and the device holds no OAuth consumer key.
+
+public static class NativeMisc
+{
+	public static bool IsAppInstalled(string packageName)
+	{
+		return false;
+	}
+
+	public static bool IsAppEnabled(string packageName)
+	{
+		return false;
+	}
+
+	public static void DeleteApp(string packageName)
+	{
+	}
+
+	public static string GetConsumerKey()
+	{
+		return string.Empty;
+	}
+
+	public static string GetConsumerSecret()
+	{
+		return string.Empty;
+	}
+
+	public static void AddSkipBackupAttribute(string path)
+	{
+	}
+
+	public static bool IsAccelerometerRotation()
+	{
+		return false;
+	}
+}
