@@ -36,7 +36,8 @@ public class User : ILocalUser
 		Grade0 = 0,
 		Grade1 = 1,
 		Grade2 = 2,
-		Grade3 = 3
+		Grade3 = 3,
+		JALSATO_AWARD = Grade3
 	}
 
 	/** The maximum number of friends. */
