@@ -1,23 +1,26 @@
-// Stand-in for Stats, the native storage-statistics plugin the client log reads: no external storage; internal storage is
-// the free space of the disk the game runs from.
+// Stand-in for Jalsato.Sentry.Stats, the native storage-statistics plugin of the client-log library: no external storage;
+// internal storage is the free space of the disk the game runs from.
 using System;
 using System.IO;
 
-public static class Stats
+namespace Jalsato.Sentry
 {
-	/** Android's Environment.getExternalStorageState(): there is no external storage here. */
-	public static string GetExternalStorageState()
+	public static class Stats
 	{
-		return "removed";
-	}
+		/** Android's Environment.getExternalStorageState(): there is no external storage here. */
+		public static string GetExternalStorageState()
+		{
+			return "removed";
+		}
 
-	public static long GetAvailableExternalStorage()
-	{
-		return 0L;
-	}
+		public static long GetAvailableExternalStorage()
+		{
+			return 0L;
+		}
 
-	public static long GetAvailableInternalStorage()
-	{
-		return new DriveInfo(Path.GetPathRoot(AppDomain.CurrentDomain.BaseDirectory)).AvailableFreeSpace;
+		public static long GetAvailableInternalStorage()
+		{
+			return new DriveInfo(Path.GetPathRoot(AppDomain.CurrentDomain.BaseDirectory)).AvailableFreeSpace;
+		}
 	}
 }
