@@ -864,6 +864,7 @@ namespace Jalsato.Service.Eden
                         events[i++] = completed;
                         loadMaster(downloadGroupList[key], completed);
                     }
+                    if (events.Length == 0) { onResponse(null); return; }
 
                     WaitMasterCompletionParam param = new WaitMasterCompletionParam();
                     param.events = events;
