@@ -4,8 +4,6 @@ using System.Collections;
 
 using Jalsato.Ville;
 
-using EdenPresentation;
-using EdenPresentationModels;
 
 namespace Jalsato.Service.Eden
 {

@@ -38,7 +38,7 @@ public class PresentationWindowMenuMinigameAnimalModule: Jalsato.Ville.Module
         });
 
         // 表示している動物数分のレコードを作りなおす
-        PresentationWindowMenuMinigameAnimalListModel.Truncate();
+        PresentationWindowMenuMinigameAnimalListModel.Truncate(false);
 
         int minigameMasterId = MinigameModel.Get().MinigameMasterId;
         int recommendedPlantId = MasterMinigamePlantModel.Find()

@@ -38,7 +38,7 @@ public class PresentationWindowMenuMinigameFriendModule: Jalsato.Ville.Module
 
         // リストの初期化
         int recordCnt = 0;
-        PresentationWindowMenuMinigameFriendListModel.Truncate();
+        PresentationWindowMenuMinigameFriendListModel.Truncate(false);
 
         // Minigameモージュールのメンバ変数へのリストのセットはUI表示だけの問題なので切り離して行う
         IEnumerable<MinigameFriendModel> friends = MinigameFriendModel.Find();

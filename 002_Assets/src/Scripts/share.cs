@@ -250,7 +250,7 @@ namespace Jalsato.Service.Eden {
                     message = message.Replace("{Name}", ma.Name);
                 }
 
-                message = message.Replace("{FriendCode}", EdenUserModel.Get(isWriteOnly: true).Friendcode);
+                message = message.Replace("{FriendCode}", EdenUserModel.Get(true).Friendcode);
 
                 switch(this.mShareType)
                 {

@@ -201,7 +201,7 @@ namespace Jalsato.Service.Eden {
             {
                 message = message.Replace("#{FlowerMeaning}", fortuneModel.Title);
             }
-            message = message.Replace("#{FriendCode}", EdenUserModel.Get(isWriteOnly: true).Friendcode);
+            message = message.Replace("#{FriendCode}", EdenUserModel.Get(true).Friendcode);
 
             switch(this.mShareType)
             {

@@ -55,13 +55,13 @@ namespace Jalsato.Service.Eden
             move.Save(false);
 
             pres.Position = move.From.ToPosition();
-            pres.State = (int)PresentationAnimalModel.StateParam.STAND;
+            pres.State = (int)PresentationAnimalModel.AnimationState.STAND;
             pres.Save();
         }
 
         public void Restart()
         {
-            AnimalMoveModel[] array = AnimalMoveModel.Find();
+            var array = AnimalMoveModel.Find();
             foreach (var item in array)
             {
                 if (item.State == (int)MoveState.PAUSE)
@@ -112,7 +112,7 @@ namespace Jalsato.Service.Eden
         private void animationRun(long id)
         {
             PresentationAnimalModel model = PresentationAnimalModel.Get(id, false);
-            model.State = (int)PresentationAnimalModel.StateParam.RUN;
+            model.State = (int)PresentationAnimalModel.AnimationState.RUN;
             model.Save();
         }
 
@@ -123,7 +123,7 @@ namespace Jalsato.Service.Eden
             {
                 return;
             }
-            model.State = (int)PresentationAnimalModel.StateParam.STAND;
+            model.State = (int)PresentationAnimalModel.AnimationState.STAND;
             model.Save();
         }
 

@@ -213,7 +213,7 @@ system.SetWebViewMargins(" + LwfCommonInformation.FullWidth + @"," + LwfCommonIn
 					foreach (var apiKey in data.Keys) {
 						var responseData = data [apiKey];
 						if (apiKey.Equals ("user_present")) {
-							UserPresentModel.Truncate ();
+							UserPresentModel.Truncate (false);
 
 							var module = new UserCommonModule ();
 							for (var i = 0; i < responseData.Count; ++i) {

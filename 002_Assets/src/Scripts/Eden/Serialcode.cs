@@ -102,7 +102,7 @@ namespace Jalsato.Service.Eden
 									foreach (var apiKey in data.Keys) {
 										var responseData = data [apiKey];
 										if (apiKey.Equals ("user_present")) {
-											UserPresentModel.Truncate ();
+											UserPresentModel.Truncate (false);
 
 											var module = new UserCommonModule ();
 											for (var i = 0; i < responseData.Count; ++i) {

@@ -38,11 +38,11 @@ namespace Jalsato.Service.Eden
 			int Max = PowerMax;
 			int GrowthType = this.GrowthType;
 			
-			if (step == (int)MinigameAnimalEvolutionStepType.BABY)
+			if (step == (int)UserAnimalModel.StepType.Step1)
 			{
 				return Min + charmBonus;
 			}
-			else if (step == (int)MinigameAnimalEvolutionStepType.ADULT)
+			else if (step == (int)UserAnimalModel.StepType.Step3)
 			{
 				return Max + charmBonus;
 			}
@@ -58,11 +58,11 @@ namespace Jalsato.Service.Eden
 			int Max = SpeedMax;
 			int GrowthType = this.GrowthType;
 			
-			if (step == (int)MinigameAnimalEvolutionStepType.BABY)
+			if (step == (int)UserAnimalModel.StepType.Step1)
 			{
 				return Min + charmBonus;
 			}
-			else if (step == (int)MinigameAnimalEvolutionStepType.ADULT)
+			else if (step == (int)UserAnimalModel.StepType.Step3)
 			{
 				return Max + charmBonus;
 			}

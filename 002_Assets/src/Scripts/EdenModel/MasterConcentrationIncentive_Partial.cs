@@ -13,19 +13,19 @@ namespace Jalsato.Service.Eden
 			string itemName = string.Empty;
 			switch (ItemType)
 			{
-			case (int)Concentration.RewardType.PLANT:
+			case (int)ConcentrationModel.Item.PLANT:
 				itemName = MasterTextModel.GetMessage("PopupEffectConcentraion_Incentive_Plant").Replace("#{NAME}", MasterPlantModel.Get(ItemValue).Name);
 				break;
-			case (int)Concentration.RewardType.DECO:
+			case (int)ConcentrationModel.Item.DECORATION:
 				itemName = MasterDecorationModel.Get(ItemValue).Name;
 				break;
-			case (int)Concentration.RewardType.GEM:
+			case (int)ConcentrationModel.Item.GEM:
 				itemName = MasterTextModel.GetMessage("Item_GEM");
 				break;
-			case (int)Concentration.RewardType.LP:
+			case (int)ConcentrationModel.Item.LP:
 				itemName = MasterTextModel.GetMessage("Item_LP");
 				break;
-			case (int)Concentration.RewardType.PARTS:
+			case (int)ConcentrationModel.Item.CHARM_PIECE:
 				itemName = MasterTextModel.GetMessage("Item_CHARMPARTS");
 				break;
 			}

@@ -456,12 +456,12 @@ namespace Jalsato.Service.Eden
         {
                 var lCommonAnimalDatabaseConnector = AnimalDatabaseConnector.GetInstance ("Dictionary");
 
-                Eden.Db.ModelInitializer.Initialize (lCommonAnimalDatabaseConnector);
-                Eden.Db.MastermodelInitializer.Initialize (lCommonAnimalDatabaseConnector);
+                ModelInitializer.Initialize (lCommonAnimalDatabaseConnector);
+                MastermodelInitializer.Initialize (lCommonAnimalDatabaseConnector);
 
                 var lPresentationAnimalDatabaseConnector = AnimalDatabaseConnector.GetInstance ("Dictionary");
-                Eden.Db.CommonPresentationmodelInitializer.Initialize (lPresentationAnimalDatabaseConnector);
-                Eden.Db.PresentationmodelInitializer.Initialize (lPresentationAnimalDatabaseConnector);
+                CommonPresentationmodelInitializer.Initialize (lPresentationAnimalDatabaseConnector);
+                PresentationmodelInitializer.Initialize (lPresentationAnimalDatabaseConnector);
                 this.mPresentationDB =
                         lPresentationAnimalDatabaseConnector.GetDatabase ();
         }

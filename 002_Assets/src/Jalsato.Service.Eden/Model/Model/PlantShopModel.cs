@@ -19,7 +19,7 @@ namespace Jalsato.Service.Eden
         private Boolean isDiscount() { var masterModel = MasterShopModel.Get(ShopMasterId); return masterModel == null ? false : (masterModel.IsDiscount == 1 ? true : false); }
         private Boolean isUnlock()
         {
-            int unlockType = (int)Jalsato.Service.Eden.UnlockType.PLANT;
+            int unlockType = (int)Jalsato.Service.Eden.MasterUnlockModel.UnlockType.PLANT;
             var unlockModel = Jalsato.Service.Eden.MasterUnlockModel.Get(unlockType, ShopMasterId);
             if (unlockModel == null)
             {

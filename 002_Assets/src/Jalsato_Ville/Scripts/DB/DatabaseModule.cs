@@ -12,13 +12,13 @@ namespace Jalsato.Ville{
 		protected AnimalDatabaseConnector getDBConnector(string pDBEngine){
 			return AnimalDatabaseConnector.GetInstance(pDBEngine);
 		}
-		protected DB.Database getDB(string pDBEngine){
+		protected Database getDB(string pDBEngine){
 			return getDBConnector(pDBEngine).GetDatabase();
 		}
-		protected DB.Database getMainDB(){
+		protected Database getMainDB(){
 			return getDBConnector("Dictionary").GetDatabase();
 		}
-		protected DB.Database getPresentationDB(){
+		protected Database getPresentationDB(){
 			return getDBConnector("Dictionary").GetDatabase();
 		}
 		protected Dictionary<string, object> getRawData(string pDBEngine, string pDataFormat){

@@ -286,7 +286,7 @@ namespace Jalsato.Service.Eden.Tutorial
             model.Direction = 0;
             model.Step = 1;
 
-            model.Save(primary: true);
+            model.Save(true);
         }
 
         private void SetDisableObjects()
@@ -300,7 +300,7 @@ namespace Jalsato.Service.Eden.Tutorial
                 model.IslandMasterId = 1;
                 model.X = pos.x;
                 model.Y = pos.y;
-                model.Save(primary: false);
+                model.Save(false);
             }
         }
     }

@@ -145,7 +145,7 @@ namespace Jalsato.Service.Eden.Tutorial
             model.Direction = 0;
             model.Step = 1;
 
-            model.Save(primary: true);
+            model.Save(true);
         }
     }
 }

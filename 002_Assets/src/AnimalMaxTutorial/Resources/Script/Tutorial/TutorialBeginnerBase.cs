@@ -36,7 +36,7 @@ namespace Jalsato.Service.Eden.Tutorial
 
             // arrange normal shop
             var list = new ListCommonModule();
-            PlantShopModel.Truncate();
+            PlantShopModel.Truncate(false);
 
             int shopIndex = 0;
             var viewableShops = MasterShopModel.Find().Where(m => m.Category == 1 && m.IslandMasterId == 1);

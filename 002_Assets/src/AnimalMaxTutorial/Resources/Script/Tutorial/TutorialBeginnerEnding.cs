@@ -220,7 +220,7 @@ namespace Jalsato.Service.Eden.Tutorial
                     .AddPostAction(new Action(() => {
                         var api = new CommunicationModule();
                         api.ResetNotification("quest");
-                        NotificationQuestModel.Truncate();
+                        NotificationQuestModel.Truncate(false);
 
                         Android.Logger.Trace.Progress.Add(Android.Logger.Trace.Progress.CheckPoint.ENDING);
                         global::AnimalMain.Instance.IsImmediatelyAfterTutorial = true;

@@ -24,7 +24,7 @@ namespace Jalsato.Service.Eden
         /// </summary>
         public void Init(object obj)
         {
-            PresentationWindowMenuMinigameSelectListModel.Truncate();
+            PresentationWindowMenuMinigameSelectListModel.Truncate(false);
 
             foreach(int val in Enum.GetValues(typeof(MinigameType)))
             {

@@ -21,6 +21,19 @@ namespace Jalsato.Service.Eden
 			B,
 			C
 		}
+		public enum Tutorial
+		{
+			TUTORIAL_1 = 1,
+			TUTORIAL_2,
+			TUTORIAL_3,
+			TUTORIAL_4,
+			TUTORIAL_5,
+			TUTORIAL_7 = 7,
+			TUTORIAL_8,
+			TUTORIAL_9,
+			TUTORIAL_10,
+			TUTORIAL_11
+		}
 		private static AnimalDatabaseConnector sConnector = null;
 		private static Dictionary<string, System.Type> sFields = null;
 		public static readonly string ROOT_KEY = "Minigame";

@@ -709,7 +709,7 @@ namespace Jalsato.Service.Eden
 			// ジェム購入トレード（植木鉢加速の回収）
 			GemLogger.Add(GemLogger.RouteCode.REDUCE_PLANT_GROWTH_AT_PLANT_MAX, EdenUserModel.Get().ActiveIslandId);
 
-			NoticeBannerModel _noticeBannerModel = NoticeBannerModel.Get(NoticeBannerModel.NoticeBannerType.PLANT_MAX);
+			NoticeBannerModel _noticeBannerModel = NoticeBannerModel.Get((int)NoticeBannerModel.TypeCategory.ExpandPlant);
 			if(_noticeBannerModel != null){
 				// noticeBannerType = plant_maxだったらWebViewを開く
 				string _masterId = _noticeBannerModel.NoticeType.ToString();

@@ -1,6 +1,4 @@
 using System;
-using Jalsato.Unite;
-using Jalsato.Unity;
 using UnityEngine;
 
 namespace Jalsato.Service.Eden

@@ -9,6 +9,22 @@ namespace Jalsato.Service.Eden
 {
     public class PresentationWindowMenuMinigameListModel : Model
     {
+        public enum UnlockStageIconEnumType
+        {
+            AREA,
+            ISLAND,
+            CHARM,
+            NONE
+        }
+
+        public enum GradeType
+        {
+            S,
+            A,
+            B,
+            NONE
+        }
+
         private static AnimalDatabaseConnector sConnector;
         private static Dictionary<string, Type> sFields;
 

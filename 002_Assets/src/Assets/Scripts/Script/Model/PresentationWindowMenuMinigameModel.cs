@@ -8,6 +8,13 @@ namespace Jalsato.Service.Eden
 {
     public class PresentationWindowMenuMinigameModel : Model
     {
+        public enum StageTypeButtonDisplayType
+        {
+            REGULAR,
+            SPECIAL,
+            NONE
+        }
+
         private static AnimalDatabaseConnector sConnector;
         private static Dictionary<string, Type> sFields;
         private static PresentationWindowMenuMinigameModel sInstance;

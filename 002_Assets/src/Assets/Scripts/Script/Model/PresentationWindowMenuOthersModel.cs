@@ -8,6 +8,11 @@ namespace Jalsato.Service.Eden
 {
     public class PresentationWindowMenuOthersModel : Model
     {
+        public enum ButtonsEnumType
+        {
+            ANDROID
+        }
+
         private static AnimalDatabaseConnector sConnector;
         private static Dictionary<string, Type> sFields;
         private static PresentationWindowMenuOthersModel sInstance;

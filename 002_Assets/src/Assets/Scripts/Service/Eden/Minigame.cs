@@ -1062,7 +1062,7 @@ namespace Jalsato.Service.Eden
 							this.mExpandIslandMasterId = Convert.ToInt32(response.Data["user_island"]["island_master_id"].ToString());
 
 							// 現在の島を解放、もしくは切り替え
-							IslandDisableObjectModel.Truncate();
+							IslandDisableObjectModel.Truncate(false);
 							new IslandModule().Load(response.Data["user_island"], this.mExpandIslandMasterId);
 
 							// 解放か拡大かを確認

@@ -71,7 +71,7 @@ namespace Jalsato.Service.Eden {
 			string msgText = MasterTextModel.GetMessage("WindowMenuQuest_MessageTextNew");
 			string subjText = MasterTextModel.GetMessage("WindowMenuQuest_SubjectText");
 
-			PresentationWindowMenuQuestListModel.Truncate();
+			PresentationWindowMenuQuestListModel.Truncate(false);
 			PresentationWindowMenuQuestModel PWMQModel = PresentationWindowMenuQuestModel.Get();
 
 			//init tab button values

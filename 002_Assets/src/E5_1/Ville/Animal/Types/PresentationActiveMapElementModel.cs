@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Jalsato.Ville;
 using System.Collections;
-using Jalsato.UnityBridge;
 
 namespace Jalsato.Service.Eden
 {

@@ -53,7 +53,7 @@ namespace Jalsato.Service.Eden {
 			if(mIsTappedFollowerTab && NotificationFollowerModel.Count > 0) {
 				CommunicationModule commModule = new CommunicationModule();
 				commModule.ResetNotification("follower", null, null);
-				NotificationFollowerModel.Truncate(tellWillDelete : false);
+				NotificationFollowerModel.Truncate(false);
 			}
 			
 			mStateMachine.Exit();
@@ -423,9 +423,9 @@ namespace Jalsato.Service.Eden {
 		}
 		
 		private void StateStart() {
-			FollowUserModel.Truncate(tellWillDelete : false);
-			FollowerUserModel.Truncate(tellWillDelete : false);
-			RecommendedUserModel.Truncate(tellWillDelete : false);
+			FollowUserModel.Truncate(false);
+			FollowerUserModel.Truncate(false);
+			RecommendedUserModel.Truncate(false);
 			mStateMachine.SwitchTo(StateSendUserFollowLoad);
 		}
 

@@ -5,7 +5,7 @@ namespace Jalsato.Service.Eden
 	/// <summary>
 	/// ゲーム内設定情報.
 	/// </summary>
-	public class UserSettingsModel : Model
+	public class UserSettingsModel
 	{
 		#region types
 

@@ -94,7 +94,7 @@ namespace Jalsato.Service.Eden {
 			
 		private void deleteAnimalModel(long instanceId) {
 			if (PresentationActiveMapElementModel.TableExists) {
-				PresentationActiveMapElementModel.Truncate();
+				PresentationActiveMapElementModel.Truncate(false);
 			}
 			
 			UserAnimalModel model = UserAnimalModel.Get(instanceId, true);

@@ -92,7 +92,7 @@ namespace Jalsato.Service.Eden.MiniGame.Concentration
 		private void StateDone() {
 			ViewEngine.GetInstance().DismissBlackView();
 			ViewEngine.GetInstance().RemoveView("Popup.Effect.Concentration");
-			ConcentrationModel.Truncate();
+			ConcentrationModel.Truncate(false);
 			mIsDone = true;
 			mStateMachine.Exit();
 		}

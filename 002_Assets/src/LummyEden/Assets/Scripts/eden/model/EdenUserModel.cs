@@ -7,6 +7,11 @@ namespace Jalsato.Service.Eden
 {
     public class EdenUserModel : Jalsato.Ville.Model
     {
+        public enum TutorialBit : ushort
+        {
+            CONCENTRATION = 1024
+        }
+
         public static readonly string ROOT_KEY = "EdenUser";
 
         #region static

@@ -16,14 +16,14 @@ namespace Jalsato.Service.Eden
 
 		public void Init (object obj)
 		{
-			PresentationPopupEffectConcentrationModel.Truncate();
+			PresentationPopupEffectConcentrationModel.Truncate(false);
 
 			// 初期化
 			var presentationModel = PresentationPopupEffectConcentrationModel.Get();
 			presentationModel.Save ();
 
 			// PresentationPopupEffectConcentrationListModel
-			PresentationPopupEffectConcentrationListModel.Truncate ();
+			PresentationPopupEffectConcentrationListModel.Truncate (false);
 			foreach( var medal in UserAnimalMedalStoredModel.Find().Where(m => m.Remains > 0).OrderBy(m => m.MedalMasterId) )
 			{
 				var concentrationListModel = PresentationPopupEffectConcentrationListModel.Get (medal.MedalMasterId);

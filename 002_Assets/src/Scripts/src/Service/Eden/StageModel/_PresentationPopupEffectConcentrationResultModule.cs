@@ -17,7 +17,7 @@ namespace Jalsato.Service.Eden
 
 		public void Init (object obj)
 		{
-			PresentationPopupEffectConcentrationResultModel.Truncate ();
+			PresentationPopupEffectConcentrationResultModel.Truncate (false);
 			updateThumbnails ();
 			lwf.SetTreasureFrame (ConcentrationModel.Get ().OpenedIncentiveIds ().Count);
 		}

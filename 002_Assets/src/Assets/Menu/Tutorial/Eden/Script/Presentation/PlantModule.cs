@@ -44,7 +44,7 @@ namespace Jalsato.Service.Eden
 		/// </summary>
 		public bool HasAnimalIcon(long instanceId)
 		{
-			UserPlantModel plant = UserPlantModel.Get(instanceId, addClauseToFind: false);
+			UserPlantModel plant = UserPlantModel.Get(instanceId, false);
 			
 			if (plant == null) {
 				return false;
@@ -79,7 +79,7 @@ namespace Jalsato.Service.Eden
 
 		public bool IsAnimalComing(long instanceId)
 		{
-			UserPlantModel plant = UserPlantModel.Get(instanceId, addClauseToFind: false);
+			UserPlantModel plant = UserPlantModel.Get(instanceId, false);
 			if (plant == null) {
 				return false;
 			}
@@ -97,7 +97,7 @@ namespace Jalsato.Service.Eden
 		
 			if(TutorialEngine.GetInstance().IsBusy) return false;
 			
-			UserHuntEventModel eventModel = UserHuntEventModel.Get(addClauseToFind: false);
+			UserHuntEventModel eventModel = UserHuntEventModel.Get(false);
 			if (eventModel == null) {
 				return false;
 			}
@@ -107,7 +107,7 @@ namespace Jalsato.Service.Eden
 			MasterHuntEventModel huntEvent = MasterHuntEventModel.Get(eventId);
 			if(huntEvent == null) return false;
 			
-			UserPlantModel plant = UserPlantModel.Get(instanceId, addClauseToFind: false);
+			UserPlantModel plant = UserPlantModel.Get(instanceId, false);
 			if (plant == null) {
 				return false;
 			}
@@ -151,7 +151,7 @@ namespace Jalsato.Service.Eden
 				return;
 			}
 			
-			UserPlantModel plant = UserPlantModel.Get(instanceId, addClauseToFind: false);
+			UserPlantModel plant = UserPlantModel.Get(instanceId, false);
 			if (plant == null) {
 				return;
 			}
@@ -227,7 +227,7 @@ namespace Jalsato.Service.Eden
 
 		private void SetAnimalIconLabel(long instanceId, string label)
 		{
-			UserPlantModel plant = UserPlantModel.Get(instanceId, addClauseToFind: false);
+			UserPlantModel plant = UserPlantModel.Get(instanceId, false);
 			if (plant == null) {
 				return;
 			}
@@ -258,7 +258,7 @@ namespace Jalsato.Service.Eden
 
 		public void AddGrowthEffectAction(long instanceId, System.Action<object> completed = null)
 		{
-			UserPlantModel plant = UserPlantModel.Get(instanceId, addClauseToFind: false);
+			UserPlantModel plant = UserPlantModel.Get(instanceId, false);
 			if (plant == null) {
 				return;
 			}
@@ -266,7 +266,7 @@ namespace Jalsato.Service.Eden
 			LwfViewMap viewMap = ViewEngine.GetInstance().Map;
 			System.Action callback  = () =>
 			{
-				PresentationPlantModel presentationPlant = PresentationPlantModel.Get(instanceId, addClauseToFind: false);
+				PresentationPlantModel presentationPlant = PresentationPlantModel.Get(instanceId, false);
 				if (presentationPlant == null) {
 					return;
 				}

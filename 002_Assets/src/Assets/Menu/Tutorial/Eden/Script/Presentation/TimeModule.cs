@@ -28,7 +28,7 @@ namespace Jalsato.Service.Eden
 			// 秒
 			double time = Convert.ToDouble (data.ToString ());
 
-			ServerTimeModel model = ServerTimeModel.Get (addClauseToFind: true);
+			ServerTimeModel model = ServerTimeModel.Get (true);
 
 			model.Time = getBaseTime().AddSeconds (time).ToString (FORMAT);
 			// 一時的に keep しておく時刻
@@ -42,7 +42,7 @@ namespace Jalsato.Service.Eden
 		{
 			time = null;
 			
-			ServerTimeModel model = ServerTimeModel.Get (addClauseToFind: true);
+			ServerTimeModel model = ServerTimeModel.Get (true);
 			if (null == model) {
 				return;
 			}

@@ -167,7 +167,7 @@ namespace Jalsato.Service.Eden
 			if (exists) {
 				var active = PresentationActiveMapElementModel.Get ();
 				setActive ((MasterObjectTypeModel.ObjectType)active.Type, active.InstanceId, false);
-				PresentationActiveMapElementModel.Truncate ();
+				PresentationActiveMapElementModel.Truncate (false);
 				Interaction.Instance.ActiveObjectUpdated = true;
 			}
 		}

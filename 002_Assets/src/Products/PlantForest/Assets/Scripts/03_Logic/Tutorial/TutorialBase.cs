@@ -164,7 +164,7 @@ namespace Jalsato.Service.Eden.Tutorial
 			user.RemovePlant(id);
 			if (PresentationActiveMapElementModel.TableExists)
 			{
-				PresentationActiveMapElementModel.Truncate();
+				PresentationActiveMapElementModel.Truncate(false);
 			}
 		}
 		

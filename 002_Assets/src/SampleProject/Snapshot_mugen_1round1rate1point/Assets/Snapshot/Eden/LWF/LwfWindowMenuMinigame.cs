@@ -238,7 +238,7 @@ public class LwfWindowMenuMinigame : LwfList
         StopAllCoroutines();
 
         // ハート数を再表示
-        LwfMovieUtility.SetDigitNumObject(this, "WindowMenuMinigame_HeartStock", UserStatusModel.Get(forceUpdate: true).HeartCount, DigitNum.BlankDigitType.Blank, 10, DigitNum.AlignType.RIGHT);
+        LwfMovieUtility.SetDigitNumObject(this, "WindowMenuMinigame_HeartStock", UserStatusModel.Get(true).HeartCount, DigitNum.BlankDigitType.Blank, 10, DigitNum.AlignType.RIGHT);
 
         // ハートタイマーのお知らせムービーを消滅させる
         LwfMovieUtility.SetMovieDelegate(this, "WindowMenuMinigame_HeartTimer", pMovie =>
@@ -279,7 +279,7 @@ public class LwfWindowMenuMinigame : LwfList
             // タイマー数値更新
             pModule.UpdateTimer();
 
-            PresentationWindowMenuMinigameModel pModel = PresentationWindowMenuMinigameModel.Get(forceUpdate: true);
+            PresentationWindowMenuMinigameModel pModel = PresentationWindowMenuMinigameModel.Get(true);
 
             setProgress(pModel.HeartTimerMinute.DisplayNumber, pModel.HeartTimerSecond.DisplayNumber);
 

@@ -5,6 +5,12 @@ namespace Jalsato.Service.Eden
 {
 	public class ShopUpdater : Jalsato.Ville.DatabaseUpdater
 	{
+		/** マスター更新の通知(MasterShopModel.NotifyAllで最初のショップIDが届いたら) */
+		private enum Status
+		{
+			DataUpdated = 1
+		}
+
 		/** ショップのソートで利用する情報クラス */
 		private class ShopSortingData
 		{

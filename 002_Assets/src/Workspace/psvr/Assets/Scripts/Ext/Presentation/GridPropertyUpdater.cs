@@ -2,7 +2,7 @@ namespace Jalsato.Service.Eden
 {
 	using Jalsato.Ville;
 	using UnityEngine;
-	using MapElement;
+	using static MapElement;
 
 	/// <summary>
 	/// データベース更新を行うクラス

@@ -3,9 +3,8 @@ namespace Jalsato.Service.Eden
 	using UnityEngine;
 	
 	using Jalsato.Ville;
-	using Jalsato.Ville.Ext;
 	
-	using MapElement;
+	using static MapElement;
 
 	/// <summary>
 	/// データベース更新を行うクラス

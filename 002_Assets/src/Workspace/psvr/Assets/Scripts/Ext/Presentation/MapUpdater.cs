@@ -5,8 +5,7 @@ namespace Jalsato.Service.Eden
 	using UnityEngine;
 	
 	using Jalsato.Ville;
-	using Jalsato.Ville.Ext;
-	using MapElement;
+	using static MapElement;
 	
 	
 	/// <summary>
@@ -125,7 +124,7 @@ namespace Jalsato.Service.Eden
 					pPlantModel.Type = (int)MasterObjectTypeModel.ObjectType.PLANT;
 					pPlantModel.MasterId = masterId;
 					pPlantModel.Position = new GridPosition(model.X, model.Y).ToPosition();
-					if(pPlantModel.Growth != (int)UserPlantModel.GrowthType.GROWN)
+					if(pPlantModel.Growth != (int)PlantConfirmModule.PLANT_STATUS.MAX)
 					{
 						pPlantModel.Growth = (int)confirmModule.GetPlantStatus(instanceId);
 					}
@@ -254,7 +253,7 @@ namespace Jalsato.Service.Eden
 				pPlantModel.Type = model.ObjectType;
 				pPlantModel.MasterId = masterId;
 				pPlantModel.Position = model.GridPosition.ToPosition();
-				pPlantModel.Growth = (int)UserPlantModel.GrowthType.EGG;
+				pPlantModel.Growth = (int)PlantConfirmModule.PLANT_STATUS.SEED;
 				pPlantModel.IsCreatedFirst = true;
 				pPlantModel.IsDragging = false;
 				pPlantModel.Save(true);
@@ -466,13 +465,13 @@ namespace Jalsato.Service.Eden
 			} else {
 				// 移動モデルが動物と同じ位置になっているかどうか
 				if (moveModel != null) {
-					moveModel.State = (int)AnimalMoveModel.StateType.NOMOVE;
+					moveModel.State = AnimalMoveModel.StateIdle;
 					moveModel.To = moveModel.From = new GridPosition(animalModel.X, animalModel.Y);
 					moveModel.Save(false);
 				} else {
 					moveModel = AnimalMoveModel.Get(animalModel.Id, true);
 					moveModel.Id = animalModel.Id;
-					moveModel.State = (int)AnimalMoveModel.StateType.NOMOVE;
+					moveModel.State = AnimalMoveModel.StateIdle;
 					int masterActionId = MasterAnimalModel.Get(animalModel.AnimalMasterId).ActionMasterId;
 					MasterAnimalActionModel actionModel = MasterAnimalActionModel.Get(masterActionId);
 					UserAnimalModel.StepType step = (UserAnimalModel.StepType)animalModel.Step;
@@ -502,13 +501,13 @@ namespace Jalsato.Service.Eden
 			} else {
 				// 移動モデルが動物と同じ位置になっているかどうか
 				if (moveModel != null) {
-					moveModel.State = (int)AnimalMoveModel.StateType.NOMOVE;
+					moveModel.State = AnimalMoveModel.StateIdle;
 					moveModel.To = moveModel.From = new GridPosition(animalModel.X, animalModel.Y);
 					moveModel.Save(false);
 				} else {
 					moveModel = AnimalMoveModel.Get(animalModel.Id, true);
 					moveModel.Id = animalModel.Id;
-					moveModel.State = (int)AnimalMoveModel.StateType.NOMOVE;
+					moveModel.State = AnimalMoveModel.StateIdle;
 					int masterActionId = MasterAnimalModel.Get(animalModel.AnimalMasterId).ActionMasterId;
 					MasterAnimalActionModel actionModel = MasterAnimalActionModel.Get(masterActionId);
 					UserAnimalModel.StepType step = (UserAnimalModel.StepType)animalModel.Step;

@@ -6,7 +6,6 @@ namespace Jalsato.Service.Eden
 	using UnityEngine;
 	
 	using Jalsato.Ville;
-	using Jalsato.Ville.Ext;
 	
 	
 	public class PresentationWindowShareFrameModule : Jalsato.Ville.Module

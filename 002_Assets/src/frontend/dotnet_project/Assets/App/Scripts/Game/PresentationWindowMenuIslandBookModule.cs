@@ -20,7 +20,7 @@ namespace Jalsato.Service.Eden
 			var param = (Hashtable)obj;
 			var type  = (MasterCollectionModel.BookType)((int)param["bookType"]);
 
-			PresentationWindowMenuIslandBookListModel.Truncate();
+			PresentationWindowMenuIslandBookListModel.Truncate(false);
 
 			var islands = UserIslandModel.GetAllIslandMasterId();
 			var activeIslandMasterId = EdenUserModel.Get(true).ActiveIslandId;

@@ -16,7 +16,7 @@ namespace Jalsato.Service.Eden
 		{
 			var movePlace = (IslandMovePlace)((int)obj);
 
-			PresentationWindowMenuIslandListModel.Truncate ();
+			PresentationWindowMenuIslandListModel.Truncate (false);
 
 			var islands = UserIslandModel.GetAllIslandMasterId();
 			int activeIslandId;

@@ -16,7 +16,7 @@ namespace Jalsato.Service.Eden
 		{
 			int listCount = 0;
 
-			PresentationWindowMenuFriendFollowerListModel.Truncate();
+			PresentationWindowMenuFriendFollowerListModel.Truncate(false);
 
 			foreach (var m in FollowerUserModel.Find() )
 			{

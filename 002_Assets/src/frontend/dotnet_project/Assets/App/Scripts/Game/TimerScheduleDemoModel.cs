@@ -10,7 +10,7 @@ namespace Jalsato.Service.Eden
 		{
 			int listCount = 0;
 
-			PresentationWindowMenuFriendRecommendedListModel.Truncate();
+			PresentationWindowMenuFriendRecommendedListModel.Truncate(false);
 			foreach( var m in RecommendedUserModel.Find() )
 			{
 				var item = PresentationWindowMenuFriendRecommendedListModel.Get(listCount, true);

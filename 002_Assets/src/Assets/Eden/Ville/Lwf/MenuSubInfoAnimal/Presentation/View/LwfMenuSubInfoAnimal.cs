@@ -58,7 +58,7 @@ public class LwfMenuSubInfoAnimal : LwfIntegration
         if (notifier.ModelType == typeof(PresentationActiveMapElementModel))
         {
             var model = PresentationActiveMapElementModel.Get(true);
-            if (model.Type == (int)PresentationActiveMapElementModel.MAP_ELEMENT_KIND.ANIMAL
+            if (model.Type == (int)MasterObjectTypeModel.ObjectType.ANIMAL
                 && model.InstanceId != mInstanceId)
             {
                 mInstanceId = model.InstanceId;

@@ -58,7 +58,7 @@ public class LwfMenuSubInfoEvolution : LwfIntegration
         if (notifier.ModelType == typeof(PresentationActiveMapElementModel))
         {
             var model = PresentationActiveMapElementModel.Get(true);
-            if (model.Type == (int)PresentationActiveMapElementModel.MAP_ELEMENT_KIND.EVOLUTION
+            if (model.Type == (int)MasterObjectTypeModel.ObjectType.BREEDING
                 && model.InstanceId != mInstanceId)
             {
                 mInstanceId = model.InstanceId;
@@ -75,7 +75,7 @@ public class LwfMenuSubInfoEvolution : LwfIntegration
              StopAllCoroutines();
         }
 
-        if (UserBreedingModel.Get(mInstanceId, true).Step != (int)UserBreedingModel.BREEDING_STATUS.COMPLETE)
+        if (UserBreedingModel.Get(mInstanceId, true).Step != (int)UserBreedingModel.StepType.BORN)
         {
             StartCoroutine("updateTimerNumber");
             StartCoroutine("updateTimerGauge");
@@ -122,7 +122,7 @@ public class LwfMenuSubInfoEvolution : LwfIntegration
     {        
         var tPresentationModule = new PresentationMenuSubInfoEvolutionModule();
         // 進化完了するまで更新
-        while (UserBreedingModel.Get(mInstanceId, true).Step != (int)UserBreedingModel.BREEDING_STATUS.COMPLETE)
+        while (UserBreedingModel.Get(mInstanceId, true).Step != (int)UserBreedingModel.StepType.BORN)
         {
             tPresentationModule.UpdateTimer(mInstanceId);
             var tModel = PresentationMenuSubInfoEvolutionModel.Get(true);
@@ -137,7 +137,7 @@ public class LwfMenuSubInfoEvolution : LwfIntegration
     private System.Collections.IEnumerator updateTimerGauge()
     {        
         // 進化完了するまで更新        
-        while (UserBreedingModel.Get(mInstanceId, true).Step != (int)UserBreedingModel.BREEDING_STATUS.COMPLETE)
+        while (UserBreedingModel.Get(mInstanceId, true).Step != (int)UserBreedingModel.StepType.BORN)
         {
             if (!setGauge(new AnimalBreedingModule().GetProgress(mInstanceId)))
             {

@@ -49,7 +49,7 @@ namespace Jalsato.Service.Eden
 
         public void Load()
         {
-            MasterConcentrationIncentiveModel.Truncate ();
+            MasterConcentrationIncentiveModel.Truncate (false);
             
             byte[] bytes = TripleDESUtility.ReadEncryptedBytes(FILE_PATH);
             if (bytes == null) {

@@ -49,7 +49,7 @@ namespace Jalsato.Service.Eden
 
         public void Load()
         {
-            MasterFortuneModel.Truncate ();
+            MasterFortuneModel.Truncate (false);
             
             byte[] bytes = TripleDESUtility.ReadEncryptedBytes(FILE_PATH);
             if (bytes == null) {
