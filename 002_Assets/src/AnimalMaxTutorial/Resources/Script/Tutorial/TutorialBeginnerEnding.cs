@@ -219,7 +219,7 @@ namespace Jalsato.Service.Eden.Tutorial
                     .AddPostAction(new Action(() => {
                         var api = new CommunicationModule();
                         api.ResetNotification("quest");
-                        NotificationQuestModel.Truncate();
+                        NotificationQuestModel.Truncate(false);
 
                         Logger.Trace.Progress.Add(Logger.Trace.Progress.CheckPoint.ENDING);
                         global::AnimalMain.Instance.IsImmediatelyAfterTutorial = true;
