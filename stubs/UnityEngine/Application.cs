@@ -29,7 +29,27 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { return Folder("PersistentData"); } }
         public static string temporaryCachePath { get { return Folder("TemporaryCache"); } }
-        public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
+        static string sStreamingAssetsPath;
+
+        /// <summary>The game's folder named StreamingAssets below PlayerLoop.AssetsRoot (001_Assets, 002_Assets), else one
+        /// under the data folder.</summary>
+        public static string streamingAssetsPath
+        {
+            get
+            {
+                if (sStreamingAssetsPath != null) return sStreamingAssetsPath;
+                foreach (string tTop in new[] { "001_Assets", "002_Assets" })
+                {
+                    string tPath = Path.Combine(PlayerLoop.AssetsRoot, tTop);
+                    if (!Directory.Exists(tPath)) continue;
+                    string[] tFound = Directory.GetDirectories(tPath, "StreamingAssets", SearchOption.AllDirectories);
+                    if (tFound.Length > 0) return sStreamingAssetsPath = tFound[0];
+                }
+                return Folder("StreamingAssets");
+            }
+        }
+
+        internal static void Forget() { sStreamingAssetsPath = null; }
 
         static string Folder(string pName)
         {

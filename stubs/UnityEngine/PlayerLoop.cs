@@ -45,7 +45,7 @@ namespace UnityEngine
         public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static float Dpi = 160f;
 
-        /// <summary>Folder of persistentDataPath, temporaryCachePath, streamingAssetsPath and PlayerPrefs:
+        /// <summary>Folder of persistentDataPath, temporaryCachePath and PlayerPrefs:
         /// $UNITY_DATA_PATH, else a fresh folder under the temp folder for this process.</summary>
         public static string DataPath
         {
@@ -63,7 +63,8 @@ namespace UnityEngine
             set { sDataPath = value; PlayerPrefs.Forget(); }
         }
 
-        /// <summary>Folder under which every folder named Resources serves Resources.Load:
+        /// <summary>Folder under which every folder named Resources serves Resources.Load, and the one named
+        /// StreamingAssets is streamingAssetsPath:
         /// $UNITY_ASSETS_ROOT, else the nearest folder above the working folder or this assembly that holds 002_Assets.</summary>
         public static string AssetsRoot
         {
@@ -77,7 +78,7 @@ namespace UnityEngine
                 }
                 return sAssetsRoot;
             }
-            set { sAssetsRoot = value; Resources.Forget(); }
+            set { sAssetsRoot = value; Resources.Forget(); Application.Forget(); }
         }
 
         static string FindUp(string pFolder)
