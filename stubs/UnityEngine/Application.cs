@@ -283,6 +283,13 @@ namespace UnityEngine
             sWidth = width;
             sHeight = height;
         }
+
+        internal static void Reset()
+        {
+            sWidth = 1136;
+            sHeight = 640;
+            sOrientation = ScreenOrientation.LandscapeLeft;
+        }
     }
 
     public enum DeviceType

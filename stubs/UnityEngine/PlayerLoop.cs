@@ -180,7 +180,8 @@ namespace UnityEngine
             return new Touch { mPhase = phase, mPosition = position, mDeltaPosition = deltaPosition };
         }
 
-        /// <summary>Empties the scene (DontDestroyOnLoad objects too), time, input and the records, for a fresh start.</summary>
+        /// <summary>Empties the scene (DontDestroyOnLoad objects too), time, input, the screen size and the records,
+        /// and forgets the PlayerPrefs not saved, for a fresh start.</summary>
         public static void Reset()
         {
             foreach (GameObject g in sObjects.ToArray())
@@ -194,6 +195,7 @@ namespace UnityEngine
             sLevelToLoad = -1;
             Time.Reset();
             Input.Reset();
+            Screen.Reset();
             PlayerPrefs.Forget();
             Errors.Clear();
             OpenedUrls.Clear();
