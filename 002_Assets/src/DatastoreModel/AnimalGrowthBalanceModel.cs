@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using Jalsato.Ville;
-using LitJson;
+using Jalsato.Ville.LitJson;
 
 namespace Jalsato.Service.Eden {
 
