@@ -22,7 +22,7 @@ namespace Jalsato.Service.Eden
 			sFields.Add("AnimalMasterId", typeof(int));
 			sFields.Add("Rarity", typeof(int));
 			sFields.Add("SelectedIcon", typeof(bool));
-			sFields.Add("Thumbnail", typeof(global::UIAnimalData));
+			sFields.Add("Thumbnail", typeof(UIAnimalData));
 			sFields.Add("IconGrayout", typeof(bool));
 			sFields.Add("SelectedIconGray", typeof(bool));
 
@@ -151,10 +151,10 @@ namespace Jalsato.Service.Eden
 			}
 		}
 
-		public global::UIAnimalData Thumbnail
+		public UIAnimalData Thumbnail
 		{
 			get {
-				return getData<global::UIAnimalData>("Thumbnail");
+				return getData<UIAnimalData>("Thumbnail");
 			}
 			set {
 				setData("Thumbnail", value);

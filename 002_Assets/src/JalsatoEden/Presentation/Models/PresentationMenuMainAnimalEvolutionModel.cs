@@ -41,9 +41,9 @@ namespace Jalsato.Service.Eden
 			sFields.Add("ResultStamp1", typeof(bool));
 			sFields.Add("ResultStamp2", typeof(bool));
 			sFields.Add("ResultStamp3", typeof(bool));
-			sFields.Add("ResultThumbnail1", typeof(global::UIAnimalData));
-			sFields.Add("ResultThumbnail2", typeof(global::UIAnimalData));
-			sFields.Add("ResultThumbnail3", typeof(global::UIAnimalData));
+			sFields.Add("ResultThumbnail1", typeof(UIAnimalData));
+			sFields.Add("ResultThumbnail2", typeof(UIAnimalData));
+			sFields.Add("ResultThumbnail3", typeof(UIAnimalData));
 
 			sConnector.RegisterModel<PresentationMenuMainAnimalEvolutionModel>(ROOT_KEY, new string[1]);
 		}
@@ -308,30 +308,30 @@ namespace Jalsato.Service.Eden
 			}
 		}
 
-		public global::UIAnimalData ResultThumbnail1
+		public UIAnimalData ResultThumbnail1
 		{
 			get {
-				return getData<global::UIAnimalData>("ResultThumbnail1");
+				return getData<UIAnimalData>("ResultThumbnail1");
 			}
 			set {
 				setData("ResultThumbnail1", value);
 			}
 		}
 
-		public global::UIAnimalData ResultThumbnail2
+		public UIAnimalData ResultThumbnail2
 		{
 			get {
-				return getData<global::UIAnimalData>("ResultThumbnail2");
+				return getData<UIAnimalData>("ResultThumbnail2");
 			}
 			set {
 				setData("ResultThumbnail2", value);
 			}
 		}
 
-		public global::UIAnimalData ResultThumbnail3
+		public UIAnimalData ResultThumbnail3
 		{
 			get {
-				return getData<global::UIAnimalData>("ResultThumbnail3");
+				return getData<UIAnimalData>("ResultThumbnail3");
 			}
 			set {
 				setData("ResultThumbnail3", value);

@@ -19,7 +19,7 @@ namespace Jalsato.Service.Eden
 			sFields = new Dictionary<string, Type>();
 			sFields.Add("Id", typeof(int));
 			sFields.Add("InstanceId", typeof(long));
-			sFields.Add("Thumbnail", typeof(global::UIAnimalData));
+			sFields.Add("Thumbnail", typeof(UIAnimalData));
 			sFields.Add("Rarity", typeof(int));
 			sFields.Add("SelectedIcon", typeof(bool));
 
@@ -113,10 +113,10 @@ namespace Jalsato.Service.Eden
 			return sConnector.GetAll<long>(typeof(PresentationMenuMainAnimalGrowthListModel), "InstanceId");
 		}
 
-		public global::UIAnimalData Thumbnail
+		public UIAnimalData Thumbnail
 		{
 			get {
-				return getData<global::UIAnimalData>("Thumbnail");
+				return getData<UIAnimalData>("Thumbnail");
 			}
 			set {
 				setData("Thumbnail", value);

@@ -24,7 +24,7 @@ namespace Jalsato.Service.Eden
 			sFields.Add("GrowthButton", typeof(string));
 			sFields.Add("Price", typeof(int));
 			sFields.Add("ResultRarity", typeof(int));
-			sFields.Add("ResultThumbnail", typeof(global::UIAnimalData));
+			sFields.Add("ResultThumbnail", typeof(UIAnimalData));
 			sFields.Add("MessageText1", typeof(string));
 			sFields.Add("MessageText2", typeof(string));
 			sFields.Add("MessageText3", typeof(string));
@@ -122,10 +122,10 @@ namespace Jalsato.Service.Eden
 			}
 		}
 
-		public global::UIAnimalData ResultThumbnail
+		public UIAnimalData ResultThumbnail
 		{
 			get {
-				return getData<global::UIAnimalData>("ResultThumbnail");
+				return getData<UIAnimalData>("ResultThumbnail");
 			}
 			set {
 				setData("ResultThumbnail", value);

@@ -522,6 +522,7 @@ namespace Jalsato.Service.Eden
             ISLAND = 3,  // アイランド
             TUTORIAL_CLEAR = 4, // チュートリアルフォロー完了
             ANIMAL_COLLECTION = 5, // 動物図鑑の解放数
+            PLAY_MINIGAME = 6, // ミニゲームのプレイ
         }
         #endregion
     }

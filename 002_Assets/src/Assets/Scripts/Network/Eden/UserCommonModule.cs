@@ -96,7 +96,7 @@ namespace Jalsato.Service.Eden
 				int master_id = Convert.ToInt32 (json ["target_value"].ToString ());
 
 				MasterUnlockModel masterUnlockModel = MasterUnlockModel.Get (unlock_type, master_id);
-				if (masterUnlockModel != null && masterUnlockModel.ConditionType == (int)MasterUnlockModel.ConditionType.PLAY_MINIGAME && unlock_type == (int)MasterUnlockModel.UnlockType.MINIGAME)
+				if (masterUnlockModel != null && masterUnlockModel.ConditionType == (int)MasterUnlockModel.UnlockConditionType.PLAY_MINIGAME && unlock_type == (int)MasterUnlockModel.UnlockType.MINIGAME)
 				{
 					// 演出
 					Hashtable unlockParam = new Hashtable();

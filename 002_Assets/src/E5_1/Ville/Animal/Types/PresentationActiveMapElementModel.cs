@@ -160,7 +160,7 @@ namespace Jalsato.Service.Eden
         }
         // サイズを考慮に入れて指定の位置に置けるか判定
         public bool
-            IsInside(GridPosition pos, int width = 1, int height = 1, MapElement.DirectionType direction = MapElement.DirectionType.NORMAL)
+            IsInside(GridPosition pos, int width = 1, int height = 1, MapElement.DirectionType direction = MapElement.DirectionType.DEFAULT)
         {
             int sizeX = width;
             int sizeY = height;

@@ -245,7 +245,7 @@ namespace Jalsato.Service.Eden
 
 		private void StateStartGrowthList ()
 		{
-			var activeMapElementModel = Jalsato.Ville.PresentationActiveMapElementModel.Get (false);
+			var activeMapElementModel = PresentationActiveMapElementModel.Get (false);
 			if (activeMapElementModel != null && activeMapElementModel.Type != 2) {
 				throw new EdenException ("[AnimalSellModule] wrong object type. active.Type = {0}",
 					activeMapElementModel.Type.ToString());
