@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("PlayerLoop")]
     public class CoreTests
     {
         private static void frame(bool pMouseDown)
