@@ -315,7 +315,7 @@ public class ViewEngine
         return mBlockTagList.Contains(tag);
     }
 
-    public void BlockInteraction(string tag, bool showCommonLoading)
+    public void BlockInteraction(string tag, bool showCommonLoading = false)
     {
         if (mBlockTagList.Contains(tag) == false) {
             mBlockTagList.Add(tag);

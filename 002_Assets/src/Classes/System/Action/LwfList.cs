@@ -148,7 +148,7 @@ public class LwfList : LwfIntegration {
 
     private bool mVisibleListIndicator = true;
 
-    protected float mScrollAreaBottomRight​Extend = 0;
+    protected float mScrollAreaBottomRightExtend = 0;
 
     /// <summary>
     /// クラス名から各デリゲータを設定する

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
+using LWF;
 using static Jalsato.Service.Eden.Main;
 
 public class LwfPopupEffectBirth : LwfIntegration

@@ -19,9 +19,9 @@ namespace Jalsato.Service.Eden
 
 	    public enum Color
 	    {
-	        WHITE, GREEN, RED
+	        WHITE, GREEN, RED, BLUE
 	    }
-	    private readonly string[] colorLabel = new String[] {"WHITE", "GREEN", "RED"};
+	    private readonly string[] colorLabel = new String[] {"WHITE", "GREEN", "RED", "BLUE"};
 
 	    public MapCursor(long pInstanceId, GameObject pParentObject = null) : base(pInstanceId, pParentObject) {
 

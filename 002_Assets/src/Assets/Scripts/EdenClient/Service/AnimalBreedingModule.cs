@@ -19,7 +19,7 @@ namespace Jalsato.Service.Eden
         /// </summary>
         public void GrowthEffect(long baseId, long materialId, GridPosition position, Action<System.Object> completed = null)
         {
-            global::LwfViewMap lwfMap = ViewEngine.GetInstance().Map;
+            LwfViewMap lwfMap = ViewEngine.GetInstance().Map;
 
             PresentationAnimalModel pam  = PresentationAnimalModel.Get(baseId, true);
             float x = pam.PositionX;
@@ -170,7 +170,7 @@ namespace Jalsato.Service.Eden
 
         public long StartHeartEffect(long instanceId, GridPosition position)
         {
-            global::LwfViewMap lwfMap = ViewEngine.GetInstance().Map;
+            LwfViewMap lwfMap = ViewEngine.GetInstance().Map;
             MapElement mapElemant = lwfMap.GetMapElement(typeof(PresentationAnimalModel), instanceId);
             if (mapElemant == null)
             {
@@ -408,7 +408,7 @@ namespace Jalsato.Service.Eden
         /// </summary>
         public float GetHeight(Type type, long instanceId)
         {
-            global::LwfViewMap lwfMap = ViewEngine.GetInstance().Map;
+            LwfViewMap lwfMap = ViewEngine.GetInstance().Map;
             MapElement mapElemant = lwfMap.GetMapElement(type, instanceId);
             float height = 0;
             if (mapElemant != null)
@@ -433,7 +433,7 @@ namespace Jalsato.Service.Eden
                 return false;
             }
 
-            global::LwfViewMap lwfMap = ViewEngine.GetInstance().Map;
+            LwfViewMap lwfMap = ViewEngine.GetInstance().Map;
             MapElement mapElemant = lwfMap.GetMapElement(typeof(PresentationBreedingModel), instanceId);
             if (mapElemant == null)
             {
@@ -468,7 +468,7 @@ namespace Jalsato.Service.Eden
                 return;
             }
 
-            global::LwfViewMap viewMap = ViewEngine.GetInstance().Map;
+            LwfViewMap viewMap = ViewEngine.GetInstance().Map;
             Action callBackFun = () =>
             {
                 MapElement mapElemant = viewMap.GetMapElement(typeof(PresentationBreedingModel), instanceId);
@@ -535,7 +535,7 @@ namespace Jalsato.Service.Eden
                 return;
             }
 
-            global::LwfViewMap viewMap = ViewEngine.GetInstance().Map;
+            LwfViewMap viewMap = ViewEngine.GetInstance().Map;
             Action callBackFun = () =>
             {
                 MapElement mapElemant = viewMap.GetMapElement(typeof(PresentationBreedingModel), instanceId);

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using LWF;
 using UnityEngine;
+using Jalsato.Service.Eden;
 
 namespace Jalsato.Ville
 {

@@ -1,5 +1,5 @@
 using Jalsato.Ville;
-using LwfPopupWindow;
+using static LwfPopupWindow;
 using System.Collections.Generic;
 namespace Jalsato.Service.Eden
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Jalsato.Ville;
-using LwfPopupWindow;
+using static LwfPopupWindow;
 
 namespace Jalsato.Service.Eden
 {

@@ -8,15 +8,19 @@ namespace Jalsato.Service.Eden
         public bool IsAnimating;
         public bool ShadowVisible;
         public int CharmId;
+        public bool IsAdult;
+        public bool UseImageDimension;
 
-        public UIAnimalData(int pAssetId, int pLevel = 3, bool pIsAnimating = false, bool pShadowVisible = true, int charmId = 0)
+        public UIAnimalData(int pAssetId, int pLevel = 3, bool pIsAnimating = false, bool pShadowVisible = true, int animalCharmId = 0, bool isAdult = true, bool useImageDimension = false)
         {
             AssetId = pAssetId;
             Level = pLevel;
 			Scaling = 1f;
             IsAnimating = pIsAnimating;
             ShadowVisible = pShadowVisible;
-            CharmId = charmId;
+            CharmId = animalCharmId;
+            IsAdult = isAdult;
+            UseImageDimension = useImageDimension;
 
             if (IsAnimating && !ShadowVisible)
             {
