@@ -2072,6 +2072,10 @@ namespace Jalsato.Service.Eden
 				mIsNotIgnored = false;
 				mStateMachine.SwitchTo(StateStartSelectNeighborGarden);
 			}
+			else if(mIsIgnoredDone)
+			{
+				mStateMachine.SwitchTo(StateUnactivateTheTarget);
+			}
 		}
 
 		void StateWaitRemovePlant()

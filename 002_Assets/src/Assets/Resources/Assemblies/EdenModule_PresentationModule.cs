@@ -521,7 +521,7 @@ namespace Jalsato.Service.Eden
 			model.Save(isNotify);
 			SetArrow(0);
 		}
-		public void SetEnable(bool isOk, bool isNotify)
+		public void SetEnable(bool isOk, bool isNotify = true)
 		{
 			var model = PresentationMapConfirmNormalModel.Get();
 			model.OkButton = isOk ? "ENABLED" : "DISABLED";

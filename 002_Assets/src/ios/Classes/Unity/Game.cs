@@ -417,11 +417,11 @@ namespace Jalsato.Service.Eden
 				ViewEngine.GetInstance().BlockInteraction(EdenConstants.ANIMAL_HUNT, false);
 				ViewEngine.GetInstance().ShowPopup(LwfPopupWindow.WindowType.M, LwfPopupWindow.BackgroundType.ANIMAL_ENCOUNTER, LwfPopupWindow.Label.SHOW_OK,
 					MasterTextModel.GetMessage("WindowAnimalEncounter_Popup"), string.Empty, string.Empty, string.Empty,
-					pPreDelegate:() =>
+					prePopup:() =>
 					{
 						ViewEngine.GetInstance().UnlockInteraction(EdenConstants.ANIMAL_HUNT, true);
 					},
-					pPostDelegate:() =>
+					postPopup:() =>
 					{
 						ViewEngine.GetInstance().ShowTransitionView(() =>
 						{
@@ -439,11 +439,11 @@ namespace Jalsato.Service.Eden
 				ViewEngine.GetInstance().BlockInteraction(EdenConstants.ANIMAL_BREEDING, false);
 				ViewEngine.GetInstance().ShowPopup(LwfPopupWindow.WindowType.M, LwfPopupWindow.BackgroundType.EVOLUTION_BOX, LwfPopupWindow.Label.SHOW_OK,
 					MasterTextModel.GetMessage("PopupWindow_ToEffectEvolution"), string.Empty, string.Empty, string.Empty,
-					pPreDelegate:() =>
+					prePopup:() =>
 					{
 						ViewEngine.GetInstance().UnlockInteraction(EdenConstants.ANIMAL_BREEDING, true);
 					},
-					pPostDelegate:() =>
+					postPopup:() =>
 					{
 						this.StartAnimalBreeding();
 					}
@@ -455,11 +455,11 @@ namespace Jalsato.Service.Eden
 				ViewEngine.GetInstance().BlockInteraction(EdenConstants.MINIGAME, false);
 				ViewEngine.GetInstance().ShowPopup(LwfPopupWindow.WindowType.M, LwfPopupWindow.BackgroundType.NORMAL, LwfPopupWindow.Label.SHOW_OK,
 					MasterTextModel.GetMessage("PopupWindow_ToEffectMinigame"), string.Empty, string.Empty, string.Empty,
-					pPreDelegate:() =>
+					prePopup:() =>
 					{
 						ViewEngine.GetInstance().UnlockInteraction(EdenConstants.MINIGAME, true);
 					},
-					pPostDelegate:() =>
+					postPopup:() =>
 					{
 						this.StartMinigame();
 					}
@@ -470,7 +470,7 @@ namespace Jalsato.Service.Eden
 			{
 				ViewEngine.GetInstance().ShowPopup(LwfPopupWindow.WindowType.M, LwfPopupWindow.BackgroundType.NORMAL, LwfPopupWindow.Label.SHOW_OK,
 					MasterTextModel.GetMessage("PopupWindow_ToEffectConcentration"), string.Empty, string.Empty, string.Empty,
-					pPostDelegate:() =>
+					postPopup:() =>
 					{
 						this.StartConcentration();
 					}
@@ -486,7 +486,7 @@ namespace Jalsato.Service.Eden
 		
 		private void StateStartGarden()
 		{
-			if (this.mGardenStartState != Garden.StartState.Others || this.mGardenStartState != Garden.StartState.Friend)
+			if (this.mGardenStartState != Garden.StartState.Others && this.mGardenStartState != Garden.StartState.Friend)
 			{
 				SoundEngine.GetInstance().PlayBGM(new string[]{"BGM.Home1","BGM.Home3","BGM.Home2","BGM.Home4"}, true);
 			}

@@ -50,7 +50,7 @@ namespace Jalsato.Service.Eden.Tutorial
                 new Step.Builder()
                     .AddActionAsTrigger(new ConfirmPlant(TutorialEvent.MapConfirmNormal_OkPress))
                     .AddPostAction(new Action(() => {
-                        this.putPlant(21, 18, this.getPlantMasterIdByShopIndex(1), 1, konyuuKanryou: false);
+                        this.putPlant(21, 18, this.getPlantMasterIdByShopIndex(1), 1, prepare: false);
                     }))
                     .Build()
                 ,
@@ -83,7 +83,7 @@ namespace Jalsato.Service.Eden.Tutorial
                 new Step.Builder()
                     .AddActionAsTrigger(new PlantGemEffect())
                     .AddPostAction(new Action(() => {
-                        global::ViewEngine.GetInstance().BlockInteraction(EdenConstants.ANIMAL_HUNT, disable: false);
+                        global::ViewEngine.GetInstance().BlockInteraction(EdenConstants.ANIMAL_HUNT, false);
                         var presentation_ = new PlantModule();
                         presentation_.AddAnimalIconAction(1);
                     }))
@@ -215,7 +215,7 @@ namespace Jalsato.Service.Eden.Tutorial
                         args_["isShown"] = false;
 
                         var ve = global::ViewEngine.GetInstance();
-                        ve.ChangeView("Menu.Main.Shop.Plant", args_, affectToHistory: true);
+                        ve.ChangeView("Menu.Main.Shop.Plant", args_);
                         var presentation_ = new PresentationMenuMainShopPlantModule();
                         presentation_.SetIndexEffect(1, true);
                     }), new Action(() => {
@@ -225,7 +225,7 @@ namespace Jalsato.Service.Eden.Tutorial
 
                     .AddPostAction(new Action(() => {
                         var ve = global::ViewEngine.GetInstance();
-                        ve.ChangeView("Menu.Main.Top", null, affectToHistory: false);
+                        ve.ChangeView("Menu.Main.Top", null);
                     }))
                     .Build()
                 ,

@@ -32,7 +32,7 @@ namespace Jalsato.Service.Eden.Tutorial
         {
             // indicator should be prevented from being shown.
             // and it should be restored when beginner tutorial ends.
-            TutorialEngine.GetInstance().SetBlockEvent(TutorialEvent.QuestNotification, value: true);
+            TutorialEngine.GetInstance().SetBlockEvent(TutorialEvent.QuestNotification, true);
 
             // arrange normal shop
             var list = new ListCommonModule();

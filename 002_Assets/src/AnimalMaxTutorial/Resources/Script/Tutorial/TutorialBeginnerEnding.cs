@@ -116,7 +116,7 @@ namespace Jalsato.Service.Eden.Tutorial
                         TutorialEngine.GetInstance().AddHoldEvent(TutorialEvent.UserLoad_Completed);
 
                         // to override restore
-                        TutorialEngine.GetInstance().SetBlockEvent(TutorialEvent.QuestNotification, value: false);
+                        TutorialEngine.GetInstance().SetBlockEvent(TutorialEvent.QuestNotification, false);
 
                         var communication_ = new CommunicationModule();
                         communication_.BootData(new Action<Response>(res => {
@@ -183,11 +183,11 @@ namespace Jalsato.Service.Eden.Tutorial
                     .AddActionAsTrigger(new QuestPress())
                     .AddPostAction(new Action(() => {
                         // setup normal island
-                        TutorialEngine.GetInstance().SetBlockEvent(TutorialEvent.ResetNotification, value: true);
+                        TutorialEngine.GetInstance().SetBlockEvent(TutorialEvent.ResetNotification, true);
                         TutorialEngine.GetInstance().AddHoldEvent(TutorialEvent.IslandLoad_Completed);
 
                         var island = new IslandModule();
-                        island.Clear(reloadPrefab: true);
+                        island.Clear(true);
                         island.Response(this.userIslandResponse, EdenUserModel.Get().ActiveIslandId);
                     }))
                     .Build()

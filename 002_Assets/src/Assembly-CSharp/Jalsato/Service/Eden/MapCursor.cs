@@ -19,7 +19,7 @@ namespace Jalsato.Service.Eden
 
 	    public enum Color
 	    {
-	        WHITE, GREEN, RED
+	        WHITE, GREEN, RED, BLUE = GREEN
 	    }
 	    private readonly string[] colorLabel = new String[] {"WHITE", "GREEN", "RED"};
 

@@ -13,7 +13,9 @@ namespace Jalsato.Service.Eden
 	    public enum DirectionType
 	    {
 	        DEFAULT = 0,
-	        FLIPPED = 1
+	        FLIPPED = 1,
+	        NORMAL = DEFAULT,
+	        EAST_WEST = FLIPPED
 	    }
 
 	    protected GameObject mRoot;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Jalsato.Ville;
-using Garden;
+using static Jalsato.Service.Eden.Garden;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -147,7 +147,7 @@ namespace Jalsato.Service.Eden
                 }
                 else
                 {
-                    var unlockMinigameModel = MasterUnlockModel.Get((int)GimmickModule.INSTANCE.CGMTYPE.MINIGAME, mId);
+                    var unlockMinigameModel = MasterUnlockModel.Get((int)MasterUnlockModel.UnlockType.MINIGAME, mId);
                     if(unlockMinigameModel.ConditionType == 1)
                     {
                         if(EdenUserModel.Get(true).Level < unlockMinigameModel.ConditionValue)

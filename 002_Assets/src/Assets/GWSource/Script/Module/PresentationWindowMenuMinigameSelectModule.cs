@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Jalsato.Ville;
-using Garden;
+using static Jalsato.Service.Eden.Garden;
 
 namespace Jalsato.Service.Eden
 {
@@ -34,11 +34,11 @@ namespace Jalsato.Service.Eden
                 listModel.MinigameName = MasterTextModel.GetMessage(string.Format("WindowMenuMinigameSelect_Minigame_Title{0}", val));
                 switch(val)
                 {
-                    case (int)MinigameType.STANDARD:
+                    case (int)MinigameType.Harvest:
                         listModel.NewIcon = new EdenNotificationModule().AnyNewMinigame();
                         break;
-                    case (int)MinigameType.AREA:
-                        listModel.NewIcon = !EdenUserModule.ConfirmTutorialBit((int)EdenUserModule.BitFlag.MINIGAME_FIELD);
+                    case (int)MinigameType.Concentration:
+                        listModel.NewIcon = !EdenUserModule.ConfirmTutorialBit((int)EdenUserModel.TutorialBit.CONCENTRATION);
                         break;
                 }
                 listModel.Save();

@@ -291,7 +291,7 @@ namespace Jalsato.Service.Eden
                         {
                             SoundEngine.GetInstance().MuteAllSE(true);
                             SoundEngine.GetInstance().StopAllSE();
-                            presentationWindow.RunEnd();
+                            presentationWindow.RunEnd(null);
                             presentationWindow.AppearEnd();
                             ViewEngine.GetInstance().PushEvent("Window.Animal.Encounter", new Jalsato.Ville.EventInfo("HeartsShowEnd"));
                             presentationWindow.MessageHideEnd();
@@ -300,7 +300,7 @@ namespace Jalsato.Service.Eden
                         }
                         break;
                     case "RunEnd":
-                        presentationWindow.RunEnd();
+                        presentationWindow.RunEnd(null);
                         break;
                     case "BushTrembleEvent":
                         SoundEngine.GetInstance().PlaySE("Code.Encountering");
@@ -506,7 +506,7 @@ namespace Jalsato.Service.Eden
                         presentationWindow.MessageHideEnd();
                         break;
                     case "RunEnd":
-                        presentationWindow.RunEnd();
+                        presentationWindow.RunEnd(null);
                         break;
                     case "ApproachEnd":
                         presentationWindow.ApproachEnd();

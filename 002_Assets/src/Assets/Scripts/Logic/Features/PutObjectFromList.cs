@@ -841,7 +841,7 @@ namespace Jalsato.Service.Eden
 			PresentationPlantModel plant = PresentationPlantModel.Get(fertilizeInstanceId);
 			PresentationMapEffectModule effect = new PresentationMapEffectModule();
 
-			int height = new PlantModule().GetHeight(fertilizeInstanceId);
+			float height = new PlantModule().GetHeight(fertilizeInstanceId);
 			float z = plant.PositionZ - GridPosition.MAP_GRID_Z_MARGIN / 2.0f;
 			effect.SetData(PresentationMapEffectModule.EffectType.effect_plant_fertilizer, plant.PositionX, plant.PositionY, z, height, null, obj => {
 				isDoneEffect = true;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Jalsato.Ville;
-using LwfPopupWindow;
+using static LwfPopupWindow;
 using UnityEngine;
 
 namespace Jalsato.Service.Eden {

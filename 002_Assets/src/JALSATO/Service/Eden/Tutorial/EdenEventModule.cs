@@ -33,7 +33,7 @@ namespace Eden {
 
 		public void SubPoint(int point) {
 			UserStatusModel dataModel = UserStatusModel.Get( true );
-			if( dataModel.Point > point ) {
+			if( dataModel.Point >= point ) {
 				dataModel.Point -= point;
 			} 
 			dataModel.Save( true );

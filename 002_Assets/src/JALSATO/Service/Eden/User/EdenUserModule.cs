@@ -494,7 +494,7 @@ namespace Eden {
 
 			//チュートリアルの時は通知しない。
 			if (Tutorial.TutorialEngine.GetInstance().IsBusy) {
-				Tutorial.TutorialEngine.GetInstance().Event( Tutorial.TutorialEvent.UserLoad_Completed );
+				TutorialEngine.GetInstance().Event( TutorialEvent.UserLoad_Completed );
 			} else {
 				userModel.Notify();
 				statusModel.Notify();

@@ -430,7 +430,7 @@ namespace Jalsato.Service.Eden {
 		}
 
 		private void StateStartInvite() {
-			mInvite = new Invite( global::InviteOrigin.Friend );
+			mInvite = new Invite( InviteOrigin.Friend );
 			mStateMachine.SwitchTo(StateInvite);
 		}
 		

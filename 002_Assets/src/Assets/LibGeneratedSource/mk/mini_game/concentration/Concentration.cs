@@ -381,7 +381,7 @@ namespace Jalsato.Service.Eden.MiniGame.Concentration
 						var presentationModule = new PresentationPopupEffectConcentrationModule();
 						presentationModule.SetHeartStock(mCurrentLife);
 
-						presentationModule.UpdateBoxes();
+						presentationModule.UpdateBoxes(true);
 
 						presentationModule.UpdateIncentives();
 						mFinishedCom = true;
@@ -539,7 +539,7 @@ namespace Jalsato.Service.Eden.MiniGame.Concentration
 				switch (eventInfo.Name) {
 				case "BoxCloseEnd":
 					var presentationModule = new PresentationPopupEffectConcentrationModule();
-					presentationModule.UpdateBoxes();
+					presentationModule.UpdateBoxes(true);
 
 					mStateMachine.SwitchTo(StateStartSelectingBox);
 					break;
@@ -631,7 +631,7 @@ namespace Jalsato.Service.Eden.MiniGame.Concentration
 
 						presentationModule.SetHeartStock(mCurrentLife);
 						presentationModule.StartSelectingBoxImmidately();
-						presentationModule.UpdateBoxes();
+						presentationModule.UpdateBoxes(true);
 						presentationModule.UpdateIncentives();
 
 						if (mCurrentLife <= 0) {

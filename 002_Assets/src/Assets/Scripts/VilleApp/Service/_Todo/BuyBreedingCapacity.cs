@@ -240,7 +240,7 @@ namespace Jalsato.Service.Eden
 
         private void StateStartPopupShopGem()
         {
-            this.mShopGem = new PopupShopGem(isGoBackToShopGemAtError: true);
+            this.mShopGem = new PopupShopGem(true);
             this.mStateMachine.SwitchTo(this.StateWaitPopupShopGem);
         }
 

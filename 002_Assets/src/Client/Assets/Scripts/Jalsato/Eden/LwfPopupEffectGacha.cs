@@ -4,7 +4,7 @@ using UnityEngine;
 
 using Jalsato.Ville;
 using Jalsato.Service.Eden;
-using Jalsato.Service.Eden.Gacha;
+using static Jalsato.Service.Eden.Gacha;
 
 /// <summary>
 /// アイテムゲット演出画面LWF

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using Jalsato.Ville;
 using Jalsato.Service.Eden;
-using Jalsato.Service.Eden.Gacha;
+using static Jalsato.Service.Eden.Gacha;
 
 /// <summary>
 /// 島拡張演出画面LWF

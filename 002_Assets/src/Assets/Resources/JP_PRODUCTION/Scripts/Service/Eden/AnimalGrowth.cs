@@ -1,5 +1,5 @@
 using Jalsato.Ville;
-using LwfPopupWindow;
+using static LwfPopupWindow;
 using System.Collections.Generic;
 namespace Jalsato.Service.Eden
 {
@@ -245,7 +245,7 @@ namespace Jalsato.Service.Eden
 
 		private void StateStartGrowthList ()
 		{
-			var activeMapElementModel = Jalsato.Ville.PresentationActiveMapElementModel.Get (false);
+			var activeMapElementModel = PresentationActiveMapElementModel.Get (false);
 			if (activeMapElementModel != null && activeMapElementModel.Type != 2) {
 				throw new EdenException ("[AnimalSellModule] wrong object type. active.Type = {0}",
 					activeMapElementModel.Type.ToString());
@@ -287,7 +287,7 @@ namespace Jalsato.Service.Eden
 				mStateMachine.SwitchTo(StateCanceled);
 				return;
 			}
-			if (Jalsato.Ville.Interaction.Instance.ActiveObjectUpdated) {
+			if (Interaction.Instance.ActiveObjectUpdated) {
 				mStateMachine.SwitchTo (StateDone);
 				return;
 			}

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Jalsato.Ville;
-using LwfPopupWindow;
+using static LwfPopupWindow;
 
 namespace Jalsato.Service.Eden
 {
@@ -170,7 +170,7 @@ namespace Jalsato.Service.Eden
 				mStateMachine.SwitchTo(StateDone);
 				return;
 			}
-			if (Jalsato.Ville.Interaction.Instance.ActiveObjectUpdated) {
+			if (Interaction.Instance.ActiveObjectUpdated) {
 				mStateMachine.SwitchTo (StateDoneForMapTap);
 				return;
 			}
@@ -312,7 +312,7 @@ namespace Jalsato.Service.Eden
 				mStateMachine.SwitchTo (StateDone);
 				return;
 			}
-			if (Jalsato.Ville.Interaction.Instance.ActiveObjectUpdated) {
+			if (Interaction.Instance.ActiveObjectUpdated) {
 				mStateMachine.SwitchTo (StateDoneForMapTap);
 				return;
 			}
@@ -352,7 +352,7 @@ namespace Jalsato.Service.Eden
 				mStateMachine.SwitchTo (StateDone);
 				return;
 			}
-			if (Jalsato.Ville.Interaction.Instance.ActiveObjectUpdated) {
+			if (Interaction.Instance.ActiveObjectUpdated) {
 				mStateMachine.SwitchTo (StateDoneForMapTap);
 				return;
 			}

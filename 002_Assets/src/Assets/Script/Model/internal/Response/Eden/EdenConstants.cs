@@ -84,6 +84,29 @@ namespace Jalsato.Service.Eden
         public static readonly string MINIGAME = "Minigame";
         #endregion
 
+        #region View name
+        public static readonly string COMMON_INFORMATION = "Common.Information";
+        #endregion
+
+        /// <summary>UserPlantModel.Step の値</summary>
+        public enum StepType
+        {
+            TILE_PLANT = 0,     // UserPlantModel.StepType.NOT_BLLOSOM: 植えてまだ咲いていない
+        }
+
+        /// <summary>MasterPlantGrowthModel.BonusType の値</summary>
+        public enum BonusType
+        {
+            LP = 1,
+            EXP = 2,
+        }
+
+        /// <summary>MasterShopModel.Category の値</summary>
+        public enum CateroryType
+        {
+            SALE_GEM = 7,       // MasterShopModel.CategoryType.GEMSALE
+        }
+
         #region Limitation
         public static readonly int PRESENT_BOX_MAX = 200;
         #endregion

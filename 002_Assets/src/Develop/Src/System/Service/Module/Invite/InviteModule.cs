@@ -17,7 +17,7 @@ namespace Jalsato.Service.Eden
 		/**
 		 * 招待画面を表示する
 		 */
-		public void ShowInviteDialog(Invite.RouteType routeType, string inviteMessage, System.Action<bool> onComplete)
+		public void ShowInviteDialog(Logger.Trace.Invite.RouteType routeType, string inviteMessage, System.Action<bool> onComplete)
 		{
 			var isInvited = false;
 			System.Collections.Hashtable args = new System.Collections.Hashtable();
@@ -51,7 +51,7 @@ namespace Jalsato.Service.Eden
 									userList += jd[i];
 								}
 
-								Invite.Add(routeType, userList);
+								Logger.Trace.Invite.Add(routeType, userList);
 
 								isInvited = true;
 							}

@@ -15,7 +15,7 @@ namespace Jalsato.Service.Eden.Tutorial
 		{
 			mRequest = request;
 			mPosition = position;
-			if (position == Dialog.Position.Request || position == Dialog.Position.Inherit)
+			if (position == Dialog.Position.Unknown || position == Dialog.Position.Inherit)
 			{
 				ErrorEngine.LogError("invalid parameter: " + position);
 			}
@@ -26,7 +26,7 @@ namespace Jalsato.Service.Eden.Tutorial
 		}
 		
 		// hide, clap
-		public Girl(Dialog.Request request)
+		public Girl(Dialog.Request request = Dialog.Request.Hide)
 		{
 			mRequest = request;
 			mPosition = Dialog.Position.Inherit;

@@ -77,7 +77,7 @@ namespace Jalsato.Service.Eden.Tutorial
 				// 非表示状態で別の場所に表示リクエストが来ることがあるので、ここで非表示リクエストをせず、無視。
 				mModule.SetMessage(string.Empty, Dialog.MakeLabel(Dialog.State.Showing, mPosition), false);
 			}
-			else if (mRequest == Dialog.Request.Hide || (currentPosition != Dialog.Position.Request && !Dialog.IsSamePosition(currentPosition, mPosition)))
+			else if (mRequest == Dialog.Request.Hide || (currentPosition != Dialog.Position.Unknown && !Dialog.IsSamePosition(currentPosition, mPosition)))
 			{
 				mModule.SetMessage(string.Empty, Dialog.MakeLabel(Dialog.State.Hiding, currentPosition), false);
 			}

@@ -99,7 +99,7 @@ public class LwfWindowMenuMinigameSelect : LwfList
         
         // プレゼンテーションモデル取得
         PresentationWindowMenuMinigameSelectModule dModule = new PresentationWindowMenuMinigameSelectModule();
-        int count = dModule.Init(obj);
+        dModule.Init(obj);
 
         HideListIndicator();
         

@@ -1148,6 +1148,10 @@ namespace Jalsato.Service.Eden
 				mIsNotIgnored = false;
 				mStateMachine.SwitchTo(StateStartSelectNeighborGarden);
 			}
+			else if(mIsIgnoredDone)
+			{
+				mStateMachine.SwitchTo(StateStartTopMenu);
+			}
 		}
 
 		private void StateWaitInvitePack ()
