@@ -486,7 +486,7 @@ namespace Jalsato.Service.Eden
 		
 		private void StateStartGarden()
 		{
-			if (this.mGardenStartState != Garden.StartState.Others || this.mGardenStartState != Garden.StartState.Friend)
+			if (this.mGardenStartState != Garden.StartState.Others && this.mGardenStartState != Garden.StartState.Friend)
 			{
 				SoundEngine.GetInstance().PlayBGM(new string[]{"BGM.Home1","BGM.Home3","BGM.Home2","BGM.Home4"}, true);
 			}

@@ -50,7 +50,7 @@ namespace Jalsato.Service.Eden.Tutorial
                 new Step.Builder()
                     .AddActionAsTrigger(new ConfirmPlant(TutorialEvent.MapConfirmNormal_OkPress))
                     .AddPostAction(new Action(() => {
-                        this.putPlant(21, 18, this.getPlantMasterIdByShopIndex(1), 1, konyuuKanryou: false);
+                        this.putPlant(21, 18, this.getPlantMasterIdByShopIndex(1), 1, prepare: false);
                     }))
                     .Build()
                 ,

@@ -287,7 +287,7 @@ namespace Jalsato.Service.Eden
 				mStateMachine.SwitchTo(StateCanceled);
 				return;
 			}
-			if (Jalsato.Ville.Interaction.Instance.ActiveObjectUpdated) {
+			if (Interaction.Instance.ActiveObjectUpdated) {
 				mStateMachine.SwitchTo (StateDone);
 				return;
 			}
