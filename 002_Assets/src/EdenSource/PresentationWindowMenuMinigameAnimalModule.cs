@@ -99,7 +99,7 @@ public class PresentationWindowMenuMinigameAnimalModule: Jalsato.Ville.Module
         PresentationWindowMenuMinigameAnimalListModel record = PresentationWindowMenuMinigameAnimalListModel.Get(index);
 
         // 選択されていなくて、しかも５匹選択されているとき
-        if (!record.FrameSelected && selectedList.Count == MinigameConstants.MINIGAME_MEMBER_COUNT_MAX)
+        if (!record.FrameSelected && selectedList.Count == Minigame.MINIGAME_USER_ANIMAL_TOTAL)
         {
             ShowPopup();
             return;

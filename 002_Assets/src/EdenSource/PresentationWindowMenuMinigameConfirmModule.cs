@@ -166,8 +166,8 @@ public class PresentationWindowMenuMinigameConfirmModule: Jalsato.Ville.Module
     public void SetRecommendTeam(long selectedMinigameFriendId)
     {
         int animalCount = UserAnimalModel.Count;
-        int framesize = MinigameConstants.MINIGAME_MEMBER_COUNT_MAX;
-        if (animalCount < MinigameConstants.MINIGAME_MEMBER_COUNT_MAX)
+        int framesize = Minigame.MINIGAME_USER_ANIMAL_TOTAL;
+        if (animalCount < Minigame.MINIGAME_USER_ANIMAL_TOTAL)
         {
             framesize = animalCount;
         }
@@ -194,7 +194,7 @@ public class PresentationWindowMenuMinigameConfirmModule: Jalsato.Ville.Module
         // 上から5匹を取り出す
         List<long> ids = animals.Select(i => i.Id).Take(framesize).ToList();
 
-        if (ids.Count >= MinigameConstants.MINIGAME_MEMBER_COUNT_MAX)
+        if (ids.Count >= Minigame.MINIGAME_USER_ANIMAL_TOTAL)
         {
             UserDeckModel deck = UserDeckModel.Get();
             deck.Slot1 = ids[0];

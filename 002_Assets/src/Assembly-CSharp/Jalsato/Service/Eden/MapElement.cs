@@ -14,7 +14,6 @@ namespace Jalsato.Service.Eden
 	    {
 	        DEFAULT = 0,
 	        FLIPPED = 1,
-	        NORMAL = DEFAULT,
 	        EAST_WEST = FLIPPED
 	    }
 

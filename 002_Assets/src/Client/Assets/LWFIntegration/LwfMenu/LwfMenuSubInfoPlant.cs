@@ -58,7 +58,7 @@ public class LwfMenuSubInfoPlant : LwfIntegration
 		ModelNotifier notifier = (ModelNotifier)pObj;
 		if( notifier.ModelType == typeof(PresentationActiveMapElementModel) ){
 			PresentationActiveMapElementModel model = PresentationActiveMapElementModel.Get(true);
-			if( model.Type == (int) MstType.MAP_ELEMENT_PLANT && model.InstanceId != mInstanceId ){
+			if( model.Type == (int) MasterObjectTypeModel.ObjectType.PLANT && model.InstanceId != mInstanceId ){
 				mInstanceId = model.InstanceId;
 				setupDefaultInfo(false);
 			}

@@ -493,7 +493,7 @@ namespace Eden {
 			}
 
 			//チュートリアルの時は通知しない。
-			if (Tutorial.TutorialEngine.GetInstance().IsBusy) {
+			if (TutorialEngine.GetInstance().IsBusy) {
 				TutorialEngine.GetInstance().Event( TutorialEvent.UserLoad_Completed );
 			} else {
 				userModel.Notify();

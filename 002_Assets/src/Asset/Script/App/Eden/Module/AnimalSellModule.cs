@@ -12,7 +12,7 @@ namespace Jalsato.Service.Eden {
 
 		public void Sell() {
 			PresentationActiveMapElementModel active = PresentationActiveMapElementModel.Get(false);
-			if (active != null && active.Type != MapElementType.Animal) {
+			if (active != null && active.Type != (int)MasterObjectTypeModel.ObjectType.ANIMAL) {
 				throw new EdenException("[{0}] wrong object type. active.Type = {1}", "AnimalSellModule", active.Type.ToString());
 			}
 			long instanceId = active.InstanceId;

@@ -212,7 +212,7 @@ namespace Jalsato.Service.Eden
 			PlantConfirmModule pc = new PlantConfirmModule();
 			foreach (PresentationPlantModel ppm in PresentationPlantModel.Find()) {
 				//今咲いてる最中の花はスルーする
-				if (ppm.Growth != (int)PresentationPlantModule.Status.BLOSSOM)
+				if (ppm.Growth != (int)PlantConfirmModule.PLANT_STATUS.MAX)
 				{
 					//開花可能？
 					bool can_blossom = pc.IsBlossomTime(ppm.Id);
@@ -220,7 +220,7 @@ namespace Jalsato.Service.Eden
 						retVal = true;
 						break;
 					}
-					else if (ppm.Growth == (int)PresentationPlantModule.Status.BUD)
+					else if (ppm.Growth == (int)PlantConfirmModule.PLANT_STATUS.GROWING)
 					{
 						int statusNum = (int)pc.GetPlantStatus(ppm.Id);
 						//花を咲く可能な時間経過したのにまだ咲いてないってことは植え替えで伸びたので    成長処理を呼ぶ

@@ -97,7 +97,7 @@ namespace Jalsato.Service.Eden
 			    PresentationActiveMapElementModel activeModel = null;
 			    if (PresentationActiveMapElementModel.TableExists) {
 				    activeModel = PresentationActiveMapElementModel.Get (true);
-				    if (activeModel.Type != (int)ActiveMapElementModule.SelectTarget.Decoration || activeModel.InstanceId > 0)
+				    if (activeModel.Type != (int)MasterObjectTypeModel.ObjectType.DECORATION || activeModel.InstanceId > 0)
 					    activeModel = null;
 			    }
 

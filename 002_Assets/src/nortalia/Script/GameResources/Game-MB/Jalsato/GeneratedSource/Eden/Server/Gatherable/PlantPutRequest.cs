@@ -102,7 +102,7 @@ namespace Jalsato.Service.Eden
 				PresentationActiveMapElementModel activeModel = null;
 				if (PresentationActiveMapElementModel.TableExists) {
 					activeModel = PresentationActiveMapElementModel.Get (true);
-					if (activeModel.Type != (int)ActiveMapElementModule.SelectTarget.Plant || activeModel.InstanceId > 0)
+					if (activeModel.Type != (int)MasterObjectTypeModel.ObjectType.PLANT || activeModel.InstanceId > 0)
 						activeModel = null;
 				}
 
