@@ -14,7 +14,7 @@ namespace Jalsato.Service.Eden
 	    {
 	        DEFAULT = 0,
 	        FLIPPED = 1,
-	        EAST_WEST = FLIPPED
+	        NORMAL = DEFAULT, EAST_WEST = FLIPPED
 	    }
 
 	    protected GameObject mRoot;
