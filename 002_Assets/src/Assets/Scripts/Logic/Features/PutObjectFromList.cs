@@ -813,7 +813,7 @@ namespace Jalsato.Service.Eden
 				return;
 			}
 			
-			new GemReducePlantgrowthModule().Request(fertilizeInstanceId, GemLogger.RouteCode.REDUCE_PLANT_GROWTH_AT_PLANT_MAX, resData => {
+			new GemReducePlantgrowthModule().Request(fertilizeInstanceId, (int)GemLogger.RouteCode.REDUCE_PLANT_GROWTH_AT_PLANT_MAX, resData => {
 				
 				/* 肥料エフェクト発動前に通信を行いエフェクト発動中の操作を禁止する */
 				resPlantgrowth = resData;
