@@ -19,9 +19,9 @@ namespace Jalsato.Service.Eden
 
 	    public enum Color
 	    {
-	        WHITE, GREEN, RED, BLUE
+	        WHITE, GREEN, RED, BLUE = GREEN
 	    }
-	    private readonly string[] colorLabel = new String[] {"WHITE", "GREEN", "RED", "BLUE"};
+	    private readonly string[] colorLabel = new String[] {"WHITE", "GREEN", "RED"};
 
 	    public MapCursor(long pInstanceId, GameObject pParentObject = null) : base(pInstanceId, pParentObject) {
 
