@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Jalsato.Service.Eden.MiniGame.Harvest
 {
 	/// <summary>
-	/// みのり神ゲームのカメラ（ミニゲームの間だけ有効にする）
+	/// みのり神ゲームのカメラ（シーンに置いておくと、ミニゲームの間だけ有効になる）
 	/// </summary>
 	public class HarvestCamera : MonoBehaviour
 	{
@@ -19,9 +19,11 @@ namespace Jalsato.Service.Eden.MiniGame.Harvest
 			}
 		}
 
+		// ミニゲームが始まるまで(HarvestMain が有効にするまで)は映さない
 		void Awake()
 		{
 			sInstance = this;
+			gameObject.SetActive(false);
 		}
 
 		void OnDestroy()
