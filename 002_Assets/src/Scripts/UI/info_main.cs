@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Jalsato.Ville;
-using Jalsato.Mail;
 using Jalsato.Service.Eden;
 using Coroutine = System.Collections.IEnumerator;
 

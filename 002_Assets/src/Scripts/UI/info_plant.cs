@@ -1,6 +1,5 @@
 using System;
 using Jalsato.Ville;
-using Jalsato.Mail;
 using Jalsato.Service.Eden;
 
 //

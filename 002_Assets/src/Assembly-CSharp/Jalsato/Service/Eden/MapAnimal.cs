@@ -25,9 +25,9 @@ namespace Jalsato.Service.Eden
 	        SetActive(model.Active);
 	        if (mRoot != null)
 	        {
-	            this.applyState(model.State);
-	            this.applyDirection(model.Direction);
-	            this.applyTransform(model.Position, model.Direction, model.Width, model.Height, model.IsDragging);
+	            this.applyState((PresentationAnimalModel.AnimationState)model.State);
+	            this.applyDirection((DirectionType)model.Direction);
+	            this.applyTransform(model.Position, (DirectionType)model.Direction, model.Width, model.Height, model.IsDragging);
 	            if (mResourceIdentifier != model.ResourceIdentifier)
 	            {
 	                this.applyAssetChange();

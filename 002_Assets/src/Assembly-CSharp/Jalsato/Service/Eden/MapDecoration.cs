@@ -23,8 +23,8 @@ namespace Jalsato.Service.Eden
 	        SetActive(model.Active);
 	        if (mRoot != null)
 	        {
-	            this.applyDirection(model.Direction);
-	            this.applyTransform(model.Position, model.Direction, model.Width, model.Height, model.IsDragging);
+	            this.applyDirection((DirectionType)model.Direction);
+	            this.applyTransform(model.Position, (DirectionType)model.Direction, model.Width, model.Height, model.IsDragging);
 	            if (mResourceIdentifier != model.MasterId.ToString())
 	            {
 	                this.applyAssetChange();

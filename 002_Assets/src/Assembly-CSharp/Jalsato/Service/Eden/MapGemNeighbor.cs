@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Jalsato.Ville;
-using Jalsato.Ville.Eden;
 
 namespace Jalsato.Service.Eden
 {

@@ -1,5 +1,4 @@
 using System;
-using LwfObject;
 using Jalsato.Ville;
 
 namespace Jalsato.Service.Eden
