@@ -2,7 +2,7 @@ namespace Jalsato.Service.Eden
 {
     public class UIEdenImageData
     {
-		public UIEdenImageData(string itemName, int itemType)
+		public UIEdenImageData(string itemName, int itemType = 0)
         {
 			this.ItemName = itemName;
 			this.ItemType = itemType;
