@@ -138,6 +138,11 @@ namespace LWF
 				tList = mMovieEventHandlers[instanceName] = new List<MovieEventHandlers>();
 			}
 			tList.Add(new MovieEventHandlers { load = load, postLoad = postLoad, unload = unload, enterFrame = enterFrame, update = update, render = render });
+			if (load != null || postLoad != null)
+			{
+				// the art would hold the movie the game waits for: a lookup makes it, which loads it
+				Movie tMovie = this[instanceName];
+			}
 		}
 
 		public void SetEventHandler(string eventName, Action<Movie, Button> eventHandler)
