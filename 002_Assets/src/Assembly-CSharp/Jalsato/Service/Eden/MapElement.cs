@@ -14,8 +14,7 @@ namespace Jalsato.Service.Eden
 	    {
 	        DEFAULT = 0,
 	        FLIPPED = 1,
-	        NORMAL = DEFAULT,
-	        EAST_WEST = FLIPPED
+	        NORMAL = DEFAULT, EAST_WEST = FLIPPED
 	    }
 
 	    protected GameObject mRoot;
