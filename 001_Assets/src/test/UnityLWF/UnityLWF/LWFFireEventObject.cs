@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Jalsato.Ville;
 using LWF;
 using UnityEngine;
 
@@ -86,6 +87,16 @@ public class LWFFireEventObject : LWFCachedObject
 		}
 		UpdateLWF(Time.deltaTime, tX, tY, tTouching && !mTouching, !tTouching && mTouching);
 		mTouching = tTouching;
+	}
+
+	public void SetMovieDelegate(string pMovieName, Action<Movie> pDelegate)
+	{
+		LwfMovieUtility.SetMovieDelegate(this, pMovieName, pDelegate);
+	}
+
+	public void SetDigitNumObject(string pParentName, int pNum, DigitNum.BlankDigitType pBlankDigit = DigitNum.BlankDigitType.Blank, int pMaxNumberOfDigits = 10, DigitNum.AlignType pAlign = DigitNum.AlignType.RIGHT)
+	{
+		LwfMovieUtility.SetDigitNumObject(this, pParentName, pNum, pBlankDigit, pMaxNumberOfDigits, pAlign);
 	}
 
 	public LWF.Format.ProgramObject GetProgramObjectData(string pProgramObjectName)

@@ -79,7 +79,7 @@ namespace Jalsato.Service.Eden
 				
 				if (error == string.Empty) {
 					
-					string message = MasterTextModel.GetErrorMessage (EdenErrorConstants.ERROR_MESSAGE_SDK_BILLING_10001);
+					string message = MasterTextModel.GetErrorMessage (EdenErrorCodes.ERROR_GENERIC_ERROR);
 					ViewEngine.GetInstance ().ShowPopup (LwfPopupWindow.WindowType.S,
 						LwfPopupWindow.BackgroundType.NORMAL,
 						LwfPopupWindow.Label.SHOW_OK,
@@ -181,7 +181,7 @@ namespace Jalsato.Service.Eden
 				
 				if (error == string.Empty) {
 					
-					string message = MasterTextModel.GetErrorMessage (EdenErrorConstants.ERROR_MESSAGE_SDK_BILLING_10001);
+					string message = MasterTextModel.GetErrorMessage (EdenErrorCodes.ERROR_GENERIC_ERROR);
 					ViewEngine.GetInstance ().ShowPopup (LwfPopupWindow.WindowType.S,
 						LwfPopupWindow.BackgroundType.NORMAL,
 						LwfPopupWindow.Label.SHOW_OK,

@@ -173,7 +173,7 @@ namespace Jalsato.Service.Eden.Tutorial
 		protected void putSeed(int x, int y, int shopId = 0)
 		{
 			var seedId = MasterShopModel.Get(PlantShopModel.Get(shopId, true).ShopMasterId).MasterId;
-			new FloatingObjectModule().Start(MasterObjectTypeModel.ObjectType.PLANT, seedId, new GridPosition(x, y));
+			new FloatingObjectModule().Start(MasterObjectTypeModel.ObjectType.PLANT, seedId, new GridPosition(x, y), 0, 0);
 		}
 		
 		// use TutorialEvent.MapInteraction_Drag/Move/Activate

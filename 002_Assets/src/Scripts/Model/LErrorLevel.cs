@@ -1,0 +1,7 @@
+namespace Jalsato.Ville
+{
+    // エラーレベル（ErrorInfo.Level）
+    public enum LErrorLevel
+    {
+    }
+}
