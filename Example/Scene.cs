@@ -1,0 +1,50 @@
+// The game's scene (level 0), built as Unity builds it when the app starts and when the game loads the level again.
+using Jalsato.Service.Eden;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The scene's objects: the main camera (CameraTransition, MapCamera, the BGM and SE audio sources SoundEngine looks up),
+    /// the LWF camera, the debug overlay and AnimalMain, which starts the game. AnimalMain.ServerURL is the setting <see cref="ServerURL"/>.
+    /// </summary>
+    public static class Scene
+    {
+        public const int SE_SOURCE_COUNT = 4;
+
+        /// <summary>The game server's API root AnimalMain starts from.</summary>
+        public static string ServerURL;
+
+        /// <summary>Builds the scene of the level (the game has one) and makes it the one the game's LoadLevel builds again.</summary>
+        public static void Load(int pLevel)
+        {
+            PlayerLoop.LoadScene = Load;
+
+            var tMainCamera = new GameObject("Main Camera");
+            tMainCamera.AddComponent<Camera>();
+            tMainCamera.AddComponent<CameraTransition>();
+            tMainCamera.AddComponent<MapCamera>();
+            addAudioSource(tMainCamera, "BGM");
+            for (int i = 1; i <= SE_SOURCE_COUNT; i++)
+            {
+                addAudioSource(tMainCamera, "SE" + i);
+            }
+
+            var tLwfCamera = new GameObject("LWFCamera");
+            tLwfCamera.AddComponent<Camera>();
+            tLwfCamera.AddComponent<LWFCamera>();
+
+            new GameObject("DebugInfo").AddComponent<DebugInfo>();
+
+            var tMain = new GameObject("AnimalMain").AddComponent<AnimalMain>();
+            tMain.ServerURL = ServerURL;
+        }
+
+        private static void addAudioSource(GameObject pParent, string pName)
+        {
+            var tObject = new GameObject(pName);
+            tObject.transform.parent = pParent.transform;
+            tObject.AddComponent<AudioSource>();
+        }
+    }
+}
