@@ -1,5 +1,7 @@
-// Tests of the scene's own MonoBehaviours (Splash, DebugInfo, LWFCamera) in the player loop.
+// Tests of the scene's own MonoBehaviours (Splash, CameraTransition, DebugInfo, LWFCamera) in the player loop.
 using System;
+using Jalsato.Service.Eden;
+using Jalsato.Ville;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,38 @@ namespace Tests
             // it stays until the game takes it away
             PlayerLoop.Run(30);
             Assert.Same(tSplash, GameObject.Find("Splash"));
+        }
+
+        [Fact]
+        public void CameraTransitionEasesTheMainCameraToTheModelAndSavesWhereItLooks()
+        {
+            PlayerLoop.Reset();
+            AnimalDatabaseConnector.DestroyAll();
+            CommonPresentationmodelInitializer.Initialize(AnimalDatabaseConnector.GetInstance("Dictionary"));
+
+            // the main camera as the scene holds it; main.cs makes the camera model
+            var tObject = new GameObject("Main Camera");
+            Camera tCamera = tObject.AddComponent<Camera>();
+            tObject.AddComponent<CameraTransition>();
+            tObject.AddComponent<MapCamera>();
+            PlayerLoop.Frame();
+            MapCamera.Instance.InitCameraModel();
+
+            // an island move: from far above the old place to near above the new one
+            new PresentationCameraModule().SetPositionImmediately(0f, 0f, 0f, PresentationCameraModule.ISLAND_MOVE_ZOOM_FAR);
+            new PresentationCameraModule().Change(2f, 1f, PresentationCameraModule.ISLAND_MOVE_ZOOM_NEAR);
+            PresentationCameraModel tModel = PresentationCameraModel.Get(false);
+
+            PlayerLoop.Frame();
+            Assert.True(tModel.InTransition);
+            Assert.InRange(tObject.transform.localPosition.x, 0.01f, 1.99f);
+            Assert.InRange(tCamera.orthographicSize, PresentationCameraModule.ISLAND_MOVE_ZOOM_NEAR + 0.1f, PresentationCameraModule.ISLAND_MOVE_ZOOM_FAR - 0.01f);
+
+            Assert.True(PlayerLoop.RunUntil(() => !tModel.InTransition, 300));
+            Assert.Equal(new Vector3(2f, 1f, 0f), tObject.transform.localPosition);
+            Assert.Equal(PresentationCameraModule.ISLAND_MOVE_ZOOM_NEAR, tCamera.orthographicSize);
+            Assert.Equal(2f, tModel.LookAtX, 3);
+            Assert.Equal(1f, tModel.LookAtZ, 3);
         }
 
         [Fact]
