@@ -99,7 +99,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DebugInfoTogglesOnAFiveFingerTouch()
+        public void DebugInfoTogglesOnAFiveFingerTouchOrARightClick()
         {
             PlayerLoop.Reset();
             DebugInfo tInfo = new GameObject("DebugInfo").AddComponent<DebugInfo>();
@@ -123,6 +123,18 @@ namespace Tests
             Assert.True(tInfo.Show);
             PlayerLoop.QueueInput(tFingers(5), Vector3.zero, false);
             PlayerLoop.Frame();
+            Assert.False(tInfo.Show);
+
+            // a right click turns it on, the next one off; a left click does nothing
+            PlayerLoop.QueueInput(null, Vector3.zero, false);
+            PlayerLoop.QueueInput(null, Vector3.zero, true, 1);
+            PlayerLoop.Run(2);
+            Assert.True(tInfo.Show);
+            PlayerLoop.QueueInput(null, Vector3.zero, false);
+            PlayerLoop.QueueInput(null, Vector3.zero, true, 0);
+            PlayerLoop.QueueInput(null, Vector3.zero, false);
+            PlayerLoop.QueueInput(null, Vector3.zero, true, 1);
+            PlayerLoop.Run(4);
             Assert.False(tInfo.Show);
         }
     }

@@ -37,6 +37,7 @@ namespace UnityEngine
             public Touch[] touches = new Touch[0];
             public Vector3 mouse;
             public bool button;
+            public int buttonIndex;
             public readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         }
 
@@ -44,9 +45,9 @@ namespace UnityEngine
         static State sCurrent = new State();
         static State sPrevious = new State();
 
-        internal static void Queue(Touch[] pTouches, Vector3 pMouse, bool pButton, KeyCode[] pKeys)
+        internal static void Queue(Touch[] pTouches, Vector3 pMouse, bool pButton, int pButtonIndex, KeyCode[] pKeys)
         {
-            State tState = new State { touches = pTouches ?? new Touch[0], mouse = pMouse, button = pButton };
+            State tState = new State { touches = pTouches ?? new Touch[0], mouse = pMouse, button = pButton, buttonIndex = pButtonIndex };
             if (pKeys != null) tState.keys.UnionWith(pKeys);
             sQueue.Enqueue(tState);
         }
@@ -72,9 +73,9 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get { return sCurrent.mouse; } }
 
-        public static bool GetMouseButton(int button) { return button == 0 && sCurrent.button; }
+        public static bool GetMouseButton(int button) { return button == sCurrent.buttonIndex && sCurrent.button; }
 
-        public static bool GetMouseButtonDown(int button) { return button == 0 && sCurrent.button && !sPrevious.button; }
+        public static bool GetMouseButtonDown(int button) { return GetMouseButton(button) && !(sPrevious.button && sPrevious.buttonIndex == button); }
 
         public static bool GetKey(KeyCode key) { return sCurrent.keys.Contains(key); }
 

@@ -172,7 +172,13 @@ namespace UnityEngine
         /// <summary>Queues one frame of input: touches, the mouse position and left button, and the keys held.</summary>
         public static void QueueInput(Touch[] touches, Vector3 mousePosition, bool mouseButton, params KeyCode[] keys)
         {
-            Input.Queue(touches, mousePosition, mouseButton, keys);
+            Input.Queue(touches, mousePosition, mouseButton, 0, keys);
+        }
+
+        /// <summary>Queues one frame of input with the given mouse button (0 left, 1 right) held.</summary>
+        public static void QueueInput(Touch[] touches, Vector3 mousePosition, bool mouseButton, int button, params KeyCode[] keys)
+        {
+            Input.Queue(touches, mousePosition, mouseButton, button, keys);
         }
 
         public static Touch MakeTouch(TouchPhase phase, Vector2 position, Vector2 deltaPosition)
