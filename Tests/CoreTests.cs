@@ -71,5 +71,51 @@ namespace Tests
             File.WriteAllText(Path.Combine(tMasters, "Plant.txt"), "[]");
             Assert.True(VersionModule.HasMaster("master_plant", "3", "Plant"));
         }
+    
+
+        [Fact]
+        public void CommunicationEngineGathersTwoPlantPutsIntoOneRequestThatExpectsBothPurchases()
+        {
+            PlayerLoop.Reset();
+            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
+            var tConnector = AnimalDatabaseConnector.GetInstance("Dictionary");
+            ModelInitializer.Initialize(tConnector);
+            MastermodelInitializer.Initialize(tConnector);
+            var tPresentation = AnimalDatabaseConnector.GetInstance("Dictionary");
+            CommonPresentationmodelInitializer.Initialize(tPresentation);
+            PresentationmodelInitializer.Initialize(tPresentation);
+            // the shop and plant masters as api_master_load stores them
+            string tMasters = Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data/master");
+            new MasterDataModule().Save("Shop", File.ReadAllBytes(Path.Combine(tMasters, "Shop.json")));
+            new MasterDataModule().Save("Plant", File.ReadAllBytes(Path.Combine(tMasters, "Plant.json")));
+            ShopMasterLoader.Instance.Load();
+            PlantMasterLoader.Instance.Load();
+            var tStatus = UserStatusModel.Get(true);
+            tStatus.Point = 500;
+            tStatus.Save(false);
+
+            // two purchases of the same plant (10 LP each) in a row: one queued request expecting both
+            var tEngine = CommunicationEngine.GetInstance();
+            try
+            {
+                var tFirst = new PlantPutRequest(1, 1, 1, 3, 4, null);
+                var tSecond = new PlantPutRequest(1, 1, 1, 5, 4, null);
+                tEngine.AddRequest(tFirst, false);
+                tEngine.AddRequest(tSecond, false);
+                Assert.Equal(480, UserStatusModel.Get(true).Point);
+                Assert.Equal(480, tFirst.Expected);
+                Assert.True(tEngine.IsBusy());
+
+                // LP the server adds meanwhile goes to the queued request only (the second is part of it)
+                tEngine.AddPoint(7);
+                Assert.Equal(487, tFirst.Expected);
+                Assert.Equal(480, tSecond.Expected);
+            }
+            finally
+            {
+                CommunicationEngine.DestroyInstance();
+            }
+            Assert.False(CommunicationEngine.GetInstance().IsBusy());
+        }
     }
 }
