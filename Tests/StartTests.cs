@@ -2,6 +2,7 @@
 // tapping the title's start button as an LWF button press does.
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
@@ -35,6 +36,7 @@ namespace Tests
             if (AnimalMain.Instance != null)
             {
                 AnimalMain.Instance.IsMaintenance = false;
+                typeof(Main).GetField("applicationNeedUpdate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
                 AnimalMain.Instance.Restart();
                 runUntil(() => AnimalMain.Instance == null);
             }
@@ -94,6 +96,24 @@ namespace Tests
             Assert.Equal(LwfPopupWindow.Label.SHOW_STOP.ToString(), LwfPopupWindow.mData.Label);
             Assert.Single(mServer.RequestsOf("api_server_load"));
             Assert.Empty(mServer.RequestsOf("login"));
+        }
+
+        [Fact]
+        public void ForcedUpdateAnswerBringsUpTheNewAppPopupThatOpensTheStore()
+        {
+            mServer.SetError(null, GameServer.CODE_REQUIRE_VERSION);
+            pressGameStart();
+
+            // as maintenance: a restart, then after the next tap the new-app popup, whose OK opens the store page
+            Assert.True(runUntil(() => mServer.RequestsOf("api_server_load").Count > 0));
+            pressGameStart();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Equal(LwfPopupWindow.Label.SHOW_OK_STOP.ToString(), LwfPopupWindow.mData.Label);
+            Assert.Empty(mServer.RequestsOf("login"));
+            LwfIntegration tPopup = ViewEngine.GetInstance().FindPreparedView("Popup.Window");
+            tPopup.FireEvent("OkPress", null);
+            tPopup.FireEvent("Done", null);
+            Assert.Equal(new[] { mServer.AppUpdateUrl }, PlayerLoop.OpenedUrls);
         }
     }
 }
