@@ -115,5 +115,19 @@ namespace Tests
             tPopup.FireEvent("Done", null);
             Assert.Equal(new[] { mServer.AppUpdateUrl }, PlayerLoop.OpenedUrls);
         }
+
+        [Fact]
+        public void TheTitlesInquiryButtonOpensTheSupportMailAndNeitherItNorTakeOverLogsIn()
+        {
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Download") && PresentationCommonDownloadModel.Get().Login));
+            LwfIntegration tTitle = ViewEngine.GetInstance().FindPreparedView("Common.Download");
+            tTitle.FireEvent("TakeoverPress", null);
+            tTitle.FireEvent("InquiryPress", null);
+            runUntil(() => mServer.RequestsOf("api_server_load").Count > 0 || PlayerLoop.OpenedUrls.Count > 0);
+            Assert.Equal(new[] { EdenConstants.INQUIRY_URL }, PlayerLoop.OpenedUrls);
+
+            pressGameStart();
+            Assert.True(runUntil(() => mServer.RequestsOf("login").Count > 0));
+        }
     }
 }
