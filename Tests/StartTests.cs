@@ -117,6 +117,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ResumeChecksWithTheServerAndAResumeAfterTooLongIdleRestarts()
+        {
+            pressGameStart();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Menu.Main.Top")));
+
+            PlayerLoop.Pause(true);
+            PlayerLoop.Pause(false);
+            Assert.True(runUntil(() => mServer.RequestsOf("api_check").Exists(r => r["skip_plant_growth"] == "1")));
+
+            // idle longer than the reboot interval: the resume restarts the game from its scene to the title
+            AnimalMain tMain = AnimalMain.Instance;
+            tMain.RebootInterval = 0;
+            PlayerLoop.Pause(true);
+            PlayerLoop.Pause(false);
+            Assert.True(runUntil(() => AnimalMain.Instance != null && AnimalMain.Instance != tMain));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Download")));
+        }
+
+        [Fact]
         public void TheTitlesInquiryButtonOpensTheSupportMailAndNeitherItNorTakeOverLogsIn()
         {
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Download") && PresentationCommonDownloadModel.Get().Login));
