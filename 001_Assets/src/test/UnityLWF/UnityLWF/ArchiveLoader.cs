@@ -24,6 +24,12 @@ public class ArchiveLoader
 		string tRoot = Application.persistentDataPath;
 		if (!string.IsNullOrEmpty(language))
 		{
+			// the game's downloaded assets (AssetDownloadEngine's destination)
+			string tDownloaded = Path.Combine(Path.Combine(Path.Combine(tRoot, "assets"), language), pPath);
+			if (File.Exists(tDownloaded) || File.Exists(tDownloaded + ".arc"))
+			{
+				return tDownloaded;
+			}
 			string tLocalized = Path.Combine(Path.Combine(tRoot, language), pPath);
 			if (File.Exists(tLocalized) || File.Exists(tLocalized + ".arc"))
 			{
