@@ -21,9 +21,11 @@ namespace Example
             PlayerLoop.LoadScene = Load;
 
             var tMainCamera = new GameObject("Main Camera");
-            tMainCamera.AddComponent<Camera>();
+            // the map camera sits at z 0 looking along +z: its near plane is behind it, so map taps start in front of the map
+            tMainCamera.AddComponent<Camera>().nearClipPlane = -1000f;
             tMainCamera.AddComponent<CameraTransition>();
             tMainCamera.AddComponent<MapCamera>();
+            tMainCamera.AddComponent<Interaction>();
             addAudioSource(tMainCamera, "BGM");
             for (int i = 1; i <= SE_SOURCE_COUNT; i++)
             {

@@ -26,8 +26,6 @@ namespace Tests
             PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "tutorial-tests-" + Guid.NewGuid().ToString("N"));
             Example.Scene.ServerURL = mServer.BaseUrl;
             Example.Scene.Load(0);
-            // the map's touch control, on the main camera as in the game's scene
-            GameObject.Find("Main Camera").AddComponent<Interaction>();
         }
 
         public void Dispose()

@@ -11,8 +11,8 @@ namespace UnityEngine
     /// active object named "Main Camera" (the name Unity gives the main camera of a new scene).</summary>
     public sealed class Camera : Behaviour
     {
-        const float NearClipPlane = 0.3f;
         float mOrthographicSize = 5f;
+        float mNearClipPlane = 0.3f;
         Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
         public static Camera main
@@ -30,6 +30,8 @@ namespace UnityEngine
         }
 
         public float orthographicSize { get { return mOrthographicSize; } set { mOrthographicSize = value; } }
+        /// <summary>Set by the scene (the map camera sits at z 0 and looks along +z, so its near plane is behind it).</summary>
+        public float nearClipPlane { get { return mNearClipPlane; } set { mNearClipPlane = value; } }
         public Rect rect { get { return mRect; } }
         public int pixelWidth { get { return (int)(Screen.width * mRect.width); } }
         public int pixelHeight { get { return (int)(Screen.height * mRect.height); } }
@@ -57,7 +59,7 @@ namespace UnityEngine
         /// <summary>From the screen point on the near plane along the camera's forward axis.</summary>
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 tViewport = new Vector3((position.x - mRect.x * Screen.width) / pixelWidth, (position.y - mRect.y * Screen.height) / pixelHeight, NearClipPlane);
+            Vector3 tViewport = new Vector3((position.x - mRect.x * Screen.width) / pixelWidth, (position.y - mRect.y * Screen.height) / pixelHeight, mNearClipPlane);
             return new Ray(ViewportToWorldPoint(tViewport), Quaternion.Rotate(transform.rotation, new Vector3(0f, 0f, 1f)));
         }
 
