@@ -229,4 +229,13 @@ public class SdkTests : IDisposable
         PlayerLoop.Run(1);
         Assert.True(PlayerLoop.QuitRequested);
     }
+
+    [Fact]
+    public void PartytrackLaunch_StartsThePluginInThePlayerLoop()
+    {
+        new GameObject("launch").AddComponent<launch>();
+        PlayerLoop.Run(1);
+        Assert.Equal(1, Partytrack.AppId);
+        Assert.Equal("sample", Partytrack.AppKey);
+    }
 }
