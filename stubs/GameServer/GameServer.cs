@@ -49,6 +49,7 @@ namespace EdenServer
             Config = JObject.Parse(File.ReadAllText(Path.Combine(DataDirectory, "config.json")));
             addStartActions();
             addGardenActions();
+            addShopsActions();
         }
 
         public string DataDirectory { get; private set; }
