@@ -50,6 +50,7 @@ namespace EdenServer
             addStartActions();
             addGardenActions();
             addShopsActions();
+            addTutorialActions();
         }
 
         public string DataDirectory { get; private set; }
