@@ -61,7 +61,10 @@ namespace Tests
             installArchive("Eden/Lwf/Popup/Window/PopupWindow");
             installArchive("Eden/Lwf/Popupshop/Lp/PopupshopLp");
             installArchive("Eden/Lwf/Common/Loading/CommonLoading");
+            installArchive("Eden/Lwf/Popupshop/Gem/PopupshopGem");
+            new GameObject("Main Camera").AddComponent<Interaction>();
 
+            CommunicationModule.ClearSessionId();
             new CommunicationModule().ApplicationLogin(null);
             Assert.True(run(CommunicationModule.HasSessionId));
         }
@@ -164,6 +167,43 @@ namespace Tests
             Assert.Equal(500, mServer.Player.State.Value<int>("local_point"));
             Assert.Equal(MasterTextModel.GetErrorMessage(30202), LwfPopupWindow.mData.Message);
             Assert.Equal(LwfPopupWindow.BackgroundType.MAGICBERRY.ToString(), LwfPopupWindow.mData.BackgroundType);
+        }
+
+        // job 30: Info.Main:BuyMagicberryPress opens PopupShopGem; a magicberry pack bought through the payment SDK, which pays nothing
+        [Fact]
+        public void BuyingMagicberriesThatAreNotPaidEndsAsCancelled()
+        {
+            var tShop = new PopupShopGem(false);
+            mJob = tShop.Update;
+            view("Popupshop.Gem").FireEvent("HitEvent", 0);
+            press("OkPress");
+            Assert.True(run(() => mServer.RequestsOf("api_coin_balance").Count == 2));
+            Assert.True(run(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+
+            Assert.Equal(MasterTextModel.GetMessage("PopupWindow_Purchase_Cancel"), LwfPopupWindow.mData.Message);
+            Assert.Equal(10, UserStatusModel.Get(true).Gem);
+            Assert.Equal(10, mServer.Player.State.Value<int>("gem"));
+            Assert.False(ErrorEngine.IsBusy);
+        }
+
+        // the ad offers' buttons open the ad SDKs' offer walls, which offer nothing here
+        [Fact]
+        public void TheAdOffersAddNothing()
+        {
+            var tShop = new PopupShopGem(false);
+            mJob = tShop.Update;
+            LwfIntegration tList = view("Popupshop.Gem");
+            int tRequests = mServer.Requests.Count;
+            tList.FireEvent("Reward1Press", null);
+            tList.FireEvent("Reward2Press", null);
+            for (int i = 0; i < 30; i++)
+            {
+                PlayerLoop.Frame();
+                tShop.Update();
+            }
+            Assert.Equal(tRequests, mServer.Requests.Count);
+            Assert.Equal(10, UserStatusModel.Get(true).Gem);
+            Assert.False(ErrorEngine.IsBusy);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the game's server: the shops' actions (magicberries exchanged for coins).
+// Stands in for the game's server: the shops' actions (the wallet's balance, magicberries exchanged for coins).
 using Newtonsoft.Json.Linq;
 
 namespace EdenServer
@@ -10,7 +10,14 @@ namespace EdenServer
 
         private void addShopsActions()
         {
+            AddAction("api_coin_balance", coinBalance);
             AddAction("api_gem_purchase_lp", purchaseLp);
+        }
+
+        /// <summary>The player's coins in the platform's wallet (none unless the state holds "coin") and magicberries.</summary>
+        private JToken coinBalance(ServerRequest pRequest)
+        {
+            return new JObject { { "balance", Player.State.Value<int?>("coin") ?? 0 }, { "gem", Player.State.Value<int>("gem") } };
         }
 
         /// <summary>The coin pack master_id (a Shop row of category LP): its price in magicberries taken, its quantity of coins added.</summary>

@@ -1705,7 +1705,7 @@ namespace Jalsato.Service.Eden
 		#region "CoinBalanceGet"
         public void CoinBalanceGet(Action<Response> onResponse, List<int> errors = null)
         {
-            SendRequest("api_coin_balance", null, onResponse, null, false, "GET", errors, false, true);
+            SendRequest("api_coin_balance", null, onResponse, null, false, "GET", errors, false, false);
         }
 		#endregion
 
