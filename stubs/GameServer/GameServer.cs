@@ -50,6 +50,8 @@ namespace EdenServer
             addStartActions();
             addGardenActions();
             addAnimalActions();
+            addShopsActions();
+            addTutorialActions();
         }
 
         public string DataDirectory { get; private set; }
