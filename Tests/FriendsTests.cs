@@ -22,8 +22,6 @@ namespace Tests
             PlayerLoop.Reset();
             PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "friends-tests-" + Guid.NewGuid().ToString("N"));
             mServer.Start(0);
-            // the game reads its replies without closing them, which holds Mono's two connections per host: the host allows more
-            System.Net.ServicePointManager.DefaultConnectionLimit = 100;
             var tLwfCamera = new GameObject("LWFCamera");
             tLwfCamera.AddComponent<Camera>();
             tLwfCamera.AddComponent<LWFCamera>();
@@ -63,6 +61,7 @@ namespace Tests
             ViewEngine.GetInstance().ClearView();
             CommunicationEngine.DestroyInstance();
             AnimalMain.Instance = null;
+            ArchiveLoader.SharedInstance().language = null;
             PlayerLoop.Reset();
             mServer.Stop();
         }
