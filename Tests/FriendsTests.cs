@@ -37,7 +37,7 @@ namespace Tests
             string tMasters = Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data/master");
             new MasterDataModule().Save("Animal", File.ReadAllBytes(Path.Combine(tMasters, "Animal.json")));
             AnimalMasterLoader.Instance.Load();
-            foreach (string tView in new[] { "Window.Menu.Friend", "Window.Menu.Friend.Follow", "Window.Menu.Friend.Follower", "Window.Menu.Friend.Recommended", "Popup.Window" })
+            foreach (string tView in new[] { "Window.Menu.Friend", "Window.Menu.Friend.Follow", "Window.Menu.Friend.Follower", "Window.Menu.Friend.Recommended", "Popup.Window", "Common.Loading" })
             {
                 installArchive("Eden/Lwf/" + tView.Replace(".", "/") + "/" + tView.Replace(".", string.Empty));
             }
@@ -129,6 +129,31 @@ namespace Tests
             ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend").FireEvent("BackPress", null);
             Assert.True(run(tFriend, () => tFriend.IsDone));
             Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void FollowerTabFollowsBackAndPagesThroughTheServer()
+        {
+            var tFriend = new Friend();
+            view(tFriend, "Window.Menu.Friend.Follow");
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend").FireEvent("FollowerTabPress", null);
+            LwfIntegration tFollower = view(tFriend, "Window.Menu.Friend.Follower");
+            Assert.Equal(new long[] { 2001, 2003 }, PresentationWindowMenuFriendFollowerListModel.Find().Select(m => m.UserId).OrderBy(i => i));
+
+            // Mio follows the player: following her back makes them mutual
+            int tRow = PresentationWindowMenuFriendFollowerListModel.Find().Single(m => m.UserId == 2003).Id;
+            tFollower.FireEvent("FollowEvent", tRow);
+            Assert.True(run(tFriend, () => FollowUserModel.Get(2003, false) != null));
+            Assert.Equal(1, FollowerUserModel.Get(2003, false).IsMutual);
+            Assert.Equal(1, FollowUserModel.Get(2003, false).IsMutual);
+
+            // the next page asks the server for the followers from the 21st; there is one page, so the view stays on it
+            tFollower.FireEvent("NextPagePress", null);
+            Assert.True(run(tFriend, () => mServer.RequestsOf("api_follow_load").Count == 2 && ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follower")));
+            ServerRequest tLoad = mServer.RequestsOf("api_follow_load")[1];
+            Assert.Equal("2", tLoad["list_type"]);
+            Assert.Equal("20", tLoad["offset"]);
+            Assert.Equal(1, PresentationWindowMenuFriendFollowerModel.Get(true).CurrentPage.DisplayNumber);
         }
 
         // the recommended tab of an opened window
