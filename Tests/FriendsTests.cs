@@ -156,6 +156,21 @@ namespace Tests
             Assert.Equal(1, PresentationWindowMenuFriendFollowerModel.Get(true).CurrentPage.DisplayNumber);
         }
 
+        [Fact]
+        public void InviteFromTheWindowClosesWithNoOneInvitedAndTheListGoesOn()
+        {
+            var tFriend = new Friend();
+            LwfIntegration tFollow = view(tFriend, "Window.Menu.Friend.Follow");
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend").FireEvent("InvitePress", null);
+            PlayerLoop.Run(1);
+
+            // the platform's dialog closed with no one: the follow tab answers again
+            int tRow = PresentationWindowMenuFriendFollowListModel.Find().Single(m => m.UserId == 2002).Id;
+            tFollow.FireEvent("FollowingEvent", tRow);
+            Assert.True(run(tFriend, () => !FollowUserModel.Get(2002, false).IsFollow));
+            Assert.Equal(new[] { "login", "api_follow_load", "api_follow_remove" }, mServer.Requests.Select(r => r.Action));
+        }
+
         // the recommended tab of an opened window
         private static LwfIntegration openRecommended(Friend pFriend)
         {
