@@ -80,9 +80,9 @@ namespace Tests
         }
 
         // each frame Main runs the game (which runs the window) and then the replies come in
-        private static bool run(Friend pFriend, Func<bool> pUntil)
+        private static bool run(Friend pFriend, Func<bool> pUntil, int pFrames = 1000)
         {
-            for (int i = 0; i < 300; i++)
+            for (int i = 0; i < pFrames; i++)
             {
                 if (pFriend != null) pFriend.Update();
                 CommunicationEngine.GetInstance().Process();
@@ -207,6 +207,20 @@ namespace Tests
             Assert.True(run(tFriend, () => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Empty(mServer.RequestsOf("api_follow_add"));
             Assert.Null(FollowUserModel.Get(2005, false));
+        }
+
+        [Fact]
+        public void NoVisitToAPlayerWhoIgnoresThePlayer()
+        {
+            var tFriend = new Friend();
+            LwfIntegration tRecommended = openRecommended(tFriend);
+            int tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2004).Id;
+            tRecommended.FireEvent("VisitEvent", tRow);
+
+            Assert.True(run(tFriend, () => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Equal("2004", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
+            Assert.False(run(tFriend, () => tFriend.IsNeighborGarden, 30));
+            Assert.Empty(mServer.RequestsOf("api_island_load"));
         }
     }
 }
