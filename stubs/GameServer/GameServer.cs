@@ -52,6 +52,7 @@ namespace EdenServer
             addAnimalActions();
             addShopsActions();
             addTutorialActions();
+            addFriendsActions();
         }
 
         public string DataDirectory { get; private set; }
