@@ -24,6 +24,7 @@ namespace Example
             tMainCamera.AddComponent<Camera>();
             tMainCamera.AddComponent<CameraTransition>();
             tMainCamera.AddComponent<MapCamera>();
+            tMainCamera.AddComponent<Interaction>();
             addAudioSource(tMainCamera, "BGM");
             for (int i = 1; i <= SE_SOURCE_COUNT; i++)
             {

@@ -484,8 +484,8 @@ public class ViewEngine
             if (mainViewName.StartsWith("Menu.Main.Top"))
             {
                 // 特別プライスボタン表示
-                UserSalePackModel userSalePackModel = UserSalePackModel.Get();
-                UserInvitePackModel userInvitePackModel = UserInvitePackModel.Get();
+                UserSalePackModel userSalePackModel = UserSalePackModel.Get(false);
+                UserInvitePackModel userInvitePackModel = UserInvitePackModel.Get(false);
                 if ((userSalePackModel != null && userSalePackModel.IsOpen()) ||
                      (userInvitePackModel != null && userInvitePackModel.IsOpen()))
                 {
