@@ -2,6 +2,7 @@
 // against the server stand-in; the player presses the live views' buttons (FireEvent) and taps the map (Interaction).
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
@@ -60,15 +61,39 @@ namespace Tests
         }
 
         /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
-        private static void press(string pView, string pEvent, Func<bool> pReady = null)
+        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
         {
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, null);
+            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
         }
 
         private static bool shows(string pMainView)
         {
             return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
+        }
+
+        [Fact]
+        public void PlantBoughtFromTheShopIsPlacedAndPaidWithCoins()
+        {
+            JObject tShop = (JObject)mServer.Masters.Table("master_shop")["1"];
+            int tPoint = UserStatusModel.Get().Point, tPlants = UserPlantModel.Find().Count();
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ShopPress");
+            press("Menu.Main.Shop.Plant", "HitEvent", null, 0);
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(runUntil(() => mServer.RequestsOf("api_plant_put").Count == 1 && !CommunicationEngine.GetInstance().IsBusy()));
+            ServerRequest tPut = mServer.RequestsOf("api_plant_put")[0];
+            Assert.Equal("1", tPut["type"]);
+            Assert.Equal("1", tPut["master_id"]);
+            JToken tPlaced = mServer.Player.State["user_island"][0]["object_list"]["plant"].Last;
+            Assert.Equal(tPoint - tShop.Value<int>("purchase_price"), UserStatusModel.Get().Point);
+            Assert.Equal(tPoint - tShop.Value<int>("purchase_price"), mServer.Player.State.Value<int>("local_point"));
+            Assert.Equal(tPlants + 1, UserPlantModel.Find().Count());
+            UserPlantModel tPlant = UserPlantModel.Get(tPlaced.Value<long>("id"), false);
+            Assert.Equal(tShop.Value<int>("master_id"), tPlant.PlantMasterId);
+            Assert.Equal(tPlaced.Value<int>("x"), tPlant.X);
         }
 
         [Fact]

@@ -58,8 +58,9 @@ public class LwfMapConfirmNormal : LwfIntegration
 	}
 
 	// 毎フレーム更新
-	public virtual void LateUpdate()
+	public override void LateUpdate()
 	{
+		base.LateUpdate();
 		PresentationActiveMapElementModel model = PresentationActiveMapElementModel.Get(false);
 		if(model == null){
 			return;

@@ -56,7 +56,7 @@ namespace Jalsato.Service.Eden
 				long instanceId = (long)pMN.PrimaryValues [0];
 				System.Type type = pMN.ModelType;
 				if (type == typeof(UserPlantModel)) {
-						UserPlantModel model = UserPlantModel.Get (instanceId);
+						UserPlantModel model = UserPlantModel.Get (instanceId, false);
 						GridProperties.Property property = new GridProperties.Property (MasterObjectTypeModel.ObjectType.PLANT, instanceId);
 						if (model == null) {
 								GridProperties.GetInstance ().Remove (property);
@@ -73,7 +73,7 @@ namespace Jalsato.Service.Eden
 								GridProperties.GetInstance ().Move (property, x, y, sizeX, sizeY);
 						}
 				} else if (type == typeof(UserDecorationModel)) {
-						UserDecorationModel model = UserDecorationModel.Get (instanceId);
+						UserDecorationModel model = UserDecorationModel.Get (instanceId, false);
 						GridProperties.Property property = new GridProperties.Property (MasterObjectTypeModel.ObjectType.DECORATION, instanceId);
 						if (model == null) {
 								GridProperties.GetInstance ().Remove (property);
