@@ -49,6 +49,8 @@ namespace EdenServer
             Config = JObject.Parse(File.ReadAllText(Path.Combine(DataDirectory, "config.json")));
             addStartActions();
             addGardenActions();
+            addShopsActions();
+            addTutorialActions();
         }
 
         public string DataDirectory { get; private set; }
