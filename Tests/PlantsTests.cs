@@ -72,6 +72,27 @@ namespace Tests
             return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
         }
 
+        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows it at.</summary>
+        private static void tap(int pX, int pY)
+        {
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToPosition());
+            PlayerLoop.QueueInput(null, tScreen, true);
+            PlayerLoop.QueueInput(null, tScreen, false);
+            PlayerLoop.Run(2);
+        }
+
+        [Fact]
+        public void TapOnAVacantTileOpensThePlantShopForIt()
+        {
+            tap(2, 6);
+
+            Assert.True(shows("Menu.Main.Shop.Plant"));
+            PresentationActiveMapElementModel tActive = PresentationActiveMapElementModel.Get(false);
+            Assert.Equal((int)MasterObjectTypeModel.ObjectType.VACANT, tActive.Type);
+            Assert.Equal(2, tActive.GridX);
+            Assert.Equal(6, tActive.GridY);
+        }
+
         [Fact]
         public void PlantBoughtFromTheShopIsPlacedAndPaidWithCoins()
         {
