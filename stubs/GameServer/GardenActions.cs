@@ -113,7 +113,7 @@ namespace EdenServer
 
         /// <summary>
         /// Puts plants or decorations at x_list/y_list: bought (shop_master_id or master_id of type 1, paid in coins, or in
-        /// magicberries for a gem item) or taken from the item box (master_id of type 2). A plant needs room under plant_max.
+        /// magicberries for a gem item) or taken from the item box (master_id of type 2). Growing plants count against plant_max.
         /// </summary>
         private JToken put(ServerRequest pRequest, string pKind, bool pBuy, bool pWithGem)
         {
@@ -132,7 +132,7 @@ namespace EdenServer
                 throw new ActionException(CODE_INVALID_ARGUMENT, pKind + " put without a master or places");
             }
             JArray tPlaced = objects(tIsland, pKind);
-            if (pKind == "plant" && tPlaced.Count + tX.Count > tIsland.Value<int>("plant_max")) {
+            if (pKind == "plant" && tPlaced.Count(p => p.Value<int>("step") == 0) + tX.Count > tIsland.Value<int>("plant_max")) {
                 throw new ActionException(CODE_OVER_PLANT_MAX, "plant max reached");
             }
             var tExecution = new JObject();
