@@ -118,6 +118,30 @@ namespace Tests
         }
 
         [Fact]
+        public void DecorationBoughtFromTheShopIsTurnedPlacedAndPaidWithCoins()
+        {
+            JObject tShop = (JObject)mServer.Masters.Table("master_shop")["4"];
+            int tPoint = UserStatusModel.Get().Point;
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ShopPress");
+            press("Menu.Main.Shop.Plant", "DecorationTabPress");
+            press("Menu.Main.Shop.Decoration", "HitEvent", null, 0);
+            press("Map.Confirm.Normal", "TurnPress");
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(runUntil(() => mServer.RequestsOf("api_decoration_put").Count == 1 && !CommunicationEngine.GetInstance().IsBusy()));
+            ServerRequest tPut = mServer.RequestsOf("api_decoration_put")[0];
+            Assert.Equal("4", tPut["master_id"]);
+            Assert.NotEqual("0", tPut["direction"]);
+            JToken tPlaced = mServer.Player.State["user_island"][0]["object_list"]["decoration"].Last;
+            UserDecorationModel tDecoration = UserDecorationModel.Get(tPlaced.Value<long>("id"), false);
+            Assert.Equal(tShop.Value<int>("master_id"), tDecoration.DecorationMasterId);
+            Assert.Equal(tPlaced.Value<int>("direction"), tDecoration.Direction);
+            Assert.Equal(tPoint - tShop.Value<int>("purchase_price"), UserStatusModel.Get().Point);
+        }
+
+        [Fact]
         public void MainMenuOpensAndGoesBack()
         {
             press("Menu.Main.Top", "MenuPress");
