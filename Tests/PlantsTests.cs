@@ -142,6 +142,27 @@ namespace Tests
         }
 
         [Fact]
+        public void PlantFromTheItemBoxIsPlacedAndLeavesTheBox()
+        {
+            int tRemains = PlantItemBoxModel.Get(1, false).Remains, tPoint = UserStatusModel.Get().Point;
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ItemboxPress");
+            press("Menu.Main.Itembox.Plant", "HitEvent", null, 0);
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(runUntil(() => mServer.RequestsOf("api_plant_put").Count == 1 && !CommunicationEngine.GetInstance().IsBusy()));
+            ServerRequest tPut = mServer.RequestsOf("api_plant_put")[0];
+            Assert.Equal("2", tPut["type"]);
+            Assert.Equal("1", tPut["master_id"]);
+            Assert.Equal(tRemains - 1, PlantItemBoxModel.Get(1, false).Remains);
+            Assert.Equal(tRemains - 1, mServer.Player.State["user_plant_stored"][0].Value<int>("remains"));
+            JToken tPlaced = mServer.Player.State["user_island"][0]["object_list"]["plant"].Last;
+            Assert.Equal(1, UserPlantModel.Get(tPlaced.Value<long>("id"), false).PlantMasterId);
+            Assert.Equal(tPoint, UserStatusModel.Get().Point);
+        }
+
+        [Fact]
         public void MainMenuOpensAndGoesBack()
         {
             press("Menu.Main.Top", "MenuPress");
