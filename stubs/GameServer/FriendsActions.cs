@@ -97,14 +97,5 @@ namespace EdenServer
             }
             return tNeighbor;
         }
-
-        private static int intOf(ServerRequest pRequest, string pKey)
-        {
-            int tValue;
-            if (!int.TryParse(pRequest[pKey], out tValue)) {
-                throw new ActionException(CODE_INVALID_ARGUMENT, pKey + " missing");
-            }
-            return tValue;
-        }
     }
 }
