@@ -1,6 +1,7 @@
 // Stands in for the game's server: the Eden API (one endpoint, the action named by a query flag
 // "action_<name>=true", replies {"code":..., "data":{"response":...}}, the session in the eden_sessid
-// cookie) and the host the asset files are downloaded from. One player's state is kept in memory.
+// cookie), the web pages the game shows in its web view (Data/pages/<action>.html for "action_<action>=true") and the
+// host the asset files are downloaded from. One player's state is kept in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +49,7 @@ namespace EdenServer
             Player = Player.Load(Path.Combine(DataDirectory, "player.json"));
             Config = JObject.Parse(File.ReadAllText(Path.Combine(DataDirectory, "config.json")));
             addStartActions();
+            addRewardsActions();
         }
 
         public string DataDirectory { get; private set; }
@@ -165,6 +167,14 @@ namespace EdenServer
                     }
                 }
                 var tRequest = ServerRequest.Parse(pContext.Request.HttpMethod, tQuery < 0 ? string.Empty : tRaw.Substring(tQuery + 1), tBody, pContext.Request.Headers["Cookie"]);
+                string tPage = Path.Combine(DataDirectory, "pages", (tRequest.Action ?? string.Empty) + ".html");
+                if (tRequest.Action != null && File.Exists(tPage)) {
+                    lock (mLock) {
+                        mRequests.Add(tRequest);
+                    }
+                    write(tResponse, "text/html; charset=utf-8", File.ReadAllBytes(tPage));
+                    return;
+                }
                 JObject tReply;
                 lock (mLock) {
                     mRequests.Add(tRequest);

@@ -1,7 +1,8 @@
 // Stand-ins for WebViewObject (gree/unity-webview) and WebView, the game's native web-view bridge built on it. Headless:
 // there is no page to show, so loading, margins and visibility change nothing and no script runs. The view holds the
-// handlers the game adds for the page's commands (a second handler for one command replaces the first); CallFromJS, the
-// call the native side makes when a page sends a command, hands its parameters to that handler.
+// handlers the game adds for the page's commands, one table for the native bridge whichever view they were added on (a
+// second handler for one command replaces the first); CallFromJS, the call the native side makes when a page sends a
+// command, hands its parameters to that handler.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +19,7 @@ public class WebView : WebViewObject
 {
 	private static WebView sInstance = null;
 
-	private Dictionary<string, Action<Hashtable>> mHandlers = new Dictionary<string, Action<Hashtable>>();
+	private static Dictionary<string, Action<Hashtable>> sHandlers = new Dictionary<string, Action<Hashtable>>();
 
 	/** The one web view: the one created last, or a new one when there is none. */
 	public static WebView SharedInstance()
@@ -41,7 +42,7 @@ public class WebView : WebViewObject
 
 	public void AddHandler(string command, Action<Hashtable> handler)
 	{
-		mHandlers[command] = handler;
+		sHandlers[command] = handler;
 	}
 
 	/** A page's command as JSON {"command": name, "params": {...}}, its values decoded the MiniJSON way. */
@@ -49,7 +50,7 @@ public class WebView : WebViewObject
 	{
 		Hashtable tMessage = MiniJSON.JsonDecode(message) as Hashtable;
 		Action<Hashtable> tHandler;
-		if (tMessage != null && tMessage["command"] is string && mHandlers.TryGetValue((string)tMessage["command"], out tHandler)) {
+		if (tMessage != null && tMessage["command"] is string && sHandlers.TryGetValue((string)tMessage["command"], out tHandler)) {
 			tHandler((tMessage["params"] as Hashtable) ?? new Hashtable());
 		}
 	}
@@ -80,7 +81,7 @@ public class WebView : WebViewObject
 
 	public void Destroy()
 	{
-		mHandlers.Clear();
+		sHandlers.Clear();
 		if (sInstance == this) {
 			sInstance = null;
 		}

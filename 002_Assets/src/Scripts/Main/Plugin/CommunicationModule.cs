@@ -772,6 +772,7 @@ namespace Jalsato.Service.Eden
                         {
                             readData = respReader.ReadBytes(contentLength32);
                         }
+                        respReader.Close();
 
                         if (onSuccess != null)
                         {

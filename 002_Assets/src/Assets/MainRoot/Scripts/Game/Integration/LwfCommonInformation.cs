@@ -59,7 +59,7 @@ public class LwfCommonInformation : LwfIntegration {
 		}
 		
 		var module = new Jalsato.Service.Eden.CommunicationModule();
-		string url = "https://prod-api.webinfo.example/" + strOpenUrl;
+		string url = AnimalMain.Instance.ServerURL + strOpenUrl;
 		module.SendWebContentsRequest(url, str =>
 		{
 			WebViewEngine.Instance.SetResponse(str);

@@ -1,0 +1,174 @@
+// Tests of the rewards and profile jobs: each job runs from the player's press (a live view's event, a web page's
+// command) through the game's code to the server stand-in, and its result shows in the models.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using EdenServer;
+using Jalsato.Service.Eden;
+using Jalsato.Ville;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("PlayerLoop")]
+    public class RewardsTests : IDisposable
+    {
+        private readonly GameServer mServer;
+
+        // the database, the texts and the views as main.cs leaves them; the client logged in to the server stand-in
+        public RewardsTests()
+        {
+            PlayerLoop.Reset();
+            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "rewards-tests-" + Guid.NewGuid().ToString("N"));
+            mServer = new GameServer(Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data"));
+            mServer.Start();
+
+            AnimalDatabaseConnector.DestroyAll();
+            var tConnector = AnimalDatabaseConnector.GetInstance("Dictionary");
+            ModelInitializer.Initialize(tConnector);
+            MastermodelInitializer.Initialize(tConnector);
+            CommonPresentationmodelInitializer.Initialize(tConnector);
+            PresentationmodelInitializer.Initialize(tConnector);
+            string tMasters = Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data/master");
+            new MasterDataModule().Save("Text", File.ReadAllBytes(Path.Combine(tMasters, "Text.json")));
+            TextMasterLoader.Instance.Load();
+
+            var tCamera = new GameObject("LWFCamera");
+            tCamera.AddComponent<Camera>();
+            tCamera.AddComponent<LWFCamera>();
+            CommandEngine.GetInstance().Initialize();
+            LwfHandler.GetInstance().SetCommandEngine(CommandEngine.GetInstance());
+            ViewEngine.GetInstance().SetPresentationDB(tConnector.GetDatabase());
+            foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop" }) {
+                installArchive("Eden/Lwf/" + tPath);
+            }
+
+            var tMain = new GameObject("AnimalMain");
+            tMain.SetActive(false);
+            AnimalMain.Instance = tMain.AddComponent<AnimalMain>();
+            // the game's main state machine, not started: the garden's jobs run on their own here
+            typeof(AnimalMain).GetField("mMain", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(AnimalMain.Instance, new Main());
+            AnimalMain.Instance.ServerURL = mServer.BaseUrl;
+            bool tLoggedIn = false;
+            new CommunicationModule().ApplicationLogin(r => tLoggedIn = r.IsStatusOK);
+            Assert.True(runUntil(() => tLoggedIn, null));
+        }
+
+        public void Dispose()
+        {
+            ViewEngine.GetInstance().ClearView();
+            ViewEngine.GetInstance().HidePopup();
+            CommunicationEngine.DestroyInstance();
+            AnimalMain.Instance = null;
+            PlayerLoop.Reset();
+            mServer.Stop();
+        }
+
+        /// <summary>Installs an archive holding the view's .lwf, as the asset download does.</summary>
+        private static void installArchive(string pPath)
+        {
+            string tFile = Path.Combine(Application.persistentDataPath, pPath + ".arc");
+            Directory.CreateDirectory(Path.GetDirectoryName(tFile));
+            using (BinaryWriter tWriter = new BinaryWriter(File.Create(tFile))) {
+                tWriter.Write(1);
+                tWriter.Write(Path.GetFileName(pPath) + ".lwf");
+                tWriter.Write(3);
+                tWriter.Write(new byte[] { (byte)'L', (byte)'W', (byte)'F' });
+            }
+        }
+
+        /// <summary>Frames as the garden runs them: the replies are handled, then the job steps.</summary>
+        private static bool runUntil(Func<bool> pCondition, Action pJob)
+        {
+            for (int i = 0; i < 300 && !pCondition(); i++) {
+                PlayerLoop.Frame();
+                CommunicationEngine.GetInstance().Process();
+                if (pJob != null) {
+                    pJob();
+                }
+                if (!pCondition()) {
+                    System.Threading.Thread.Sleep(5);
+                }
+            }
+            return pCondition();
+        }
+
+        /// <summary>A command of the page shown in the web view.</summary>
+        private static void pageSends(string pCommand, string pParams)
+        {
+            WebView.SharedInstance().CallFromJS("{\"command\":\"" + pCommand + "\",\"params\":" + pParams + "}");
+        }
+
+        private static string popupMessage()
+        {
+            return PresentationPopupWindowModel.Get(true).MessageM;
+        }
+
+        [Fact]
+        public void SerialcodeFromThePageGivesItsPresent()
+        {
+            var tJob = new Serialcode();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION), tJob.Update));
+
+            pageSends("system.SendSerialcode", "{\"serialcode\":\"EDEN-SPRING\"}");
+            Assert.True(runUntil(() => UserPresentModel.Count > 0, tJob.Update));
+            Assert.Equal("EDEN-SPRING", mServer.RequestsOf("api_serialcode_commit").Single()["code"]);
+            UserPresentModel tPresent = UserPresentModel.Find().Single();
+            Assert.Equal(300, tPresent.Quantity);
+            Assert.Equal(MasterTextModel.GetMessage("PopupWindow_SerialcodeCommited"), popupMessage());
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void SerialcodeUnknownOrUsedIsRefusedWithTheServersMessage()
+        {
+            var tJob = new Serialcode();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION), tJob.Update));
+
+            pageSends("system.SendSerialcode", "{\"serialcode\":\"NO-SUCH-CODE\"}");
+            Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage()), tJob.Update));
+            Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_SERIALCODE_NOT_EXIST), popupMessage());
+            Assert.Equal(0, UserPresentModel.Count);
+            Assert.Empty(mServer.RequestsOf("api_present_load"));
+            Assert.False(ErrorEngine.IsBusy);
+        }
+
+        [Fact]
+        public void NicknameFromThePageIsSetAndShown()
+        {
+            var tJob = new Nickname();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION), tJob.Update));
+            Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1, tJob.Update));
+
+            pageSends("system.SendNickname", "{\"nickname\":\"Hana\"}");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window"), tJob.Update));
+            Assert.Equal("Hana", mServer.RequestsOf("api_user_nickname_put").Single()["nickname"]);
+            Assert.Equal("Hana", (string)mServer.Player.State["user"]["nickname"]);
+            Assert.Equal(MasterTextModel.GetMessage("PopupWindow_NicknamePut") + "\n" + "Hana", popupMessage());
+            Assert.True(tJob.IsDone);
+
+            // the player closes the popup
+            LwfIntegration tPopup = ViewEngine.GetInstance().FindPreparedView("Popup.Window");
+            tPopup.FireEvent("OkPress", null);
+            tPopup.FireEvent("Done", null);
+            Assert.True(tJob.IsPopupClosed);
+        }
+
+        [Fact]
+        public void NicknameEmptyIsRefusedAndKept()
+        {
+            var tJob = new Nickname(true);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION), tJob.Update));
+            Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1, tJob.Update));
+            Assert.Equal("1", mServer.RequestsOf("user_nickname_input").Single()["from_tutorial"]);
+
+            pageSends("system.SendNickname", "{\"nickname\":\"\"}");
+            Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage()), tJob.Update));
+            Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_NICKNAME_TOO_SHORT), popupMessage());
+            Assert.Equal("Player", (string)mServer.Player.State["user"]["nickname"]);
+            Assert.False(ErrorEngine.IsBusy);
+        }
+    }
+}
