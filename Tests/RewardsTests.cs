@@ -33,7 +33,9 @@ namespace Tests
             PresentationmodelInitializer.Initialize(tConnector);
             string tMasters = Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data/master");
             new MasterDataModule().Save("Text", File.ReadAllBytes(Path.Combine(tMasters, "Text.json")));
+            new MasterDataModule().Save("Plant", File.ReadAllBytes(Path.Combine(tMasters, "Plant.json")));
             TextMasterLoader.Instance.Load();
+            PlantMasterLoader.Instance.Load();
 
             var tCamera = new GameObject("LWFCamera");
             tCamera.AddComponent<Camera>();
@@ -41,7 +43,7 @@ namespace Tests
             CommandEngine.GetInstance().Initialize();
             LwfHandler.GetInstance().SetCommandEngine(CommandEngine.GetInstance());
             ViewEngine.GetInstance().SetPresentationDB(tConnector.GetDatabase());
-            foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop" }) {
+            foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop", "Window/Menu/Presentbox/WindowMenuPresentbox" }) {
                 installArchive("Eden/Lwf/" + tPath);
             }
 
@@ -168,6 +170,72 @@ namespace Tests
             Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage()), tJob.Update));
             Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_NICKNAME_TOO_SHORT), popupMessage());
             Assert.Equal("Player", (string)mServer.Player.State["user"]["nickname"]);
+            Assert.False(ErrorEngine.IsBusy);
+        }
+
+        /// <summary>Puts a present into the player's box on the server, as a reward does.</summary>
+        private void givePresent(int pId, int pType, int pValue, int pQuantity)
+        {
+            ((Newtonsoft.Json.Linq.JArray)mServer.Player.State["user_present"]).Add(Newtonsoft.Json.Linq.JObject.FromObject(new {
+                id = pId, item_type = pType, item_value = pValue, quantity = pQuantity, text_master_name = "Present_Quest", ctime = "2015/01/01 10:00:00" }));
+        }
+
+        /// <summary>The present box of the garden's menu: its list loaded from the server, its live view opened.</summary>
+        private PresentBox openPresentBox()
+        {
+            UserPresentModel.IsUpdated = true;
+            var tJob = new PresentBox();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Presentbox"), tJob.Update));
+            return tJob;
+        }
+
+        [Fact]
+        public void PresentsAreReceivedOneThenAll()
+        {
+            givePresent(1, GameServer.PRESENT_LOCAL_POINT, 100, 3);
+            givePresent(2, GameServer.PRESENT_GEM, 5, 1);
+            PresentBox tJob = openPresentBox();
+            Assert.Equal(2, UserPresentModel.Count);
+            LwfIntegration tView = ViewEngine.GetInstance().FindPreparedView("Window.Menu.Presentbox");
+
+            // the row the player taps: the newest present (the gems) comes first
+            Assert.Equal(2, PresentationWindowMenuPresentboxListModel.Get(0, false).PresentId);
+            tView.FireEvent("HitEvent", 0);
+            Assert.True(runUntil(() => UserStatusModel.Get(true).Gem == 5, tJob.Update));
+            Assert.Equal(new[] { "2" }, mServer.RequestsOf("api_present_get").Single().List("p"));
+            Assert.Equal(15, mServer.Player.State.Value<int>("gem"));
+            Assert.Equal("SHOW", PresentationWindowMenuPresentboxListModel.Get(0, false).Gotten);
+
+            tView.FireEvent("GetPress", null);
+            Assert.True(runUntil(() => UserStatusModel.Get(true).Point == 300, tJob.Update));
+            Assert.Equal(new[] { "1" }, mServer.RequestsOf("api_present_get").Last().List("p"));
+            Assert.Equal(800, mServer.Player.State.Value<int>("local_point"));
+            Assert.Empty(mServer.Player.State["user_present"]);
+            Assert.True(UserPresentModel.Find().All(p => p.IsGotten));
+
+            tView.FireEvent("BackPress", null);
+            Assert.True(runUntil(() => tJob.IsDone, tJob.Update));
+            Assert.False(ErrorEngine.IsBusy);
+        }
+
+        [Fact]
+        public void PresentsBeyondTheItemBoxLeadToTheCapacityOffer()
+        {
+            givePresent(1, GameServer.PRESENT_PLANT, 1, 100);
+            var tBalance = UserBalanceModel.Get(true);
+            tBalance.NextStoredMax = 60;
+            tBalance.LimitForStoredMax = 100;
+            tBalance.GemToExpandStoredMax = 5;
+            tBalance.Save(false);
+            new GameObject("Main Camera").AddComponent<Interaction>();
+            PresentBox tJob = openPresentBox();
+
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Presentbox").FireEvent("GetPress", null);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window"), tJob.Update));
+            Assert.Equal(GameServer.PRESENT_ITEM_OVER_LIMIT, UserPresentModel.Get(1, false).ReceivedStatus);
+            Assert.Single(mServer.Player.State["user_present"]);
+            Assert.Equal(3, mServer.Player.State["user_plant_stored"].Single().Value<int>("remains"));
+            Assert.Equal(LwfPopupWindow.Label.SHOW_OK_CANCEL.ToString(), PresentationPopupWindowModel.Get(true).Window);
             Assert.False(ErrorEngine.IsBusy);
         }
     }

@@ -14,6 +14,10 @@ namespace EdenServer
         public const int CODE_SERIALCODE_ALREADY_USED = 32802;
         public const int NICKNAME_MAX_LENGTH = 10;
 
+        /// <summary>UserPresentModel.PresentType and PresentStatus.</summary>
+        public const int PRESENT_PLANT = 1, PRESENT_DECORATION = 2, PRESENT_GEM = 3, PRESENT_LOCAL_POINT = 4;
+        public const int PRESENT_SUCCESS = 1, PRESENT_INVALID = 2, PRESENT_ITEM_OVER_LIMIT = 5;
+
         /// <summary>The serial codes of Data/serialcode.json: code → the present it gives.</summary>
         private JObject mSerialcodes;
 
@@ -21,6 +25,7 @@ namespace EdenServer
         {
             mSerialcodes = JObject.Parse(File.ReadAllText(Path.Combine(DataDirectory, "serialcode.json")));
             AddAction("api_present_load", presentLoad);
+            AddAction("api_present_get", presentGet);
             AddAction("api_serialcode_commit", serialcodeCommit);
             AddAction("api_user_nickname_put", nicknamePut);
         }
@@ -29,6 +34,57 @@ namespace EdenServer
         private JToken presentLoad(ServerRequest pRequest)
         {
             return new JObject { { "user_present", Player.State["user_present"].DeepClone() } };
+        }
+
+        /// <summary>Receives the presents p[i]: each answers its received_status; plants and decorations go to the item box
+        /// while it holds at most user.stored_max, gems and LP to the wallet; a received present leaves the box.</summary>
+        private JToken presentGet(ServerRequest pRequest)
+        {
+            var tPresents = (JArray)Player.State["user_present"];
+            var tResponse = new JObject();
+            foreach (string tId in pRequest.List("p")) {
+                var tPresent = tPresents.FirstOrDefault(p => p.Value<string>("id") == tId);
+                tResponse[tId] = new JObject { { "received_status", tPresent == null ? PRESENT_INVALID : receive(tPresent) } };
+                if (tPresent != null && tResponse[tId].Value<int>("received_status") == PRESENT_SUCCESS) {
+                    tPresent.Remove();
+                }
+            }
+            return tResponse;
+        }
+
+        private int receive(JToken pPresent)
+        {
+            int tQuantity = pPresent.Value<int>("quantity");
+            int tValue = pPresent.Value<int>("item_value");
+            switch (pPresent.Value<int>("item_type")) {
+            case PRESENT_GEM:
+                Player.State["gem"] = Player.State.Value<int>("gem") + tValue * tQuantity;
+                return PRESENT_SUCCESS;
+            case PRESENT_LOCAL_POINT:
+                Player.State["local_point"] = Player.State.Value<int>("local_point") + tValue * tQuantity;
+                return PRESENT_SUCCESS;
+            case PRESENT_PLANT:
+                return store("user_plant_stored", "plant_master_id", tValue, tQuantity);
+            case PRESENT_DECORATION:
+                return store("user_decoration_stored", "decoration_master_id", tValue, tQuantity);
+            default:
+                return PRESENT_INVALID;
+            }
+        }
+
+        private int store(string pBox, string pKey, int pMasterId, int pQuantity)
+        {
+            var tBox = (JArray)Player.State[pBox];
+            int tStored = Player.State["user_plant_stored"].Concat(Player.State["user_decoration_stored"]).Sum(i => i.Value<int>("remains"));
+            if (tStored + pQuantity > Player.State["user"].Value<int>("stored_max")) {
+                return PRESENT_ITEM_OVER_LIMIT;
+            }
+            var tItem = tBox.FirstOrDefault(i => i.Value<int>(pKey) == pMasterId);
+            if (tItem == null) {
+                tBox.Add(tItem = new JObject { { pKey, pMasterId }, { "remains", 0 } });
+            }
+            tItem["remains"] = tItem.Value<int>("remains") + pQuantity;
+            return PRESENT_SUCCESS;
         }
 
         /// <summary>A known code, once per player, puts its present into the present box.</summary>
