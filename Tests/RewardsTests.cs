@@ -7,6 +7,7 @@ using System.Reflection;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
+using Jalsato.Ville.LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -34,8 +35,10 @@ namespace Tests
             string tMasters = Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data/master");
             new MasterDataModule().Save("Text", File.ReadAllBytes(Path.Combine(tMasters, "Text.json")));
             new MasterDataModule().Save("Plant", File.ReadAllBytes(Path.Combine(tMasters, "Plant.json")));
+            new MasterDataModule().Save("Quest", File.ReadAllBytes(Path.Combine(tMasters, "Quest.json")));
             TextMasterLoader.Instance.Load();
             PlantMasterLoader.Instance.Load();
+            QuestMasterLoader.Instance.Load();
 
             var tCamera = new GameObject("LWFCamera");
             tCamera.AddComponent<Camera>();
@@ -43,7 +46,7 @@ namespace Tests
             CommandEngine.GetInstance().Initialize();
             LwfHandler.GetInstance().SetCommandEngine(CommandEngine.GetInstance());
             ViewEngine.GetInstance().SetPresentationDB(tConnector.GetDatabase());
-            foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop", "Window/Menu/Presentbox/WindowMenuPresentbox" }) {
+            foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop", "Window/Menu/Presentbox/WindowMenuPresentbox", "Window/Menu/Quest/WindowMenuQuest" }) {
                 installArchive("Eden/Lwf/" + tPath);
             }
 
@@ -106,6 +109,33 @@ namespace Tests
         private static string popupMessage()
         {
             return PresentationPopupWindowModel.Get(true).MessageM;
+        }
+
+        [Fact]
+        public void QuestsAreReadAndTheirNewMarksReset()
+        {
+            // quest 1 under way and newly arrived, as api_boot and a reply's notification leave it
+            UserQuestModel tQuest = UserQuestModel.Get(1, true);
+            tQuest.QuestMasterId = 1;
+            tQuest.Progress = 1;
+            tQuest.Ctime = "2015/01/01 10:00:00";
+            tQuest.Save(false);
+            new EdenNotificationModule().Set(JsonMapper.ToObject("{\"quest\":{\"target_ids\":[1],\"last_update\":\"2015/01/01 10:00:00\"}}"));
+
+            var tJob = new Quest(0);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Quest"), tJob.Update));
+            PresentationWindowMenuQuestListModel tRow = PresentationWindowMenuQuestListModel.Find().Single();
+            Assert.True(tRow.NewIcon);
+            Assert.Equal(1, PresentationWindowMenuQuestModel.Get().CountPlantNumber);
+            Assert.True(runUntil(() => mServer.RequestsOf("api_check").Count == 1, tJob.Update));
+            ServerRequest tCheck = mServer.RequestsOf("api_check").Single();
+            Assert.Equal("quest", tCheck["reset_notification"]);
+            Assert.Equal(new[] { "1" }, tCheck.List("target_ids"));
+            Assert.Null(NotificationQuestModel.Get(1, false));
+
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Quest").FireEvent("BackPress", null);
+            Assert.True(runUntil(() => tJob.IsDone, tJob.Update));
+            Assert.False(ErrorEngine.IsBusy);
         }
 
         [Fact]
