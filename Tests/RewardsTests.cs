@@ -139,6 +139,23 @@ namespace Tests
         }
 
         [Fact]
+        public void FirstLoginBonusShowsItsPageUntilClosed()
+        {
+            NewUserLoginBonusModel tBonus = NewUserLoginBonusModel.Get(true);
+            tBonus.IsOpen = true;
+            tBonus.Save(false);
+
+            var tJob = new NewUserLoginBonus();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION), tJob.Update));
+            Assert.True(runUntil(() => mServer.RequestsOf("user_newuser").Count == 1, tJob.Update));
+
+            ViewEngine.GetInstance().FindPreparedView(EdenConstants.COMMON_INFORMATION).FireEvent("ClosePress", null);
+            Assert.True(runUntil(() => tJob.IsDone, tJob.Update));
+            Assert.False(NewUserLoginBonusModel.Get(false).IsOpen);
+            Assert.False(ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION));
+        }
+
+        [Fact]
         public void SerialcodeFromThePageGivesItsPresent()
         {
             var tJob = new Serialcode();
