@@ -285,5 +285,29 @@ namespace Tests
             Assert.Equal(LwfPopupWindow.Label.SHOW_OK_CANCEL.ToString(), PresentationPopupWindowModel.Get(true).Window);
             Assert.False(ErrorEngine.IsBusy);
         }
+
+        [Fact]
+        public void GrowingPlantsAreNotifiedWhileThePauseLasts()
+        {
+            // one plant growing on the garden (60 s to blossom), notifications on in the settings
+            new Game();
+            UserPlantModel tPlant = UserPlantModel.Get(7, true);
+            tPlant.Id = 7;
+            tPlant.PlantMasterId = 1;
+            tPlant.Step = (int)EdenConstants.StepType.TILE_PLANT;
+            tPlant.Ptime = new TimeModule().GetCurrentTime().ToString(GameServer.TIME_FORMAT);
+            tPlant.Save(false);
+            PlayerPrefs.SetInt("ConfigLocalNotification", 1);
+            typeof(Main).GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(
+                typeof(AnimalMain).GetField("mMain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AnimalMain.Instance), true);
+            AnimalMain.Instance.gameObject.SetActive(true);
+
+            PlayerLoop.Pause(true);
+            LocalPush.Notification tNotification = LocalPush.Pending[1];
+            Assert.InRange(tNotification.DelaySeconds, 55, 60);
+
+            PlayerLoop.Pause(false);
+            Assert.Empty(LocalPush.Pending);
+        }
     }
 }
