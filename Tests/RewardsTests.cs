@@ -46,7 +46,8 @@ namespace Tests
             CommandEngine.GetInstance().Initialize();
             LwfHandler.GetInstance().SetCommandEngine(CommandEngine.GetInstance());
             ViewEngine.GetInstance().SetPresentationDB(tConnector.GetDatabase());
-            foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop", "Window/Menu/Presentbox/WindowMenuPresentbox", "Window/Menu/Quest/WindowMenuQuest" }) {
+            foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop", "Window/Menu/Presentbox/WindowMenuPresentbox", "Window/Menu/Quest/WindowMenuQuest",
+                "Window/Menu/Others/WindowMenuOthers", "Window/Config/WindowConfig", "Window/User/WindowUser" }) {
                 installArchive("Eden/Lwf/" + tPath);
             }
 
@@ -66,6 +67,7 @@ namespace Tests
             ViewEngine.GetInstance().ClearView();
             ViewEngine.GetInstance().HidePopup();
             CommunicationEngine.DestroyInstance();
+            SoundEngine.DestroyInstance();
             AnimalMain.Instance = null;
             PlayerLoop.Reset();
             mServer.Stop();
@@ -308,6 +310,58 @@ namespace Tests
 
             PlayerLoop.Pause(false);
             Assert.Empty(LocalPush.Pending);
+        }
+
+        /// <summary>A press on the live view, then frames until the job shows the next one.</summary>
+        private static void press(Others pJob, string pView, string pEvent, string pNextView)
+        {
+            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, null);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pNextView), pJob.Update));
+        }
+
+        [Fact]
+        public void OthersMenuKeepsTheSettingsAndChangesTheNicknameFromTheUserPage()
+        {
+            foreach (string tKey in new[] { "ConfigBGM", "ConfigSe", "ConfigLocalNotification" }) {
+                PlayerPrefs.SetInt(tKey, 1);
+            }
+            LocalPush.ScheduleLocalNotification("Sunflower", "Sunflower", "in bloom", 60, 1);
+            // the scene's audio sources under the main camera, taken by the sound engine as the game starts it
+            var tCamera = new GameObject("Main Camera");
+            tCamera.AddComponent<Camera>();
+            var tBgm = new GameObject("BGM").AddComponent<AudioSource>();
+            var tSe = new GameObject("SE1").AddComponent<AudioSource>();
+            tBgm.transform.parent = tSe.transform.parent = tCamera.transform;
+            SoundModule.Init();
+            var tJob = new Others();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Others"), tJob.Update));
+
+            // settings: music, sound effects and notifications off
+            press(tJob, "Window.Menu.Others", "ConfigPress", "Window.Config");
+            LwfIntegration tConfig = ViewEngine.GetInstance().FindPreparedView("Window.Config");
+            foreach (string tEvent in new[] { "OnBgmPress", "OnSePress", "OnNotificationPress" }) {
+                tConfig.FireEvent(tEvent, null);
+            }
+            PlayerLoop.Frame();
+            tJob.Update();
+            Assert.Equal(0, PlayerPrefs.GetInt("ConfigBGM"));
+            Assert.Equal(0, PlayerPrefs.GetInt("ConfigSe"));
+            Assert.Equal(0, PlayerPrefs.GetInt("ConfigLocalNotification"));
+            Assert.Empty(LocalPush.Pending);
+            Assert.True(tBgm.mute);
+            Assert.True(tSe.mute);
+            tConfig.FireEvent("OffBgmPress", null);
+            PlayerLoop.Frame();
+            tJob.Update();
+            Assert.Equal(1, PlayerPrefs.GetInt("ConfigBGM"));
+            Assert.False(tBgm.mute);
+
+            // the user page opens the nickname page
+            press(tJob, "Window.Config", "BackPress", "Window.Menu.Others");
+            press(tJob, "Window.Menu.Others", "UserPress", "Window.User");
+            press(tJob, "Window.User", "ChangeNicknamePress", EdenConstants.COMMON_INFORMATION);
+            pageSends("system.SendNickname", "{\"nickname\":\"Mika\"}");
+            Assert.True(runUntil(() => mServer.Player.State["user"].Value<string>("nickname") == "Mika", tJob.Update));
         }
     }
 }
