@@ -47,7 +47,8 @@ namespace Tests
             LwfHandler.GetInstance().SetCommandEngine(CommandEngine.GetInstance());
             ViewEngine.GetInstance().SetPresentationDB(tConnector.GetDatabase());
             foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop", "Window/Menu/Presentbox/WindowMenuPresentbox", "Window/Menu/Quest/WindowMenuQuest",
-                "Window/Menu/Others/WindowMenuOthers", "Window/Config/WindowConfig", "Window/User/WindowUser" }) {
+                "Window/Menu/Others/WindowMenuOthers", "Window/Config/WindowConfig", "Window/User/WindowUser",
+                "Common/Announce/CommonAnnounce" }) {
                 installArchive("Eden/Lwf/" + tPath);
             }
 
@@ -155,6 +156,27 @@ namespace Tests
             Assert.True(runUntil(() => tJob.IsDone, tJob.Update));
             Assert.False(NewUserLoginBonusModel.Get(false).IsOpen);
             Assert.False(ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION));
+        }
+
+        [Fact]
+        public void NoticesPageActionsLeadToTheQuestsOrEndForTheGarden()
+        {
+            var tJob = new EventView(EventView.TYPE.Information);
+            Assert.True(runUntil(() => mServer.RequestsOf("announce").Count == 1, tJob.Update));
+            Assert.True(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+
+            // quest: the quest window opens over the notices
+            pageSends("system.ChangeState", "{\"type\":\"quest\",\"id\":1}");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Quest"), tJob.Update));
+            Assert.Equal(EventView.WEBVIEW_ACTION_TYPE.Quest, tJob.WebViewActionType);
+
+            // serialcode: the notices end and the garden takes the action over
+            tJob = new EventView(EventView.TYPE.Information);
+            Assert.True(runUntil(() => mServer.RequestsOf("announce").Count == 2, tJob.Update));
+            pageSends("system.ChangeState", "{\"type\":\"serialcode\",\"id\":0}");
+            Assert.True(runUntil(() => tJob.IsDone, tJob.Update));
+            Assert.Equal(EventView.WEBVIEW_ACTION_TYPE.Serialcode, tJob.WebViewActionType);
+            Assert.False(ErrorEngine.IsBusy);
         }
 
         [Fact]

@@ -399,7 +399,7 @@ namespace Jalsato.Service.Eden {
 							this.mIsWebViewAction = false;
 							break;
 					}
-					this.mSelectedId = (int)h["id"];
+					this.mSelectedId = System.Convert.ToInt64(h["id"]);
 				}
 			});
 		}

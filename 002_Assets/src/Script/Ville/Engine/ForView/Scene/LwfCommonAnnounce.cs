@@ -46,10 +46,10 @@ public class LwfCommonAnnounce : LwfIntegration {
 		string openUrl = hash["open_url"].ToString();
 		Jalsato.Ville.WebViewEngine.Instance.Init(867f, 77f, 25f);
 		new Jalsato.Service.Eden.CommunicationModule().SendWebContentsRequest(
-			"http://prod-api.example/" + openUrl,
+			AnimalMain.Instance.ServerURL + openUrl,
 			delegate(string response) {
 				Jalsato.Ville.WebViewEngine.Instance.SetResponse(response);
-				Jalsato.Ville.WebViewEngine.Instance.PushUrlHistory("http://prod-api.example/" + openUrl);
+				Jalsato.Ville.WebViewEngine.Instance.PushUrlHistory(AnimalMain.Instance.ServerURL + openUrl);
 			},
 			"GET"
 		);
