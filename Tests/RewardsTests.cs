@@ -385,5 +385,21 @@ namespace Tests
             pageSends("system.SendNickname", "{\"nickname\":\"Mika\"}");
             Assert.True(runUntil(() => mServer.Player.State["user"].Value<string>("nickname") == "Mika", tJob.Update));
         }
+
+        [Fact]
+        public void OthersMenuShowsHelpAndOpensTheInquiry()
+        {
+            var tJob = new Others();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Others"), tJob.Update));
+
+            press(tJob, "Window.Menu.Others", "HelpPress", EdenConstants.COMMON_INFORMATION);
+            Assert.True(runUntil(() => mServer.RequestsOf("help_categories").Count == 1, tJob.Update));
+            ViewEngine.GetInstance().FindPreparedView(EdenConstants.COMMON_INFORMATION).FireEvent("ClosePress", null);
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION), tJob.Update));
+
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Others").FireEvent("InquiryPress", null);
+            Assert.True(runUntil(() => PlayerLoop.OpenedUrls.Contains(EdenConstants.INQUIRY_URL), tJob.Update));
+            Assert.False(tJob.IsDone);
+        }
     }
 }
