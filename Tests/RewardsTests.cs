@@ -383,7 +383,8 @@ namespace Tests
             press(tJob, "Window.Menu.Others", "UserPress", "Window.User");
             press(tJob, "Window.User", "ChangeNicknamePress", EdenConstants.COMMON_INFORMATION);
             pageSends("system.SendNickname", "{\"nickname\":\"Mika\"}");
-            Assert.True(runUntil(() => mServer.Player.State["user"].Value<string>("nickname") == "Mika", tJob.Update));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window"), tJob.Update));
+            Assert.Equal("Mika", mServer.Player.State["user"].Value<string>("nickname"));
         }
 
         [Fact]
