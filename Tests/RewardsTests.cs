@@ -48,7 +48,7 @@ namespace Tests
             ViewEngine.GetInstance().SetPresentationDB(tConnector.GetDatabase());
             foreach (string tPath in new[] { "Common/Information/CommonInformation", "Common/Loading/CommonLoading", "Popup/Window/PopupWindow", "Menu/Sub/Presentbox/Top/MenuSubPresentboxTop", "Window/Menu/Presentbox/WindowMenuPresentbox", "Window/Menu/Quest/WindowMenuQuest",
                 "Window/Menu/Others/WindowMenuOthers", "Window/Config/WindowConfig", "Window/User/WindowUser",
-                "Common/Announce/CommonAnnounce" }) {
+                "Common/Announce/CommonAnnounce", "Window/Book/Plant/WindowBookPlant" }) {
                 installArchive("Eden/Lwf/" + tPath);
             }
 
@@ -388,7 +388,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OthersMenuShowsHelpAndOpensTheInquiry()
+        public void OthersMenuShowsHelpAndThePlantBookAndOpensTheInquiry()
         {
             var tJob = new Others();
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Others"), tJob.Update));
@@ -397,6 +397,10 @@ namespace Tests
             Assert.True(runUntil(() => mServer.RequestsOf("help_categories").Count == 1, tJob.Update));
             ViewEngine.GetInstance().FindPreparedView(EdenConstants.COMMON_INFORMATION).FireEvent("ClosePress", null);
             Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION), tJob.Update));
+
+            // the plant book, with one island and no limited plants, opens at once and Back returns to the menu
+            press(tJob, "Window.Menu.Others", "ReferencePress", "Window.Book.Plant");
+            press(tJob, "Window.Book.Plant", "BackPress", "Window.Menu.Others");
 
             ViewEngine.GetInstance().FindPreparedView("Window.Menu.Others").FireEvent("InquiryPress", null);
             Assert.True(runUntil(() => PlayerLoop.OpenedUrls.Contains(EdenConstants.INQUIRY_URL), tJob.Update));
