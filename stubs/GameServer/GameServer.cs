@@ -188,8 +188,12 @@ namespace EdenServer
                 write(tResponse, "application/json", Encoding.UTF8.GetBytes(tReply.ToString(Newtonsoft.Json.Formatting.None)));
             } catch (Exception e) {
                 Console.Error.WriteLine("[GameServer] " + e);
-                tResponse.StatusCode = 500;
-                tResponse.Close();
+                try {
+                    tResponse.StatusCode = 500;
+                    tResponse.Close();
+                } catch (ObjectDisposedException) {
+                    // the server was stopped while it served this request
+                }
             }
         }
 
