@@ -48,6 +48,7 @@ namespace EdenServer
             Player = Player.Load(Path.Combine(DataDirectory, "player.json"));
             Config = JObject.Parse(File.ReadAllText(Path.Combine(DataDirectory, "config.json")));
             addStartActions();
+            addMinigameActions();
         }
 
         public string DataDirectory { get; private set; }

@@ -772,6 +772,7 @@ namespace Jalsato.Service.Eden
                         {
                             readData = respReader.ReadBytes(contentLength32);
                         }
+                        resp.Close();
 
                         if (onSuccess != null)
                         {
