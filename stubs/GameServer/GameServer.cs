@@ -55,6 +55,7 @@ namespace EdenServer
             addTutorialActions();
             addFriendsActions();
             addRewardsActions();
+            addMinigameActions();
         }
 
         public string DataDirectory { get; private set; }
