@@ -1,5 +1,6 @@
 // Tests of the start-up: the scene the example builds, run frame by frame against the server stand-in, the player
-// tapping the title's start button as an LWF button press does.
+// tapping the title's start button as an LWF button press does; then the session around the garden: the old app's
+// removal, quitting from the top menu and the user events the game shows as modals.
 using System;
 using System.IO;
 using System.Reflection;
@@ -41,6 +42,7 @@ namespace Tests
                 runUntil(() => AnimalMain.Instance == null);
             }
             PlayerLoop.Reset();
+            NativeMisc.InstalledApps.Clear();
             mServer.Stop();
         }
 
@@ -147,6 +149,16 @@ namespace Tests
 
             pressGameStart();
             Assert.True(runUntil(() => mServer.RequestsOf("login").Count > 0));
+        }
+
+        [Fact]
+        public void TheOldAppStillInstalledIsDeletedBeforeTheTitle()
+        {
+            const string OLD_APP = "com.melrator.vividruntime.33";
+            NativeMisc.InstalledApps.Add(OLD_APP);
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Download") && PresentationCommonDownloadModel.Get().Login));
+            Assert.DoesNotContain(OLD_APP, NativeMisc.InstalledApps);
         }
     }
 }

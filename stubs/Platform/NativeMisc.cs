@@ -1,11 +1,16 @@
-// Stand-in for NativeMisc, the game's native OS helper: no other app is installed, nothing is deleted, the iOS no-backup
-// flag and the OS auto-rotate lock do not exist here, and the device holds no OAuth consumer key.
+// Stand-in for NativeMisc, the game's native OS helper: no other app is installed unless a test's own call puts one in
+// InstalledApps, and deleting an app takes it off that list; the iOS no-backup flag and the OS auto-rotate lock do not
+// exist here, and the device holds no OAuth consumer key.
+using System.Collections.Generic;
 
 public static class NativeMisc
 {
+	/** The other apps on the device, by package name (bundle identifier). */
+	public static readonly HashSet<string> InstalledApps = new HashSet<string>();
+
 	public static bool IsAppInstalled(string packageName)
 	{
-		return false;
+		return InstalledApps.Contains(packageName);
 	}
 
 	public static bool IsAppEnabled(string packageName)
@@ -15,6 +20,7 @@ public static class NativeMisc
 
 	public static void DeleteApp(string packageName)
 	{
+		InstalledApps.Remove(packageName);
 	}
 
 	public static string GetConsumerKey()
