@@ -69,6 +69,32 @@ namespace Tests
             ViewEngine.GetInstance().FindPreparedView("Common.Download").FireEvent("GameStart", null);
         }
 
+        /// <summary>The player presses a button of a view once the view shows.</summary>
+        private static void press(string pView, string pEvent)
+        {
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView)), pView + " is not shown");
+            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, null);
+        }
+
+        /// <summary>The player starts the game and closes the news the garden opens with: the garden's top menu takes presses.</summary>
+        private static void enterGarden()
+        {
+            pressGameStart();
+            press("Common.Announce", "ClosePress");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            PlayerLoop.Run(30);
+        }
+
+        /// <summary>The popup's opening animation ends, the player answers it (OK or cancel) and its closing animation ends.</summary>
+        private static void answerPopup(string pButton)
+        {
+            press("Popup.Window", "ShowEnd");
+            LwfIntegration tPopup = ViewEngine.GetInstance().FindPreparedView("Popup.Window");
+            tPopup.FireEvent(pButton, null);
+            tPopup.FireEvent("Done", null);
+            PlayerLoop.Run(2);
+        }
+
         [Fact]
         public void StartUpReachesTheGardenWithTheBootData()
         {
@@ -159,6 +185,21 @@ namespace Tests
 
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Download") && PresentationCommonDownloadModel.Get().Login));
             Assert.DoesNotContain(OLD_APP, NativeMisc.InstalledApps);
+        }
+
+        [Fact]
+        public void EscapeAtTheTopMenuAsksAndQuitsOnOkOnly()
+        {
+            enterGarden();
+
+            press("Menu.Main.Top", "EscapePress");
+            answerPopup("CancelPress");
+            Assert.False(PlayerLoop.QuitRequested);
+            Assert.True(ViewEngine.GetInstance().IsInteractive);
+
+            press("Menu.Main.Top", "EscapePress");
+            answerPopup("OkPress");
+            Assert.True(PlayerLoop.QuitRequested);
         }
     }
 }
