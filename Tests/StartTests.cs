@@ -95,6 +95,15 @@ namespace Tests
             PlayerLoop.Run(2);
         }
 
+        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows it at.</summary>
+        private static void tap(int pX, int pY)
+        {
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToPosition());
+            PlayerLoop.QueueInput(null, tScreen, true);
+            PlayerLoop.QueueInput(null, tScreen, false);
+            PlayerLoop.Run(2);
+        }
+
         [Fact]
         public void StartUpReachesTheGardenWithTheBootData()
         {
@@ -200,6 +209,52 @@ namespace Tests
             press("Menu.Main.Top", "EscapePress");
             answerPopup("OkPress");
             Assert.True(PlayerLoop.QuitRequested);
+        }
+
+        /// <summary>The boot plant has blossomed and its animal has come: the player starts, taps it and harvests it.</summary>
+        private void harvestTheBootPlant()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["plant"][0]["step"] = (int)UserPlantModel.StepType.BLLOSOM_COME_ANIMAL;
+            enterGarden();
+            tap(5, 5);
+            press("Menu.Main.Plant", "HarvestPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_plant_remove").Count == 1));
+        }
+
+        [Fact]
+        public void AHarvestThatLevelsUpShowsTheLevelUpAndClosingItGoesBackToTheTopMenu()
+        {
+            // one experience short of level 2, which unlocks a decoration
+            mServer.Player.State["user_status"]["exp"] = mServer.Masters.Table("master_balance")["2"].Value<int>("exp") - 1;
+            harvestTheBootPlant();
+
+            press("Window.Message.User.Levelupunlock", "UnlockFinish");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.User.Levelupunlock")));
+            Assert.Equal(2, EdenUserModel.Get().Level);
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Menu"));
+        }
+
+        [Fact]
+        public void TheEventsOfOneHarvestShowOneAfterTheOther()
+        {
+            // level 3 one experience short of level 4, which unlocks nothing, and one harvest short of mastering the plant
+            JObject tState = mServer.Player.State;
+            tState["user"]["level"] = 3;
+            tState["user_status"]["exp"] = mServer.Masters.Table("master_balance")["4"].Value<int>("exp") - 1;
+            int tBorder = mServer.Masters.Table("master_plant_growth")["1"].Value<int>("border_count");
+            ((JArray)tState["user_plant_collection"]).Add(new JObject { { "plant_master_id", 1 }, { "total_count", tBorder - 1 }, { "gimmick_animal1", 0 }, { "gimmick_animal2", 0 }, { "gimmick_animal3", 0 } });
+            harvestTheBootPlant();
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Message.Plant.Maxexp")));
+            PlayerLoop.Run(10);
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Window.Message.User.Levelup"));
+            press("Window.Message.Plant.Maxexp", "FinishEvent");
+            press("Window.Message.User.Levelup", "FinishEvent");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.User.Levelup")));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Window.Message.Plant.Maxexp"));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Menu"));
         }
     }
 }

@@ -217,7 +217,7 @@ namespace EdenServer
             var tCollections = new JArray();
             foreach (string tId in tIds) {
                 JObject tPlant = placed("plant", long.Parse(tId));
-                if (tPlant.Value<int>("step") != 1) {
+                if (tPlant.Value<int>("step") == 0) {
                     throw new ActionException(CODE_PLANT_NOT_BLOSSOM, "plant " + tId + " has not blossomed");
                 }
                 var tMaster = tPlants[tPlant.Value<string>("plant_master_id")];
