@@ -1,5 +1,5 @@
-// The shops' jobs as the player does them, against the game server stand-in: the views' presses through FireEvent,
-// the requests the server received and the models the answers leave.
+// The shops' jobs as the player does them from the garden, against the game server stand-in: the views' presses through
+// FireEvent, the pages' commands through the web view, the requests the server received and the models the answers leave.
 using System;
 using System.IO;
 using System.Linq;
@@ -322,6 +322,14 @@ namespace Tests
             Assert.Equal(5, mServer.Player.State.Value<int>("gem"));
             Assert.Equal(5, UserStatusModel.Get().Gem);
             assertInThePresentBox(tPresent);
+
+            // back to the gacha page, closed: the garden again
+            press("Window.Gacha", "BackPress");
+            Assert.True(received("gacha_top", 2));
+            press("Common.Announce", "ClosePress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top" && !ViewEngine.GetInstance().IsPrepared("Window.Gacha")));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Menu"));
         }
 
         [Fact]
