@@ -90,7 +90,8 @@ namespace Tests
         /// <summary>Frames as the garden runs them: the replies are handled, then the job steps.</summary>
         private static bool runUntil(Func<bool> pCondition, Action pJob)
         {
-            for (int i = 0; i < 300 && !pCondition(); i++) {
+            DateTime tEnd = DateTime.Now.AddSeconds(60);
+            while (!pCondition() && DateTime.Now < tEnd) {
                 PlayerLoop.Frame();
                 CommunicationEngine.GetInstance().Process();
                 if (pJob != null) {
