@@ -163,8 +163,8 @@ namespace Tests
         public void NoticesPageActionsLeadToTheQuestsOrEndForTheGarden()
         {
             var tJob = new EventView(EventView.TYPE.Information);
-            Assert.True(runUntil(() => mServer.RequestsOf("announce").Count == 1, tJob.Update));
-            Assert.True(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce"), tJob.Update));
+            Assert.Single(mServer.RequestsOf("announce"));
 
             // quest: the quest window opens over the notices
             pageSends("system.ChangeState", "{\"type\":\"quest\",\"id\":1}");
