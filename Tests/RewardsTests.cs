@@ -127,6 +127,21 @@ namespace Tests
             Assert.True(UserPresentModel.Find().All(p => p.IsGotten));
         }
 
+        [Fact]
+        public void PresentsBeyondTheItemBoxLeadToTheCapacityOffer()
+        {
+            // 100 seeds for an item box of 50 holding 3
+            givePresent(1, GameServer.PRESENT_PLANT, 1, 100);
+            enterGarden();
+
+            press("Menu.Sub.Presentbox.Top", "PresentboxPress");
+            press("Window.Menu.Presentbox", "GetPress");
+            Assert.True(runUntil(() => PresentationPopupWindowModel.Get(true).Window == LwfPopupWindow.Label.SHOW_OK_CANCEL.ToString()));
+            Assert.Equal(GameServer.PRESENT_ITEM_OVER_LIMIT, UserPresentModel.Get(1, false).ReceivedStatus);
+            Assert.Single(mServer.Player.State["user_present"]);
+            Assert.Equal(3, mServer.Player.State["user_plant_stored"].Single().Value<int>("remains"));
+        }
+
         /// <summary>Puts a present into the player's box on the server, as a reward does.</summary>
         private void givePresent(int pId, int pType, int pValue, int pQuantity)
         {
@@ -153,6 +168,82 @@ namespace Tests
             Assert.True(shows("Menu.Main.Menu"));
         }
 
+        /// <summary>The player opens the special offers from the garden's top menu.</summary>
+        private void openSpecialOffers()
+        {
+            enterGarden();
+            press("Menu.Sub.Tab.Special", "SpecialsalePress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("news").Count == 2));
+        }
+
+        [Theory]
+        [InlineData("shop_plant", "Menu.Main.Shop.Plant")]
+        [InlineData("shop_decoration", "Menu.Main.Shop.Decoration")]
+        public void SpecialOffersShopActionsEndThePageAndTheGardenOpensTheShop(string pType, string pShop)
+        {
+            openSpecialOffers();
+
+            pageSends("system.ChangeState", "{\"type\":\"" + pType + "\",\"id\":0}");
+            Assert.True(shows(pShop));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+        }
+
+        [Fact]
+        public void SpecialOffersGemActionOpensTheGemShop()
+        {
+            openSpecialOffers();
+
+            pageSends("system.ChangeState", "{\"type\":\"shop_gem\",\"id\":0}");
+            Assert.True(shows("Popupshop.Gem"));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+        }
+
+        [Fact]
+        public void SpecialOffersFortuneActionOpensTheFortunePage()
+        {
+            openSpecialOffers();
+
+            pageSends("system.ChangeState", "{\"type\":\"fortune\",\"id\":0}");
+            Assert.True(runUntil(() => mServer.RequestsOf("fortune_top").Count == 1));
+            Assert.True(shows("Common.Announce"));
+        }
+
+        [Fact]
+        public void SpecialOffersInviteActionShowsTheInviteDialogAndReturnsToTheTopMenu()
+        {
+            openSpecialOffers();
+
+            // the platform's invite dialog closes with no one invited
+            pageSends("system.ChangeState", "{\"type\":\"invite\",\"id\":0}");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(shows("Menu.Main.Menu"));
+        }
+
+        [Fact]
+        public void EventsPageOpensForTheEventAndItsActionEndsIt()
+        {
+            enterGarden();
+            press("Menu.Sub.Event.Top", "EventPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("minigame_event_top").Count == 1));
+            Assert.Equal(UserMinigameEventModel.Get().MinigameMasterId.ToString(), mServer.RequestsOf("minigame_event_top").Single()["event_master_id"]);
+
+            pageSends("system.ChangeState", "{\"type\":\"minigame_event\",\"id\":1}");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(shows("Menu.Main.Menu"));
+        }
+
+        [Fact]
+        public void SpecialOffersMinigameActionBelowLevelFiveIsRefused()
+        {
+            openSpecialOffers();
+
+            pageSends("system.ChangeState", "{\"type\":\"minigame_event\",\"id\":1}");
+            Assert.True(runUntil(() => popupMessage() == MasterTextModel.GetMessage("WindowMenuMinigame_NotMinLevel")));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+        }
+
         [Fact]
         public void SerialcodeFromTheNewsPageGivesItsPresent()
         {
@@ -164,8 +255,25 @@ namespace Tests
             pageSends("system.SendSerialcode", "{\"serialcode\":\"EDEN-SPRING\"}");
             Assert.True(runUntil(() => UserPresentModel.Count > 0));
             Assert.Equal("EDEN-SPRING", mServer.RequestsOf("api_serialcode_commit").Single()["code"]);
-            Assert.Equal(300, UserPresentModel.Find().Single().Quantity);
+            UserPresentModel tPresent = UserPresentModel.Find().Single();
+            // coins as the present box credits them: value × quantity
+            Assert.Equal(300, tPresent.ItemValue * tPresent.Quantity);
             Assert.Equal(MasterTextModel.GetMessage("PopupWindow_SerialcodeCommited"), popupMessage());
+        }
+
+        [Fact]
+        public void SerialcodeUsedIsRefusedWithTheServersMessage()
+        {
+            mServer.Player.State["used_serialcode"] = new JArray("EDEN-SPRING");
+            startToTheNews();
+
+            pageSends("system.ChangeState", "{\"type\":\"serialcode\",\"id\":0}");
+            Assert.True(runUntil(() => mServer.RequestsOf("serialcode_input").Count == 1));
+            pageSends("system.SendSerialcode", "{\"serialcode\":\"EDEN-SPRING\"}");
+            Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage())));
+            Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_SERIALCODE_ALREADY_USED), popupMessage());
+            Assert.Empty(mServer.RequestsOf("api_present_load"));
+            Assert.Equal(0, UserPresentModel.Count);
         }
 
         [Fact]
@@ -235,6 +343,44 @@ namespace Tests
             Assert.Equal("Mika", mServer.RequestsOf("api_user_nickname_put").Single()["nickname"]);
             Assert.Equal("Mika", mServer.Player.State["user"].Value<string>("nickname"));
             Assert.Equal(MasterTextModel.GetMessage("PopupWindow_NicknamePut") + "\n" + "Mika", popupMessage());
+        }
+
+        [Fact]
+        public void NicknameEmptyIsRefusedAndTheOldOneKept()
+        {
+            enterGarden();
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "OthersPress");
+            press("Window.Menu.Others", "UserPress");
+            press("Window.User", "ChangeNicknamePress");
+
+            Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1));
+            pageSends("system.SendNickname", "{\"nickname\":\"\"}");
+            Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage())));
+            Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_NICKNAME_TOO_SHORT), popupMessage());
+            Assert.Equal("Player", mServer.Player.State["user"].Value<string>("nickname"));
+        }
+
+        [Fact]
+        public void NicknameIsAskedRightAfterTheTutorialThenTheNewsShow()
+        {
+            enterGarden();
+            // the tutorial's last step leaves the flag in the shop; the player closes the shop
+            AnimalMain.Instance.IsImmediatelyAfterTutorial = true;
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ShopPress");
+            press("Menu.Main.Shop.Plant", "ClosePress");
+
+            Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1));
+            Assert.Equal("1", mServer.RequestsOf("user_nickname_input").Single()["from_tutorial"]);
+            Assert.False(AnimalMain.Instance.IsImmediatelyAfterTutorial);
+            pageSends("system.SendNickname", "{\"nickname\":\"Hana\"}");
+            Assert.True(shows("Popup.Window"));
+            Assert.Equal("Hana", mServer.Player.State["user"].Value<string>("nickname"));
+            LwfIntegration tPopup = ViewEngine.GetInstance().FindPreparedView("Popup.Window");
+            tPopup.FireEvent("OkPress", null);
+            tPopup.FireEvent("Done", null);
+            Assert.True(runUntil(() => mServer.RequestsOf("news").Count == 2));
         }
     }
 }
