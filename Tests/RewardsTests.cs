@@ -108,6 +108,34 @@ namespace Tests
             Assert.True(shows("Menu.Main.Menu"));
         }
 
+        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows it at.</summary>
+        private static void tap(int pX, int pY)
+        {
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToPosition());
+            PlayerLoop.QueueInput(null, tScreen, true);
+            PlayerLoop.QueueInput(null, tScreen, false);
+            PlayerLoop.Run(2);
+        }
+
+        [Fact]
+        public void AHarvestThatMeetsAQuestCompletesItAndGivesItsCoins()
+        {
+            // quest 3 (one sunflower harvested: 50 coins) open beside quest 1 (three); the boot sunflower blossomed, its animal come
+            ((JArray)mServer.Player.State["user_quest"]).Add(new JObject { { "quest_master_id", 3 }, { "progress", 0 }, { "is_clear", 0 }, { "receive_incentive", 0 }, { "ctime", "2015/01/01 10:00:00" } });
+            mServer.Player.State["user_island"][0]["object_list"]["plant"][0]["step"] = (int)UserPlantModel.StepType.BLLOSOM_COME_ANIMAL;
+            int tPoint = mServer.Player.State.Value<int>("local_point") + mServer.Masters.Table("master_plant")["1"].Value<int>("aquire_lp") + 50;
+            enterGarden();
+            tap(5, 5);
+            press("Menu.Main.Plant", "HarvestPress");
+
+            press("Window.Message.Quest.Complete", "FinishEvent");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Quest.Complete")));
+            Assert.Equal(1, mServer.Player.State["user_quest"].Single(q => q.Value<int>("quest_master_id") == 3).Value<int>("is_clear"));
+            Assert.Equal(tPoint, mServer.Player.State.Value<int>("local_point"));
+            Assert.Equal(tPoint, UserStatusModel.Get().Point);
+            Assert.Equal(1, UserQuestModel.Get(1, false).Progress);
+        }
+
         [Fact]
         public void PresentsAreReceivedOneThenAll()
         {

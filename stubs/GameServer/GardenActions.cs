@@ -255,6 +255,7 @@ namespace EdenServer
             tStatus["exp"] = tAfterExp;
             JToken tFrom = tBalance[tLevel.ToString()], tTo = tBalance[(tLevel + 1).ToString()];
             tStatus["exp_rate"] = tTo == null ? 0 : Math.Min(100, 100 * (tAfterExp - tFrom.Value<int>("exp")) / (tTo.Value<int>("exp") - tFrom.Value<int>("exp")));
+            JArray tQuests = questsMet(QUEST_HARVEST_PLANT, tCollections.Select(c => c.Value<int>("plant_master_id")));
             return new JObject {
                 { "after_point", pay("local_point", -tLp) },
                 { "before_level", tBeforeLevel },
@@ -265,7 +266,7 @@ namespace EdenServer
                 { "before_exp_rate", tBeforeRate },
                 { "after_exp_rate", tStatus["exp_rate"] },
                 { "plant_collection", tCollections },
-                { "quest", new JArray() },
+                { "quest", tQuests },
                 { "unlock_list", tUnlocks },
             };
         }

@@ -1,5 +1,6 @@
 // Stands in for the game's server: the actions of the rewards and the profile (presents, serial codes, nickname).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -17,6 +18,10 @@ namespace EdenServer
         /// <summary>UserPresentModel.PresentType and PresentStatus.</summary>
         public const int PRESENT_PLANT = 1, PRESENT_DECORATION = 2, PRESENT_GEM = 3, PRESENT_LOCAL_POINT = 4;
         public const int PRESENT_SUCCESS = 1, PRESENT_INVALID = 2, PRESENT_ITEM_OVER_LIMIT = 5;
+
+        /// <summary>MasterQuestModel.Condition and IncentiveType.</summary>
+        public const int QUEST_HARVEST_PLANT = 1;
+        public const int QUEST_POINT = 1, QUEST_GEM = 5, QUEST_PLANT = 3, QUEST_DECORATION = 4;
 
         /// <summary>The serial codes of Data/serialcode.json: code → the present it gives.</summary>
         private JObject mSerialcodes;
@@ -100,12 +105,60 @@ namespace EdenServer
                 throw new ActionException(CODE_SERIALCODE_ALREADY_USED, "serial code " + tCode + " used already");
             }
             tUsed.Add(tCode);
-            var tPresents = (JArray)Player.State["user_present"];
-            var tNew = (JObject)tPresent.DeepClone();
-            tNew["id"] = tPresents.Select(p => p.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
-            tNew["ctime"] = DateTime.Now.ToString(TIME_FORMAT);
-            tPresents.Add(tNew);
+            addPresent((JObject)tPresent.DeepClone());
             return new JObject();
+        }
+
+        /// <summary>Puts a present (item_type, item_value, quantity, text_master_name) into the player's box, dated now.</summary>
+        private JObject addPresent(JObject pPresent)
+        {
+            var tPresents = (JArray)Player.State["user_present"];
+            pPresent["id"] = tPresents.Select(p => p.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
+            pPresent["ctime"] = DateTime.Now.ToString(TIME_FORMAT);
+            tPresents.Add(pPresent);
+            return pPresent;
+        }
+
+        /// <summary>
+        /// The player's open quests of condition pCondition (MasterQuestModel.Condition) count the values met (e.g. the plant
+        /// masters harvested) that are their condition_value; one reaching condition_count is cleared and its incentives
+        /// given: coins and magicberries to the wallet, seeds and decorations as presents. Answers the reply's "quest" rows.
+        /// </summary>
+        private JArray questsMet(int pCondition, IEnumerable<int> pValues)
+        {
+            var tRows = new JArray();
+            JObject tMasters = Masters.Table("master_quest");
+            foreach (JObject tQuest in Player.State["user_quest"].Where(q => q.Value<int>("is_clear") == 0)) {
+                var tMaster = tMasters[tQuest.Value<string>("quest_master_id")];
+                int tMet = pValues.Count(v => v == tMaster.Value<int>("condition_value"));
+                if (tMaster.Value<int>("condition_type") != pCondition || tMet == 0) {
+                    continue;
+                }
+                tQuest["progress"] = Math.Min(tQuest.Value<int>("progress") + tMet, tMaster.Value<int>("condition_count"));
+                var tRow = (JObject)tQuest.DeepClone();
+                if (tQuest.Value<int>("progress") == tMaster.Value<int>("condition_count")) {
+                    tQuest["is_clear"] = tRow["is_clear"] = 1;
+                    var tResult = new JArray();
+                    for (int i = 1; i <= 2; i++) {
+                        int tType = tMaster.Value<int>("incentive_type" + i), tValue = tMaster.Value<int>("incentive_value" + i);
+                        JToken tGiven = tValue;
+                        if (tType == QUEST_POINT || tType == QUEST_GEM) {
+                            string tWallet = tType == QUEST_POINT ? "local_point" : "gem";
+                            Player.State[tWallet] = Player.State.Value<int>(tWallet) + tValue;
+                        } else if (tType == QUEST_PLANT || tType == QUEST_DECORATION) {
+                            tGiven = addPresent(new JObject { { "item_type", tType == QUEST_PLANT ? PRESENT_PLANT : PRESENT_DECORATION },
+                                { "item_value", tValue }, { "quantity", 1 }, { "text_master_name", "Present_Quest" } }).DeepClone();
+                        } else {
+                            continue;
+                        }
+                        tResult.Add(new JObject { { "incentive_type", tType }, { "incentive_value", tGiven } });
+                    }
+                    tRow["incentive_result"] = tResult;
+                    tRow["unlock_list"] = new JArray();
+                }
+                tRows.Add(tRow);
+            }
+            return tRows;
         }
 
         /// <summary>Sets the nickname of 1 to NICKNAME_MAX_LENGTH characters.</summary>
