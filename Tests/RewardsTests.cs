@@ -357,6 +357,47 @@ namespace Tests
         }
 
         [Fact]
+        public void OthersMenuShowsHelpAndThePlantBookOfTheOneIsland()
+        {
+            enterGarden();
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "OthersPress");
+
+            press("Window.Menu.Others", "HelpPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("help_categories").Count == 1));
+            press(EdenConstants.COMMON_INFORMATION, "ClosePress");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION)));
+
+            // one island and no limited plants: the plant book opens at once, and Back returns to the menu
+            press("Window.Menu.Others", "ReferencePress");
+            press("Window.Book.Plant", "BackPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Window.Menu.Others"));
+        }
+
+        [Fact]
+        public void OthersMenuShowsTheAnimalBookOfTheIslandChosenInTheIslandBook()
+        {
+            // a second island: the books open on the island book
+            JObject tIsland = (JObject)mServer.Player.State["user_island"][0].DeepClone();
+            tIsland["island_master_id"] = 2;
+            foreach (JProperty tObjects in ((JObject)tIsland["object_list"]).Properties()) {
+                tObjects.Value = new JArray();
+            }
+            ((JArray)mServer.Player.State["user_island"]).Add(tIsland);
+            enterGarden();
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "OthersPress");
+
+            press("Window.Menu.Others", "AnimalBookPress");
+            press("Window.Menu.Island.Book", "HitEvent", () => PresentationWindowMenuIslandBookListModel.Find().Count() == 2, 1);
+            Assert.True(runUntil(() => PresentationWindowBookAnimalModel.Get(true).IslandMasterId == PresentationWindowMenuIslandBookListModel.Get(1).IslandMasterId));
+            Assert.Equal("Window.Book.Animal", ViewEngine.GetInstance().CurrentMainView);
+
+            press("Window.Book.Animal", "BackPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Window.Menu.Island.Book"));
+        }
+
+        [Fact]
         public void NicknameFromTheUserPageIsSetAndShown()
         {
             enterGarden();
