@@ -22,6 +22,11 @@ namespace Tests
         /// <summary>The player starts the game, closes the news the garden opens with and is at the garden's top menu.</summary>
         public PlantsTests()
         {
+            // beside the starting player's plant (blossomed, its animal to come) one whose animal has come, to harvest
+            mServer.Player.State["user_island"][0]["object_list"]["plant"].Value<JArray>().Add(new JObject {
+                { "id", 2 }, { "island_master_id", 1 }, { "x", 5 }, { "y", 7 }, { "plant_master_id", 1 }, { "bonus_exp", 0 }, { "bonus_lp", 0 },
+                { "ptime", "2014/01/01 00:00:00" }, { "reduction", 0 }, { "step", 2 },
+            });
             mServer.Start(0);
             PlayerLoop.Reset();
             PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "plants-tests-" + Guid.NewGuid().ToString("N"));
@@ -67,15 +72,22 @@ namespace Tests
             ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
         }
 
+        /// <summary>The player presses a button of the popup; its closing animation ends (the LWF's "Done").</summary>
+        private static void answer(string pButton)
+        {
+            press("Popup.Window", pButton);
+            ViewEngine.GetInstance().FindPreparedView("Popup.Window").FireEvent("Done", null);
+        }
+
         private static bool shows(string pMainView)
         {
             return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
         }
 
-        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows it at.</summary>
+        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
         private static void tap(int pX, int pY)
         {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToPosition());
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
             PlayerLoop.QueueInput(null, tScreen, true);
             PlayerLoop.QueueInput(null, tScreen, false);
             PlayerLoop.Run(2);
@@ -91,6 +103,37 @@ namespace Tests
             Assert.Equal((int)MasterObjectTypeModel.ObjectType.VACANT, tActive.Type);
             Assert.Equal(2, tActive.GridX);
             Assert.Equal(6, tActive.GridY);
+        }
+
+        [Fact]
+        public void PlacedObjectsShowTheirArtAndAPlantTapShowsItsMenu()
+        {
+            Func<string, bool> tLoaded = n => GameObject.Find(n) != null && GameObject.Find(n).GetComponent<LwfBase>().lwf != null;
+            Assert.True(runUntil(() => tLoaded("Plant_1_1") && tLoaded("Plant_1_2") && tLoaded("Animal_1_1") && tLoaded("Decoration_2_1")),
+                string.Join(",", new[] { "Plant_1_1", "Plant_1_2", "Animal_1_1", "Decoration_2_1" }.Select(n => n + ":" + (GameObject.Find(n) != null) + "/" + tLoaded(n))));
+
+            tap(5, 7);
+
+            Assert.True(shows("Menu.Main.Plant"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Info.Plant")));
+            Assert.Equal(2L, PresentationActiveMapElementModel.Get(false).InstanceId);
+        }
+
+        [Fact]
+        public void DecorationSoldForItsPriceAfterThePopupIsConfirmed()
+        {
+            int tPoint = UserStatusModel.Get().Point;
+
+            tap(3, 3);
+            press("Menu.Main.Decoration", "SellPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => UserDecorationModel.Get(1, false) == null));
+            Assert.Equal("1", mServer.RequestsOf("api_decoration_sell").Single()["instance_ids[0]"]);
+            Assert.Empty(mServer.Player.State["user_island"][0]["object_list"]["decoration"]);
+            int tPrice = mServer.Masters.Table("master_decoration")["2"].Value<int>("sale_price");
+            Assert.Equal(tPoint + tPrice, UserStatusModel.Get().Point);
+            Assert.Equal(tPoint + tPrice, mServer.Player.State.Value<int>("local_point"));
         }
 
         [Fact]
