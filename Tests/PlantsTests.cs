@@ -19,15 +19,27 @@ namespace Tests
 
         private readonly GameServer mServer = new GameServer();
 
-        /// <summary>The player starts the game, closes the news the garden opens with and is at the garden's top menu.</summary>
+        /// <summary>
+        /// Beside the starting player's plant (blossomed, its animal to come) the island holds one whose animal has come (id 2
+        /// at 5,7, to harvest) and one just planted (id 3 at 7,5, growing for 5 minutes); a test may change the player first.
+        /// </summary>
         public PlantsTests()
         {
-            // beside the starting player's plant (blossomed, its animal to come) one whose animal has come, to harvest
-            mServer.Player.State["user_island"][0]["object_list"]["plant"].Value<JArray>().Add(new JObject {
+            JArray tPlants = mServer.Player.State["user_island"][0]["object_list"]["plant"].Value<JArray>();
+            tPlants.Add(new JObject {
                 { "id", 2 }, { "island_master_id", 1 }, { "x", 5 }, { "y", 7 }, { "plant_master_id", 1 }, { "bonus_exp", 0 }, { "bonus_lp", 0 },
                 { "ptime", "2014/01/01 00:00:00" }, { "reduction", 0 }, { "step", 2 },
             });
+            tPlants.Add(new JObject {
+                { "id", 3 }, { "island_master_id", 1 }, { "x", 7 }, { "y", 5 }, { "plant_master_id", 2 }, { "bonus_exp", 0 }, { "bonus_lp", 0 },
+                { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", 0 },
+            });
             mServer.Start(0);
+        }
+
+        /// <summary>The player starts the game, closes the news the garden opens with and is at the garden's top menu.</summary>
+        private void start()
+        {
             PlayerLoop.Reset();
             PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "plants-tests-" + Guid.NewGuid().ToString("N"));
             Example.Scene.ServerURL = mServer.BaseUrl;
@@ -84,6 +96,33 @@ namespace Tests
             return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
         }
 
+        /// <summary>The player drags the selected object from a tile to another: a touch down, moved and up.</summary>
+        private static void drag(int pFromX, int pFromY, int pToX, int pToY)
+        {
+            Vector3 tFrom = Camera.main.WorldToScreenPoint(new GridPosition(pFromX, pFromY).ToCenterPosition());
+            Vector3 tTo = Camera.main.WorldToScreenPoint(new GridPosition(pToX, pToY).ToCenterPosition());
+            PlayerLoop.QueueInput(null, tFrom, true);
+            for (int i = 0; i < 3; i++)
+            {
+                PlayerLoop.QueueInput(null, tTo, true);
+            }
+            PlayerLoop.QueueInput(null, tTo, false);
+            PlayerLoop.Run(6);
+        }
+
+        /// <summary>The animation of a map effect ends (its LWF's "Done").</summary>
+        private static void effectEnds(PresentationMapEffectModule.EffectType pEffect)
+        {
+            Func<LwfBase> tLwf = () =>
+            {
+                PresentationMapEffectModel tModel = PresentationMapEffectModel.Find().FirstOrDefault(m => m.LwfName == pEffect.ToString());
+                GameObject tObject = tModel == null ? null : GameObject.Find("Effect_" + tModel.LwfName + "_" + tModel.Id);
+                return tObject == null ? null : tObject.GetComponent<LwfBase>();
+            };
+            Assert.True(runUntil(() => tLwf() != null && tLwf().lwf != null), pEffect + " is not shown");
+            tLwf().lwf.DispatchEvent("Done");
+        }
+
         /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
         private static void tap(int pX, int pY)
         {
@@ -96,6 +135,7 @@ namespace Tests
         [Fact]
         public void TapOnAVacantTileOpensThePlantShopForIt()
         {
+            start();
             tap(2, 6);
 
             Assert.True(shows("Menu.Main.Shop.Plant"));
@@ -108,6 +148,7 @@ namespace Tests
         [Fact]
         public void PlacedObjectsShowTheirArtAndAPlantTapShowsItsMenu()
         {
+            start();
             Func<string, bool> tLoaded = n => GameObject.Find(n) != null && GameObject.Find(n).GetComponent<LwfBase>().lwf != null;
             Assert.True(runUntil(() => tLoaded("Plant_1_1") && tLoaded("Plant_1_2") && tLoaded("Animal_1_1") && tLoaded("Decoration_2_1")),
                 string.Join(",", new[] { "Plant_1_1", "Plant_1_2", "Animal_1_1", "Decoration_2_1" }.Select(n => n + ":" + (GameObject.Find(n) != null) + "/" + tLoaded(n))));
@@ -122,6 +163,7 @@ namespace Tests
         [Fact]
         public void DecorationSoldForItsPriceAfterThePopupIsConfirmed()
         {
+            start();
             int tPoint = UserStatusModel.Get().Point;
 
             tap(3, 3);
@@ -139,6 +181,7 @@ namespace Tests
         [Fact]
         public void PlantBoughtFromTheShopIsPlacedAndPaidWithCoins()
         {
+            start();
             JObject tShop = (JObject)mServer.Masters.Table("master_shop")["1"];
             int tPoint = UserStatusModel.Get().Point, tPlants = UserPlantModel.Find().Count();
 
@@ -163,6 +206,7 @@ namespace Tests
         [Fact]
         public void DecorationBoughtFromTheShopIsTurnedPlacedAndPaidWithCoins()
         {
+            start();
             JObject tShop = (JObject)mServer.Masters.Table("master_shop")["4"];
             int tPoint = UserStatusModel.Get().Point;
 
@@ -187,6 +231,7 @@ namespace Tests
         [Fact]
         public void PlantFromTheItemBoxIsPlacedAndLeavesTheBox()
         {
+            start();
             int tRemains = PlantItemBoxModel.Get(1, false).Remains, tPoint = UserStatusModel.Get().Point;
 
             press("Menu.Main.Top", "MenuPress");
@@ -208,11 +253,302 @@ namespace Tests
         [Fact]
         public void MainMenuOpensAndGoesBack()
         {
+            start();
             press("Menu.Main.Top", "MenuPress");
             Assert.True(shows("Menu.Main.Menu"));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Menu.Main.Menu.Left")));
             press("Menu.Main.Menu", "EscapePress");
             Assert.True(shows("Menu.Main.Top"));
+        }
+
+        [Fact]
+        public void StoredPlantsChosenForSaleAreSoldForTheirPrice()
+        {
+            start();
+            int tPoint = UserStatusModel.Get().Point, tRemains = PlantItemBoxModel.Get(1, false).Remains;
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ItemboxPress");
+            press("Menu.Main.Itembox.Plant", "ChangeAnimationPress");
+            PlayerLoop.Run(2);
+            press("Menu.Main.Itembox.Plant", "HitEvent", null, 0);
+            press("Menu.Main.Itembox.Plant", "OkPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => PlantItemBoxModel.Get(1, false) == null));
+            Assert.Equal("1", mServer.RequestsOf("api_plant_stored_sell").Single()["plant_master_ids[0]"]);
+            Assert.Empty(mServer.Player.State["user_plant_stored"]);
+            int tEarned = tRemains * mServer.Player.State["balance"].Value<int>("plant_stored_sale_price");
+            Assert.Equal(tPoint + tEarned, UserStatusModel.Get().Point);
+            Assert.Equal(tPoint + tEarned, mServer.Player.State.Value<int>("local_point"));
+        }
+
+        [Fact]
+        public void SaleWithNothingChosenOnlySaysSo()
+        {
+            start();
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ItemboxPress");
+            press("Menu.Main.Itembox.Plant", "ChangeAnimationPress");
+            PlayerLoop.Run(2);
+            press("Menu.Main.Itembox.Plant", "OkPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Empty(mServer.RequestsOf("api_plant_stored_sell"));
+            Assert.NotNull(PlantItemBoxModel.Get(1, false));
+        }
+
+        /// <summary>The player taps the plant whose animal has come and presses Harvest; the harvest is sent.</summary>
+        private void harvest()
+        {
+            tap(5, 7);
+            press("Menu.Main.Plant", "HarvestPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_plant_remove").Count == 1 && !CommunicationEngine.GetInstance().IsBusy()));
+        }
+
+        [Fact]
+        public void HarvestPaysCoinsAndExperienceAndCountsThePlantCollection()
+        {
+            start();
+            JToken tMaster = mServer.Masters.Table("master_plant")["1"];
+            int tPoint = UserStatusModel.Get().Point, tExp = UserStatusModel.Get().ExpValue;
+
+            harvest();
+
+            Assert.Equal("2", mServer.RequestsOf("api_plant_remove")[0]["instance_ids[0]"]);
+            Assert.Null(UserPlantModel.Get(2, false));
+            Assert.DoesNotContain(mServer.Player.State["user_island"][0]["object_list"]["plant"], p => p.Value<long>("id") == 2);
+            Assert.Equal(tPoint + tMaster.Value<int>("aquire_lp"), UserStatusModel.Get().Point);
+            Assert.Equal(tPoint + tMaster.Value<int>("aquire_lp"), mServer.Player.State.Value<int>("local_point"));
+            Assert.Equal(tExp + tMaster.Value<int>("aquire_exp"), UserStatusModel.Get().ExpValue);
+            Assert.Equal(tExp + tMaster.Value<int>("aquire_exp"), mServer.Player.State["user_status"].Value<int>("exp"));
+            Assert.Equal(1, UserPlantCollectionModel.Get(1, false).TotalCount);
+            Assert.Equal(1, mServer.Player.State["user_plant_collection"].Single().Value<int>("total_count"));
+            Assert.Equal(1, EdenUserModel.Get().Level);
+        }
+
+        [Fact]
+        public void HarvestMasteringThePlantAndReachingALevelShowsBothWithTheLevelsUnlocks()
+        {
+            // one harvest short of the collection's border (10) and of level 2 (30 exp), which unlocks decoration 2
+            mServer.Player.State["user_status"]["exp"] = 28;
+            ((JArray)mServer.Player.State["user_plant_collection"]).Add(new JObject {
+                { "plant_master_id", 1 }, { "total_count", 9 }, { "gimmick_animal1", 0 }, { "gimmick_animal2", 0 }, { "gimmick_animal3", 0 },
+            });
+            start();
+
+            harvest();
+
+            press("Window.Message.Plant.Maxexp", "FinishEvent");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Message.User.Levelupunlock")));
+            Assert.Equal(2, EdenUserModel.Get().Level);
+            Assert.Equal(2, mServer.Player.State["user"].Value<int>("level"));
+        }
+
+        [Fact]
+        public void HarvestReachingALevelWithoutUnlocksShowsTheLevelUp()
+        {
+            mServer.Player.State["user"]["level"] = 3;
+            mServer.Player.State["user_status"]["exp"] = 98;
+            start();
+
+            harvest();
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Message.User.Levelup")));
+            Assert.Equal(4, EdenUserModel.Get().Level);
+        }
+
+        [Fact]
+        public void MagicberriesMakeAGrowingPlantBlossom()
+        {
+            start();
+            int tGem = UserStatusModel.Get().Gem;
+
+            tap(7, 5);
+            press("Menu.Sub.Info.Plant", "MagicberryPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_reduce_plantgrowth").Count == 1));
+            effectEnds(PresentationMapEffectModule.EffectType.effect_plant_fertilizer);
+
+            Assert.True(runUntil(() => UserPlantModel.Get(3, false).Step == 1));
+            ServerRequest tRequest = mServer.RequestsOf("api_gem_reduce_plantgrowth")[0];
+            Assert.Equal("3", tRequest["instance_id"]);
+            Assert.Equal("7", tRequest["route_code"]);
+            Assert.Equal(tGem - 1, UserStatusModel.Get().Gem);
+            Assert.Equal(tGem - 1, mServer.Player.State.Value<int>("gem"));
+            Assert.Equal(1, mServer.Player.State["user_island"][0]["object_list"]["plant"].Single(p => p.Value<long>("id") == 3).Value<int>("step"));
+        }
+
+        [Fact]
+        public void SpeedingAPlantUpWithoutMagicberriesOpensTheMagicberryShop()
+        {
+            mServer.Player.State["gem"] = 0;
+            start();
+
+            tap(7, 5);
+            press("Menu.Sub.Info.Plant", "MagicberryPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popupshop.Gem")));
+            Assert.Empty(mServer.RequestsOf("api_gem_reduce_plantgrowth"));
+            Assert.Equal(0, UserPlantModel.Get(3, false).Step);
+        }
+
+        [Fact]
+        public void DecorationDraggedTurnedAndPlacedMovesThere()
+        {
+            start();
+
+            tap(3, 3);
+            Assert.True(shows("Menu.Main.Decoration"));
+            drag(3, 3, 3, 9);
+            press("Map.Confirm.Normal", "TurnPress");
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(runUntil(() => UserDecorationModel.Get(1, false).Y == 9));
+            ServerRequest tMove = mServer.RequestsOf("api_decoration_move").Single();
+            Assert.Equal(new[] { "1", "3", "9", "1" }, new[] { tMove["instance_id"], tMove["x"], tMove["y"], tMove["direction"] });
+            UserDecorationModel tDecoration = UserDecorationModel.Get(1, false);
+            Assert.Equal(new[] { 3, 9, 1 }, new[] { tDecoration.X, tDecoration.Y, tDecoration.Direction });
+            JToken tPlaced = mServer.Player.State["user_island"][0]["object_list"]["decoration"][0];
+            Assert.Equal(new[] { 3, 9, 1 }, new[] { tPlaced.Value<int>("x"), tPlaced.Value<int>("y"), tPlaced.Value<int>("direction") });
+        }
+
+        [Fact]
+        public void CancelledMovePutsTheDecorationBack()
+        {
+            start();
+
+            tap(3, 3);
+            Assert.True(shows("Menu.Main.Decoration"));
+            drag(3, 3, 3, 9);
+            press("Map.Confirm.Normal", "CancelPress");
+
+            Assert.True(runUntil(() => PresentationActiveMapElementModel.Get(false).GridY == 3));
+            Assert.Equal(new GridPosition(3, 3).ToPosition(), PresentationDecorationModel.Get(1, false).Position);
+            Assert.Equal(3, UserDecorationModel.Get(1, false).Y);
+            Assert.Empty(mServer.RequestsOf("api_decoration_move"));
+        }
+
+        [Fact]
+        public void DecorationPutAwayGoesIntoTheItemBox()
+        {
+            start();
+            int tRemains = DecorationItemBoxModel.Get(2, false) == null ? 0 : DecorationItemBoxModel.Get(2, false).Remains;
+
+            tap(3, 3);
+            press("Menu.Main.Decoration", "PutawayPress");
+
+            Assert.True(runUntil(() => UserDecorationModel.Get(1, false) == null));
+            Assert.Equal("1", mServer.RequestsOf("api_decoration_stored").Single()["instance_id"]);
+            Assert.Equal(tRemains + 1, DecorationItemBoxModel.Get(2, false).Remains);
+            Assert.Equal(tRemains + 1, mServer.Player.State["user_decoration_stored"].Single(d => d.Value<int>("decoration_master_id") == 2).Value<int>("remains"));
+            Assert.Empty(mServer.Player.State["user_island"][0]["object_list"]["decoration"]);
+        }
+
+        [Fact]
+        public void PuttingAwayIntoAFullItemBoxOffersToExpandItWithMagicberries()
+        {
+            // the item box holds 3 plants and 1 decoration: full at 4
+            mServer.Player.State["user"]["stored_max"] = 4;
+            start();
+            int tGem = UserStatusModel.Get().Gem, tCost = mServer.Player.State["balance"].Value<int>("gem_to_expand_stored_max");
+            int tNext = mServer.Player.State["balance"].Value<int>("next_stored_max");
+
+            tap(3, 3);
+            press("Menu.Main.Decoration", "PutawayPress");
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_storedmax").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => EdenUserModel.Get().StoredMax == tNext));
+            Assert.Equal(tNext, mServer.Player.State["user"].Value<int>("stored_max"));
+            Assert.Equal(tGem - tCost, UserStatusModel.Get().Gem);
+            Assert.Empty(mServer.RequestsOf("api_decoration_stored"));
+            Assert.NotNull(UserDecorationModel.Get(1, false));
+        }
+
+        /// <summary>The player taps the growing plant and presses its panel's expand button.</summary>
+        private void expandPlantCapacity()
+        {
+            tap(7, 5);
+            press("Info.Plant", "ExpandPress");
+        }
+
+        [Fact]
+        public void PlantCapacityExpandedWithMagicberries()
+        {
+            start();
+            int tGem = UserStatusModel.Get().Gem, tCost = mServer.Player.State["balance"].Value<int>("gem_to_expand_plant_max");
+            int tNext = mServer.Player.State["balance"].Value<int>("next_plant_max");
+
+            expandPlantCapacity();
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_plantmax").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+            answer("OkPress");
+
+            Assert.True(shows("Menu.Main.Plant"));
+            Assert.Equal("0", mServer.RequestsOf("api_gem_expand_plantmax")[0]["is_discount"]);
+            Assert.Equal(tNext, UserIslandModel.Get(1, false).PlantMax);
+            Assert.Equal(tNext, mServer.Player.State["user_island"][0].Value<int>("plant_max"));
+            Assert.Equal(tGem - tCost, UserStatusModel.Get().Gem);
+            Assert.Equal(tGem - tCost, mServer.Player.State.Value<int>("gem"));
+            Assert.Equal(mServer.Player.State["balance"].Value<int>("next_plant_max"), UserBalanceModel.Get().NextPlantMax);
+        }
+
+        [Fact]
+        public void PlantCapacityWithoutEnoughMagicberriesOpensTheMagicberryShop()
+        {
+            mServer.Player.State["gem"] = 9;
+            start();
+
+            expandPlantCapacity();
+            answer("OkPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popupshop.Gem")));
+            Assert.Empty(mServer.RequestsOf("api_gem_expand_plantmax"));
+            Assert.Equal(10, UserIslandModel.Get(1, false).PlantMax);
+        }
+
+        [Fact]
+        public void PlantCapacityAtItsLimitIsNotOffered()
+        {
+            mServer.Player.State["balance"]["next_plant_max"] = 35;
+            start();
+
+            expandPlantCapacity();
+            answer("OkPress");
+
+            Assert.True(shows("Menu.Main.Plant"));
+            PlayerLoop.Run(30);
+            Assert.Empty(mServer.RequestsOf("api_gem_expand_plantmax"));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Popup.Window"));
+        }
+
+        [Fact]
+        public void PlantBoughtShortOfCoinsIsPaidWithMagicberriesForTheShortage()
+        {
+            // plant 1 costs 10 coins: 6 short, 1 magicberry at the balance's 10 coins a magicberry
+            mServer.Player.State["local_point"] = 4;
+            start();
+            int tGem = UserStatusModel.Get().Gem;
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ShopPress");
+            press("Menu.Main.Shop.Plant", "HitEvent", null, 0);
+            press("Map.Confirm.Normal", "OkPress");
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_purchase_plant").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+
+            Assert.True(runUntil(() => UserPlantModel.Find().Count() == 4));
+            Assert.Equal("1", mServer.RequestsOf("api_gem_purchase_plant")[0]["shop_master_id"]);
+            Assert.Equal(0, UserStatusModel.Get().Point);
+            Assert.Equal(tGem - 1, UserStatusModel.Get().Gem);
+            Assert.Equal(new[] { 0, tGem - 1 }, new[] { mServer.Player.State.Value<int>("local_point"), mServer.Player.State.Value<int>("gem") });
         }
     }
 }

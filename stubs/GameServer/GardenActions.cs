@@ -20,8 +20,8 @@ namespace EdenServer
         public const int CODE_DECORATION_STORED_SHORTAGE = 30402;
         public const int CODE_EXPAND_LIMIT_ANIMAL_STORED = 30705;
 
-        /// <summary>Shop.purchase_type of an item paid with magicberries (2: coins).</summary>
-        public const int PURCHASE_GEM = 1;
+        /// <summary>Shop.purchase_type of the plants and decorations, paid in coins (MasterShopModel.PurchaseCategoryType.LP).</summary>
+        public const int PURCHASE_LP = 2;
         /// <summary>The put requests' type: 1 bought from the shop, 2 taken from the item box.</summary>
         public const int PUT_BUY = 1;
 
@@ -112,8 +112,9 @@ namespace EdenServer
         }
 
         /// <summary>
-        /// Puts plants or decorations at x_list/y_list: bought (shop_master_id or master_id of type 1, paid in coins, or in
-        /// magicberries for a gem item) or taken from the item box (master_id of type 2). Growing plants count against plant_max.
+        /// Puts plants or decorations at x_list/y_list: bought (master_id of type 1 paid in coins, or shop_master_id when the
+        /// coins fall short: all the coins and the rest in magicberries at the balance's exchange_lp rate) or taken from the
+        /// item box (master_id of type 2). Growing plants count against plant_max.
         /// </summary>
         private JToken put(ServerRequest pRequest, string pKind, bool pBuy, bool pWithGem)
         {
@@ -123,7 +124,7 @@ namespace EdenServer
             JObject tShop = null;
             if (pBuy) {
                 tShop = (JObject)Masters.Table("master_shop")[tMasterId.ToString()];
-                if (tShop == null || (tShop.Value<int>("purchase_type") == PURCHASE_GEM) != pWithGem) {
+                if (tShop == null || tShop.Value<int>("purchase_type") != PURCHASE_LP) {
                     throw new ActionException(CODE_INVALID_ARGUMENT, "no shop item " + tMasterId);
                 }
                 tMasterId = tShop.Value<int>("master_id");
@@ -138,7 +139,11 @@ namespace EdenServer
             var tExecution = new JObject();
             if (pBuy) {
                 int tPrice = tShop.Value<int>(tShop.Value<int>("is_discount") == 1 ? "discount_price" : "purchase_price") * tX.Count;
-                tExecution["after_point"] = pay(pWithGem ? "gem" : "local_point", tPrice);
+                if (pWithGem) {
+                    tExecution["after_gem"] = pay("gem", gemForShortage(tPrice - Player.State.Value<int>("local_point")));
+                    tPrice = Player.State.Value<int>("local_point");
+                }
+                tExecution["after_point"] = pay("local_point", tPrice);
             } else {
                 JObject tStored = stored(pKind, tMasterId);
                 if (tStored == null || tStored.Value<int>("remains") < tX.Count) {
@@ -173,11 +178,22 @@ namespace EdenServer
                 tResponse["quest"] = new JArray();
             }
             if (pWithGem) {
-                tResponse["gem"] = new JObject { { "after_point", tExecution["after_point"] } };
+                tResponse["lp"] = new JObject { { "after_point", tExecution["after_point"] } };
+                tResponse["gem"] = new JObject { { "after_point", tExecution["after_gem"] } };
             } else {
                 tResponse["execution"] = tExecution;
             }
             return tResponse;
+        }
+
+        /// <summary>The magicberries for coins short (at least 1): the shortage over the lp_per_gem of the first exchange_lp threshold it is within.</summary>
+        private int gemForShortage(int pShortage)
+        {
+            var tRate = Player.State["balance"]["exchange_lp"].FirstOrDefault(e => pShortage <= e.Value<int>("threshold"));
+            if (pShortage <= 0 || tRate == null) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "no coin shortage to pay with magicberries: " + pShortage);
+            }
+            return Math.Max(1, (int)Math.Round((double)pShortage / tRate.Value<int>("lp_per_gem")));
         }
 
         /// <summary>Sells every stored item of the masters (&lt;kind&gt;_master_ids) for coins: plants at the balance's price, decorations at their sale price.</summary>
@@ -201,7 +217,7 @@ namespace EdenServer
         }
 
         /// <summary>
-        /// Harvests blossomed plants (instance_ids): their coins and experience, the level reached (Balance's exp is where a
+        /// Harvests blossomed plants (instance_ids; step 1, or 2 once their animal came): their coins and experience, the level reached (Balance's exp is where a
         /// level starts) with its unlocks, and the plant collection counted up to its border.
         /// </summary>
         private JToken harvest(ServerRequest pRequest)
@@ -217,7 +233,7 @@ namespace EdenServer
             var tCollections = new JArray();
             foreach (string tId in tIds) {
                 JObject tPlant = placed("plant", long.Parse(tId));
-                if (tPlant.Value<int>("step") != 1) {
+                if (tPlant.Value<int>("step") == 0) {
                     throw new ActionException(CODE_PLANT_NOT_BLOSSOM, "plant " + tId + " has not blossomed");
                 }
                 var tMaster = tPlants[tPlant.Value<string>("plant_master_id")];
@@ -270,7 +286,11 @@ namespace EdenServer
             };
         }
 
-        /// <summary>Makes a growing plant (instance_id) blossom for one magicberry a started hour of growth left.</summary>
+        /// <summary>
+        /// Makes a growing plant (instance_id) blossom for the magicberries the client asks for its growth left
+        /// (UserBalanceModel.GetGemNumByRestTime: 1 up to 5 minutes, 2 up to 20, 3 up to 30, 4 up to an hour, else 1 and
+        /// gem_per_hour a started hour).
+        /// </summary>
         private JToken reducePlantGrowth(ServerRequest pRequest)
         {
             JObject tPlant = placed("plant", long.Parse(pRequest["instance_id"] ?? "0"));
@@ -280,8 +300,9 @@ namespace EdenServer
             var tMaster = Masters.Table("master_plant")[tPlant.Value<string>("plant_master_id")];
             DateTime tPlanted = DateTime.ParseExact(tPlant.Value<string>("ptime"), TIME_FORMAT, CultureInfo.InvariantCulture);
             double tLeft = (tPlanted.AddSeconds(tMaster.Value<int>("growth_time") - tPlant.Value<int>("reduction")) - DateTime.Now).TotalSeconds;
-            int tGem = pay("gem", Math.Max(1, (int)Math.Ceiling(tLeft / 3600) * Player.State["balance"].Value<int>("gem_per_hour")));
-            tPlant["reduction"] = tPlant.Value<int>("reduction") + Math.Max(0, (int)Math.Ceiling(tLeft));
+            int tRest = Math.Max(0, (int)Math.Ceiling(tLeft));
+            int tGem = pay("gem", tRest <= 300 ? 1 : tRest <= 1200 ? 2 : tRest <= 1800 ? 3 : tRest <= 3600 ? 4 : 1 + (tRest + 3599) / 3600 * Player.State["balance"].Value<int>("gem_per_hour"));
+            tPlant["reduction"] = tPlant.Value<int>("reduction") + tRest;
             tPlant["step"] = 1;
             var tNewCollection = new JArray();
             int tMasterId = tPlant.Value<int>("plant_master_id");
