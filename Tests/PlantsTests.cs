@@ -550,5 +550,110 @@ namespace Tests
             Assert.Equal(tGem - 1, UserStatusModel.Get().Gem);
             Assert.Equal(new[] { 0, tGem - 1 }, new[] { mServer.Player.State.Value<int>("local_point"), mServer.Player.State.Value<int>("gem") });
         }
+
+        [Fact]
+        public void StoredDecorationsChosenForSaleAreSoldForTheirSalePrice()
+        {
+            start();
+            int tPoint = UserStatusModel.Get().Point, tRemains = DecorationItemBoxModel.Get(1, false).Remains;
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ItemboxPress");
+            press("Menu.Main.Itembox.Plant", "DecorationTabPress");
+            press("Menu.Main.Itembox.Decoration", "ChangeAnimationPress");
+            PlayerLoop.Run(2);
+            press("Menu.Main.Itembox.Decoration", "HitEvent", null, 0);
+            press("Menu.Main.Itembox.Decoration", "OkPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => DecorationItemBoxModel.Get(1, false) == null));
+            Assert.Equal("1", mServer.RequestsOf("api_decoration_stored_sell").Single()["decoration_master_ids[0]"]);
+            int tEarned = tRemains * mServer.Masters.Table("master_decoration")["1"].Value<int>("sale_price");
+            Assert.Equal(tPoint + tEarned, UserStatusModel.Get().Point);
+            Assert.Equal(tPoint + tEarned, mServer.Player.State.Value<int>("local_point"));
+        }
+
+        /// <summary>The island holds an egg in a breeding box at 12,4.</summary>
+        private void addBreedingBox()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["breeding"] = new JArray(new JObject {
+                { "id", 1 }, { "island_master_id", 1 }, { "x", 12 }, { "y", 4 }, { "breeding_master_id", 1 },
+                { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", 1 },
+            });
+        }
+
+        [Fact]
+        public void BreedingBoxDraggedAndPlacedMovesThere()
+        {
+            addBreedingBox();
+            start();
+
+            tap(12, 4);
+            Assert.True(shows("Menu.Sub.Info.Evolution"));
+            drag(12, 4, 12, 10);
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(runUntil(() => UserBreedingModel.Get(1).Y == 10));
+            ServerRequest tMove = mServer.RequestsOf("api_animal_breeding_move").Single();
+            Assert.Equal(new[] { "1", "12", "10" }, new[] { tMove["instance_id"], tMove["x"], tMove["y"] });
+            Assert.Equal(10, mServer.Player.State["user_island"][0]["object_list"]["breeding"][0].Value<int>("y"));
+        }
+
+        [Fact]
+        public void BreedingCapacityExpandedWithMagicberriesFromTheBox()
+        {
+            addBreedingBox();
+            start();
+            int tNext = mServer.Player.State["balance"].Value<int>("next_breeding_max");
+
+            tap(12, 4);
+            press("Info.Evolution", "ExpandPress");
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_breedingmax").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => UserIslandModel.Get(1, false).BreedingMax == tNext));
+            Assert.Equal(tNext, mServer.Player.State["user_island"][0].Value<int>("breeding_max"));
+            Assert.True(shows("Menu.Sub.Info.Evolution"));
+        }
+
+        [Fact]
+        public void PlantCapacityOnSaleIsExpandedForTheDiscountPrice()
+        {
+            mServer.Player.State["balance"]["is_discount_plant_max"] = true;
+            mServer.Player.State["balance"]["discount_gem_to_expand_plant_max"] = 6;
+            start();
+            int tGem = UserStatusModel.Get().Gem;
+
+            expandPlantCapacity();
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_plantmax").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+            answer("OkPress");
+
+            Assert.True(shows("Menu.Main.Plant"));
+            Assert.Equal("1", mServer.RequestsOf("api_gem_expand_plantmax")[0]["is_discount"]);
+            Assert.Equal(tGem - 6, UserStatusModel.Get().Gem);
+            Assert.Equal(tGem - 6, mServer.Player.State.Value<int>("gem"));
+            Assert.False(UserBalanceModel.Get().IsDiscountPlantMax);
+        }
+
+        [Fact]
+        public void AnimalCapacityExpandedWithMagicberriesFromTheTopPanel()
+        {
+            start();
+            int tNext = mServer.Player.State["balance"].Value<int>("next_animal_max");
+
+            press("Info.Main", "BuyAnimalCapacityPress");
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_animalmax").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => UserIslandModel.Get(1, false).AnimalMax == tNext));
+            Assert.Equal(tNext, mServer.Player.State["user_island"][0].Value<int>("animal_max"));
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+        }
     }
 }
