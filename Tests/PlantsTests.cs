@@ -329,6 +329,26 @@ namespace Tests
         }
 
         [Fact]
+        public void HarvestGoesOnToTheBlossomedPlantBeside()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["plant"].Value<JArray>().Add(new JObject {
+                { "id", 4 }, { "island_master_id", 1 }, { "x", 5 }, { "y", 8 }, { "plant_master_id", 1 }, { "bonus_exp", 0 }, { "bonus_lp", 0 },
+                { "ptime", "2014/01/01 00:00:00" }, { "reduction", 0 }, { "step", 2 },
+            });
+            start();
+
+            tap(5, 7);
+            press("Menu.Main.Plant", "HarvestPress");
+            Assert.True(runUntil(() => UserPlantModel.Get(2, false) == null && PresentationActiveMapElementModel.Get(false).InstanceId == 4));
+            press("Menu.Main.Plant", "HarvestPress");
+
+            Assert.True(runUntil(() => !mServer.Player.State["user_island"][0]["object_list"]["plant"].Any(p => p.Value<long>("id") == 4) && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.Equal(new[] { "2", "4" }, mServer.RequestsOf("api_plant_remove").SelectMany(r => r.List("instance_ids")));
+            Assert.Null(UserPlantModel.Get(4, false));
+            Assert.Equal(2, mServer.Player.State["user_plant_collection"].Single().Value<int>("total_count"));
+        }
+
+        [Fact]
         public void HarvestMasteringThePlantAndReachingALevelShowsBothWithTheLevelsUnlocks()
         {
             // one harvest short of the collection's border (10) and of level 2 (30 exp), which unlocks decoration 2
@@ -377,6 +397,22 @@ namespace Tests
             Assert.Equal(tGem - 1, UserStatusModel.Get().Gem);
             Assert.Equal(tGem - 1, mServer.Player.State.Value<int>("gem"));
             Assert.Equal(1, mServer.Player.State["user_island"][0]["object_list"]["plant"].Single(p => p.Value<long>("id") == 3).Value<int>("step"));
+        }
+
+        [Fact]
+        public void SpeedingAPlantUpRefusedByTheServerSaysWhyAndLeavesItGrowing()
+        {
+            start();
+            int tGem = UserStatusModel.Get().Gem;
+            mServer.SetError("api_gem_reduce_plantgrowth", GameServer.CODE_GEM_INSUFFICIENT);
+
+            tap(7, 5);
+            press("Menu.Sub.Info.Plant", "MagicberryPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_GEM_INSUFFICIENT), PresentationPopupWindowModel.Get(true).MessageM);
+            Assert.Equal(0, UserPlantModel.Get(3, false).Step);
+            Assert.Equal(tGem, UserStatusModel.Get().Gem);
         }
 
         [Fact]
