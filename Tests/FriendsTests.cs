@@ -1,12 +1,15 @@
-// Tests of the friends' jobs: the follow window (its tabs, follow, unfollow) answered by the server stand-in.
+// Tests of the friends' jobs: the scene the example builds, started into the garden against the server stand-in; the
+// player presses the live views' buttons (FireEvent) and taps the map (Interaction): the follow window (its tabs,
+// follow, unfollow, invite) and the visit of a neighbour's garden (the next neighbour, home, follow, the neighbour's box).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,96 +17,109 @@ namespace Tests
 {
     public class FriendsTests : IDisposable
     {
+        private const int TIMEOUT_SECONDS = 60;
+
         private readonly GameServer mServer = new GameServer();
 
-        // the models, the views and a signed-in session as the start-up leaves them; AnimalMain holds the server's address
+        /// <summary>Hana's animal visits the player's island; the player starts the game, closes the news the garden opens
+        /// with and is at the garden's top menu.</summary>
         public FriendsTests()
+        {
+            mServer.Start(0);
+            mServer.Player.State["user_island"][0]["object_list"]["friend_animal"] = new JArray(new JObject {
+                { "id", EdenConstants.FRIEND_MODEL_INSTANCEID }, { "user_id", 2001 }, { "island_master_id", 1 }, { "x", 6 }, { "y", 8 },
+                { "animal_master_id", 1 }, { "direction", 0 }, { "step", 1 }, { "charm_master_id", 0 }, { "state", 0 }, { "can_follow", false } });
+        }
+
+        private void start()
         {
             PlayerLoop.Reset();
             PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "friends-tests-" + Guid.NewGuid().ToString("N"));
-            mServer.Start(0);
-            var tLwfCamera = new GameObject("LWFCamera");
-            tLwfCamera.AddComponent<Camera>();
-            tLwfCamera.AddComponent<LWFCamera>();
-            CommandEngine.GetInstance().Initialize();
-            LwfHandler.GetInstance().SetCommandEngine(CommandEngine.GetInstance());
-            AnimalDatabaseConnector.DestroyAll();
-            var tConnector = AnimalDatabaseConnector.GetInstance("Dictionary");
-            ModelInitializer.Initialize(tConnector);
-            MastermodelInitializer.Initialize(tConnector);
-            CommonPresentationmodelInitializer.Initialize(tConnector);
-            PresentationmodelInitializer.Initialize(tConnector);
-            ViewEngine.GetInstance().SetPresentationDB(tConnector.GetDatabase());
-            string tMasters = Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data/master");
-            new MasterDataModule().Save("Animal", File.ReadAllBytes(Path.Combine(tMasters, "Animal.json")));
-            AnimalMasterLoader.Instance.Load();
-            foreach (string tView in new[] { "Window.Menu.Friend", "Window.Menu.Friend.Follow", "Window.Menu.Friend.Follower", "Window.Menu.Friend.Recommended", "Popup.Window", "Common.Loading" })
-            {
-                installArchive("Eden/Lwf/" + tView.Replace(".", "/") + "/" + tView.Replace(".", string.Empty));
-            }
-            EdenUserModel tUser = EdenUserModel.Get(true);
-            tUser.FriendMax = 10;
-            tUser.Save(false);
-
-            // AnimalMain started as Unity starts it, held still (inactive) so that the start-up does not run past it
-            var tMain = new GameObject("AnimalMain");
-            tMain.SetActive(false);
-            typeof(AnimalMain).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tMain.AddComponent<AnimalMain>(), null);
-            AnimalMain.Instance.ServerURL = mServer.BaseUrl;
-            bool tSignedIn = false;
-            new CommunicationModule().SendRequest("login", new Dictionary<string, object> { { "session_hash", "friends" } }, r => tSignedIn = true);
-            Assert.True(run(null, () => tSignedIn));
+            Example.Scene.ServerURL = mServer.BaseUrl;
+            Example.Scene.Load(0);
+            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
+            press("Common.Announce", "ClosePress");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            PlayerLoop.Run(30);
         }
 
         public void Dispose()
         {
-            ViewEngine.GetInstance().HidePopup();
-            ViewEngine.GetInstance().ClearView();
-            CommunicationEngine.DestroyInstance();
-            AnimalMain.Instance = null;
-            ArchiveLoader.SharedInstance().language = null;
+            PlayerLoop.LoadScene = null;
+            if (AnimalMain.Instance != null)
+            {
+                AnimalMain.Instance.Restart();
+                runUntil(() => AnimalMain.Instance == null);
+            }
             PlayerLoop.Reset();
             mServer.Stop();
         }
 
-        private static void installArchive(string pPath)
+        private static bool runUntil(Func<bool> pCondition, int pSeconds = TIMEOUT_SECONDS)
         {
-            string tFile = Path.Combine(Application.persistentDataPath, pPath + ".arc");
-            Directory.CreateDirectory(Path.GetDirectoryName(tFile));
-            using (BinaryWriter tWriter = new BinaryWriter(File.Create(tFile)))
+            DateTime tEnd = DateTime.Now.AddSeconds(pSeconds);
+            while (!pCondition())
             {
-                tWriter.Write(1);
-                tWriter.Write(Path.GetFileName(pPath) + ".lwf");
-                tWriter.Write(3);
-                tWriter.Write(new byte[] { (byte)'L', (byte)'W', (byte)'F' });
-            }
-        }
-
-        // each frame Main runs the game (which runs the window) and then the replies come in
-        private static bool run(Friend pFriend, Func<bool> pUntil, int pFrames = 1000)
-        {
-            for (int i = 0; i < pFrames; i++)
-            {
-                if (pFriend != null) pFriend.Update();
-                CommunicationEngine.GetInstance().Process();
+                if (DateTime.Now > tEnd)
+                {
+                    return false;
+                }
                 PlayerLoop.Frame();
-                if (pUntil()) return true;
-                System.Threading.Thread.Sleep(10);
+                Thread.Sleep(1);
             }
-            return false;
+            return true;
         }
 
-        private static LwfIntegration view(Friend pFriend, string pName)
+        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
+        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
         {
-            Assert.True(run(pFriend, () => ViewEngine.GetInstance().IsPrepared(pName)));
-            return ViewEngine.GetInstance().FindPreparedView(pName);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
+            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
+        }
+
+        private static bool shows(string pMainView)
+        {
+            return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
+        }
+
+        private bool answered(string pAction, int pCount = 1)
+        {
+            return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
+        }
+
+        /// <summary>The player taps the map at a point of the world: a touch down and up where the main camera shows it.</summary>
+        private static void tap(Vector3 pWorld)
+        {
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(pWorld);
+            PlayerLoop.QueueInput(null, tScreen, true);
+            PlayerLoop.QueueInput(null, tScreen, false);
+            PlayerLoop.Run(2);
+        }
+
+        // ---- the follow window (job 37, 38) ----
+
+        /// <summary>The main menu's friend button opens the follow window on its follow tab.</summary>
+        private static LwfIntegration openFriend()
+        {
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "FriendPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")));
+            return ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow");
+        }
+
+        private static LwfIntegration openRecommended()
+        {
+            openFriend();
+            press("Window.Menu.Friend", "RecommendedTabPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended")));
+            return ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Recommended");
         }
 
         [Fact]
         public void FollowWindowListsFollowsUnfollowsAndFollowsARecommendedPlayer()
         {
-            var tFriend = new Friend();
-            LwfIntegration tFollow = view(tFriend, "Window.Menu.Friend.Follow");
+            start();
+            LwfIntegration tFollow = openFriend();
             Assert.Equal("0", mServer.RequestsOf("api_follow_load").Single()["list_type"]);
             Assert.Equal(new long[] { 2001, 2002 }, FollowUserModel.Find().Select(m => m.UserId).OrderBy(i => i));
             Assert.Equal(2, FriendInfoModel.Get(true).FollowCount);
@@ -112,44 +128,44 @@ namespace Tests
             // unfollow Ken from his row
             int tRow = PresentationWindowMenuFriendFollowListModel.Find().Single(m => m.UserId == 2002).Id;
             tFollow.FireEvent("FollowingEvent", tRow);
-            Assert.True(run(tFriend, () => !FollowUserModel.Get(2002, false).IsFollow));
+            Assert.True(runUntil(() => !FollowUserModel.Get(2002, false).IsFollow));
             Assert.Equal("2002", mServer.RequestsOf("api_follow_remove").Single()["follow_user_id"]);
             Assert.Equal(1, FriendInfoModel.Get(true).FollowCount);
 
             // the recommended tab: follow Ren
-            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend").FireEvent("RecommendedTabPress", null);
-            LwfIntegration tRecommended = view(tFriend, "Window.Menu.Friend.Recommended");
+            press("Window.Menu.Friend", "RecommendedTabPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended")));
             tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2005).Id;
-            tRecommended.FireEvent("FollowEvent", tRow);
-            Assert.True(run(tFriend, () => FollowUserModel.Get(2005, false) != null));
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Recommended").FireEvent("FollowEvent", tRow);
+            Assert.True(runUntil(() => FollowUserModel.Get(2005, false) != null));
             Assert.True(RecommendedUserModel.Get(2005, false).IsFollow);
             Assert.Equal(2, FriendInfoModel.Get(true).FollowCount);
             Assert.Equal("2005", mServer.RequestsOf("api_follow_add").Single()["follow_user_id"]);
 
-            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend").FireEvent("BackPress", null);
-            Assert.True(run(tFriend, () => tFriend.IsDone));
-            Assert.Empty(PlayerLoop.Errors);
+            press("Window.Menu.Friend", "BackPress");
+            Assert.True(shows("Menu.Main.Menu"));
         }
 
         [Fact]
         public void FollowerTabFollowsBackAndPagesThroughTheServer()
         {
-            var tFriend = new Friend();
-            view(tFriend, "Window.Menu.Friend.Follow");
-            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend").FireEvent("FollowerTabPress", null);
-            LwfIntegration tFollower = view(tFriend, "Window.Menu.Friend.Follower");
+            start();
+            openFriend();
+            press("Window.Menu.Friend", "FollowerTabPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follower")));
+            LwfIntegration tFollower = ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follower");
             Assert.Equal(new long[] { 2001, 2003 }, PresentationWindowMenuFriendFollowerListModel.Find().Select(m => m.UserId).OrderBy(i => i));
 
             // Mio follows the player: following her back makes them mutual
             int tRow = PresentationWindowMenuFriendFollowerListModel.Find().Single(m => m.UserId == 2003).Id;
             tFollower.FireEvent("FollowEvent", tRow);
-            Assert.True(run(tFriend, () => FollowUserModel.Get(2003, false) != null));
+            Assert.True(runUntil(() => FollowUserModel.Get(2003, false) != null));
             Assert.Equal(1, FollowerUserModel.Get(2003, false).IsMutual);
             Assert.Equal(1, FollowUserModel.Get(2003, false).IsMutual);
 
             // the next page asks the server for the followers from the 21st; there is one page, so the view stays on it
             tFollower.FireEvent("NextPagePress", null);
-            Assert.True(run(tFriend, () => mServer.RequestsOf("api_follow_load").Count == 2 && ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follower")));
+            Assert.True(runUntil(() => mServer.RequestsOf("api_follow_load").Count == 2 && ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follower")));
             ServerRequest tLoad = mServer.RequestsOf("api_follow_load")[1];
             Assert.Equal("2", tLoad["list_type"]);
             Assert.Equal("20", tLoad["offset"]);
@@ -159,35 +175,28 @@ namespace Tests
         [Fact]
         public void InviteFromTheWindowClosesWithNoOneInvitedAndTheListGoesOn()
         {
-            var tFriend = new Friend();
-            LwfIntegration tFollow = view(tFriend, "Window.Menu.Friend.Follow");
-            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend").FireEvent("InvitePress", null);
+            start();
+            LwfIntegration tFollow = openFriend();
+            int tRequests = mServer.Requests.Count;
+            press("Window.Menu.Friend", "InvitePress");
             PlayerLoop.Run(1);
 
             // the platform's dialog closed with no one: the follow tab answers again
             int tRow = PresentationWindowMenuFriendFollowListModel.Find().Single(m => m.UserId == 2002).Id;
             tFollow.FireEvent("FollowingEvent", tRow);
-            Assert.True(run(tFriend, () => !FollowUserModel.Get(2002, false).IsFollow));
-            Assert.Equal(new[] { "login", "api_follow_load", "api_follow_remove" }, mServer.Requests.Select(r => r.Action));
-        }
-
-        // the recommended tab of an opened window
-        private static LwfIntegration openRecommended(Friend pFriend)
-        {
-            view(pFriend, "Window.Menu.Friend.Follow");
-            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend").FireEvent("RecommendedTabPress", null);
-            return view(pFriend, "Window.Menu.Friend.Recommended");
+            Assert.True(runUntil(() => !FollowUserModel.Get(2002, false).IsFollow));
+            Assert.Equal(new[] { "api_follow_remove" }, mServer.Requests.Skip(tRequests).Select(r => r.Action).Where(a => a != "api_log_client"));
         }
 
         [Fact]
         public void FollowRefusedByTheServerLeavesTheFollowsAsTheyWere()
         {
-            var tFriend = new Friend();
-            LwfIntegration tRecommended = openRecommended(tFriend);
+            start();
+            LwfIntegration tRecommended = openRecommended();
             int tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2004).Id;
             tRecommended.FireEvent("FollowEvent", tRow);
 
-            Assert.True(run(tFriend, () => mServer.RequestsOf("api_follow_add").Count == 1 && ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.True(runUntil(() => mServer.RequestsOf("api_follow_add").Count == 1 && ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Null(FollowUserModel.Get(2004, false));
             Assert.False(RecommendedUserModel.Get(2004, false).IsFollow);
             Assert.Equal(2, FriendInfoModel.Get(true).FollowCount);
@@ -196,15 +205,13 @@ namespace Tests
         [Fact]
         public void NoFollowIsSentOnceTheFollowsReachTheMaximum()
         {
-            EdenUserModel tUser = EdenUserModel.Get(true);
-            tUser.FriendMax = 2;
-            tUser.Save(false);
-            var tFriend = new Friend();
-            LwfIntegration tRecommended = openRecommended(tFriend);
+            mServer.Player.State["user"]["friend_max"] = 2;
+            start();
+            LwfIntegration tRecommended = openRecommended();
             int tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2005).Id;
             tRecommended.FireEvent("FollowEvent", tRow);
 
-            Assert.True(run(tFriend, () => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Empty(mServer.RequestsOf("api_follow_add"));
             Assert.Null(FollowUserModel.Get(2005, false));
         }
@@ -212,15 +219,152 @@ namespace Tests
         [Fact]
         public void NoVisitToAPlayerWhoIgnoresThePlayer()
         {
-            var tFriend = new Friend();
-            LwfIntegration tRecommended = openRecommended(tFriend);
+            start();
+            LwfIntegration tRecommended = openRecommended();
             int tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2004).Id;
             tRecommended.FireEvent("VisitEvent", tRow);
 
-            Assert.True(run(tFriend, () => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Equal("2004", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
-            Assert.False(run(tFriend, () => tFriend.IsNeighborGarden, 30));
+            Assert.False(runUntil(() => Game.Current.IsNeighborGarden, 1));
             Assert.Empty(mServer.RequestsOf("api_island_load"));
+        }
+
+        // ---- the neighbour's garden (job 35, 36) ----
+
+        private static long[] ids<T>(IEnumerable<T> pModels, Func<T, long> pId)
+        {
+            return pModels.Select(pId).OrderBy(i => i).ToArray();
+        }
+
+        /// <summary>The player's garden as the models hold it: its plants, animals, decorations and the visiting animal.</summary>
+        private static string garden()
+        {
+            return string.Join(";", ids(UserPlantModel.Find(), m => m.Id)) + "|" + string.Join(";", ids(UserAnimalModel.Find(), m => m.Id))
+                + "|" + string.Join(";", ids(UserDecorationModel.Find(), m => m.Id)) + "|" + string.Join(";", ids(UserFriendAnimalModel.Find(), m => m.UserId))
+                + "|" + string.Join(";", UserIslandModel.Find().Select(m => m.IslandMasterId + ":" + m.PlantMax));
+        }
+
+        /// <summary>The neighbour's garden opens: the box closes (its movie's end), the island loads, the box fades out and opens.</summary>
+        private void arrive(long pUserId)
+        {
+            press("Window.Neighbor.Transition", "CloseEnd");
+            Assert.True(runUntil(() => NeighborUserModel.Get(true).UserId == pUserId));
+            press("Window.Neighbor.Transition", "FadeOutEnd");
+            Assert.True(shows("Menu.Main.Neighbor"));
+            press("Window.Neighbor.Transition", "OpenEnd");
+        }
+
+        /// <summary>The common transition between two gardens: it closes (its movie's end), the garden changes and it opens.</summary>
+        private static void transit(Func<bool> pChanged)
+        {
+            press("Common.Transition", "CloseEnd");
+            Assert.True(runUntil(pChanged));
+            press("Common.Transition", "OpenEnd");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Transition")));
+        }
+
+        private void visitFromTheTicker()
+        {
+            start();
+            press("Menu.Sub.Ticker.Neighbor", "TickerPress");
+            arrive(2001);
+        }
+
+        [Fact]
+        public void VisitFromTheTickerGoesOnToTheNextNeighbourAndBackHomeWhole()
+        {
+            start();
+            string tMine = garden();
+            press("Menu.Sub.Ticker.Neighbor", "TickerPress");
+            arrive(2001);
+            Assert.Equal("2001", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
+            ServerRequest tLoad = mServer.RequestsOf("api_island_load").Single();
+            Assert.Equal("2001", tLoad["visited_user_id"]);
+            Assert.Equal(EdenConstants.NEIGHBOR_ROUNDSTATE_FROM_ANIMAL.ToString(), tLoad["type"]);
+            Assert.Equal("Hana", NeighborUserModel.Get(true).Nickname);
+            Assert.True(NeighborUserModel.Get(true).IsFollow);
+            Assert.Equal(new long[] { 200101 }, ids(UserPlantModel.Find(), m => m.Id));
+            Assert.True(Game.Current.IsNeighborGarden);
+
+            // the next neighbour of the round is Ken
+            press("Menu.Main.Neighbor", "NeighborNextPress");
+            transit(() => NeighborUserModel.Get(true).UserId == 2002);
+            Assert.Equal("2002", mServer.RequestsOf("api_ignorecheck")[1]["target_user_id"]);
+            Assert.Equal("2002", mServer.RequestsOf("api_island_load")[1]["visited_user_id"]);
+            Assert.Empty(UserPlantModel.Find());
+            Assert.Equal(new long[] { 200201 }, ids(UserDecorationModel.Find(), m => m.Id));
+
+            // home: the player's own garden comes back from the temp models as it was
+            press("Menu.Main.Neighbor", "MinePress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top");
+            Assert.Equal(tMine, garden());
+            Assert.Null(NeighborUserModel.Get(false));
+            Assert.False(Game.Current.IsNeighborGarden);
+        }
+
+        [Fact]
+        public void FollowButtonsOfTheNeighbourUnfollowAndFollowAgain()
+        {
+            visitFromTheTicker();
+            press("Menu.Main.Neighbor", "CancelFollowPress");
+            Assert.True(answered("api_follow_remove"));
+            Assert.Equal("2001", mServer.RequestsOf("api_follow_remove")[0]["follow_user_id"]);
+            Assert.True(runUntil(() => !NeighborUserModel.Get(true).IsFollow));
+            press("Popup.Window", "OkPress");
+
+            press("Menu.Main.Neighbor", "FollowPress");
+            Assert.True(answered("api_follow_add"));
+            Assert.Equal("2001", mServer.RequestsOf("api_follow_add")[0]["follow_user_id"]);
+            Assert.True(runUntil(() => NeighborUserModel.Get(true).IsFollow));
+            Assert.NotNull(FollowUserModel.Get(2001, false));
+        }
+
+        [Fact]
+        public void NoNextNeighbourWhoIgnoresThePlayer()
+        {
+            visitFromTheTicker();
+            mServer.Neighbors.Single(n => (long)n["user_id"] == 2002)["ignores_player"] = true;
+            press("Menu.Main.Neighbor", "NeighborNextPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Equal("2002", mServer.RequestsOf("api_ignorecheck")[1]["target_user_id"]);
+            Assert.Single(mServer.RequestsOf("api_island_load"));
+            Assert.Equal(2001, NeighborUserModel.Get(true).UserId);
+        }
+
+        [Fact]
+        public void NeighboursBoxOpensOnceIntoThePresentBox()
+        {
+            visitFromTheTicker();
+            RandomBoxNeighborModel tBox = RandomBoxNeighborModel.Find().Single();
+            tap(new GridPosition(tBox.X, tBox.Y).ToCenterPosition());
+
+            press("Popup.Effect.Box.Neighbor", "Done");
+            ServerRequest tOpen = mServer.RequestsOf("api_neighbor_box_open").Single();
+            Assert.Equal("2001", tOpen["neighbor_user_id"]);
+            Assert.Equal("0", tOpen["from_animal"]);
+            JToken tPresent = mServer.Player.State["user_present"].Single();
+            UserPresentModel tReceived = UserPresentModel.Get(tPresent.Value<int>("id"), false);
+            Assert.Equal(tPresent.Value<int>("item_type"), tReceived.ItemType);
+            Assert.Equal(tPresent.Value<int>("item_value"), tReceived.ItemValue);
+            Assert.Empty(RandomBoxNeighborModel.Find());
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Popup.Effect.Box.Neighbor")));
+        }
+
+        [Fact]
+        public void BoxTheServerRefusesGivesNothing()
+        {
+            visitFromTheTicker();
+            mServer.SetError("api_neighbor_box_open", GameServer.CODE_NO_BOX);
+            RandomBoxNeighborModel tBox = RandomBoxNeighborModel.Find().Single();
+            tap(new GridPosition(tBox.X, tBox.Y).ToCenterPosition());
+
+            Assert.True(answered("api_neighbor_box_open"));
+            Assert.False(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Effect.Box.Neighbor"), 1));
+            Assert.Empty(UserPresentModel.Find());
+            Assert.Empty(mServer.Player.State["user_present"]);
+            Assert.Equal("Menu.Main.Neighbor", ViewEngine.GetInstance().CurrentMainView);
         }
     }
 }

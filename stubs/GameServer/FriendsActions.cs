@@ -1,5 +1,5 @@
-// Stands in for the game's server: the actions of follows and neighbours (follow lists, follow and unfollow, the ignore check)
-// over the other players it keeps in Data/neighbors.json.
+// Stands in for the game's server: the actions of follows and neighbours (follow lists, follow and unfollow, the ignore check,
+// the visit of a neighbour's garden and the opening of its box) over the other players it keeps in Data/neighbors.json.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,10 +13,12 @@ namespace EdenServer
         public const int CODE_FOLLOW_ALREADY = 31506;
         public const int CODE_IGNORED = 31901;
         public const int CODE_NO_USER = 31902;
+        public const int CODE_NO_BOX = 31903;
         /// <summary>api_follow_load's list_type that pages no list (the first load).</summary>
         public const int LIST_ALL = 0, LIST_FOLLOW = 1, LIST_FOLLOWER = 2;
 
-        /// <summary>The other players: user_id, nickname, level, leader_animal, and followed (by the player), follows_player, ignores_player.</summary>
+        /// <summary>The other players: user_id, nickname, level, leader_animal, and followed (by the player), follows_player, ignores_player;
+        /// active_island_id, user_island (api_boot's shape) and a random_box (x, y, island_master_id, is_friend_animal and its present).</summary>
         public JArray Neighbors { get; private set; }
 
         private void addFriendsActions()
@@ -26,6 +28,9 @@ namespace EdenServer
             AddAction("api_follow_add", followAdd);
             AddAction("api_follow_remove", followRemove);
             AddAction("api_ignorecheck", ignoreCheck);
+            AddAction("api_island_load", islandLoad);
+            AddAction("api_recommend_island_load", recommendIslandLoad);
+            AddAction("api_neighbor_box_open", boxOpen);
         }
 
         /// <summary>The follow, follower and recommended (neither way) lists, the one of list_type from offset, limit rows each, and the counts.</summary>
@@ -72,6 +77,64 @@ namespace EdenServer
         private JToken ignoreCheck(ServerRequest pRequest)
         {
             return new JObject { { "is_ignored", (bool)neighborOf(pRequest, "target_user_id")["ignores_player"] } };
+        }
+
+        /// <summary>The garden of visited_user_id (not of one who ignores the player), whether the player follows them, the box the
+        /// player has not opened yet there, and the next neighbour of the round: the next in the list who does not ignore the player.</summary>
+        private JToken islandLoad(ServerRequest pRequest)
+        {
+            JToken tNeighbor = neighborOf(pRequest, "visited_user_id");
+            if ((bool)tNeighbor["ignores_player"]) {
+                throw new ActionException(CODE_IGNORED, tNeighbor["user_id"] + " ignores the player");
+            }
+            var tRound = Neighbors.Where(n => !(bool)n["ignores_player"]).ToList();
+            JObject tResponse = gardenOf(tNeighbor, "visited_");
+            tResponse["next_user_id"] = tRound[(tRound.IndexOf(tNeighbor) + 1) % tRound.Count]["user_id"];
+            return tResponse;
+        }
+
+        /// <summary>The garden of the first player who neither follows nor is followed by the player and does not ignore them.</summary>
+        private JToken recommendIslandLoad(ServerRequest pRequest)
+        {
+            return gardenOf(Neighbors.First(n => !(bool)n["followed"] && !(bool)n["follows_player"] && !(bool)n["ignores_player"]), "recommend_");
+        }
+
+        private JObject gardenOf(JToken pNeighbor, string pPrefix)
+        {
+            JObject tUser = friendOf(pNeighbor);
+            tUser.Remove("is_mutual");
+            tUser["active_island_id"] = pNeighbor["active_island_id"];
+            var tResponse = new JObject {
+                { pPrefix + "user", tUser },
+                { pPrefix + "user_island", pNeighbor["user_island"].DeepClone() },
+                { "is_follow", (bool)pNeighbor["followed"] ? 1 : 0 },
+            };
+            if (pNeighbor["random_box"] != null && !openedBoxes().Any(i => (long)i == (long)pNeighbor["user_id"])) {
+                tResponse["random_box"] = pNeighbor["random_box"].DeepClone();
+            }
+            return tResponse;
+        }
+
+        /// <summary>Opens the box in neighbor_user_id's garden once: its present goes into the player's present box.</summary>
+        private JToken boxOpen(ServerRequest pRequest)
+        {
+            JToken tNeighbor = neighborOf(pRequest, "neighbor_user_id");
+            if (tNeighbor["random_box"] == null || openedBoxes().Any(i => (long)i == (long)tNeighbor["user_id"])) {
+                throw new ActionException(CODE_NO_BOX, "no box to open at " + tNeighbor["user_id"]);
+            }
+            openedBoxes().Add(tNeighbor["user_id"]);
+            var tPresents = (JArray)Player.State["user_present"];
+            var tPresent = (JObject)tNeighbor["random_box"]["present"].DeepClone();
+            tPresent["id"] = tPresents.Select(p => p.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
+            tPresent["ctime"] = DateTime.Now.ToString(TIME_FORMAT);
+            tPresents.Add(tPresent);
+            return new JObject { { "user_present", tPresent.DeepClone() } };
+        }
+
+        /// <summary>The neighbours whose box the player has opened.</summary>
+        private JArray openedBoxes()
+        {
+            return (JArray)(Player.State["opened_neighbor_box"] ?? (Player.State["opened_neighbor_box"] = new JArray()));
         }
 
         /// <summary>A row of the follow lists; is_mutual when both follow each other.</summary>

@@ -30,7 +30,7 @@ namespace Jalsato.Service.Eden
 
 	private void updateSize(Jalsato.Ville.ModelNotifier pMN) {
 				int islandId = (int)pMN.PrimaryValues [0];
-				UserIslandModel islandModel = UserIslandModel.Get (islandId);
+				UserIslandModel islandModel = UserIslandModel.Get (islandId, false);
 				if (islandModel == null) {
 						GridProperties.GetInstance ().Clear ();
 				} else {
@@ -95,7 +95,7 @@ namespace Jalsato.Service.Eden
 								GridProperties.GetInstance ().Move (property, x, y, sizeX, sizeY);
 						}
 				} else if (type == typeof(UserAnimalModel)) {
-						UserAnimalModel model = UserAnimalModel.Get (instanceId);
+						UserAnimalModel model = UserAnimalModel.Get (instanceId, false);
 						GridProperties.Property property = new GridProperties.Property (MasterObjectTypeModel.ObjectType.ANIMAL, instanceId);
 						if (model == null) {
 								GridProperties.GetInstance ().Remove (property);
@@ -117,7 +117,7 @@ namespace Jalsato.Service.Eden
 								GridProperties.GetInstance ().Move (property, x, y, sizeX, sizeY);
 						}
 				} else if (type == typeof(UserBreedingModel)) {
-					UserBreedingModel model = UserBreedingModel.Get(instanceId);
+					UserBreedingModel model = UserBreedingModel.Get(instanceId, false);
 					GridProperties.Property property = new GridProperties.Property(MasterObjectTypeModel.ObjectType.BREEDING, instanceId);
 					if (model == null) {
 						GridProperties.GetInstance().Remove(property);
