@@ -31,13 +31,17 @@ namespace Tests
                 { "animal_master_id", 1 }, { "direction", 0 }, { "step", 1 }, { "charm_master_id", 0 }, { "state", 0 }, { "can_follow", false } });
         }
 
-        private void start()
+        private void start(bool pNews = true)
         {
             PlayerLoop.Reset();
             PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "friends-tests-" + Guid.NewGuid().ToString("N"));
             Example.Scene.ServerURL = mServer.BaseUrl;
             Example.Scene.Load(0);
             press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
+            if (!pNews)
+            {
+                return;
+            }
             press("Common.Announce", "ClosePress");
             Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
             PlayerLoop.Run(30);
@@ -52,6 +56,7 @@ namespace Tests
                 runUntil(() => AnimalMain.Instance == null);
             }
             PlayerLoop.Reset();
+            NativeMisc.InstalledApps.Clear();
             mServer.Stop();
         }
 
@@ -75,6 +80,13 @@ namespace Tests
         {
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
             ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
+        }
+
+        /// <summary>The player presses a button of the popup; its closing animation ends (the LWF's "Done").</summary>
+        private static void answer(string pButton)
+        {
+            press("Popup.Window", pButton);
+            ViewEngine.GetInstance().FindPreparedView("Popup.Window").FireEvent("Done", null);
         }
 
         private static bool shows(string pMainView)
@@ -311,7 +323,7 @@ namespace Tests
             Assert.True(answered("api_follow_remove"));
             Assert.Equal("2001", mServer.RequestsOf("api_follow_remove")[0]["follow_user_id"]);
             Assert.True(runUntil(() => !NeighborUserModel.Get(true).IsFollow));
-            press("Popup.Window", "OkPress");
+            answer("OkPress");
 
             press("Menu.Main.Neighbor", "FollowPress");
             Assert.True(answered("api_follow_add"));
@@ -365,6 +377,56 @@ namespace Tests
             Assert.Empty(UserPresentModel.Find());
             Assert.Empty(mServer.Player.State["user_present"]);
             Assert.Equal("Menu.Main.Neighbor", ViewEngine.GetInstance().CurrentMainView);
+        }
+
+        // ---- shares (job 39) ----
+
+        [Fact]
+        public void ShareOfANewAnimalOffersTheSnsAppsInstallAndSendsNothing()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["animal"][0]["is_first_animal"] = true;
+            start(false);
+            press("Window.Message.Share", "TwitterPress");
+            answer("OkPress");
+            Assert.True(runUntil(() => PlayerLoop.OpenedUrls.Contains("market://details?id=com.twitter.android")));
+            press("Window.Message.Share", "FbPress", () => !ViewEngine.GetInstance().IsPrepared("Popup.Window"));
+            answer("CancelPress");
+            press("Window.Message.Share", "ClosePress", () => !ViewEngine.GetInstance().IsPrepared("Popup.Window"));
+
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Share")));
+            Assert.DoesNotContain("market://details?id=com.facebook.katana", PlayerLoop.OpenedUrls);
+            Assert.Empty(mServer.RequestsOf("api_share_animal"));
+            Assert.Empty(UserPresentModel.Find());
+            Assert.Equal("Menu.Main.Top", ViewEngine.GetInstance().CurrentMainView);
+        }
+
+        [Fact]
+        public void ShareThroughTheInstalledAppGivesItsIncentiveThoughThePostIsNotShared()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["animal"][0]["is_first_animal"] = true;
+            mServer.Player.State["share_incentive"] = new JObject { { "animal", 3 } };
+            NativeMisc.InstalledApps.Add("com.twitter.android");
+            start(false);
+            press("Window.Message.Share", "TwitterPress");
+
+            // the frame is captured and the player confirms: the incentive is asked for before the post
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Share.Frame")));
+            answer("OkPress");
+            Assert.True(answered("api_share_animal"));
+            ServerRequest tShare = mServer.RequestsOf("api_share_animal")[0];
+            Assert.Equal("1", tShare["animal_master_id"]);
+            Assert.Equal("1", tShare["step"]);
+            Assert.Equal(((int)EdenConstants.ShareType.Twitter).ToString(), tShare["share_type"]);
+            JToken tPresent = mServer.Player.State["user_present"].Single();
+            Assert.Equal(3, tPresent.Value<int>("item_value"));
+            Assert.True(runUntil(() => UserPresentModel.Get(tPresent.Value<int>("id"), false) != null));
+            Assert.Equal(3, UserPresentModel.Get(tPresent.Value<int>("id"), false).ItemValue);
+
+            // the post is not shared: the frame goes and the share window waits again
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Share.Frame")));
+            press("Window.Message.Share", "ClosePress");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Share")));
+            Assert.Single(mServer.RequestsOf("api_share_animal"));
         }
     }
 }

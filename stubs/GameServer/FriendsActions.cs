@@ -1,5 +1,6 @@
 // Stands in for the game's server: the actions of follows and neighbours (follow lists, follow and unfollow, the ignore check,
-// the visit of a neighbour's garden and the opening of its box) over the other players it keeps in Data/neighbors.json.
+// the visit of a neighbour's garden and the opening of its box) over the other players it keeps in Data/neighbors.json, and the
+// share of an animal.
 using System;
 using System.IO;
 using System.Linq;
@@ -31,6 +32,7 @@ namespace EdenServer
             AddAction("api_island_load", islandLoad);
             AddAction("api_recommend_island_load", recommendIslandLoad);
             AddAction("api_neighbor_box_open", boxOpen);
+            AddAction("api_share_animal", shareAnimal);
         }
 
         /// <summary>The follow, follower and recommended (neither way) lists, the one of list_type from offset, limit rows each, and the counts.</summary>
@@ -127,6 +129,27 @@ namespace EdenServer
             var tPresent = (JObject)tNeighbor["random_box"]["present"].DeepClone();
             tPresent["id"] = tPresents.Select(p => p.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
             tPresent["ctime"] = DateTime.Now.ToString(TIME_FORMAT);
+            tPresents.Add(tPresent);
+            return new JObject { { "user_present", tPresent.DeepClone() } };
+        }
+
+        /// <summary>The first share of an animal (animal_master_id at step) puts the player's share_incentive.animal gems (if it has any) into
+        /// the present box; a share of the same again gives nothing.</summary>
+        private JToken shareAnimal(ServerRequest pRequest)
+        {
+            string tAnimal = pRequest["animal_master_id"] + "_" + pRequest["step"];
+            var tShared = (JArray)(Player.State["shared_animal"] ?? (Player.State["shared_animal"] = new JArray()));
+            int tGems = (int?)Player.State.SelectToken("share_incentive.animal") ?? 0;
+            if (tGems == 0 || tShared.Any(a => (string)a == tAnimal)) {
+                return new JObject();
+            }
+            tShared.Add(tAnimal);
+            var tPresents = (JArray)Player.State["user_present"];
+            var tPresent = new JObject {
+                { "id", tPresents.Select(p => p.Value<int>("id")).DefaultIfEmpty(0).Max() + 1 },
+                { "item_type", PRESENT_GEM }, { "item_value", tGems }, { "quantity", 1 },
+                { "text_master_name", "Present_ShareAnimal" }, { "ctime", DateTime.Now.ToString(TIME_FORMAT) },
+            };
             tPresents.Add(tPresent);
             return new JObject { { "user_present", tPresent.DeepClone() } };
         }
