@@ -1,6 +1,9 @@
-// Tests of the animal jobs, a tap on the map or a press on a view against the server stand-in: an animal called to a blossomed plant.
+// Tests of the animal jobs: the scene the example builds, started into the garden against the server stand-in; the player
+// presses the live views' buttons (FireEvent; the encounter's movie events too, as its art sends them) and taps the map.
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -13,8 +16,15 @@ namespace Tests
 {
     public class AnimalTests : IDisposable
     {
+        private const int TIMEOUT_SECONDS = 60;
+        private const string ENCOUNTER = "Window.Animal.Encounter";
+        /// <summary>The rare animal of the masters (hunted with throws), its magicberries for a continue.</summary>
+        private const int RARE_ANIMAL = 4;
+
         private const long PLANT_ID = 1;
         private readonly GameServer mServer = new GameServer();
+        /// <summary>The garden was set up as boot leaves it, without the start (job 20 until its plant's art can be tapped).</summary>
+        private bool mDirect;
 
         public AnimalTests()
         {
@@ -23,18 +33,209 @@ namespace Tests
 
         public void Dispose()
         {
-            mServer.Stop();
-            ViewEngine.DestroyInstance();
-            CommunicationEngine.DestroyInstance();
-            AnimalMain.Instance = null;
-            LWFObject.SetLoader(null, null, null); // the start-up's loaders read Resources, which holds no art
+            if (mDirect)
+            {
+                mServer.Stop();
+                ViewEngine.DestroyInstance();
+                CommunicationEngine.DestroyInstance();
+                AnimalMain.Instance = null;
+                LWFObject.SetLoader(null, null, null); // the start-up's loaders read Resources, which holds no art
+                PlayerLoop.Reset();
+                ArchiveCache.SharedInstance().Clobber(); // the views destroyed by the reset let go of their archives through it
+                return;
+            }
+            PlayerLoop.LoadScene = null;
+            if (AnimalMain.Instance != null)
+            {
+                AnimalMain.Instance.Restart();
+                runUntil(() => AnimalMain.Instance == null);
+            }
             PlayerLoop.Reset();
-            ArchiveCache.SharedInstance().Clobber(); // the views destroyed by the reset let go of their archives through it
+            mServer.Stop();
+        }
+
+        /// <summary>The player starts the game and closes the news the garden opens with (when it opens with it).</summary>
+        private void start()
+        {
+            PlayerLoop.Reset();
+            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "animal-tests-" + Guid.NewGuid().ToString("N"));
+            Example.Scene.ServerURL = mServer.BaseUrl;
+            Example.Scene.Load(0);
+            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") || ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            if (ViewEngine.GetInstance().IsPrepared("Common.Announce"))
+            {
+                press("Common.Announce", "ClosePress");
+                Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            }
+            PlayerLoop.Run(30);
+        }
+
+        /// <summary>A hunt of the rare animal left open on plant 1 (blossomed), as the next start finds it.</summary>
+        private JObject openHunt(int pRequiredRemains)
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["plant"][0]["step"] = 1;
+            var tHunt = new JObject {
+                { "hunt_id", "hunt-1" }, { "animal_master_id", RARE_ANIMAL }, { "plant_instance_id", 1 },
+                { "required_remains", pRequiredRemains }, { "is_escaping", 0 }, { "plant_gimmick_property_master_id", 0 },
+            };
+            mServer.Player.State["animal_hunt"] = tHunt;
+            return tHunt;
+        }
+
+        private static bool runUntil(Func<bool> pCondition)
+        {
+            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
+            while (!pCondition())
+            {
+                if (DateTime.Now > tEnd)
+                {
+                    return false;
+                }
+                PlayerLoop.Frame();
+                Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
+        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
+        {
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
+            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
+            PlayerLoop.Run(3);
+        }
+
+        /// <summary>The popup's button pressed and its closing movie ended.</summary>
+        private static void answerPopup(string pButton)
+        {
+            press("Popup.Window", pButton);
+            press("Popup.Window", "Done");
+        }
+
+        /// <summary>The screen transition closes (its movie ended), which runs what waited for it, and opens again.</summary>
+        private static void transition()
+        {
+            press("Common.Transition", "CloseEnd");
+            press("Common.Transition", "OpenEnd");
+        }
+
+        /// <summary>The encounter's events, one after the other, as its buttons and movie send them.</summary>
+        private static void encounter(params string[] pEvents)
+        {
+            foreach (string tEvent in pEvents)
+            {
+                press(ENCOUNTER, tEvent);
+            }
+        }
+
+        private bool answered(string pAction, int pCount = 1)
+        {
+            return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
+        }
+
+        /// <summary>The hunt left open resumes at the start: its popup, then the encounter up to the throw.</summary>
+        private void resumeHunt()
+        {
+            start();
+            answerPopup("OkPress");
+            transition();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == ENCOUNTER));
+            encounter("AppearEnd", "HeartsShowEnd");
+        }
+
+        [Fact]
+        public void HuntLeftOpenResumesAndAThrowCatchesTheAnimal()
+        {
+            openHunt(1);
+            resumeHunt();
+            encounter("ThrowPress", "UIThrowEnd", "AcornThrowEnd");
+
+            Assert.True(answered("api_animal_hunt"));
+            Assert.Equal("hunt-1", mServer.RequestsOf("api_animal_hunt")[0]["hunt_id"]);
+            JToken tCaught = mServer.Player.State["user_island"][0]["object_list"]["animal"].Last;
+            Assert.True(runUntil(() => UserAnimalModel.Get(tCaught.Value<long>("id"), false) != null));
+            Assert.Equal(RARE_ANIMAL, UserAnimalModel.Get(tCaught.Value<long>("id"), false).AnimalMasterId);
+            Assert.Null(mServer.Player.State["animal_hunt"]);
+
+            encounter("AnimalGet", "ShowAnimalEnd", "GetSuccessClosePress");
+            transition();
+            Assert.True(runUntil(() => AnimalHuntModel.Get(false) == null));
+        }
+
+        [Fact]
+        public void MagicberryThrowCatchesTheAnimalAtOnce()
+        {
+            openHunt(3);
+            resumeHunt();
+            encounter("GemPress");
+            answerPopup("OkPress");
+
+            Assert.True(answered("api_gem_animal_hunt"));
+            Assert.Equal("hunt-1", mServer.RequestsOf("api_gem_animal_hunt")[0]["hunt_id"]);
+            Assert.Equal(0, mServer.Player.State.Value<int>("gem")); // the rare animal's 5 magicberries, twice for a throw
+            Assert.True(runUntil(() => UserStatusModel.Get().Gem == 0));
+            JToken tCaught = mServer.Player.State["user_island"][0]["object_list"]["animal"].Last;
+            Assert.Equal(RARE_ANIMAL, UserAnimalModel.Get(tCaught.Value<long>("id"), false).AnimalMasterId);
+        }
+
+        [Fact]
+        public void AnimalThatRanOffComesBackForMagicberries()
+        {
+            openHunt(2);
+            mServer.Player.State["animal_balance"]["hunt"]["escape_after_throws"] = 1;
+            resumeHunt();
+            encounter("ThrowPress", "UIThrowEnd", "AcornThrowEnd");
+            Assert.True(answered("api_animal_hunt"));
+            Assert.True(runUntil(() => AnimalHuntModel.Get().HuntStatus == GameServer.HUNT_MISS_OUT));
+
+            encounter("EscapeEnd", "MessageHideEnd");
+            answerPopup("OkPress");
+            encounter("UIThrowEnd", "MagicBerryThrowEnd");
+
+            Assert.True(answered("api_gem_continue_animalhunt"));
+            Assert.Equal("hunt-1", mServer.RequestsOf("api_gem_continue_animalhunt")[0]["hunt_id"]);
+            Assert.True(runUntil(() => UserStatusModel.Get().Gem == 5));
+            Assert.Equal(5, mServer.Player.State.Value<int>("gem"));
+            Assert.Equal(0, AnimalHuntModel.Get().IsEscaping);
+            Assert.Equal(1, mServer.Player.State["animal_hunt"].Value<int>("required_remains"));
+        }
+
+        [Fact]
+        public void GivingUpEndsTheHuntWithoutTheAnimal()
+        {
+            openHunt(3);
+            int tAnimals = mServer.Player.State["user_island"][0]["object_list"]["animal"].Count();
+            resumeHunt();
+            encounter("GiveUpPress");
+            answerPopup("OkPress");
+
+            Assert.True(answered("api_animal_huntend"));
+            Assert.Equal("1", mServer.RequestsOf("api_animal_huntend")[0]["is_quit"]);
+            Assert.Null(mServer.Player.State["animal_hunt"]);
+            encounter("EscapeEnd", "MessageHideEnd");
+            transition();
+            Assert.True(runUntil(() => AnimalHuntModel.Get(false) == null));
+            Assert.Equal(tAnimals, UserAnimalModel.Find().Count(a => a.IslandMasterId == 1));
+        }
+
+        [Fact]
+        public void ThrowAtAHuntTheServerNoLongerHoldsIsRefused()
+        {
+            openHunt(1);
+            resumeHunt();
+            mServer.Player.State.Remove("animal_hunt");
+            encounter("ThrowPress", "UIThrowEnd", "AcornThrowEnd");
+
+            Assert.True(answered("api_animal_hunt"));
+            Assert.Empty(mServer.Player.State["user_island"][0]["object_list"]["animal"].Where(a => a.Value<int>("animal_master_id") == RARE_ANIMAL));
+            Assert.Empty(UserAnimalModel.Find().Where(a => a.AnimalMasterId == RARE_ANIMAL));
         }
 
         // the garden as boot leaves it: masters, island 1 holding the player's animals and the blossomed plant; a session
         private void setUpGarden(int pAnimalMax)
         {
+            mDirect = true;
             PlayerLoop.Reset();
             PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "animal-tests-" + Guid.NewGuid().ToString("N"));
             // the scene's AnimalMain holds the server setting; it starts, then the test plays the garden in its place
@@ -64,6 +265,7 @@ namespace Tests
             var tIsland = (JObject)mServer.Player.State["user_island"][0];
             tIsland["animal_max"] = pAnimalMax;
             tIsland["object_list"]["plant"][0]["step"] = 1;
+            tIsland["object_list"]["plant"][0]["plant_master_id"] = 3; // its gimmick calls the bear, a rare animal hunted with throws
             new Game();
             EdenUserModel tUser = EdenUserModel.Get(true);
             tUser.ActiveIslandId = 1;
@@ -72,10 +274,10 @@ namespace Tests
 
             bool tLoggedIn = false;
             new CommunicationModule().ApplicationLogin(r => tLoggedIn = r.IsStatusOK);
-            runUntil(() => tLoggedIn);
+            runGardenUntil(() => tLoggedIn);
         }
 
-        private static void runUntil(Func<bool> pDone)
+        private static void runGardenUntil(Func<bool> pDone)
         {
             // the first request of the process takes a while to set up the web stack
             for (DateTime tEnd = DateTime.Now.AddSeconds(20); DateTime.Now < tEnd && !pDone();)
@@ -117,12 +319,12 @@ namespace Tests
         {
             setUpGarden(5);
             MapTap tMapTap = tapPlant();
-            runUntil(() => { tMapTap.Update(); return tMapTap.IsDoneForAnimalEncounter; });
+            runGardenUntil(() => { tMapTap.Update(); return tMapTap.IsDoneForAnimalEncounter; });
 
             ServerRequest tCome = Assert.Single(mServer.RequestsOf("api_animal_come"));
             Assert.Equal(PLANT_ID.ToString(), tCome["instance_id"]);
             AnimalHuntModel tHunt = AnimalHuntModel.Get(false);
-            Assert.Equal(1, tHunt.AnimalMasterId);
+            Assert.Equal(3, tHunt.AnimalMasterId);
             Assert.Equal(PLANT_ID, tHunt.PlantInstanceId);
             Assert.Equal(3, tHunt.RequiredRemains);
             Assert.Equal(mServer.Player.State["animal_hunt"].Value<string>("hunt_id"), tHunt.HuntId);
@@ -133,7 +335,7 @@ namespace Tests
         {
             setUpGarden(1);
             MapTap tMapTap = tapPlant();
-            runUntil(() => { tMapTap.Update(); return ViewEngine.GetInstance().HasView("Popup.Window"); });
+            runGardenUntil(() => { tMapTap.Update(); return ViewEngine.GetInstance().HasView("Popup.Window"); });
 
             Assert.Empty(mServer.RequestsOf("api_animal_come"));
             Assert.Null(AnimalHuntModel.Get(false));
@@ -145,7 +347,7 @@ namespace Tests
             setUpGarden(5);
             mServer.SetError("api_animal_come", GameServer.CODE_OVER_ANIMAL_MAX);
             MapTap tMapTap = tapPlant();
-            runUntil(() => { tMapTap.Update(); return ViewEngine.GetInstance().HasView("Popup.Window"); });
+            runGardenUntil(() => { tMapTap.Update(); return ViewEngine.GetInstance().HasView("Popup.Window"); });
 
             Assert.Single(mServer.RequestsOf("api_animal_come"));
             Assert.Null(AnimalHuntModel.Get(false));

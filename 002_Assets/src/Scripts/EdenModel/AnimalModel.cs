@@ -12,7 +12,7 @@ namespace Jalsato.Service.Eden
 		/// </summary>
 		public static class Status
 		{
-			public const int HUNT_SUCCESS = 2;
+			public const int HUNT_SUCCESS = 3;
 		}
 	}
 }
