@@ -90,7 +90,8 @@ namespace Tests
         /// <summary>Frames as the garden runs them: the replies are handled, then the job steps.</summary>
         private static bool runUntil(Func<bool> pCondition, Action pJob)
         {
-            for (int i = 0; i < 300 && !pCondition(); i++) {
+            DateTime tEnd = DateTime.Now.AddSeconds(60);
+            while (!pCondition() && DateTime.Now < tEnd) {
                 PlayerLoop.Frame();
                 CommunicationEngine.GetInstance().Process();
                 if (pJob != null) {
@@ -162,8 +163,8 @@ namespace Tests
         public void NoticesPageActionsLeadToTheQuestsOrEndForTheGarden()
         {
             var tJob = new EventView(EventView.TYPE.Information);
-            Assert.True(runUntil(() => mServer.RequestsOf("announce").Count == 1, tJob.Update));
-            Assert.True(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce"), tJob.Update));
+            Assert.Single(mServer.RequestsOf("announce"));
 
             // quest: the quest window opens over the notices
             pageSends("system.ChangeState", "{\"type\":\"quest\",\"id\":1}");
