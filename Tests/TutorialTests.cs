@@ -1,7 +1,9 @@
 // Tests of the tutorial: a new player's first launch in the example's scene, run frame by frame against the server
 // stand-in, the player pressing the views' buttons as an LWF button press does.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
@@ -18,6 +20,9 @@ namespace Tests
 
         private readonly GameServer mServer = new GameServer();
 
+        private static string sMessageLabel;
+        private static readonly HashSet<LwfBase> sEndedEffects = new HashSet<LwfBase>();
+
         public TutorialTests()
         {
             mServer.Player.NextTutorial = (int)TutorialId.BeginnerIntroduction;
@@ -26,6 +31,8 @@ namespace Tests
             PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "tutorial-tests-" + Guid.NewGuid().ToString("N"));
             Example.Scene.ServerURL = mServer.BaseUrl;
             Example.Scene.Load(0);
+            sMessageLabel = null;
+            sEndedEffects.Clear();
         }
 
         public void Dispose()
@@ -63,23 +70,110 @@ namespace Tests
             ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, null);
         }
 
-        /// <summary>The title's start, the opening movie played to its end, the letter tapped, its fade-out ended: the tutorial is on.</summary>
+        /// <summary>The title's start, the opening movie played to its end (it plays while the assets download in the
+        /// background), the letter tapped, its fade-out ended: the tutorial is on.</summary>
         private static void firstLaunch()
         {
             fire("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
-            fire("Window.Movie.Opening", "Done");
+            fire("Window.Movie.Opening", "Done", () => !AnimalMain.Instance.BackgroundDownloadForTutorial);
             fire("Window.Letter", "Press");
             fire("Common.Fade", "FadeOutEnd");
             Assert.True(runUntil(() => TutorialEngine.GetInstance().IsBusy));
         }
 
-        /// <summary>The player taps the tutorial's message whenever it shows.</summary>
-        private static void tapMessages()
+        /// <summary>What the tutorial's views do by themselves as their LWF plays (the message's show and hide
+        /// animations and the map effects end), and the player's tap on the message whenever it asks for one.</summary>
+        private static bool play(Func<bool> pCondition)
         {
-            if (ViewEngine.GetInstance().IsPrepared("Tutorialplus.Message"))
+            return runUntil(() =>
             {
-                ViewEngine.GetInstance().FindPreparedView("Tutorialplus.Message").FireEvent("MessagePress", null);
+                animateMessage();
+                endMapEffects();
+                return pCondition();
+            });
+        }
+
+        private static void animateMessage()
+        {
+            if (!ViewEngine.GetInstance().IsPrepared("Tutorialplus.Message"))
+            {
+                return;
             }
+            PresentationTutorialplusMessageModel tModel = PresentationTutorialplusMessageModel.Get();
+            LwfIntegration tView = ViewEngine.GetInstance().FindPreparedView("Tutorialplus.Message");
+            if (tModel.Mc != sMessageLabel)
+            {
+                sMessageLabel = tModel.Mc;
+                if (Dialog.ToState(tModel.Mc) == Dialog.State.Showing)
+                {
+                    tView.FireEvent("ShowStop", null);
+                }
+                else if (Dialog.ToState(tModel.Mc) == Dialog.State.Hiding)
+                {
+                    tView.FireEvent("HideStop", null);
+                }
+            }
+            else if (Dialog.ToState(tModel.Mc) == Dialog.State.Shown && tModel.MessageArrow == "SHOW")
+            {
+                tView.FireEvent("MessagePress", null);
+            }
+        }
+
+        private static void endMapEffects()
+        {
+            if (!PresentationMapEffectModel.TableExists)
+            {
+                return;
+            }
+            foreach (PresentationMapEffectModel tModel in PresentationMapEffectModel.Find().ToList())
+            {
+                GameObject tObject = GameObject.Find("Effect_" + tModel.LwfName + "_" + tModel.Id);
+                LwfBase tLwf = tObject == null ? null : tObject.GetComponent<LwfBase>();
+                if (tLwf != null && tLwf.lwf != null && sEndedEffects.Add(tLwf))
+                {
+                    tLwf.lwf.DispatchEvent("Done");
+                }
+            }
+        }
+
+        /// <summary>Plays until the tutorial is at that step of that part.</summary>
+        private static void at(TutorialId pId, int pIndex)
+        {
+            Assert.True(play(() => TutorialModel.Get().Id == (int)pId && TutorialModel.Get().Index == pIndex),
+                "the tutorial stopped at " + TutorialModel.Get().Id + "/" + TutorialModel.Get().Index + " before " + (int)pId + "/" + pIndex);
+            PlayerLoop.Run(5);
+        }
+
+        /// <summary>The player presses a button of a view once the view shows.</summary>
+        private static void press(string pView, string pEvent, object pData = null)
+        {
+            Assert.True(play(() => ViewEngine.GetInstance().IsPrepared(pView)), pView + " is not shown");
+            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
+        }
+
+        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
+        private static void tap(int pX, int pY)
+        {
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
+            PlayerLoop.QueueInput(null, tScreen, true);
+            PlayerLoop.QueueInput(null, tScreen, false);
+            PlayerLoop.Run(2);
+        }
+
+        /// <summary>The player drags on the map from one tile to another, a tile a frame, and lets go.</summary>
+        private static void drag(int pFromX, int pFromY, int pToX, int pToY)
+        {
+            Func<int, int, Vector3> tScreen = (x, y) => Camera.main.WorldToScreenPoint(new GridPosition(x, y).ToCenterPosition());
+            PlayerLoop.QueueInput(null, tScreen(pFromX, pFromY), true);
+            int tX = pFromX, tY = pFromY;
+            while (tX != pToX || tY != pToY)
+            {
+                tX += Math.Sign(pToX - tX);
+                tY += Math.Sign(pToY - tY);
+                PlayerLoop.QueueInput(null, tScreen(tX, tY), true);
+            }
+            PlayerLoop.QueueInput(null, tScreen(pToX, pToY), false);
+            PlayerLoop.Run(Math.Max(Math.Abs(pToX - pFromX), Math.Abs(pToY - pFromY)) + 3);
         }
 
         [Fact]
@@ -89,10 +183,37 @@ namespace Tests
             Assert.Equal((int)TutorialId.BeginnerIntroduction, TutorialModel.Get().Id);
 
             // the introduction: the island, the girl's greetings tapped through
-            Assert.True(runUntil(() => { tapMessages(); return mServer.RequestsOf("api_tutorial_end").Count > 0; }));
+            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count > 0));
             Assert.Equal(((int)TutorialId.BeginnerIntroduction).ToString(), Assert.Single(mServer.RequestsOf("api_tutorial_end"))["tutorial_id"]);
             Assert.Equal((int)TutorialId.BeginnerPlanting, TutorialModel.Get().Id);
             Assert.Equal((int)TutorialId.BeginnerPlanting, mServer.Player.NextTutorial);
+        }
+
+        [Fact]
+        public void NewPlayerRunsTheBeginnerTutorialToTheGarden()
+        {
+            firstLaunch();
+
+            // part 2, planting: the tile the cursor shows, the shop's first plant, dragged where the guide stops, put there
+            // and twice more beside it, the fourth cancelled (the plant capacity is 3)
+            at(TutorialId.BeginnerPlanting, 2); tap(22, 22);
+            at(TutorialId.BeginnerPlanting, 6); press("Menu.Main.Shop.Plant", "HitEvent", 0);
+            at(TutorialId.BeginnerPlanting, 9); drag(22, 22, 21, 18);
+            at(TutorialId.BeginnerPlanting, 10); press("Map.Confirm.Normal", "OkPress");
+            at(TutorialId.BeginnerPlanting, 13); press("Map.Confirm.Normal", "OkPress");
+            at(TutorialId.BeginnerPlanting, 14); press("Map.Confirm.Normal", "OkPress");
+            at(TutorialId.BeginnerPlanting, 17); press("Map.Confirm.Normal", "CancelPress");
+            // part 3, the plant gem: each of the three plants tapped and grown at once with a magicberry
+            at(TutorialId.BeginnerPlantGem, 1); tap(21, 18);
+            at(TutorialId.BeginnerPlantGem, 4); press("Menu.Sub.Info.Plant", "MagicberryPress");
+            at(TutorialId.BeginnerPlantGem, 12); tap(21, 17);
+            at(TutorialId.BeginnerPlantGem, 13); press("Menu.Sub.Info.Plant", "MagicberryPress");
+            at(TutorialId.BeginnerPlantGem, 15); tap(21, 16);
+            at(TutorialId.BeginnerPlantGem, 16); press("Menu.Sub.Info.Plant", "MagicberryPress");
+            at(TutorialId.BeginnerHarvesting, 0);
+
+            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 3 && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.Equal(new[] { "1", "2", "3" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
         }
     }
 }
