@@ -1,5 +1,5 @@
-// Stand-in for NativeMisc, the game's native OS helper: no other app is installed unless a test's own call puts one in
-// InstalledApps, and deleting an app takes it off that list; the iOS no-backup flag and the OS auto-rotate lock do not
+// Stand-in for NativeMisc, the game's native OS helper: no other app is installed (and enabled) unless a test's own
+// call puts one in InstalledApps, and deleting an app takes it off that list; the iOS no-backup flag and the OS auto-rotate lock do not
 // exist here, and the device holds no OAuth consumer key.
 using System.Collections.Generic;
 
@@ -15,7 +15,7 @@ public static class NativeMisc
 
 	public static bool IsAppEnabled(string packageName)
 	{
-		return false;
+		return InstalledApps.Contains(packageName);
 	}
 
 	public static void DeleteApp(string packageName)
