@@ -164,7 +164,8 @@ namespace Tests
 
             press("Menu.Sub.Presentbox.Top", "PresentboxPress");
             press("Window.Menu.Presentbox", "GetPress");
-            Assert.True(runUntil(() => PresentationPopupWindowModel.Get(true).Window == LwfPopupWindow.Label.SHOW_OK_CANCEL.ToString()));
+            Assert.True(runUntil(() => popupMessage() == MasterTextModel.GetMessage("PopupWindow_ExpandStored_With_Error").Replace("#{NextMax}", mServer.Player.State["balance"].Value<string>("next_stored_max"))));
+            Assert.Equal(LwfPopupWindow.Label.SHOW_OK_CANCEL.ToString(), PresentationPopupWindowModel.Get(true).Window);
             Assert.Equal(GameServer.PRESENT_ITEM_OVER_LIMIT, UserPresentModel.Get(1, false).ReceivedStatus);
             Assert.Single(mServer.Player.State["user_present"]);
             Assert.Equal(3, mServer.Player.State["user_plant_stored"].Single().Value<int>("remains"));
@@ -268,7 +269,8 @@ namespace Tests
             openSpecialOffers();
 
             pageSends("system.ChangeState", "{\"type\":\"minigame_event\",\"id\":1}");
-            Assert.True(runUntil(() => popupMessage() == MasterTextModel.GetMessage("WindowMenuMinigame_NotMinLevel")));
+            Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage())));
+            Assert.Equal(MasterTextModel.GetMessage("WindowMenuMinigame_NotMinLevel"), popupMessage());
             Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
         }
 
