@@ -238,7 +238,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SpecialOffersInviteActionShowsTheInviteDialogAndReturnsToTheTopMenu()
+        public void SpecialOffersInviteActionEndsThePageAndTheGardenGoesOnAtItsTopMenu()
         {
             openSpecialOffers();
 
