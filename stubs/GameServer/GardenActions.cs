@@ -217,8 +217,9 @@ namespace EdenServer
         }
 
         /// <summary>
-        /// Harvests blossomed plants (instance_ids; step 1, or 2 once their animal came): their coins and experience, the level reached (Balance's exp is where a
-        /// level starts) with its unlocks, and the plant collection counted up to its border.
+        /// Harvests blossomed plants (instance_ids; step 1, or 2 once their animal came): their coins and experience, the
+        /// level reached (Balance's exp is where a level starts) with its unlocks, and the plant collection counted up to its
+        /// border.
         /// </summary>
         private JToken harvest(ServerRequest pRequest)
         {
