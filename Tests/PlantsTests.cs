@@ -133,9 +133,22 @@ namespace Tests
         }
 
         [Fact]
+        public void MainMenuOpensAndGoesBack()
+        {
+            start();
+
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(shows("Menu.Main.Menu"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Menu.Main.Menu.Left")));
+            press("Menu.Main.Menu", "EscapePress");
+            Assert.True(shows("Menu.Main.Top"));
+        }
+
+        [Fact]
         public void TapOnAVacantTileOpensThePlantShopForIt()
         {
             start();
+
             tap(2, 6);
 
             Assert.True(shows("Menu.Main.Shop.Plant"));
@@ -149,33 +162,15 @@ namespace Tests
         public void PlacedObjectsShowTheirArtAndAPlantTapShowsItsMenu()
         {
             start();
-            Func<string, bool> tLoaded = n => GameObject.Find(n) != null && GameObject.Find(n).GetComponent<LwfBase>().lwf != null;
-            Assert.True(runUntil(() => tLoaded("Plant_1_1") && tLoaded("Plant_1_2") && tLoaded("Animal_1_1") && tLoaded("Decoration_2_1")),
-                string.Join(",", new[] { "Plant_1_1", "Plant_1_2", "Animal_1_1", "Decoration_2_1" }.Select(n => n + ":" + (GameObject.Find(n) != null) + "/" + tLoaded(n))));
+            // the map's objects are named <Kind>_<master>_<instance>: the blossomed plants, the growing one, the animal, the decoration
+            string[] tObjects = { "Plant_1_1", "Plant_1_2", "Plant_2_3", "Animal_1_1", "Decoration_2_1" };
+            Assert.True(runUntil(() => tObjects.All(n => GameObject.Find(n) != null && GameObject.Find(n).GetComponent<LwfBase>().lwf != null)));
 
             tap(5, 7);
 
             Assert.True(shows("Menu.Main.Plant"));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Info.Plant")));
             Assert.Equal(2L, PresentationActiveMapElementModel.Get(false).InstanceId);
-        }
-
-        [Fact]
-        public void DecorationSoldForItsPriceAfterThePopupIsConfirmed()
-        {
-            start();
-            int tPoint = UserStatusModel.Get().Point;
-
-            tap(3, 3);
-            press("Menu.Main.Decoration", "SellPress");
-            answer("OkPress");
-
-            Assert.True(runUntil(() => UserDecorationModel.Get(1, false) == null));
-            Assert.Equal("1", mServer.RequestsOf("api_decoration_sell").Single()["instance_ids[0]"]);
-            Assert.Empty(mServer.Player.State["user_island"][0]["object_list"]["decoration"]);
-            int tPrice = mServer.Masters.Table("master_decoration")["2"].Value<int>("sale_price");
-            Assert.Equal(tPoint + tPrice, UserStatusModel.Get().Point);
-            Assert.Equal(tPoint + tPrice, mServer.Player.State.Value<int>("local_point"));
         }
 
         [Fact]
@@ -201,6 +196,29 @@ namespace Tests
             UserPlantModel tPlant = UserPlantModel.Get(tPlaced.Value<long>("id"), false);
             Assert.Equal(tShop.Value<int>("master_id"), tPlant.PlantMasterId);
             Assert.Equal(tPlaced.Value<int>("x"), tPlant.X);
+        }
+
+        [Fact]
+        public void PlantBoughtShortOfCoinsIsPaidWithMagicberriesForTheShortage()
+        {
+            // plant 1 costs 10 coins: 6 short, 1 magicberry at the balance's 10 coins a magicberry
+            mServer.Player.State["local_point"] = 4;
+            start();
+            int tGem = UserStatusModel.Get().Gem;
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ShopPress");
+            press("Menu.Main.Shop.Plant", "HitEvent", null, 0);
+            press("Map.Confirm.Normal", "OkPress");
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_purchase_plant").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+
+            Assert.True(runUntil(() => UserPlantModel.Find().Count() == 4));
+            Assert.Equal("1", mServer.RequestsOf("api_gem_purchase_plant")[0]["shop_master_id"]);
+            Assert.Equal(0, UserStatusModel.Get().Point);
+            Assert.Equal(tGem - 1, UserStatusModel.Get().Gem);
+            Assert.Equal(new[] { 0, tGem - 1 }, new[] { mServer.Player.State.Value<int>("local_point"), mServer.Player.State.Value<int>("gem") });
         }
 
         [Fact]
@@ -251,17 +269,6 @@ namespace Tests
         }
 
         [Fact]
-        public void MainMenuOpensAndGoesBack()
-        {
-            start();
-            press("Menu.Main.Top", "MenuPress");
-            Assert.True(shows("Menu.Main.Menu"));
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Menu.Main.Menu.Left")));
-            press("Menu.Main.Menu", "EscapePress");
-            Assert.True(shows("Menu.Main.Top"));
-        }
-
-        [Fact]
         public void StoredPlantsChosenForSaleAreSoldForTheirPrice()
         {
             start();
@@ -279,6 +286,28 @@ namespace Tests
             Assert.Equal("1", mServer.RequestsOf("api_plant_stored_sell").Single()["plant_master_ids[0]"]);
             Assert.Empty(mServer.Player.State["user_plant_stored"]);
             int tEarned = tRemains * mServer.Player.State["balance"].Value<int>("plant_stored_sale_price");
+            Assert.Equal(tPoint + tEarned, UserStatusModel.Get().Point);
+            Assert.Equal(tPoint + tEarned, mServer.Player.State.Value<int>("local_point"));
+        }
+
+        [Fact]
+        public void StoredDecorationsChosenForSaleAreSoldForTheirSalePrice()
+        {
+            start();
+            int tPoint = UserStatusModel.Get().Point, tRemains = DecorationItemBoxModel.Get(1, false).Remains;
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ItemboxPress");
+            press("Menu.Main.Itembox.Plant", "DecorationTabPress");
+            press("Menu.Main.Itembox.Decoration", "ChangeAnimationPress");
+            PlayerLoop.Run(2);
+            press("Menu.Main.Itembox.Decoration", "HitEvent", null, 0);
+            press("Menu.Main.Itembox.Decoration", "OkPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => DecorationItemBoxModel.Get(1, false) == null));
+            Assert.Equal("1", mServer.RequestsOf("api_decoration_stored_sell").Single()["decoration_master_ids[0]"]);
+            int tEarned = tRemains * mServer.Masters.Table("master_decoration")["1"].Value<int>("sale_price");
             Assert.Equal(tPoint + tEarned, UserStatusModel.Get().Point);
             Assert.Equal(tPoint + tEarned, mServer.Player.State.Value<int>("local_point"));
         }
@@ -400,6 +429,21 @@ namespace Tests
         }
 
         [Fact]
+        public void SpeedingAPlantUpWithoutMagicberriesOpensTheMagicberryShop()
+        {
+            mServer.Player.State["gem"] = 0;
+            start();
+
+            tap(7, 5);
+            press("Menu.Sub.Info.Plant", "MagicberryPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popupshop.Gem")));
+            Assert.Empty(mServer.RequestsOf("api_gem_reduce_plantgrowth"));
+            Assert.Equal(0, UserPlantModel.Get(3, false).Step);
+        }
+
+        [Fact]
         public void SpeedingAPlantUpRefusedByTheServerSaysWhyAndLeavesItGrowing()
         {
             start();
@@ -413,21 +457,6 @@ namespace Tests
             Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_GEM_INSUFFICIENT), PresentationPopupWindowModel.Get(true).MessageM);
             Assert.Equal(0, UserPlantModel.Get(3, false).Step);
             Assert.Equal(tGem, UserStatusModel.Get().Gem);
-        }
-
-        [Fact]
-        public void SpeedingAPlantUpWithoutMagicberriesOpensTheMagicberryShop()
-        {
-            mServer.Player.State["gem"] = 0;
-            start();
-
-            tap(7, 5);
-            press("Menu.Sub.Info.Plant", "MagicberryPress");
-            answer("OkPress");
-
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popupshop.Gem")));
-            Assert.Empty(mServer.RequestsOf("api_gem_reduce_plantgrowth"));
-            Assert.Equal(0, UserPlantModel.Get(3, false).Step);
         }
 
         [Fact]
@@ -464,6 +493,50 @@ namespace Tests
             Assert.Equal(new GridPosition(3, 3).ToPosition(), PresentationDecorationModel.Get(1, false).Position);
             Assert.Equal(3, UserDecorationModel.Get(1, false).Y);
             Assert.Empty(mServer.RequestsOf("api_decoration_move"));
+        }
+
+        /// <summary>The island holds an egg in a breeding box at 12,4.</summary>
+        private void addBreedingBox()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["breeding"] = new JArray(new JObject {
+                { "id", 1 }, { "island_master_id", 1 }, { "x", 12 }, { "y", 4 }, { "breeding_master_id", 1 },
+                { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", 1 },
+            });
+        }
+
+        [Fact]
+        public void BreedingBoxDraggedAndPlacedMovesThere()
+        {
+            addBreedingBox();
+            start();
+
+            tap(12, 4);
+            Assert.True(shows("Menu.Sub.Info.Evolution"));
+            drag(12, 4, 12, 10);
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(runUntil(() => UserBreedingModel.Get(1).Y == 10));
+            ServerRequest tMove = mServer.RequestsOf("api_animal_breeding_move").Single();
+            Assert.Equal(new[] { "1", "12", "10" }, new[] { tMove["instance_id"], tMove["x"], tMove["y"] });
+            Assert.Equal(10, mServer.Player.State["user_island"][0]["object_list"]["breeding"][0].Value<int>("y"));
+        }
+
+        [Fact]
+        public void DecorationSoldForItsPriceAfterThePopupIsConfirmed()
+        {
+            start();
+            int tPoint = UserStatusModel.Get().Point;
+
+            tap(3, 3);
+            press("Menu.Main.Decoration", "SellPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => UserDecorationModel.Get(1, false) == null));
+            Assert.Equal("1", mServer.RequestsOf("api_decoration_sell").Single()["instance_ids[0]"]);
+            Assert.Empty(mServer.Player.State["user_island"][0]["object_list"]["decoration"]);
+            int tPrice = mServer.Masters.Table("master_decoration")["2"].Value<int>("sale_price");
+            Assert.Equal(tPoint + tPrice, UserStatusModel.Get().Point);
+            Assert.Equal(tPoint + tPrice, mServer.Player.State.Value<int>("local_point"));
         }
 
         [Fact]
@@ -535,6 +608,27 @@ namespace Tests
         }
 
         [Fact]
+        public void PlantCapacityOnSaleIsExpandedForTheDiscountPrice()
+        {
+            mServer.Player.State["balance"]["is_discount_plant_max"] = true;
+            mServer.Player.State["balance"]["discount_gem_to_expand_plant_max"] = 6;
+            start();
+            int tGem = UserStatusModel.Get().Gem;
+
+            expandPlantCapacity();
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_plantmax").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+            answer("OkPress");
+
+            Assert.True(shows("Menu.Main.Plant"));
+            Assert.Equal("1", mServer.RequestsOf("api_gem_expand_plantmax")[0]["is_discount"]);
+            Assert.Equal(tGem - 6, UserStatusModel.Get().Gem);
+            Assert.Equal(tGem - 6, mServer.Player.State.Value<int>("gem"));
+            Assert.False(UserBalanceModel.Get().IsDiscountPlantMax);
+        }
+
+        [Fact]
         public void PlantCapacityWithoutEnoughMagicberriesOpensTheMagicberryShop()
         {
             mServer.Player.State["gem"] = 9;
@@ -565,74 +659,20 @@ namespace Tests
         }
 
         [Fact]
-        public void PlantBoughtShortOfCoinsIsPaidWithMagicberriesForTheShortage()
+        public void AnimalCapacityExpandedWithMagicberriesFromTheTopPanel()
         {
-            // plant 1 costs 10 coins: 6 short, 1 magicberry at the balance's 10 coins a magicberry
-            mServer.Player.State["local_point"] = 4;
             start();
-            int tGem = UserStatusModel.Get().Gem;
+            int tNext = mServer.Player.State["balance"].Value<int>("next_animal_max");
 
-            press("Menu.Main.Top", "MenuPress");
-            press("Menu.Main.Menu", "ShopPress");
-            press("Menu.Main.Shop.Plant", "HitEvent", null, 0);
-            press("Map.Confirm.Normal", "OkPress");
+            press("Info.Main", "BuyAnimalCapacityPress");
             answer("OkPress");
-            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_purchase_plant").Count == 1));
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_animalmax").Count == 1));
             press("Popup.Effect.Magicberry", "Done");
-
-            Assert.True(runUntil(() => UserPlantModel.Find().Count() == 4));
-            Assert.Equal("1", mServer.RequestsOf("api_gem_purchase_plant")[0]["shop_master_id"]);
-            Assert.Equal(0, UserStatusModel.Get().Point);
-            Assert.Equal(tGem - 1, UserStatusModel.Get().Gem);
-            Assert.Equal(new[] { 0, tGem - 1 }, new[] { mServer.Player.State.Value<int>("local_point"), mServer.Player.State.Value<int>("gem") });
-        }
-
-        [Fact]
-        public void StoredDecorationsChosenForSaleAreSoldForTheirSalePrice()
-        {
-            start();
-            int tPoint = UserStatusModel.Get().Point, tRemains = DecorationItemBoxModel.Get(1, false).Remains;
-
-            press("Menu.Main.Top", "MenuPress");
-            press("Menu.Main.Menu", "ItemboxPress");
-            press("Menu.Main.Itembox.Plant", "DecorationTabPress");
-            press("Menu.Main.Itembox.Decoration", "ChangeAnimationPress");
-            PlayerLoop.Run(2);
-            press("Menu.Main.Itembox.Decoration", "HitEvent", null, 0);
-            press("Menu.Main.Itembox.Decoration", "OkPress");
             answer("OkPress");
 
-            Assert.True(runUntil(() => DecorationItemBoxModel.Get(1, false) == null));
-            Assert.Equal("1", mServer.RequestsOf("api_decoration_stored_sell").Single()["decoration_master_ids[0]"]);
-            int tEarned = tRemains * mServer.Masters.Table("master_decoration")["1"].Value<int>("sale_price");
-            Assert.Equal(tPoint + tEarned, UserStatusModel.Get().Point);
-            Assert.Equal(tPoint + tEarned, mServer.Player.State.Value<int>("local_point"));
-        }
-
-        /// <summary>The island holds an egg in a breeding box at 12,4.</summary>
-        private void addBreedingBox()
-        {
-            mServer.Player.State["user_island"][0]["object_list"]["breeding"] = new JArray(new JObject {
-                { "id", 1 }, { "island_master_id", 1 }, { "x", 12 }, { "y", 4 }, { "breeding_master_id", 1 },
-                { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", 1 },
-            });
-        }
-
-        [Fact]
-        public void BreedingBoxDraggedAndPlacedMovesThere()
-        {
-            addBreedingBox();
-            start();
-
-            tap(12, 4);
-            Assert.True(shows("Menu.Sub.Info.Evolution"));
-            drag(12, 4, 12, 10);
-            press("Map.Confirm.Normal", "OkPress");
-
-            Assert.True(runUntil(() => UserBreedingModel.Get(1).Y == 10));
-            ServerRequest tMove = mServer.RequestsOf("api_animal_breeding_move").Single();
-            Assert.Equal(new[] { "1", "12", "10" }, new[] { tMove["instance_id"], tMove["x"], tMove["y"] });
-            Assert.Equal(10, mServer.Player.State["user_island"][0]["object_list"]["breeding"][0].Value<int>("y"));
+            Assert.True(runUntil(() => UserIslandModel.Get(1, false).AnimalMax == tNext));
+            Assert.Equal(tNext, mServer.Player.State["user_island"][0].Value<int>("animal_max"));
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Popup.Window")));
         }
 
         [Fact]
@@ -652,44 +692,6 @@ namespace Tests
             Assert.True(runUntil(() => UserIslandModel.Get(1, false).BreedingMax == tNext));
             Assert.Equal(tNext, mServer.Player.State["user_island"][0].Value<int>("breeding_max"));
             Assert.True(shows("Menu.Sub.Info.Evolution"));
-        }
-
-        [Fact]
-        public void PlantCapacityOnSaleIsExpandedForTheDiscountPrice()
-        {
-            mServer.Player.State["balance"]["is_discount_plant_max"] = true;
-            mServer.Player.State["balance"]["discount_gem_to_expand_plant_max"] = 6;
-            start();
-            int tGem = UserStatusModel.Get().Gem;
-
-            expandPlantCapacity();
-            answer("OkPress");
-            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_plantmax").Count == 1));
-            press("Popup.Effect.Magicberry", "Done");
-            answer("OkPress");
-
-            Assert.True(shows("Menu.Main.Plant"));
-            Assert.Equal("1", mServer.RequestsOf("api_gem_expand_plantmax")[0]["is_discount"]);
-            Assert.Equal(tGem - 6, UserStatusModel.Get().Gem);
-            Assert.Equal(tGem - 6, mServer.Player.State.Value<int>("gem"));
-            Assert.False(UserBalanceModel.Get().IsDiscountPlantMax);
-        }
-
-        [Fact]
-        public void AnimalCapacityExpandedWithMagicberriesFromTheTopPanel()
-        {
-            start();
-            int tNext = mServer.Player.State["balance"].Value<int>("next_animal_max");
-
-            press("Info.Main", "BuyAnimalCapacityPress");
-            answer("OkPress");
-            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_animalmax").Count == 1));
-            press("Popup.Effect.Magicberry", "Done");
-            answer("OkPress");
-
-            Assert.True(runUntil(() => UserIslandModel.Get(1, false).AnimalMax == tNext));
-            Assert.Equal(tNext, mServer.Player.State["user_island"][0].Value<int>("animal_max"));
-            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Popup.Window")));
         }
     }
 }
