@@ -629,6 +629,22 @@ namespace Tests
         }
 
         [Fact]
+        public void PlantCapacitySaleDeclinedAndClosedEndsTheSale()
+        {
+            mServer.Player.State["balance"]["is_discount_plant_max"] = true;
+            start();
+
+            expandPlantCapacity();
+            answer("CancelPress");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => !UserBalanceModel.Get().IsDiscountPlantMax));
+            Assert.Equal("15", mServer.RequestsOf("api_gem_saleend").Single()["route_code"]);
+            Assert.False(mServer.Player.State["balance"].Value<bool>("is_discount_plant_max"));
+            Assert.Empty(mServer.RequestsOf("api_gem_expand_plantmax"));
+        }
+
+        [Fact]
         public void PlantCapacityWithoutEnoughMagicberriesOpensTheMagicberryShop()
         {
             mServer.Player.State["gem"] = 9;

@@ -1,5 +1,5 @@
 // Stands in for the game's server: the garden's actions (plants and decorations put, bought with magicberries,
-// harvested, sped up, moved, sold or stored, and the capacities expanded with magicberries).
+// harvested, sped up, moved, sold or stored, and the capacities expanded with magicberries or their sales ended).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,13 +25,14 @@ namespace EdenServer
         /// <summary>The put requests' type: 1 bought from the shop, 2 taken from the item box.</summary>
         public const int PUT_BUY = 1;
 
-        // the capacities api_gem_expand_* raise: the action's suffix, the balance key, whether the island holds it (else the user), the code at its limit
+        // the capacities api_gem_expand_* raise: the action's suffix, the balance key, whether the island holds it (else the user), the code at its limit,
+        // the route codes (Logger.Trace.Gem.RouteCode) of the offers to expand it
         private static readonly string[][] sCapacities = {
-            new[] { "plantmax", "plant_max", "island", CODE_INVALID_ARGUMENT.ToString() },
-            new[] { "animalmax", "animal_max", "island", CODE_INVALID_ARGUMENT.ToString() },
-            new[] { "storedmax", "stored_max", "user", CODE_INVALID_ARGUMENT.ToString() },
-            new[] { "breedingmax", "breeding_max", "island", CODE_INVALID_ARGUMENT.ToString() },
-            new[] { "animalstoredmax", "animal_stored_max", "user", CODE_EXPAND_LIMIT_ANIMAL_STORED.ToString() },
+            new[] { "plantmax", "plant_max", "island", CODE_INVALID_ARGUMENT.ToString(), "10 15 31" },
+            new[] { "animalmax", "animal_max", "island", CODE_INVALID_ARGUMENT.ToString(), "11 12 23 28" },
+            new[] { "storedmax", "stored_max", "user", CODE_INVALID_ARGUMENT.ToString(), "13 14 29" },
+            new[] { "breedingmax", "breeding_max", "island", CODE_INVALID_ARGUMENT.ToString(), "22 30" },
+            new[] { "animalstoredmax", "animal_stored_max", "user", CODE_EXPAND_LIMIT_ANIMAL_STORED.ToString(), "26 27" },
         };
 
         private void addGardenActions()
@@ -53,6 +54,7 @@ namespace EdenServer
                 string[] tThis = tCapacity;
                 AddAction("api_gem_expand_" + tThis[0], r => expand(r, tThis));
             }
+            AddAction("api_gem_saleend", saleEnd);
         }
 
         /// <summary>An int parameter; a missing or broken one is refused.</summary>
@@ -363,6 +365,20 @@ namespace EdenServer
             tStored["remains"] = tStored.Value<int>("remains") + 1;
             tDecoration.Remove();
             return new JObject { { "execution", new JObject { { "after_remains", tStored["remains"] } } } };
+        }
+
+        /// <summary>Ends the sale of the capacity the offer (route_code) was for; is_success when there was one.</summary>
+        private JToken saleEnd(ServerRequest pRequest)
+        {
+            string tRoute = intOf(pRequest, "route_code").ToString();
+            string[] tCapacity = sCapacities.FirstOrDefault(c => c[4].Split(' ').Contains(tRoute));
+            if (tCapacity == null) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "no capacity offered at route " + tRoute);
+            }
+            var tBalance = (JObject)Player.State["balance"];
+            bool tOnSale = tBalance.Value<bool>("is_discount_" + tCapacity[1]);
+            tBalance["is_discount_" + tCapacity[1]] = false;
+            return new JObject { { "is_success", tOnSale } };
         }
 
         /// <summary>
