@@ -129,6 +129,30 @@ namespace Tests
             }
         }
 
+        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
+        private static void tap(int pX, int pY)
+        {
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
+            PlayerLoop.QueueInput(null, tScreen, true);
+            PlayerLoop.QueueInput(null, tScreen, false);
+            PlayerLoop.Run(2);
+        }
+
+        /// <summary>The player taps a placed animal where it stands now (animals wander) and its menu shows.</summary>
+        private static void tapAnimal(long pId)
+        {
+            Assert.True(runUntil(() => AnimalMoveModel.Get(pId, false) != null));
+            AnimalMoveModel tMove = AnimalMoveModel.Get(pId, false);
+            tap(tMove.From.x, tMove.From.y);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Animal"), "the animal's menu is not shown");
+            Assert.Equal(pId, PresentationActiveMapElementModel.Get(false).InstanceId);
+        }
+
+        private JObject serverAnimal(long pId)
+        {
+            return (JObject)mServer.Player.State["user_island"][0]["object_list"]["animal"].FirstOrDefault(a => a.Value<long>("id") == pId);
+        }
+
         private bool answered(string pAction, int pCount = 1)
         {
             return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
@@ -230,6 +254,101 @@ namespace Tests
             Assert.True(answered("api_animal_hunt"));
             Assert.Empty(mServer.Player.State["user_island"][0]["object_list"]["animal"].Where(a => a.Value<int>("animal_master_id") == RARE_ANIMAL));
             Assert.Empty(UserAnimalModel.Find().Where(a => a.AnimalMasterId == RARE_ANIMAL));
+            // the refusal is not one the encounter reads: the error popup, and its OK takes the game back to the title
+            Assert.True(runUntil(() => ErrorEngine.IsBusy && ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            answerPopup("OkPress");
+            Assert.False(ErrorEngine.IsBusy);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Download")));
+        }
+
+        [Fact]
+        public void LeaderPressMakesTheTappedAnimalTheLeader()
+        {
+            start();
+            tapAnimal(2);
+            press("Menu.Sub.Info.Animal", "LeaderPress");
+
+            Assert.True(answered("api_animal_leaderedit"));
+            Assert.Equal("2", mServer.RequestsOf("api_animal_leaderedit")[0]["animal_instance_id"]);
+            Assert.True(runUntil(() => EdenUserModel.Get().LeaderAnimalId == 2));
+            Assert.Equal(2, mServer.Player.State["user"].Value<long>("leader_animal_id"));
+        }
+
+        [Fact]
+        public void AnimalSoldForItsPriceAfterThePopupIsConfirmed()
+        {
+            start();
+            int tPoint = UserStatusModel.Get().Point;
+            tapAnimal(2);
+            press("Menu.Main.Animal", "SellPress");
+            answerPopup("OkPress");
+
+            Assert.True(answered("api_animal_sell"));
+            Assert.Equal("1", mServer.RequestsOf("api_animal_sell")[0]["island_master_id"]);
+            Assert.Null(serverAnimal(2));
+            Assert.True(runUntil(() => UserAnimalModel.Get(2, false) == null));
+            Assert.Equal(tPoint + 100, UserStatusModel.Get().Point); // the squirrel's price_base at its first step
+            Assert.Equal(tPoint + 100, mServer.Player.State.Value<int>("local_point"));
+        }
+
+        [Fact]
+        public void RestPressBeforeTheHouseIsOpenedOnlyTellsSo()
+        {
+            start();
+            tapAnimal(2);
+            press("Menu.Main.Animal", "RestPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Empty(mServer.RequestsOf("api_animal_stored"));
+            Assert.Equal(1, UserAnimalModel.Get(2, false).IslandMasterId);
+            answerPopup("OkPress");
+        }
+
+        /// <summary>The house opens once the minigame stage that unlocks it is cleared.</summary>
+        private void openHouse()
+        {
+            mServer.Player.State["user_minigame"] = JArray.Parse("[{\"minigame_master_id\": 16, \"play_count\": 1, \"clear_count\": 1, \"max_score\": 100}]");
+            start();
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu.Left", "HousePress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Animal.House"));
+        }
+
+        [Fact]
+        public void AnimalTakenOutOfTheHouseIsPutOnTheIsland()
+        {
+            openHouse();
+            press("Menu.Main.Animal.House", "HitEvent", null, 0);
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(answered("api_animal_put"));
+            ServerRequest tPut = mServer.RequestsOf("api_animal_put")[0];
+            Assert.Equal("3", tPut["instance_id"]);
+            Assert.Equal("1", tPut["island_master_id"]);
+            Assert.Empty(mServer.Player.State["user_animal_stored"]);
+            Assert.Equal(tPut["x"], serverAnimal(3).Value<string>("x"));
+            Assert.True(runUntil(() => UserAnimalModel.Get(3, false).IslandMasterId == 1));
+        }
+
+        [Fact]
+        public void AnimalSoldFromTheHouse()
+        {
+            int tPoint = 0;
+            openHouse();
+            tPoint = UserStatusModel.Get().Point;
+            press("Menu.Main.Animal.House", "ChangeAnimationPress");
+            press("Menu.Main.Animal.House", "SellingPriceShowStop");
+            press("Menu.Main.Animal.House", "HitEvent", null, 0);
+            press("Menu.Main.Animal.House", "OkPress");
+            answerPopup("OkPress");
+
+            Assert.True(answered("api_animal_sell"));
+            Assert.Equal("0", mServer.RequestsOf("api_animal_sell")[0]["island_master_id"]);
+            Assert.Empty(mServer.Player.State["user_animal_stored"]);
+            Assert.True(runUntil(() => UserAnimalModel.Get(3, false) == null));
+            Assert.Equal(tPoint + 100, UserStatusModel.Get().Point);
+            answerPopup("OkPress"); // the sale's notice; the house closes
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top"));
         }
 
         // the garden as boot leaves it: masters, island 1 holding the player's animals and the blossomed plant; a session
