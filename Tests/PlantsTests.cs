@@ -522,6 +522,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AnimalDraggedAndPlacedMovesThere()
+        {
+            start();
+            Assert.True(runUntil(() => AnimalMoveModel.Get(2, false) != null));
+            var tFrom = AnimalMoveModel.Get(2, false).From; // animals wander: it is tapped where it stands
+
+            tap(tFrom.x, tFrom.y);
+            Assert.True(shows("Menu.Main.Animal"));
+            drag(tFrom.x, tFrom.y, 12, 10);
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(runUntil(() => UserAnimalModel.Get(2, false).X == 12 && UserAnimalModel.Get(2, false).Y == 10));
+            ServerRequest tMove = mServer.RequestsOf("api_animal_move").Single();
+            Assert.Equal(new[] { "1", "2", "12", "10" }, new[] { tMove["island_master_id"], tMove["instance_id"], tMove["x"], tMove["y"] });
+            JToken tPlaced = mServer.Player.State["user_island"][0]["object_list"]["animal"].Single(a => a.Value<int>("id") == 2);
+            Assert.Equal(new[] { 12, 10 }, new[] { tPlaced.Value<int>("x"), tPlaced.Value<int>("y") });
+        }
+
+        [Fact]
         public void DecorationSoldForItsPriceAfterThePopupIsConfirmed()
         {
             start();
@@ -708,6 +727,31 @@ namespace Tests
             Assert.True(runUntil(() => UserIslandModel.Get(1, false).BreedingMax == tNext));
             Assert.Equal(tNext, mServer.Player.State["user_island"][0].Value<int>("breeding_max"));
             Assert.True(shows("Menu.Sub.Info.Evolution"));
+        }
+
+        [Fact]
+        public void AnimalHouseCapacityExpandedWithMagicberriesFromTheHouse()
+        {
+            // the house opens once the minigame stage that unlocks it is cleared
+            mServer.Player.State["user_minigame"] = JArray.Parse("[{\"minigame_master_id\": 16, \"play_count\": 1, \"clear_count\": 1, \"max_score\": 100}]");
+            start();
+            int tGem = UserStatusModel.Get().Gem, tCost = mServer.Player.State["balance"].Value<int>("gem_to_expand_animal_stored_max");
+            int tNext = mServer.Player.State["balance"].Value<int>("next_animal_stored_max");
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu.Left", "HousePress");
+            press("Menu.Main.Animal.House", "ExpandPress");
+            answer("OkPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_animalstoredmax").Count == 1));
+            press("Popup.Effect.Magicberry", "Done");
+            answer("OkPress");
+
+            Assert.True(runUntil(() => EdenUserModel.Get().AnimalStoredMax == tNext));
+            Assert.Equal("27", mServer.RequestsOf("api_gem_expand_animalstoredmax")[0]["route_code"]);
+            Assert.Equal(tNext, mServer.Player.State["user"].Value<int>("animal_stored_max"));
+            Assert.Equal(tGem - tCost, UserStatusModel.Get().Gem);
+            Assert.Equal(tGem - tCost, mServer.Player.State.Value<int>("gem"));
+            Assert.True(shows("Menu.Main.Animal.House"));
         }
     }
 }
