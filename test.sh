@@ -7,4 +7,4 @@ if ! command -v mono >/dev/null; then
 fi
 dotnet build Tests/Tests.csproj -nologo -v q -clp:NoSummary
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
-mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" Tests/bin/Debug/net48/Tests.dll -noshadow -parallel none
+mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" Tests/bin/Debug/net48/Tests.dll -noshadow -parallel none -appdomains denied
