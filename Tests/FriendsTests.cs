@@ -115,7 +115,7 @@ namespace Tests
         {
             press("Menu.Main.Top", "MenuPress");
             press("Menu.Main.Menu", "FriendPress");
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow") && PresentationWindowMenuFriendFollowListModel.Find().Any()));
             return ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow");
         }
 
@@ -123,7 +123,7 @@ namespace Tests
         {
             openFriend();
             press("Window.Menu.Friend", "RecommendedTabPress");
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended") && PresentationWindowMenuFriendRecommendedListModel.Find().Any()));
             return ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Recommended");
         }
 
@@ -146,7 +146,7 @@ namespace Tests
 
             // the recommended tab: follow Ren
             press("Window.Menu.Friend", "RecommendedTabPress");
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended") && PresentationWindowMenuFriendRecommendedListModel.Find().Any()));
             tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2005).Id;
             ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Recommended").FireEvent("FollowEvent", tRow);
             Assert.True(runUntil(() => FollowUserModel.Get(2005, false) != null));
@@ -164,7 +164,7 @@ namespace Tests
             start();
             openFriend();
             press("Window.Menu.Friend", "FollowerTabPress");
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follower")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follower") && PresentationWindowMenuFriendFollowerListModel.Find().Any()));
             LwfIntegration tFollower = ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follower");
             Assert.Equal(new long[] { 2001, 2003 }, PresentationWindowMenuFriendFollowerListModel.Find().Select(m => m.UserId).OrderBy(i => i));
 
@@ -313,6 +313,22 @@ namespace Tests
             Assert.Equal(tMine, garden());
             Assert.Null(NeighborUserModel.Get(false));
             Assert.False(Game.Current.IsNeighborGarden);
+        }
+
+        [Fact]
+        public void TapOnTheVisitingAnimalVisitsItsOwnerAndEscapeAsksBeforeGoingHome()
+        {
+            start();
+            string tMine = garden();
+            AnimalMoveModel tAnimal = AnimalMoveModel.Find().Single(m => m.Id == EdenConstants.FRIEND_MODEL_INSTANCEID);
+            tap(new GridPosition(tAnimal.From.x, tAnimal.From.y).ToCenterPosition());
+            arrive(2001);
+            Assert.Equal("2001", mServer.RequestsOf("api_island_load").Single()["visited_user_id"]);
+
+            press("Menu.Main.Neighbor", "EscapePress");
+            answer("OkPress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top");
+            Assert.Equal(tMine, garden());
         }
 
         [Fact]

@@ -456,7 +456,7 @@ namespace Jalsato.Service.Eden
 		private void updateAnimalMoveModel(Jalsato.Ville.ModelNotifier pMN) {
 			long instanceId = (long)pMN.PrimaryValues[0];
 			UserAnimalModel animalModel = UserAnimalModel.Get(instanceId);
-			AnimalMoveModel moveModel = AnimalMoveModel.Get(instanceId);
+			AnimalMoveModel moveModel = AnimalMoveModel.Get(instanceId, false);
 			if (animalModel == null || animalModel.Id == 0) {
 				// ユーザー動物がなければ、移動モデルも削除する
 				if (moveModel != null) {
@@ -492,7 +492,7 @@ namespace Jalsato.Service.Eden
 		private void updateFriendAnimalMoveModel(Jalsato.Ville.ModelNotifier pMN) {
 			long instanceId = (long)pMN.PrimaryValues[0];
 			UserFriendAnimalModel animalModel = UserFriendAnimalModel.Get(instanceId);
-			AnimalMoveModel moveModel = AnimalMoveModel.Get(instanceId);
+			AnimalMoveModel moveModel = AnimalMoveModel.Get(instanceId, false);
 			if (animalModel == null || animalModel.Id == 0) {
 				// ユーザー動物がなければ、移動モデルも削除する
 				if (moveModel != null) {
