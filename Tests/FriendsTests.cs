@@ -349,6 +349,21 @@ namespace Tests
         }
 
         [Fact]
+        public void RankingPageVisitsTheNeighbourChosenThere()
+        {
+            visitFromTheTicker();
+            press("Menu.Main.Neighbor", "RankingPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Information")));
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.Visit\",\"params\":{\"userId\":\"2003\",\"eventId\":\"0\"}}");
+
+            transit(() => NeighborUserModel.Get(true).UserId == 2003);
+            Assert.Equal("2003", mServer.RequestsOf("api_ignorecheck")[1]["target_user_id"]);
+            Assert.Equal("2003", mServer.RequestsOf("api_island_load")[1]["visited_user_id"]);
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Information"));
+            Assert.Equal("Menu.Main.Neighbor", ViewEngine.GetInstance().CurrentMainView);
+        }
+
+        [Fact]
         public void NoNextNeighbourWhoIgnoresThePlayer()
         {
             visitFromTheTicker();
@@ -443,6 +458,31 @@ namespace Tests
             press("Window.Message.Share", "ClosePress");
             Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Share")));
             Assert.Single(mServer.RequestsOf("api_share_animal"));
+        }
+
+        [Fact]
+        public void FortuneFromTheNewsSharedThroughTheInstalledAppGivesItsIncentiveThoughThePostIsNotShared()
+        {
+            mServer.Player.State["share_incentive"] = new JObject { { "animal", 0 }, { "fortune", 2 } };
+            NativeMisc.InstalledApps.Add("com.facebook.katana");
+            start(false);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("news").Count == 1));
+
+            // the news page's fortune, and its Facebook button
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"fortune\",\"id\":0}}");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("fortune_top").Count == 1));
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ShareFortune\",\"params\":{\"type\":2,\"fortuneId\":1,\"assetDownloadUrl\":\""
+                + mServer.BaseUrl + "?action_fortune_top=true\"}}");
+
+            // the image is downloaded and the incentive asked for before the post, which is not shared; the fortune ends
+            Assert.True(answered("api_share_fortune"));
+            ServerRequest tShare = mServer.RequestsOf("api_share_fortune")[0];
+            Assert.Equal(((int)EdenConstants.ShareType.Facebook).ToString(), tShare["share_type"]);
+            Assert.Equal("1", tShare["fortune_id"]);
+            JToken tPresent = mServer.Player.State["user_present"].Single();
+            Assert.Equal(2, tPresent.Value<int>("item_value"));
+            Assert.True(runUntil(() => UserPresentModel.Get(tPresent.Value<int>("id"), false) != null));
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stands in for the game's server: the actions of follows and neighbours (follow lists, follow and unfollow, the ignore check,
 // the visit of a neighbour's garden and the opening of its box) over the other players it keeps in Data/neighbors.json, and the
-// share of an animal.
+// shares of an animal and of a fortune.
 using System;
 using System.IO;
 using System.Linq;
@@ -33,6 +33,7 @@ namespace EdenServer
             AddAction("api_recommend_island_load", recommendIslandLoad);
             AddAction("api_neighbor_box_open", boxOpen);
             AddAction("api_share_animal", shareAnimal);
+            AddAction("api_share_fortune", shareFortune);
         }
 
         /// <summary>The follow, follower and recommended (neither way) lists, the one of list_type from offset, limit rows each, and the counts.</summary>
@@ -137,21 +138,35 @@ namespace EdenServer
         /// the present box; a share of the same again gives nothing.</summary>
         private JToken shareAnimal(ServerRequest pRequest)
         {
-            string tAnimal = pRequest["animal_master_id"] + "_" + pRequest["step"];
-            var tShared = (JArray)(Player.State["shared_animal"] ?? (Player.State["shared_animal"] = new JArray()));
-            int tGems = (int?)Player.State.SelectToken("share_incentive.animal") ?? 0;
-            if (tGems == 0 || tShared.Any(a => (string)a == tAnimal)) {
-                return new JObject();
+            JObject tPresent = shareIncentive("animal", pRequest["animal_master_id"] + "_" + pRequest["step"]);
+            return tPresent == null ? new JObject() : new JObject { { "user_present", tPresent } };
+        }
+
+        /// <summary>The first share of a fortune (fortune_id) puts the player's share_incentive.fortune gems (if it has any) into the
+        /// present box.</summary>
+        private JToken shareFortune(ServerRequest pRequest)
+        {
+            JObject tPresent = shareIncentive("fortune", pRequest["fortune_id"]);
+            return new JObject { { "user_present", tPresent == null ? new JArray() : new JArray(tPresent) } };
+        }
+
+        /// <summary>The present of the first share of pWhat (kept in the state's shared_<kind>), or null.</summary>
+        private JObject shareIncentive(string pKind, string pWhat)
+        {
+            var tShared = (JArray)(Player.State["shared_" + pKind] ?? (Player.State["shared_" + pKind] = new JArray()));
+            int tGems = (int?)Player.State.SelectToken("share_incentive." + pKind) ?? 0;
+            if (tGems == 0 || tShared.Any(a => (string)a == pWhat)) {
+                return null;
             }
-            tShared.Add(tAnimal);
+            tShared.Add(pWhat);
             var tPresents = (JArray)Player.State["user_present"];
             var tPresent = new JObject {
                 { "id", tPresents.Select(p => p.Value<int>("id")).DefaultIfEmpty(0).Max() + 1 },
                 { "item_type", PRESENT_GEM }, { "item_value", tGems }, { "quantity", 1 },
-                { "text_master_name", "Present_ShareAnimal" }, { "ctime", DateTime.Now.ToString(TIME_FORMAT) },
+                { "text_master_name", "Present_Share_" + pKind }, { "ctime", DateTime.Now.ToString(TIME_FORMAT) },
             };
             tPresents.Add(tPresent);
-            return new JObject { { "user_present", tPresent.DeepClone() } };
+            return (JObject)tPresent.DeepClone();
         }
 
         /// <summary>The neighbours whose box the player has opened.</summary>
