@@ -201,6 +201,31 @@ namespace Tests
         }
 
         [Fact]
+        public void InviteFromTheNewsPageClosesWithNoOneInvitedAndTheGardenGoesOn()
+        {
+            start(false);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("news").Count == 1));
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"invite\",\"id\":0}}");
+
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(shows("Menu.Main.Menu"));
+        }
+
+        [Fact]
+        public void InviteTheGameStartsWithClosesWithNoOneInvitedAndTheGardenGoesOn()
+        {
+            mServer.Player.State["invite_notice"] = true;
+            start(false);
+
+            // the invite takes the news' place: the garden starts again after it, at its top menu
+            Assert.True(shows("Menu.Main.Top"));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(shows("Menu.Main.Menu"));
+            Assert.Empty(mServer.RequestsOf("news"));
+        }
+
+        [Fact]
         public void FollowRefusedByTheServerLeavesTheFollowsAsTheyWere()
         {
             start();
@@ -236,10 +261,41 @@ namespace Tests
             int tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2004).Id;
             tRecommended.FireEvent("VisitEvent", tRow);
 
+            Assert.True(answered("api_ignorecheck"));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Equal("2004", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
             Assert.False(runUntil(() => Game.Current.IsNeighborGarden, 1));
             Assert.Empty(mServer.RequestsOf("api_island_load"));
+        }
+
+        [Fact]
+        public void VisitFromTheFollowTabGoesToThatGardenAndHomeToTheMenu()
+        {
+            start();
+            string tMine = garden();
+            LwfIntegration tFollow = openFriend();
+            tFollow.FireEvent("VisitEvent", PresentationWindowMenuFriendFollowListModel.Find().Single(m => m.UserId == 2002).Id);
+            arrive(2002);
+            Assert.Equal("2002", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
+            Assert.Equal("2002", mServer.RequestsOf("api_island_load").Single()["visited_user_id"]);
+            Assert.Equal(((int)PresentationWindowMenuFriendModule.Tab.Follow).ToString(), mServer.RequestsOf("api_island_load").Single()["type"]);
+
+            press("Menu.Main.Neighbor", "MinePress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Menu");
+            Assert.Equal(tMine, garden());
+        }
+
+        [Fact]
+        public void NeighbourButtonOfTheWindowVisitsARecommendedGarden()
+        {
+            start();
+            openFriend();
+            press("Window.Menu.Friend", "NeighborPress");
+            arrive(2005);
+            Assert.Single(mServer.RequestsOf("api_recommend_island_load"));
+            Assert.Empty(mServer.RequestsOf("api_island_load"));
+            Assert.False(NeighborUserModel.Get(true).IsFollow);
+            Assert.Equal(new long[] { 200501 }, ids(UserDecorationModel.Find(), m => m.Id));
         }
 
         // ---- the neighbour's garden (job 35, 36) ----
@@ -370,6 +426,7 @@ namespace Tests
             mServer.Neighbors.Single(n => (long)n["user_id"] == 2002)["ignores_player"] = true;
             press("Menu.Main.Neighbor", "NeighborNextPress");
 
+            Assert.True(answered("api_ignorecheck", 2));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Equal("2002", mServer.RequestsOf("api_ignorecheck")[1]["target_user_id"]);
             Assert.Single(mServer.RequestsOf("api_island_load"));
@@ -396,7 +453,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BoxTheServerRefusesGivesNothing()
+        public void BoxTheServerRefusesGivesNothingAndItsErrorRestartsTheGame()
         {
             visitFromTheTicker();
             mServer.SetError("api_neighbor_box_open", GameServer.CODE_NO_BOX);
@@ -404,10 +461,14 @@ namespace Tests
             tap(new GridPosition(tBox.X, tBox.Y).ToCenterPosition());
 
             Assert.True(answered("api_neighbor_box_open"));
-            Assert.False(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Effect.Box.Neighbor"), 1));
+            Assert.True(runUntil(() => ErrorEngine.IsBusy && ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Popup.Effect.Box.Neighbor"));
             Assert.Empty(UserPresentModel.Find());
             Assert.Empty(mServer.Player.State["user_present"]);
-            Assert.Equal("Menu.Main.Neighbor", ViewEngine.GetInstance().CurrentMainView);
+
+            // the error's OK starts the game again from its title
+            answer("OkPress");
+            Assert.True(runUntil(() => !ErrorEngine.IsBusy && ViewEngine.GetInstance().IsPrepared("Common.Download")));
         }
 
         // ---- shares (job 39) ----
