@@ -296,6 +296,11 @@ namespace Tests
             Assert.Empty(mServer.RequestsOf("api_island_load"));
             Assert.False(NeighborUserModel.Get(true).IsFollow);
             Assert.Equal(new long[] { 200501 }, ids(UserDecorationModel.Find(), m => m.Id));
+
+            // the next of the recommended gardens is recommended again
+            press("Menu.Main.Neighbor", "NeighborNextPress");
+            transit(() => mServer.RequestsOf("api_recommend_island_load").Count == 2 && NeighborUserModel.Get(true).UserId == 2005);
+            Assert.Equal("0", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
         }
 
         // ---- the neighbour's garden (job 35, 36) ----

@@ -77,8 +77,12 @@ namespace EdenServer
             return new JObject();
         }
 
+        /// <summary>Whether target_user_id ignores the player; 0 (the next of the recommended gardens) is no one.</summary>
         private JToken ignoreCheck(ServerRequest pRequest)
         {
+            if (pRequest["target_user_id"] == "0") {
+                return new JObject { { "is_ignored", false } };
+            }
             return new JObject { { "is_ignored", (bool)neighborOf(pRequest, "target_user_id")["ignores_player"] } };
         }
 
