@@ -1,5 +1,5 @@
 // Stands in for the game's server: the garden's actions (plants and decorations put, bought with magicberries,
-// harvested, sped up, moved, sold or stored, and the capacities expanded with magicberries).
+// harvested, sped up, moved, sold or stored, and the capacities expanded with magicberries or their sales ended).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,18 +20,19 @@ namespace EdenServer
         public const int CODE_DECORATION_STORED_SHORTAGE = 30402;
         public const int CODE_EXPAND_LIMIT_ANIMAL_STORED = 30705;
 
-        /// <summary>Shop.purchase_type of an item paid with magicberries (2: coins).</summary>
-        public const int PURCHASE_GEM = 1;
+        /// <summary>Shop.purchase_type of the plants and decorations, paid in coins (MasterShopModel.PurchaseCategoryType.LP).</summary>
+        public const int PURCHASE_LP = 2;
         /// <summary>The put requests' type: 1 bought from the shop, 2 taken from the item box.</summary>
         public const int PUT_BUY = 1;
 
-        // the capacities api_gem_expand_* raise: the action's suffix, the balance key, whether the island holds it (else the user), the code at its limit
+        // the capacities api_gem_expand_* raise: the action's suffix, the balance key, whether the island holds it (else the user), the code at its limit,
+        // the route codes (Logger.Trace.Gem.RouteCode) of the offers to expand it
         private static readonly string[][] sCapacities = {
-            new[] { "plantmax", "plant_max", "island", CODE_INVALID_ARGUMENT.ToString() },
-            new[] { "animalmax", "animal_max", "island", CODE_INVALID_ARGUMENT.ToString() },
-            new[] { "storedmax", "stored_max", "user", CODE_INVALID_ARGUMENT.ToString() },
-            new[] { "breedingmax", "breeding_max", "island", CODE_INVALID_ARGUMENT.ToString() },
-            new[] { "animalstoredmax", "animal_stored_max", "user", CODE_EXPAND_LIMIT_ANIMAL_STORED.ToString() },
+            new[] { "plantmax", "plant_max", "island", CODE_INVALID_ARGUMENT.ToString(), "10 15 31" },
+            new[] { "animalmax", "animal_max", "island", CODE_INVALID_ARGUMENT.ToString(), "11 12 23 28" },
+            new[] { "storedmax", "stored_max", "user", CODE_INVALID_ARGUMENT.ToString(), "13 14 29" },
+            new[] { "breedingmax", "breeding_max", "island", CODE_INVALID_ARGUMENT.ToString(), "22 30" },
+            new[] { "animalstoredmax", "animal_stored_max", "user", CODE_EXPAND_LIMIT_ANIMAL_STORED.ToString(), "26 27" },
         };
 
         private void addGardenActions()
@@ -53,6 +54,7 @@ namespace EdenServer
                 string[] tThis = tCapacity;
                 AddAction("api_gem_expand_" + tThis[0], r => expand(r, tThis));
             }
+            AddAction("api_gem_saleend", saleEnd);
         }
 
         /// <summary>An int parameter; a missing or broken one is refused.</summary>
@@ -112,8 +114,9 @@ namespace EdenServer
         }
 
         /// <summary>
-        /// Puts plants or decorations at x_list/y_list: bought (shop_master_id or master_id of type 1, paid in coins, or in
-        /// magicberries for a gem item) or taken from the item box (master_id of type 2). Growing plants count against plant_max.
+        /// Puts plants or decorations at x_list/y_list: bought (master_id of type 1 paid in coins, or shop_master_id when the
+        /// coins fall short: all the coins and the rest in magicberries at the balance's exchange_lp rate) or taken from the
+        /// item box (master_id of type 2). Growing plants count against plant_max.
         /// </summary>
         private JToken put(ServerRequest pRequest, string pKind, bool pBuy, bool pWithGem)
         {
@@ -123,7 +126,7 @@ namespace EdenServer
             JObject tShop = null;
             if (pBuy) {
                 tShop = (JObject)Masters.Table("master_shop")[tMasterId.ToString()];
-                if (tShop == null || (tShop.Value<int>("purchase_type") == PURCHASE_GEM) != pWithGem) {
+                if (tShop == null || tShop.Value<int>("purchase_type") != PURCHASE_LP) {
                     throw new ActionException(CODE_INVALID_ARGUMENT, "no shop item " + tMasterId);
                 }
                 tMasterId = tShop.Value<int>("master_id");
@@ -138,7 +141,11 @@ namespace EdenServer
             var tExecution = new JObject();
             if (pBuy) {
                 int tPrice = tShop.Value<int>(tShop.Value<int>("is_discount") == 1 ? "discount_price" : "purchase_price") * tX.Count;
-                tExecution["after_point"] = pay(pWithGem ? "gem" : "local_point", tPrice);
+                if (pWithGem) {
+                    tExecution["after_gem"] = pay("gem", gemForShortage(tPrice - Player.State.Value<int>("local_point")));
+                    tPrice = Player.State.Value<int>("local_point");
+                }
+                tExecution["after_point"] = pay("local_point", tPrice);
             } else {
                 JObject tStored = stored(pKind, tMasterId);
                 if (tStored == null || tStored.Value<int>("remains") < tX.Count) {
@@ -173,11 +180,22 @@ namespace EdenServer
                 tResponse["quest"] = new JArray();
             }
             if (pWithGem) {
-                tResponse["gem"] = new JObject { { "after_point", tExecution["after_point"] } };
+                tResponse["lp"] = new JObject { { "after_point", tExecution["after_point"] } };
+                tResponse["gem"] = new JObject { { "after_point", tExecution["after_gem"] } };
             } else {
                 tResponse["execution"] = tExecution;
             }
             return tResponse;
+        }
+
+        /// <summary>The magicberries for coins short (at least 1): the shortage over the lp_per_gem of the first exchange_lp threshold it is within.</summary>
+        private int gemForShortage(int pShortage)
+        {
+            var tRate = Player.State["balance"]["exchange_lp"].FirstOrDefault(e => pShortage <= e.Value<int>("threshold"));
+            if (pShortage <= 0 || tRate == null) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "no coin shortage to pay with magicberries: " + pShortage);
+            }
+            return Math.Max(1, (int)Math.Round((double)pShortage / tRate.Value<int>("lp_per_gem")));
         }
 
         /// <summary>Sells every stored item of the masters (&lt;kind&gt;_master_ids) for coins: plants at the balance's price, decorations at their sale price.</summary>
@@ -201,8 +219,9 @@ namespace EdenServer
         }
 
         /// <summary>
-        /// Harvests blossomed plants (instance_ids): their coins and experience, the level reached (Balance's exp is where a
-        /// level starts) with its unlocks, and the plant collection counted up to its border.
+        /// Harvests blossomed plants (instance_ids; step 1, or 2 once their animal came): their coins and experience, the
+        /// level reached (Balance's exp is where a level starts) with its unlocks, and the plant collection counted up to its
+        /// border.
         /// </summary>
         private JToken harvest(ServerRequest pRequest)
         {
@@ -217,7 +236,7 @@ namespace EdenServer
             var tCollections = new JArray();
             foreach (string tId in tIds) {
                 JObject tPlant = placed("plant", long.Parse(tId));
-                if (tPlant.Value<int>("step") != 1) {
+                if (tPlant.Value<int>("step") == 0) {
                     throw new ActionException(CODE_PLANT_NOT_BLOSSOM, "plant " + tId + " has not blossomed");
                 }
                 var tMaster = tPlants[tPlant.Value<string>("plant_master_id")];
@@ -255,6 +274,7 @@ namespace EdenServer
             tStatus["exp"] = tAfterExp;
             JToken tFrom = tBalance[tLevel.ToString()], tTo = tBalance[(tLevel + 1).ToString()];
             tStatus["exp_rate"] = tTo == null ? 0 : Math.Min(100, 100 * (tAfterExp - tFrom.Value<int>("exp")) / (tTo.Value<int>("exp") - tFrom.Value<int>("exp")));
+            JArray tQuests = questsMet(QUEST_HARVEST_PLANT, tCollections.Select(c => c.Value<int>("plant_master_id")));
             return new JObject {
                 { "after_point", pay("local_point", -tLp) },
                 { "before_level", tBeforeLevel },
@@ -265,12 +285,16 @@ namespace EdenServer
                 { "before_exp_rate", tBeforeRate },
                 { "after_exp_rate", tStatus["exp_rate"] },
                 { "plant_collection", tCollections },
-                { "quest", new JArray() },
+                { "quest", tQuests },
                 { "unlock_list", tUnlocks },
             };
         }
 
-        /// <summary>Makes a growing plant (instance_id) blossom for one magicberry a started hour of growth left.</summary>
+        /// <summary>
+        /// Makes a growing plant (instance_id) blossom for the magicberries the client asks for its growth left
+        /// (UserBalanceModel.GetGemNumByRestTime: 1 up to 5 minutes, 2 up to 20, 3 up to 30, 4 up to an hour, else 1 and
+        /// gem_per_hour a started hour).
+        /// </summary>
         private JToken reducePlantGrowth(ServerRequest pRequest)
         {
             JObject tPlant = placed("plant", long.Parse(pRequest["instance_id"] ?? "0"));
@@ -280,8 +304,9 @@ namespace EdenServer
             var tMaster = Masters.Table("master_plant")[tPlant.Value<string>("plant_master_id")];
             DateTime tPlanted = DateTime.ParseExact(tPlant.Value<string>("ptime"), TIME_FORMAT, CultureInfo.InvariantCulture);
             double tLeft = (tPlanted.AddSeconds(tMaster.Value<int>("growth_time") - tPlant.Value<int>("reduction")) - DateTime.Now).TotalSeconds;
-            int tGem = pay("gem", Math.Max(1, (int)Math.Ceiling(tLeft / 3600) * Player.State["balance"].Value<int>("gem_per_hour")));
-            tPlant["reduction"] = tPlant.Value<int>("reduction") + Math.Max(0, (int)Math.Ceiling(tLeft));
+            int tRest = Math.Max(0, (int)Math.Ceiling(tLeft));
+            int tGem = pay("gem", tRest <= 300 ? 1 : tRest <= 1200 ? 2 : tRest <= 1800 ? 3 : tRest <= 3600 ? 4 : 1 + (tRest + 3599) / 3600 * Player.State["balance"].Value<int>("gem_per_hour"));
+            tPlant["reduction"] = tPlant.Value<int>("reduction") + tRest;
             tPlant["step"] = 1;
             var tNewCollection = new JArray();
             int tMasterId = tPlant.Value<int>("plant_master_id");
@@ -341,6 +366,20 @@ namespace EdenServer
             tStored["remains"] = tStored.Value<int>("remains") + 1;
             tDecoration.Remove();
             return new JObject { { "execution", new JObject { { "after_remains", tStored["remains"] } } } };
+        }
+
+        /// <summary>Ends the sale of the capacity the offer (route_code) was for; is_success when there was one.</summary>
+        private JToken saleEnd(ServerRequest pRequest)
+        {
+            string tRoute = intOf(pRequest, "route_code").ToString();
+            string[] tCapacity = sCapacities.FirstOrDefault(c => c[4].Split(' ').Contains(tRoute));
+            if (tCapacity == null) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "no capacity offered at route " + tRoute);
+            }
+            var tBalance = (JObject)Player.State["balance"];
+            bool tOnSale = tBalance.Value<bool>("is_discount_" + tCapacity[1]);
+            tBalance["is_discount_" + tCapacity[1]] = false;
+            return new JObject { { "is_success", tOnSale } };
         }
 
         /// <summary>
