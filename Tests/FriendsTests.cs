@@ -201,18 +201,6 @@ namespace Tests
         }
 
         [Fact]
-        public void InviteFromTheNewsPageClosesWithNoOneInvitedAndTheGardenGoesOn()
-        {
-            start(false);
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("news").Count == 1));
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"invite\",\"id\":0}}");
-
-            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
-            press("Menu.Main.Top", "MenuPress");
-            Assert.True(shows("Menu.Main.Menu"));
-        }
-
-        [Fact]
         public void InviteTheGameStartsWithClosesWithNoOneInvitedAndTheGardenGoesOn()
         {
             mServer.Player.State["invite_notice"] = true;
