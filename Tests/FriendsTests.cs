@@ -115,7 +115,7 @@ namespace Tests
         {
             press("Menu.Main.Top", "MenuPress");
             press("Menu.Main.Menu", "FriendPress");
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow") && PresentationWindowMenuFriendFollowListModel.Find().Any()));
             return ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow");
         }
 
@@ -123,7 +123,7 @@ namespace Tests
         {
             openFriend();
             press("Window.Menu.Friend", "RecommendedTabPress");
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended") && PresentationWindowMenuFriendRecommendedListModel.Find().Any()));
             return ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Recommended");
         }
 
@@ -146,7 +146,7 @@ namespace Tests
 
             // the recommended tab: follow Ren
             press("Window.Menu.Friend", "RecommendedTabPress");
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Recommended") && PresentationWindowMenuFriendRecommendedListModel.Find().Any()));
             tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2005).Id;
             ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Recommended").FireEvent("FollowEvent", tRow);
             Assert.True(runUntil(() => FollowUserModel.Get(2005, false) != null));
@@ -164,7 +164,7 @@ namespace Tests
             start();
             openFriend();
             press("Window.Menu.Friend", "FollowerTabPress");
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follower")));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follower") && PresentationWindowMenuFriendFollowerListModel.Find().Any()));
             LwfIntegration tFollower = ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follower");
             Assert.Equal(new long[] { 2001, 2003 }, PresentationWindowMenuFriendFollowerListModel.Find().Select(m => m.UserId).OrderBy(i => i));
 
@@ -198,6 +198,19 @@ namespace Tests
             tFollow.FireEvent("FollowingEvent", tRow);
             Assert.True(runUntil(() => !FollowUserModel.Get(2002, false).IsFollow));
             Assert.Equal(new[] { "api_follow_remove" }, mServer.Requests.Skip(tRequests).Select(r => r.Action).Where(a => a != "api_log_client"));
+        }
+
+        [Fact]
+        public void InviteTheGameStartsWithClosesWithNoOneInvitedAndTheGardenGoesOn()
+        {
+            mServer.Player.State["invite_notice"] = true;
+            start(false);
+
+            // the invite takes the news' place: the garden starts again after it, at its top menu
+            Assert.True(shows("Menu.Main.Top"));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(shows("Menu.Main.Menu"));
+            Assert.Empty(mServer.RequestsOf("news"));
         }
 
         [Fact]
@@ -236,10 +249,46 @@ namespace Tests
             int tRow = PresentationWindowMenuFriendRecommendedListModel.Find().Single(m => m.UserId == 2004).Id;
             tRecommended.FireEvent("VisitEvent", tRow);
 
+            Assert.True(answered("api_ignorecheck"));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Equal("2004", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
             Assert.False(runUntil(() => Game.Current.IsNeighborGarden, 1));
             Assert.Empty(mServer.RequestsOf("api_island_load"));
+        }
+
+        [Fact]
+        public void VisitFromTheFollowTabGoesToThatGardenAndHomeToTheMenu()
+        {
+            start();
+            string tMine = garden();
+            LwfIntegration tFollow = openFriend();
+            tFollow.FireEvent("VisitEvent", PresentationWindowMenuFriendFollowListModel.Find().Single(m => m.UserId == 2002).Id);
+            arrive(2002);
+            Assert.Equal("2002", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
+            Assert.Equal("2002", mServer.RequestsOf("api_island_load").Single()["visited_user_id"]);
+            Assert.Equal(((int)PresentationWindowMenuFriendModule.Tab.Follow).ToString(), mServer.RequestsOf("api_island_load").Single()["type"]);
+
+            press("Menu.Main.Neighbor", "MinePress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Menu");
+            Assert.Equal(tMine, garden());
+        }
+
+        [Fact]
+        public void NeighbourButtonOfTheWindowVisitsARecommendedGarden()
+        {
+            start();
+            openFriend();
+            press("Window.Menu.Friend", "NeighborPress");
+            arrive(2005);
+            Assert.Single(mServer.RequestsOf("api_recommend_island_load"));
+            Assert.Empty(mServer.RequestsOf("api_island_load"));
+            Assert.False(NeighborUserModel.Get(true).IsFollow);
+            Assert.Equal(new long[] { 200501 }, ids(UserDecorationModel.Find(), m => m.Id));
+
+            // the next of the recommended gardens is recommended again
+            press("Menu.Main.Neighbor", "NeighborNextPress");
+            transit(() => mServer.RequestsOf("api_recommend_island_load").Count == 2 && NeighborUserModel.Get(true).UserId == 2005);
+            Assert.Equal("0", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
         }
 
         // ---- the neighbour's garden (job 35, 36) ----
@@ -316,6 +365,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TapOnTheVisitingAnimalVisitsItsOwnerAndEscapeAsksBeforeGoingHome()
+        {
+            start();
+            string tMine = garden();
+            AnimalMoveModel tAnimal = AnimalMoveModel.Find().Single(m => m.Id == EdenConstants.FRIEND_MODEL_INSTANCEID);
+            tap(new GridPosition(tAnimal.From.x, tAnimal.From.y).ToCenterPosition());
+            arrive(2001);
+            Assert.Equal("2001", mServer.RequestsOf("api_island_load").Single()["visited_user_id"]);
+
+            press("Menu.Main.Neighbor", "EscapePress");
+            answer("OkPress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top");
+            Assert.Equal(tMine, garden());
+        }
+
+        [Fact]
         public void FollowButtonsOfTheNeighbourUnfollowAndFollowAgain()
         {
             visitFromTheTicker();
@@ -333,12 +398,28 @@ namespace Tests
         }
 
         [Fact]
+        public void RankingPageVisitsTheNeighbourChosenThere()
+        {
+            visitFromTheTicker();
+            press("Menu.Main.Neighbor", "RankingPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Information")));
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.Visit\",\"params\":{\"userId\":\"2003\",\"eventId\":\"0\"}}");
+
+            transit(() => NeighborUserModel.Get(true).UserId == 2003);
+            Assert.Equal("2003", mServer.RequestsOf("api_ignorecheck")[1]["target_user_id"]);
+            Assert.Equal("2003", mServer.RequestsOf("api_island_load")[1]["visited_user_id"]);
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Information"));
+            Assert.Equal("Menu.Main.Neighbor", ViewEngine.GetInstance().CurrentMainView);
+        }
+
+        [Fact]
         public void NoNextNeighbourWhoIgnoresThePlayer()
         {
             visitFromTheTicker();
             mServer.Neighbors.Single(n => (long)n["user_id"] == 2002)["ignores_player"] = true;
             press("Menu.Main.Neighbor", "NeighborNextPress");
 
+            Assert.True(answered("api_ignorecheck", 2));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Equal("2002", mServer.RequestsOf("api_ignorecheck")[1]["target_user_id"]);
             Assert.Single(mServer.RequestsOf("api_island_load"));
@@ -365,7 +446,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BoxTheServerRefusesGivesNothing()
+        public void BoxTheServerRefusesGivesNothingAndItsErrorRestartsTheGame()
         {
             visitFromTheTicker();
             mServer.SetError("api_neighbor_box_open", GameServer.CODE_NO_BOX);
@@ -373,10 +454,14 @@ namespace Tests
             tap(new GridPosition(tBox.X, tBox.Y).ToCenterPosition());
 
             Assert.True(answered("api_neighbor_box_open"));
-            Assert.False(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Effect.Box.Neighbor"), 1));
+            Assert.True(runUntil(() => ErrorEngine.IsBusy && ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Popup.Effect.Box.Neighbor"));
             Assert.Empty(UserPresentModel.Find());
             Assert.Empty(mServer.Player.State["user_present"]);
-            Assert.Equal("Menu.Main.Neighbor", ViewEngine.GetInstance().CurrentMainView);
+
+            // the error's OK starts the game again from its title
+            answer("OkPress");
+            Assert.True(runUntil(() => !ErrorEngine.IsBusy && ViewEngine.GetInstance().IsPrepared("Common.Download")));
         }
 
         // ---- shares (job 39) ----
@@ -427,6 +512,31 @@ namespace Tests
             press("Window.Message.Share", "ClosePress");
             Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Share")));
             Assert.Single(mServer.RequestsOf("api_share_animal"));
+        }
+
+        [Fact]
+        public void FortuneFromTheNewsSharedThroughTheInstalledAppGivesItsIncentiveThoughThePostIsNotShared()
+        {
+            mServer.Player.State["share_incentive"] = new JObject { { "animal", 0 }, { "fortune", 2 } };
+            NativeMisc.InstalledApps.Add("com.facebook.katana");
+            start(false);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("news").Count == 1));
+
+            // the news page's fortune, and its Facebook button
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"fortune\",\"id\":0}}");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("fortune_top").Count == 1));
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ShareFortune\",\"params\":{\"type\":2,\"fortuneId\":1,\"assetDownloadUrl\":\""
+                + mServer.BaseUrl + "?action_fortune_top=true\"}}");
+
+            // the image is downloaded and the incentive asked for before the post, which is not shared; the fortune ends
+            Assert.True(answered("api_share_fortune"));
+            ServerRequest tShare = mServer.RequestsOf("api_share_fortune")[0];
+            Assert.Equal(((int)EdenConstants.ShareType.Facebook).ToString(), tShare["share_type"]);
+            Assert.Equal("1", tShare["fortune_id"]);
+            JToken tPresent = mServer.Player.State["user_present"].Single();
+            Assert.Equal(2, tPresent.Value<int>("item_value"));
+            Assert.True(runUntil(() => UserPresentModel.Get(tPresent.Value<int>("id"), false) != null));
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
         }
     }
 }
