@@ -1,4 +1,5 @@
-// Stands in for the game's server: the actions of islands and minigames (the move to another island, concentration).
+// Stands in for the game's server: the actions of islands and minigames (the move to another island, the harvest
+// puzzle, concentration).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -10,11 +11,20 @@ namespace EdenServer
         private void addMinigameActions()
         {
             AddAction("api_island_move", islandMove);
+            AddAction("api_minigame_check", minigameCheck);
+            AddAction("api_minigame_help_load", minigameHelpLoad);
+            AddAction("api_minigame_start", minigameStart);
+            AddAction("api_gem_purchase_heart", gemPurchaseHeart);
             AddAction("api_concentration_start", concentrationStart);
             AddAction("api_concentration_open", concentrationOpen);
             AddAction("api_concentration_end", concentrationEnd);
             AddAction("api_gem_continue_concentration", concentrationContinue);
         }
+
+        /// <summary>MinigameModel.GameState of a play under way.</summary>
+        private const int MINIGAME_START = 1;
+        /// <summary>The help points a helper's player earns.</summary>
+        private const int HELP_POINT = 1;
 
         /// <summary>ConcentrationModel's box states: opened_ids[i] of box i.</summary>
         private const int BOX_CLOSE = 0, BOX_TEMPORARY_OPEN = 1, BOX_OPEN = 2;
@@ -141,6 +151,102 @@ namespace EdenServer
             }
             Player.State.Remove("concentration");
             return tGiven;
+        }
+
+        /// <summary>The player's hearts (minigame_heart.count), one more each minigame_balance.recovery_heart_interval seconds up
+        /// to recovery_heart_max (unless skip_heart_recovery=1); remains_time till the next.</summary>
+        private JObject minigameHeart(bool pRecover)
+        {
+            var tHeart = (JObject)Player.State["minigame_heart"];
+            var tBalance = Player.State["minigame_balance"];
+            int tInterval = tBalance.Value<int>("recovery_heart_interval"), tMax = tBalance.Value<int>("recovery_heart_max");
+            DateTime tSince = DateTime.ParseExact(tHeart.Value<string>("recovered_at"), TIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
+            int tCount = tHeart.Value<int>("count");
+            if (pRecover && tCount < tMax) {
+                int tRecovered = (int)((DateTime.Now - tSince).TotalSeconds / tInterval);
+                tCount = Math.Min(tMax, tCount + tRecovered);
+                tSince = tCount < tMax ? tSince.AddSeconds(tRecovered * tInterval) : DateTime.Now;
+            }
+            tHeart["count"] = tCount;
+            tHeart["recovered_at"] = tSince.ToString(TIME_FORMAT);
+            int tRemains = tCount < tMax ? Math.Max(0, tInterval - (int)(DateTime.Now - tSince).TotalSeconds) : 0;
+            return new JObject { { "count", tCount }, { "remains_time", tRemains } };
+        }
+
+        /// <summary>The player's hearts, recovered as time went.</summary>
+        private JToken minigameCheck(ServerRequest pRequest)
+        {
+            return new JObject { { "minigame_heart", minigameHeart(pRequest["skip_heart_recovery"] != "1") } };
+        }
+
+        /// <summary>The neighbours who can help (those with a leader animal who do not ignore the player), limit from offset.</summary>
+        private JToken minigameHelpLoad(ServerRequest pRequest)
+        {
+            int tLimit, tOffset;
+            int.TryParse(pRequest["limit"], out tLimit);
+            int.TryParse(pRequest["offset"], out tOffset);
+            var tHelpers = Neighbors.Where(n => n["leader_animal"].HasValues && !(bool)n["ignores_player"]).ToList();
+            var tList = new JArray(tHelpers.Skip(tOffset).Take(tLimit).Select(n => new JObject {
+                { "user_id", n["user_id"] }, { "level", n["level"] }, { "nickname", n["nickname"] }, { "help_point", HELP_POINT },
+                { "leader_animal", new JObject {
+                    // a neighbour's leader is the first animal of their garden
+                    { "instance_id", 1 }, { "step", n["leader_animal"]["step"] },
+                    { "animal_master_id", n["leader_animal"]["animal_master_id"] }, { "charm_master_id", n["leader_animal"]["charm_master_id"] },
+                } },
+            }));
+            return new JObject { { "help_user_list", tList }, { "help_user_count", tHelpers.Count } };
+        }
+
+        /// <summary>Starts stage minigame_master_id with the five animal_instance_ids (the player's, kept as the deck) and the
+        /// helper help_user_id, for the stage's required_heart hearts; the play is kept in the state (api_boot resumes it).</summary>
+        private JToken minigameStart(ServerRequest pRequest)
+        {
+            var tStage = Masters.Table("master_minigame")[pRequest["minigame_master_id"] ?? string.Empty];
+            var tAnimals = pRequest.List("animal_instance_ids").Select(long.Parse).ToList();
+            var tOwned = Player.State["user_island"].SelectMany(i => i["object_list"]["animal"]).Select(a => a.Value<long>("id")).ToList();
+            if (tStage == null || tAnimals.Count != 5 || tAnimals.Distinct().Count() != 5 || tAnimals.Any(a => !tOwned.Contains(a))) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "api_minigame_start without a stage and five of the player's animals");
+            }
+            var tHelper = Neighbors.FirstOrDefault(n => n.Value<string>("user_id") == pRequest["help_user_id"] && n["leader_animal"].HasValues);
+            JObject tHeart = minigameHeart(true);
+            if (tHeart.Value<int>("count") < tStage.Value<int>("required_heart")) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "api_minigame_start without the hearts the stage needs");
+            }
+            if (tHeart.Value<int>("count") >= Player.State["minigame_balance"].Value<int>("recovery_heart_max")) {
+                Player.State["minigame_heart"]["recovered_at"] = DateTime.Now.ToString(TIME_FORMAT);
+            }
+            Player.State["minigame_heart"]["count"] = tHeart.Value<int>("count") - tStage.Value<int>("required_heart");
+            for (int i = 0; i < 5; i++) {
+                Player.State["user_deck"]["slot" + (i + 1)] = tAnimals[i];
+            }
+            var tPlay = new JObject {
+                { "minigame_instance_id", Guid.NewGuid().ToString("N") }, { "minigame_master_id", tStage["id"] },
+                { "time_left", tStage["play_time"] }, { "score", 0 }, { "continue_count", 0 }, { "state", MINIGAME_START },
+            };
+            if (tHelper != null) {
+                tPlay["help_info"] = new JObject {
+                    { "user_id", tHelper["user_id"] }, { "level", tHelper["level"] }, { "nickname", tHelper["nickname"] },
+                    { "animal_master_id", tHelper["leader_animal"]["animal_master_id"] }, { "step", tHelper["leader_animal"]["step"] },
+                    { "charm_master_id", tHelper["leader_animal"]["charm_master_id"] }, { "can_follow", (bool)tHelper["followed"] ? 0 : 1 },
+                };
+            }
+            Player.State["minigame"] = tPlay;
+            return new JObject {
+                { "minigame", tPlay.DeepClone() }, { "minigame_heart", minigameHeart(false) }, { "user_deck", Player.State["user_deck"].DeepClone() },
+            };
+        }
+
+        /// <summary>Buys minigame_balance.recovery_heart_for_gem hearts for exchange_heart_for_gem magicberries, up to stored_heart_max.</summary>
+        private JToken gemPurchaseHeart(ServerRequest pRequest)
+        {
+            var tBalance = Player.State["minigame_balance"];
+            int tCount = minigameHeart(true).Value<int>("count") + tBalance.Value<int>("recovery_heart_for_gem");
+            if (tCount > tBalance.Value<int>("stored_heart_max")) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "api_gem_purchase_heart beyond stored_heart_max");
+            }
+            int tGem = pay("gem", tBalance.Value<int>("exchange_heart_for_gem"));
+            Player.State["minigame_heart"]["count"] = tCount;
+            return new JObject { { "minigame_heart", minigameHeart(false) }, { "gem", new JObject { { "after_point", tGem } } } };
         }
     }
 }
