@@ -210,10 +210,16 @@ namespace Tests
             at(TutorialId.BeginnerPlantGem, 13); press("Menu.Sub.Info.Plant", "MagicberryPress");
             at(TutorialId.BeginnerPlantGem, 15); tap(21, 16);
             at(TutorialId.BeginnerPlantGem, 16); press("Menu.Sub.Info.Plant", "MagicberryPress");
-            at(TutorialId.BeginnerHarvesting, 0);
+            // part 4, harvesting: the three grown plants harvested, the level-up and its unlock window closed
+            at(TutorialId.BeginnerHarvesting, 3); tap(21, 18);
+            at(TutorialId.BeginnerHarvesting, 4); press("Menu.Main.Plant", "HarvestPress");
+            at(TutorialId.BeginnerHarvesting, 6); press("Menu.Main.Plant", "HarvestPress");
+            at(TutorialId.BeginnerHarvesting, 7); press("Menu.Main.Plant", "HarvestPress");
+            at(TutorialId.BeginnerHarvesting, 11); press("Window.Message.User.Levelupunlock", "UnlockFinish");
+            at(TutorialId.BeginnerAnimalEncounter, 0);
 
-            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 3 && !CommunicationEngine.GetInstance().IsBusy()));
-            Assert.Equal(new[] { "1", "2", "3" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
+            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 4 && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.Equal(new[] { "1", "2", "3", "4" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
         }
     }
 }
