@@ -21,7 +21,6 @@ namespace Tests
         private readonly GameServer mServer = new GameServer();
 
         private static string sMessageLabel;
-        private static readonly HashSet<LwfBase> sEndedEffects = new HashSet<LwfBase>();
 
         public TutorialTests()
         {
@@ -32,7 +31,6 @@ namespace Tests
             Example.Scene.ServerURL = mServer.BaseUrl;
             Example.Scene.Load(0);
             sMessageLabel = null;
-            sEndedEffects.Clear();
         }
 
         public void Dispose()
@@ -119,21 +117,42 @@ namespace Tests
             }
         }
 
-        private static void endMapEffects()
+        /// <summary>The map effects shown (the animal icon over a plant is one) and their LWF, once loaded.</summary>
+        private static IEnumerable<KeyValuePair<string, LwfBase>> mapEffects()
         {
             if (!PresentationMapEffectModel.TableExists)
             {
-                return;
+                yield break;
             }
             foreach (PresentationMapEffectModel tModel in PresentationMapEffectModel.Find().ToList())
             {
-                GameObject tObject = GameObject.Find("Effect_" + tModel.LwfName + "_" + tModel.Id);
-                LwfBase tLwf = tObject == null ? null : tObject.GetComponent<LwfBase>();
-                if (tLwf != null && tLwf.lwf != null && sEndedEffects.Add(tLwf))
+                MapElement tEffect = ViewEngine.GetInstance().Map.GetMapElement(typeof(PresentationMapEffectModel), tModel.Id);
+                if (tEffect != null && tEffect.Lwf != null && tEffect.Lwf.lwf != null)
                 {
-                    tLwf.lwf.DispatchEvent("Done");
+                    yield return new KeyValuePair<string, LwfBase>(tModel.LwfName, tEffect.Lwf);
                 }
             }
+        }
+
+        /// <summary>Each effect plays to its end, but the animal icon, which waits for the player's tap.</summary>
+        private static void endMapEffects()
+        {
+            foreach (KeyValuePair<string, LwfBase> tEffect in mapEffects().ToList())
+            {
+                if (tEffect.Key != PresentationMapEffectModule.EffectType.effect_animal_encounter.ToString())
+                {
+                    tEffect.Value.lwf.DispatchEvent("Done");
+                }
+            }
+        }
+
+        /// <summary>The player taps the animal icon over the plant: its collider's release (the blank art has no collider
+        /// for the map's input to hit, so the test hands the release to it).</summary>
+        private static void tapAnimalIcon()
+        {
+            Func<LwfBase> tIcon = () => mapEffects().FirstOrDefault(e => e.Key == PresentationMapEffectModule.EffectType.effect_animal_encounter.ToString()).Value;
+            Assert.True(play(() => tIcon() != null), "no animal icon");
+            tIcon().ColliderReleased();
         }
 
         /// <summary>Plays until the tutorial is at that step of that part.</summary>
@@ -216,7 +235,19 @@ namespace Tests
             at(TutorialId.BeginnerHarvesting, 6); press("Menu.Main.Plant", "HarvestPress");
             at(TutorialId.BeginnerHarvesting, 7); press("Menu.Main.Plant", "HarvestPress");
             at(TutorialId.BeginnerHarvesting, 11); press("Window.Message.User.Levelupunlock", "UnlockFinish");
-            at(TutorialId.BeginnerAnimalEncounter, 0);
+            // part 5, the animal encounter: shop index 1's plant put on the first one's place (its animal is the
+            // tutorial's), grown with a magicberry, its animal icon tapped
+            at(TutorialId.BeginnerAnimalEncounter, 1); press("Menu.Main.Top", "MenuPress");
+            at(TutorialId.BeginnerAnimalEncounter, 2); press("Menu.Main.Menu", "ShopPress");
+            at(TutorialId.BeginnerAnimalEncounter, 3); press("Menu.Main.Shop.Plant", "HitEvent", 1);
+            at(TutorialId.BeginnerAnimalEncounter, 4); press("Map.Confirm.Normal", "OkPress");
+            at(TutorialId.BeginnerAnimalEncounter, 5); press("Map.Confirm.Normal", "CancelPress");
+            at(TutorialId.BeginnerAnimalEncounter, 6); tap(21, 18);
+            at(TutorialId.BeginnerAnimalEncounter, 7); press("Menu.Sub.Info.Plant", "MagicberryPress");
+            at(TutorialId.BeginnerAnimalEncounter, 11); tapAnimalIcon();
+            // here it stops: the icon's release selects the plant, but nothing tells the garden (Interaction's
+            // ActiveObjectUpdated is set by its own taps only), so the encounter does not start (Animal_Start)
+            at(TutorialId.BeginnerAnimalEncounter, 12);
 
             Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 4 && !CommunicationEngine.GetInstance().IsBusy()));
             Assert.Equal(new[] { "1", "2", "3", "4" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
