@@ -108,6 +108,34 @@ namespace Tests
             Assert.True(shows("Menu.Main.Menu"));
         }
 
+        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows it at.</summary>
+        private static void tap(int pX, int pY)
+        {
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToPosition());
+            PlayerLoop.QueueInput(null, tScreen, true);
+            PlayerLoop.QueueInput(null, tScreen, false);
+            PlayerLoop.Run(2);
+        }
+
+        [Fact]
+        public void AHarvestThatMeetsAQuestCompletesItAndGivesItsCoins()
+        {
+            // quest 3 (one sunflower harvested: 50 coins) open beside quest 1 (three); the boot sunflower blossomed, its animal come
+            ((JArray)mServer.Player.State["user_quest"]).Add(new JObject { { "quest_master_id", 3 }, { "progress", 0 }, { "is_clear", 0 }, { "receive_incentive", 0 }, { "ctime", "2015/01/01 10:00:00" } });
+            mServer.Player.State["user_island"][0]["object_list"]["plant"][0]["step"] = (int)UserPlantModel.StepType.BLLOSOM_COME_ANIMAL;
+            int tPoint = mServer.Player.State.Value<int>("local_point") + mServer.Masters.Table("master_plant")["1"].Value<int>("aquire_lp") + 50;
+            enterGarden();
+            tap(5, 5);
+            press("Menu.Main.Plant", "HarvestPress");
+
+            press("Window.Message.Quest.Complete", "FinishEvent");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Quest.Complete")));
+            Assert.Equal(1, mServer.Player.State["user_quest"].Single(q => q.Value<int>("quest_master_id") == 3).Value<int>("is_clear"));
+            Assert.Equal(tPoint, mServer.Player.State.Value<int>("local_point"));
+            Assert.Equal(tPoint, UserStatusModel.Get().Point);
+            Assert.Equal(1, UserQuestModel.Get(1, false).Progress);
+        }
+
         [Fact]
         public void PresentsAreReceivedOneThenAll()
         {
@@ -125,6 +153,22 @@ namespace Tests
             Assert.True(runUntil(() => UserStatusModel.Get(true).Point == 800));
             Assert.Empty(mServer.Player.State["user_present"]);
             Assert.True(UserPresentModel.Find().All(p => p.IsGotten));
+        }
+
+        [Fact]
+        public void PresentsBeyondTheItemBoxLeadToTheCapacityOffer()
+        {
+            // 100 seeds for an item box of 50 holding 3
+            givePresent(1, GameServer.PRESENT_PLANT, 1, 100);
+            enterGarden();
+
+            press("Menu.Sub.Presentbox.Top", "PresentboxPress");
+            press("Window.Menu.Presentbox", "GetPress");
+            Assert.True(runUntil(() => popupMessage() == MasterTextModel.GetMessage("PopupWindow_ExpandStored_With_Error").Replace("#{NextMax}", mServer.Player.State["balance"].Value<string>("next_stored_max"))));
+            Assert.Equal(LwfPopupWindow.Label.SHOW_OK_CANCEL.ToString(), PresentationPopupWindowModel.Get(true).Window);
+            Assert.Equal(GameServer.PRESENT_ITEM_OVER_LIMIT, UserPresentModel.Get(1, false).ReceivedStatus);
+            Assert.Single(mServer.Player.State["user_present"]);
+            Assert.Equal(3, mServer.Player.State["user_plant_stored"].Single().Value<int>("remains"));
         }
 
         /// <summary>Puts a present into the player's box on the server, as a reward does.</summary>
@@ -153,6 +197,83 @@ namespace Tests
             Assert.True(shows("Menu.Main.Menu"));
         }
 
+        /// <summary>The player opens the special offers from the garden's top menu.</summary>
+        private void openSpecialOffers()
+        {
+            enterGarden();
+            press("Menu.Sub.Tab.Special", "SpecialsalePress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("news").Count == 2));
+        }
+
+        [Theory]
+        [InlineData("shop_plant", "Menu.Main.Shop.Plant")]
+        [InlineData("shop_decoration", "Menu.Main.Shop.Decoration")]
+        public void SpecialOffersShopActionsEndThePageAndTheGardenOpensTheShop(string pType, string pShop)
+        {
+            openSpecialOffers();
+
+            pageSends("system.ChangeState", "{\"type\":\"" + pType + "\",\"id\":0}");
+            Assert.True(shows(pShop));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+        }
+
+        [Fact]
+        public void SpecialOffersGemActionOpensTheGemShop()
+        {
+            openSpecialOffers();
+
+            pageSends("system.ChangeState", "{\"type\":\"shop_gem\",\"id\":0}");
+            Assert.True(shows("Popupshop.Gem"));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+        }
+
+        [Fact]
+        public void SpecialOffersFortuneActionOpensTheFortunePage()
+        {
+            openSpecialOffers();
+
+            pageSends("system.ChangeState", "{\"type\":\"fortune\",\"id\":0}");
+            Assert.True(runUntil(() => mServer.RequestsOf("fortune_top").Count == 1));
+            Assert.True(shows("Common.Announce"));
+        }
+
+        [Fact]
+        public void SpecialOffersInviteActionEndsThePageAndTheGardenGoesOnAtItsTopMenu()
+        {
+            openSpecialOffers();
+
+            // the platform's invite dialog closes with no one invited
+            pageSends("system.ChangeState", "{\"type\":\"invite\",\"id\":0}");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(shows("Menu.Main.Menu"));
+        }
+
+        [Fact]
+        public void EventsPageOpensForTheEventAndItsActionEndsIt()
+        {
+            enterGarden();
+            press("Menu.Sub.Event.Top", "EventPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("minigame_event_top").Count == 1));
+            Assert.Equal(UserMinigameEventModel.Get().MinigameMasterId.ToString(), mServer.RequestsOf("minigame_event_top").Single()["event_master_id"]);
+
+            pageSends("system.ChangeState", "{\"type\":\"minigame_event\",\"id\":1}");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            press("Menu.Main.Top", "MenuPress");
+            Assert.True(shows("Menu.Main.Menu"));
+        }
+
+        [Fact]
+        public void SpecialOffersMinigameActionBelowLevelFiveIsRefused()
+        {
+            openSpecialOffers();
+
+            pageSends("system.ChangeState", "{\"type\":\"minigame_event\",\"id\":1}");
+            Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage())));
+            Assert.Equal(MasterTextModel.GetMessage("WindowMenuMinigame_NotMinLevel"), popupMessage());
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Common.Announce"));
+        }
+
         [Fact]
         public void SerialcodeFromTheNewsPageGivesItsPresent()
         {
@@ -164,8 +285,25 @@ namespace Tests
             pageSends("system.SendSerialcode", "{\"serialcode\":\"EDEN-SPRING\"}");
             Assert.True(runUntil(() => UserPresentModel.Count > 0));
             Assert.Equal("EDEN-SPRING", mServer.RequestsOf("api_serialcode_commit").Single()["code"]);
-            Assert.Equal(300, UserPresentModel.Find().Single().Quantity);
+            UserPresentModel tPresent = UserPresentModel.Find().Single();
+            // coins as the present box credits them: value × quantity
+            Assert.Equal(300, tPresent.ItemValue * tPresent.Quantity);
             Assert.Equal(MasterTextModel.GetMessage("PopupWindow_SerialcodeCommited"), popupMessage());
+        }
+
+        [Fact]
+        public void SerialcodeUsedIsRefusedWithTheServersMessage()
+        {
+            mServer.Player.State["used_serialcode"] = new JArray("EDEN-SPRING");
+            startToTheNews();
+
+            pageSends("system.ChangeState", "{\"type\":\"serialcode\",\"id\":0}");
+            Assert.True(runUntil(() => mServer.RequestsOf("serialcode_input").Count == 1));
+            pageSends("system.SendSerialcode", "{\"serialcode\":\"EDEN-SPRING\"}");
+            Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage())));
+            Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_SERIALCODE_ALREADY_USED), popupMessage());
+            Assert.Empty(mServer.RequestsOf("api_present_load"));
+            Assert.Equal(0, UserPresentModel.Count);
         }
 
         [Fact]
@@ -221,6 +359,47 @@ namespace Tests
         }
 
         [Fact]
+        public void OthersMenuShowsHelpAndThePlantBookOfTheOneIsland()
+        {
+            enterGarden();
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "OthersPress");
+
+            press("Window.Menu.Others", "HelpPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("help_categories").Count == 1));
+            press(EdenConstants.COMMON_INFORMATION, "ClosePress");
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION)));
+
+            // one island and no limited plants: the plant book opens at once, and Back returns to the menu
+            press("Window.Menu.Others", "ReferencePress");
+            press("Window.Book.Plant", "BackPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Window.Menu.Others"));
+        }
+
+        [Fact]
+        public void OthersMenuShowsTheAnimalBookOfTheIslandChosenInTheIslandBook()
+        {
+            // a second island: the books open on the island book
+            JObject tIsland = (JObject)mServer.Player.State["user_island"][0].DeepClone();
+            tIsland["island_master_id"] = 2;
+            foreach (JProperty tObjects in ((JObject)tIsland["object_list"]).Properties()) {
+                tObjects.Value = new JArray();
+            }
+            ((JArray)mServer.Player.State["user_island"]).Add(tIsland);
+            enterGarden();
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "OthersPress");
+
+            press("Window.Menu.Others", "AnimalBookPress");
+            press("Window.Menu.Island.Book", "HitEvent", () => PresentationWindowMenuIslandBookListModel.Find().Count() == 2, 1);
+            Assert.True(runUntil(() => PresentationWindowBookAnimalModel.Get(true).IslandMasterId == PresentationWindowMenuIslandBookListModel.Get(1).IslandMasterId));
+            Assert.Equal("Window.Book.Animal", ViewEngine.GetInstance().CurrentMainView);
+
+            press("Window.Book.Animal", "BackPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Window.Menu.Island.Book"));
+        }
+
+        [Fact]
         public void NicknameFromTheUserPageIsSetAndShown()
         {
             enterGarden();
@@ -235,6 +414,44 @@ namespace Tests
             Assert.Equal("Mika", mServer.RequestsOf("api_user_nickname_put").Single()["nickname"]);
             Assert.Equal("Mika", mServer.Player.State["user"].Value<string>("nickname"));
             Assert.Equal(MasterTextModel.GetMessage("PopupWindow_NicknamePut") + "\n" + "Mika", popupMessage());
+        }
+
+        [Fact]
+        public void NicknameEmptyIsRefusedAndTheOldOneKept()
+        {
+            enterGarden();
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "OthersPress");
+            press("Window.Menu.Others", "UserPress");
+            press("Window.User", "ChangeNicknamePress");
+
+            Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1));
+            pageSends("system.SendNickname", "{\"nickname\":\"\"}");
+            Assert.True(runUntil(() => !string.IsNullOrEmpty(popupMessage())));
+            Assert.Equal(MasterTextModel.GetErrorMessage(GameServer.CODE_NICKNAME_TOO_SHORT), popupMessage());
+            Assert.Equal("Player", mServer.Player.State["user"].Value<string>("nickname"));
+        }
+
+        [Fact]
+        public void NicknameIsAskedRightAfterTheTutorialThenTheNewsShow()
+        {
+            enterGarden();
+            // the tutorial's last step leaves the flag in the shop; the player closes the shop
+            AnimalMain.Instance.IsImmediatelyAfterTutorial = true;
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ShopPress");
+            press("Menu.Main.Shop.Plant", "ClosePress");
+
+            Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1));
+            Assert.Equal("1", mServer.RequestsOf("user_nickname_input").Single()["from_tutorial"]);
+            Assert.False(AnimalMain.Instance.IsImmediatelyAfterTutorial);
+            pageSends("system.SendNickname", "{\"nickname\":\"Hana\"}");
+            Assert.True(shows("Popup.Window"));
+            Assert.Equal("Hana", mServer.Player.State["user"].Value<string>("nickname"));
+            LwfIntegration tPopup = ViewEngine.GetInstance().FindPreparedView("Popup.Window");
+            tPopup.FireEvent("OkPress", null);
+            tPopup.FireEvent("Done", null);
+            Assert.True(runUntil(() => mServer.RequestsOf("news").Count == 2));
         }
     }
 }
