@@ -26,6 +26,7 @@ namespace Tests
         public FriendsTests()
         {
             mServer.Start(0);
+            Jalsato.InviteDialog.Shown.Clear();
             mServer.Player.State["user_island"][0]["object_list"]["friend_animal"] = new JArray(new JObject {
                 { "id", EdenConstants.FRIEND_MODEL_INSTANCEID }, { "user_id", 2001 }, { "island_master_id", 1 }, { "x", 6 }, { "y", 8 },
                 { "animal_master_id", 1 }, { "direction", 0 }, { "step", 1 }, { "charm_master_id", 0 }, { "state", 0 }, { "can_follow", false } });
@@ -192,6 +193,7 @@ namespace Tests
             int tRequests = mServer.Requests.Count;
             press("Window.Menu.Friend", "InvitePress");
             PlayerLoop.Run(1);
+            Assert.True(runUntil(() => Jalsato.InviteDialog.Shown.Count == 1));
 
             // the platform's dialog closed with no one: the follow tab answers again
             int tRow = PresentationWindowMenuFriendFollowListModel.Find().Single(m => m.UserId == 2002).Id;
@@ -289,6 +291,76 @@ namespace Tests
             press("Menu.Main.Neighbor", "NeighborNextPress");
             transit(() => mServer.RequestsOf("api_recommend_island_load").Count == 2 && NeighborUserModel.Get(true).UserId == 2005);
             Assert.Equal("0", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
+        }
+
+        // ---- the invite banners (job 38) ----
+
+        /// <summary>The server offers its notice banner of pType (NoticeBannerModel.TypeCategory) with the popups that show it.</summary>
+        private void offerBanner(NoticeBannerModel.TypeCategory pType)
+        {
+            mServer.Player.State["notice_banner"] = new JArray(new JObject { { "notice_type", (int)pType } });
+        }
+
+        /// <summary>The banner's page shows; the player presses its invite: the platform's dialog opens and closes with no one
+        /// invited. The count of the server's requests before the press is given back.</summary>
+        private int inviteFromTheBanner(NoticeBannerModel.TypeCategory pType)
+        {
+            Assert.True(runUntil(() => mServer.RequestsOf("notice_banner").Any(r => r["route"] == ((int)pType).ToString()) && !CommunicationEngine.GetInstance().IsBusy()));
+            int tRequests = mServer.Requests.Count;
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"invite\",\"id\":0}}");
+            Assert.True(runUntil(() => Jalsato.InviteDialog.Shown.Count == 1));
+            Assert.Contains(EdenUserModel.Get().Friendcode, Jalsato.InviteDialog.Shown[0]);
+            return tRequests;
+        }
+
+        private string[] sentSince(int pRequests)
+        {
+            return mServer.Requests.Skip(pRequests).Select(r => r.Action).Where(a => a != "api_log_client" && a != "api_check").ToArray();
+        }
+
+        [Fact]
+        public void InviteFromThePlantMaxBannerOfTheShopEndsTheListWithNoPlantPut()
+        {
+            // a plant just planted fills the island's pots
+            mServer.Player.State["user_island"][0]["plant_max"] = 1;
+            mServer.Player.State["user_island"][0]["object_list"]["plant"].Value<JArray>().Add(new JObject {
+                { "id", 2 }, { "island_master_id", 1 }, { "x", 7 }, { "y", 5 }, { "plant_master_id", 2 }, { "bonus_exp", 0 }, { "bonus_lp", 0 },
+                { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", 0 } });
+            offerBanner(NoticeBannerModel.TypeCategory.ExpandPlant);
+            start();
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ShopPress");
+            press("Menu.Main.Shop.Plant", "HitEvent", null, 0);
+            press("Map.Confirm.Normal", "OkPress");
+
+            int tRequests = inviteFromTheBanner(NoticeBannerModel.TypeCategory.ExpandPlant);
+            Assert.True(shows("Menu.Main.Top"));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Map.Confirm.Normal"));
+            Assert.Empty(sentSince(tRequests));
+            Assert.Empty(mServer.RequestsOf("api_plant_put"));
+            Assert.Equal(2, UserPlantModel.Find().Count());
+        }
+
+        [Fact]
+        public void InviteFromTheBannerOfAFullItemBoxGoesBackToTheDecorationUnexpanded()
+        {
+            // the item box holds 3 plants and 1 decoration: full at 4
+            mServer.Player.State["user"]["stored_max"] = 4;
+            offerBanner(NoticeBannerModel.TypeCategory.ExpandStored);
+            start();
+            tap(new GridPosition(3, 3).ToCenterPosition());
+            press("Menu.Main.Decoration", "PutawayPress");
+
+            int tRequests = inviteFromTheBanner(NoticeBannerModel.TypeCategory.ExpandStored);
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Empty(sentSince(tRequests));
+
+            // the decoration's menu answers again: its put-away offers the expansion anew
+            press("Menu.Main.Decoration", "PutawayPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("notice_banner").Count == 2));
+            Assert.Empty(mServer.RequestsOf("api_decoration_stored"));
+            Assert.Equal(4, EdenUserModel.Get().StoredMax);
+            Assert.NotNull(UserDecorationModel.Get(1, false));
         }
 
         // ---- the neighbour's garden (job 35, 36) ----
