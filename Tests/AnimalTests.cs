@@ -7,7 +7,6 @@ using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
-using Jalsato.Ville.LitJson;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -21,10 +20,7 @@ namespace Tests
         /// <summary>The rare animal of the masters (hunted with throws), its magicberries for a continue.</summary>
         private const int RARE_ANIMAL = 4;
 
-        private const long PLANT_ID = 1;
         private readonly GameServer mServer = new GameServer();
-        /// <summary>The garden was set up as boot leaves it, without the start (job 20 until its plant's art can be tapped).</summary>
-        private bool mDirect;
 
         public AnimalTests()
         {
@@ -33,17 +29,6 @@ namespace Tests
 
         public void Dispose()
         {
-            if (mDirect)
-            {
-                mServer.Stop();
-                ViewEngine.DestroyInstance();
-                CommunicationEngine.DestroyInstance();
-                AnimalMain.Instance = null;
-                LWFObject.SetLoader(null, null, null); // the start-up's loaders read Resources, which holds no art
-                PlayerLoop.Reset();
-                ArchiveCache.SharedInstance().Clobber(); // the views destroyed by the reset let go of their archives through it
-                return;
-            }
             PlayerLoop.LoadScene = null;
             if (AnimalMain.Instance != null)
             {
@@ -142,9 +127,15 @@ namespace Tests
         private static void tapAnimal(long pId)
         {
             Assert.True(runUntil(() => AnimalMoveModel.Get(pId, false) != null));
-            AnimalMoveModel tMove = AnimalMoveModel.Get(pId, false);
-            tap(tMove.From.x, tMove.From.y);
-            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Animal"), "the animal's menu is not shown");
+            for (int i = 0; i < 3 && ViewEngine.GetInstance().CurrentMainView != "Menu.Main.Animal"; i++)
+            {
+                // a tap while the garden is still busy (its start, a closing view) goes unanswered: the player taps again
+                AnimalMoveModel tMove = AnimalMoveModel.Get(pId, false);
+                tap(tMove.From.x, tMove.From.y);
+                DateTime tEnd = DateTime.Now.AddSeconds(5);
+                runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Animal" || DateTime.Now > tEnd);
+            }
+            Assert.True(ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Animal", "the animal's menu is not shown");
             Assert.Equal(pId, PresentationActiveMapElementModel.Get(false).InstanceId);
         }
 
@@ -304,6 +295,75 @@ namespace Tests
             answerPopup("OkPress");
         }
 
+        /// <summary>The player feeds the squirrel on the island with the one in the house (the list's first) and confirms.</summary>
+        private void feedSquirrel()
+        {
+            tapAnimal(2);
+            press("Menu.Main.Animal", "GrowthPress");
+            press("Menu.Main.Animal.Growth", "HitEvent", null, 0);
+            press("Menu.Main.Animal.Growth", "GrowthPress");
+            answerPopup("OkPress");
+        }
+
+        [Fact]
+        public void AnimalFedWithAnotherGrowsAStepForCoins()
+        {
+            start();
+            int tPoint = UserStatusModel.Get().Point;
+            feedSquirrel();
+
+            Assert.True(answered("api_animal_growth"));
+            ServerRequest tGrowth = mServer.RequestsOf("api_animal_growth")[0];
+            Assert.Equal("2", tGrowth["base_instance_id"]);
+            Assert.Equal("3", tGrowth["use_instance_id"]);
+            Assert.True(runUntil(() => UserAnimalModel.Get(2, false).Step == 2 && UserAnimalModel.Get(3, false) == null));
+            Assert.Equal(tPoint - 10, UserStatusModel.Get().Point); // the squirrel's growth_lp_base at its first step
+            Assert.Equal(2, serverAnimal(2).Value<int>("step"));
+            Assert.Empty(mServer.Player.State["user_animal_stored"]);
+        }
+
+        [Fact]
+        public void AnimalFedWithTooFewCoinsGrowsForMagicberries()
+        {
+            mServer.Player.State["local_point"] = 5;
+            start();
+            feedSquirrel();
+            answerPopup("OkPress"); // magicberries for the 5 coins short
+
+            Assert.True(answered("api_gem_animal_growth"));
+            Assert.Empty(mServer.RequestsOf("api_animal_growth"));
+            Assert.Equal("17", mServer.RequestsOf("api_gem_animal_growth")[0]["route_code"]);
+            Assert.True(runUntil(() => UserStatusModel.Get().Gem == 9 && UserStatusModel.Get().Point == 0));
+            press("Popup.Effect.Magicberry", "Done");
+            Assert.True(runUntil(() => UserAnimalModel.Get(2, false).Step == 2));
+            Assert.Equal(9, mServer.Player.State.Value<int>("gem"));
+        }
+
+        [Fact]
+        public void CharmPressEquipsTheAnimalsCharmAndAgainTakesItOff()
+        {
+            start();
+            tapAnimal(1);
+            press("Menu.Main.Animal.Left", "CharmPress");
+            answerPopup("OkPress");
+
+            Assert.True(answered("api_animal_charm_equip"));
+            Assert.Equal("1", mServer.RequestsOf("api_animal_charm_equip")[0]["charm_master_id"]);
+            Assert.True(runUntil(() => UserAnimalModel.Get(1, false).CharmMasterId == 1));
+            Assert.Equal(0, AnimalCharmStoredModel.Get(1, false).Remains);
+            Assert.Equal(1, serverAnimal(1).Value<int>("charm_master_id"));
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top"));
+            tapAnimal(1);
+            press("Menu.Main.Animal.Left", "CharmPress");
+            answerPopup("OkPress");
+
+            Assert.True(answered("api_animal_charm_unequip"));
+            Assert.True(runUntil(() => UserAnimalModel.Get(1, false).CharmMasterId == 0));
+            Assert.Equal(1, AnimalCharmStoredModel.Get(1, false).Remains);
+            Assert.Equal(1, mServer.Player.State["user_animal_charm_stored"]["1"].Value<int>("remains"));
+        }
+
         /// <summary>The house opens once the minigame stage that unlocks it is cleared.</summary>
         private void openHouse()
         {
@@ -351,126 +411,59 @@ namespace Tests
             Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top"));
         }
 
-        // the garden as boot leaves it: masters, island 1 holding the player's animals and the blossomed plant; a session
-        private void setUpGarden(int pAnimalMax)
+        /// <summary>The player's plant 1 (at 5, 5) has blossomed; its gimmick calls the bear, a rare animal hunted with throws.</summary>
+        private void blossomBearPlant()
         {
-            mDirect = true;
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "animal-tests-" + Guid.NewGuid().ToString("N"));
-            // the scene's AnimalMain holds the server setting; it starts, then the test plays the garden in its place
-            var tMain = new GameObject("AnimalMain").AddComponent<AnimalMain>();
-            tMain.ServerURL = mServer.BaseUrl;
-            PlayerLoop.Frame();
-            tMain.enabled = false;
-            AnimalDatabaseConnector.DestroyAll();
-            var tConnector = AnimalDatabaseConnector.GetInstance("Dictionary");
-            ModelInitializer.Initialize(tConnector);
-            MastermodelInitializer.Initialize(tConnector);
-            CommonPresentationmodelInitializer.Initialize(tConnector);
-            PresentationmodelInitializer.Initialize(tConnector);
-            ViewEngine.GetInstance().SetPresentationDB(tConnector.GetDatabase());
-            ViewEngine.GetInstance().Initialize();
-            string tMasters = Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data/master");
-            foreach (string tName in new[] { "Island", "Plant", "ObjectType", "PlantGimmick", "Animal" })
-            {
-                new MasterDataModule().Save(tName, File.ReadAllBytes(Path.Combine(tMasters, tName + ".json")));
-            }
-            IslandMasterLoader.Instance.Load();
-            PlantMasterLoader.Instance.Load();
-            ObjectTypeMasterLoader.Instance.Load();
-            PlantGimmickMasterLoader.Instance.Load();
-            AnimalMasterLoader.Instance.Load();
-
-            var tIsland = (JObject)mServer.Player.State["user_island"][0];
-            tIsland["animal_max"] = pAnimalMax;
-            tIsland["object_list"]["plant"][0]["step"] = 1;
-            tIsland["object_list"]["plant"][0]["plant_master_id"] = 3; // its gimmick calls the bear, a rare animal hunted with throws
-            new Game();
-            EdenUserModel tUser = EdenUserModel.Get(true);
-            tUser.ActiveIslandId = 1;
-            tUser.Save(false);
-            new IslandModule().LoadAll(JsonMapper.ToObject(mServer.Player.State["user_island"].ToString()));
-
-            bool tLoggedIn = false;
-            new CommunicationModule().ApplicationLogin(r => tLoggedIn = r.IsStatusOK);
-            runGardenUntil(() => tLoggedIn);
-        }
-
-        private static void runGardenUntil(Func<bool> pDone)
-        {
-            // the first request of the process takes a while to set up the web stack
-            for (DateTime tEnd = DateTime.Now.AddSeconds(20); DateTime.Now < tEnd && !pDone();)
-            {
-                PlayerLoop.Frame();
-                CommunicationEngine.GetInstance().Process(); // as Main's states do each frame
-                System.Threading.Thread.Sleep(10);
-            }
-            Assert.True(pDone());
-        }
-
-        // the player taps the plant on the map; MapTap takes the tap as Garden does
-        private static MapTap tapPlant()
-        {
-            var tCamera = new GameObject("Main Camera");
-            tCamera.AddComponent<Camera>().orthographicSize = MapCamera.ORTHOGRAPHIC_SIZE_DEFAULT;
-            tCamera.transform.position = new Vector3(0f, -0.5f, -30f);
-            tCamera.AddComponent<MapCamera>();
-            tCamera.AddComponent<Interaction>();
-            UserPlantModel tModel = UserPlantModel.Get(PLANT_ID, true);
-            var tPlant = new GameObject("Plant_1_" + PLANT_ID);
-            tPlant.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.1f);
-            tPlant.transform.position = new GridPosition(tModel.X, tModel.Y).ToCenterPosition();
-            PlayerLoop.Run(2);
-            Interaction.Instance.SetMapEnable(true);
-            Vector3 tOnPlant = Camera.main.WorldToScreenPoint(tPlant.transform.position);
-            foreach (TouchPhase tPhase in new[] { TouchPhase.Began, TouchPhase.Ended })
-            {
-                PlayerLoop.QueueInput(new[] { PlayerLoop.MakeTouch(tPhase, tOnPlant, Vector2.zero) }, tOnPlant, false);
-                PlayerLoop.Frame();
-            }
-            PlayerLoop.Run(3);
-            var tMapTap = new MapTap();
-            return tMapTap;
+            JToken tPlant = mServer.Player.State["user_island"][0]["object_list"]["plant"][0];
+            tPlant["step"] = 1;
+            tPlant["plant_master_id"] = 3;
         }
 
         [Fact]
         public void TapOnABlossomedPlantCallsItsAnimalAndStartsTheHunt()
         {
-            setUpGarden(5);
-            MapTap tMapTap = tapPlant();
-            runGardenUntil(() => { tMapTap.Update(); return tMapTap.IsDoneForAnimalEncounter; });
+            blossomBearPlant();
+            start();
+            tap(5, 5);
+            transition();
 
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == ENCOUNTER));
             ServerRequest tCome = Assert.Single(mServer.RequestsOf("api_animal_come"));
-            Assert.Equal(PLANT_ID.ToString(), tCome["instance_id"]);
+            Assert.Equal("1", tCome["instance_id"]);
             AnimalHuntModel tHunt = AnimalHuntModel.Get(false);
             Assert.Equal(3, tHunt.AnimalMasterId);
-            Assert.Equal(PLANT_ID, tHunt.PlantInstanceId);
+            Assert.Equal(1, tHunt.PlantInstanceId);
             Assert.Equal(3, tHunt.RequiredRemains);
             Assert.Equal(mServer.Player.State["animal_hunt"].Value<string>("hunt_id"), tHunt.HuntId);
         }
-    
+
         [Fact]
         public void AtAnimalMaxTheTapOffersCapacityInsteadOfCallingTheAnimal()
         {
-            setUpGarden(1);
-            MapTap tMapTap = tapPlant();
-            runGardenUntil(() => { tMapTap.Update(); return ViewEngine.GetInstance().HasView("Popup.Window"); });
+            blossomBearPlant();
+            mServer.Player.State["user_island"][0]["animal_max"] = 2;
+            start();
+            tap(5, 5);
 
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Empty(mServer.RequestsOf("api_animal_come"));
             Assert.Null(AnimalHuntModel.Get(false));
+            answerPopup("CancelPress");
         }
 
         [Fact]
         public void ServerRefusingAtAnimalMaxOffersCapacityToo()
         {
-            setUpGarden(5);
+            blossomBearPlant();
             mServer.SetError("api_animal_come", GameServer.CODE_OVER_ANIMAL_MAX);
-            MapTap tMapTap = tapPlant();
-            runGardenUntil(() => { tMapTap.Update(); return ViewEngine.GetInstance().HasView("Popup.Window"); });
+            start();
+            tap(5, 5);
 
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Single(mServer.RequestsOf("api_animal_come"));
             Assert.Null(AnimalHuntModel.Get(false));
-            Assert.False(tMapTap.IsDoneForAnimalEncounter);
+            Assert.NotEqual(ENCOUNTER, ViewEngine.GetInstance().CurrentMainView);
+            answerPopup("CancelPress");
         }
     }
 }

@@ -241,6 +241,12 @@ namespace EdenServer
             return tAnimal;
         }
 
+        /// <summary>One of the player's animals, on an island or in the house.</summary>
+        private JObject ownAnimal(long pId)
+        {
+            return Player.State["user_animal_stored"].Any(a => a.Value<long>("id") == pId) ? animal(pId, 0) : placed("animal", pId);
+        }
+
         /// <summary>Takes the animal out of the deck's slots and gives its charm back to the charm box.</summary>
         private void release(JObject pAnimal)
         {
@@ -334,7 +340,7 @@ namespace EdenServer
         }
 
         /// <summary>
-        /// Grows an animal (base_instance_id) one step by feeding it another (use_instance_id), which goes: for the master's
+        /// Grows an animal (base_instance_id) one step by feeding it another (use_instance_id, placed or in the house), which goes: for the master's
         /// growth_lp_base times the balance's growth coefficient of its step in coins, to tens, or with magicberries for the
         /// coins short (the balance's exchange_lp rate).
         /// </summary>
@@ -344,7 +350,7 @@ namespace EdenServer
             if (tBaseId == tUseId) {
                 throw new ActionException(CODE_INVALID_ARGUMENT, "an animal cannot feed itself");
             }
-            JObject tBase = placed("animal", tBaseId), tUse = placed("animal", tUseId);
+            JObject tBase = placed("animal", tBaseId), tUse = ownAnimal(tUseId);
             if (tBase.Value<int>("step") >= STEP_MAX) {
                 throw new ActionException(CODE_ANIMAL_GROWTH_MAX, "fully grown");
             }

@@ -95,7 +95,7 @@ namespace Jalsato.Service.Eden
 								GridProperties.GetInstance ().Move (property, x, y, sizeX, sizeY);
 						}
 				} else if (type == typeof(UserAnimalModel)) {
-						UserAnimalModel model = UserAnimalModel.Get (instanceId);
+						UserAnimalModel model = UserAnimalModel.Get (instanceId, false);
 						GridProperties.Property property = new GridProperties.Property (MasterObjectTypeModel.ObjectType.ANIMAL, instanceId);
 						if (model == null) {
 								GridProperties.GetInstance ().Remove (property);
