@@ -465,5 +465,26 @@ namespace Tests
             Assert.NotEqual(ENCOUNTER, ViewEngine.GetInstance().CurrentMainView);
             answerPopup("CancelPress");
         }
+
+        [Fact]
+        public void AnimalsWanderOnTheMapByThemselves()
+        {
+            start();
+            Assert.True(runUntil(() => GameObject.Find("Animal_1_1") != null && AnimalMoveModel.Get(1, false) != null));
+            GridPosition tFrom = AnimalMoveModel.Get(1, false).From;
+            Vector3 tAt = GameObject.Find("Animal_1_1").transform.position;
+            // each time its standing movie ends (the art's StandEnd) the animal may set off for a neighbouring tile
+            for (int i = 0; i < 30 && AnimalMoveModel.Get(1, false).From.Equals(tFrom); i++)
+            {
+                GameObject.Find("Animal_1_1").GetComponent<LwfAnimal>().StandEnd(null);
+                DateTime tEnd = DateTime.Now.AddSeconds(1.5);
+                runUntil(() => DateTime.Now > tEnd);
+            }
+
+            GridPosition tTo = AnimalMoveModel.Get(1, false).From;
+            Assert.Equal(1, Math.Abs(tTo.x - tFrom.x) + Math.Abs(tTo.y - tFrom.y));
+            Assert.NotEqual(tAt, GameObject.Find("Animal_1_1").transform.position);
+            Assert.Equal(tTo.ToPosition().x, PresentationAnimalModel.Get(1, false).PositionX, 3);
+        }
     }
 }
