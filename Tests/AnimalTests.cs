@@ -486,5 +486,51 @@ namespace Tests
             Assert.NotEqual(tAt, GameObject.Find("Animal_1_1").transform.position);
             Assert.Equal(tTo.ToPosition().x, PresentationAnimalModel.Get(1, false).PositionX, 3);
         }
+
+        /// <summary>An evolution of the rabbit and the squirrel left waiting for the player resumes at the start, its result shown.</summary>
+        private void resumeEvolution()
+        {
+            mServer.Player.State["animal_breeding"] = JObject.Parse("{\"base_instance_id\": 1, \"material_instance_id\": 2, \"retry_count\": 0, \"is_end\": 0, \"breeding_master_ids\": [1]}");
+            start();
+            answerPopup("OkPress");
+            transition();
+            press("Popup.Effect.Evolution", "Message3"); // the result's movie has played up to its message
+        }
+
+        [Fact]
+        public void EvolutionLeftOpenResumesAndAcceptingPutsItsBreedingBox()
+        {
+            resumeEvolution();
+            press("Popup.Effect.Evolution", "AcceptPress");
+
+            Assert.True(answered("api_animal_breeding_commit2"));
+            JToken tBox = Assert.Single(mServer.Player.State["user_island"][0]["object_list"]["breeding"]);
+            Assert.True(runUntil(() => UserBreedingModel.Get(tBox.Value<long>("id"), false) != null));
+            Assert.Equal(1, UserBreedingModel.Get(tBox.Value<long>("id"), false).BreedingMasterId);
+            Assert.Null(UserAnimalModel.Get(1, false));
+            Assert.Null(UserAnimalModel.Get(2, false));
+            Assert.Null(serverAnimal(1));
+            Assert.Null(mServer.Player.State["animal_breeding"]);
+
+            press("Popup.Effect.Evolution", "Done");
+            transition();
+            answerPopup("OkPress"); // the box will open when the animal is born
+            Assert.True(runUntil(() => !AnimalBreedingModel.TableExists));
+        }
+
+        [Fact]
+        public void EvolutionDrawnAgainForMagicberries()
+        {
+            resumeEvolution();
+            press("Popup.Effect.Evolution", "MagicberryPress");
+            answerPopup("OkPress");
+
+            Assert.True(answered("api_gem_animal_breedingretry2"));
+            Assert.Equal("19", mServer.RequestsOf("api_gem_animal_breedingretry2")[0]["route_code"]);
+            Assert.True(runUntil(() => AnimalBreedingModel.Get(true).RetryCount == 1));
+            Assert.Equal(2, AnimalBreedingModel.Get(true).BreedingMasterIds.Count);
+            Assert.Equal(0, UserStatusModel.Get().Gem); // the breeding's breed_gem
+            Assert.Equal(0, mServer.Player.State.Value<int>("gem"));
+        }
     }
 }

@@ -1,7 +1,8 @@
 // Stands in for the game's server: the animals' actions (an animal called to a blossomed plant and caught, sold, rested in
-// the house and put back, grown, made the leader, given a charm).
+// the house and put back, grown, evolved in a breeding box, made the leader, given a charm).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -15,6 +16,10 @@ namespace EdenServer
         public const int CODE_OVER_ANIMAL_STORED_MAX = 30508;
         public const int CODE_ANIMAL_GROWTH_MAX = 30601;
         public const int CODE_CHARM_SHORTAGE = 30801;
+        public const int CODE_NO_BREEDING = 31401;
+        public const int CODE_OVER_BREEDING_MAX = 31402;
+        public const int CODE_BREEDING_NOT_BORN = 31403;
+        public const int CODE_BREEDING_ALREADY_BORN = 31404;
 
         /// <summary>Master rarity from which an animal is hunted with throws (below it the animal is caught as it comes).</summary>
         public const int RARITY_RARE = 3;
@@ -41,6 +46,12 @@ namespace EdenServer
             AddAction("api_animal_leaderedit", animalLeaderedit);
             AddAction("api_animal_charm_equip", r => animalCharm(r, true));
             AddAction("api_animal_charm_unequip", r => animalCharm(r, false));
+            AddAction("api_animal_breeding2", r => animalBreeding(r, false));
+            AddAction("api_gem_animal_breeding2", r => animalBreeding(r, true));
+            AddAction("api_gem_animal_breedingretry2", animalBreedingRetry);
+            AddAction("api_animal_breeding_commit2", animalBreedingCommit);
+            AddAction("api_gem_reduce_breeding", reduceBreeding);
+            AddAction("api_animal_breeding_born", animalBreedingBorn);
         }
 
         private JObject animalMaster(int pId)
@@ -420,6 +431,152 @@ namespace EdenServer
                 tAnimal["charm_master_id"] = 0;
             }
             return new JObject { { "user_animal", tAnimal.DeepClone() }, { "user_animal_charm_stored", Player.State["user_animal_charm_stored"].DeepClone() } };
+        }
+
+        /// <summary>The breeding master of the two animals' masters, or null.</summary>
+        private JToken breedingOf(JObject pBase, JObject pMaterial)
+        {
+            return Masters.Table("master_animal_breeding").Values().FirstOrDefault(b => b.Value<int>("base_animal_id") == pBase.Value<int>("animal_master_id")
+                && b.Value<int>("material_animal_id") == pMaterial.Value<int>("animal_master_id"));
+        }
+
+        /// <summary>
+        /// Two placed animals (base_instance_id, material_instance_id) of a breeding master's pair start an evolution for its
+        /// breed_lp coins or breed_gem magicberries, within the island's breeding_max boxes; it waits for the player to accept
+        /// (animal_breeding, kept in the player's state until then).
+        /// </summary>
+        private JToken animalBreeding(ServerRequest pRequest, bool pWithGem)
+        {
+            JObject tBase = placed("animal", long.Parse(pRequest["base_instance_id"] ?? "0"));
+            JObject tMaterial = placed("animal", long.Parse(pRequest["material_instance_id"] ?? "0"));
+            JToken tBreeding = breedingOf(tBase, tMaterial);
+            if (tBreeding == null || tBase == tMaterial) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "these animals do not evolve together");
+            }
+            JObject tIsland = island(tBase.Value<int>("island_master_id"));
+            if (objects(tIsland, "breeding").Count >= tIsland.Value<int>("breeding_max")) {
+                throw new ActionException(CODE_OVER_BREEDING_MAX, "breeding_max reached");
+            }
+            var tReply = new JObject();
+            if (pWithGem) {
+                tReply["gem"] = new JObject { { "after_point", pay("gem", tBreeding.Value<int>("breed_gem")) } };
+            } else {
+                tReply["local_point"] = new JObject { { "after_point", pay("local_point", tBreeding.Value<int>("breed_lp")) } };
+            }
+            var tEvolution = new JObject {
+                { "base_instance_id", tBase["id"] }, { "material_instance_id", tMaterial["id"] },
+                { "retry_count", 0 }, { "is_end", 0 }, { "breeding_master_ids", new JArray(tBreeding["id"]) },
+            };
+            Player.State["animal_breeding"] = tEvolution;
+            tReply["animal_breeding"] = tEvolution.DeepClone();
+            return tReply;
+        }
+
+        private JObject openEvolution()
+        {
+            var tEvolution = Player.State["animal_breeding"] as JObject;
+            if (tEvolution == null) {
+                throw new ActionException(CODE_NO_BREEDING, "no evolution waits");
+            }
+            return tEvolution;
+        }
+
+        /// <summary>The evolution waiting is drawn again for the breeding's breed_gem magicberries.</summary>
+        private JToken animalBreedingRetry(ServerRequest pRequest)
+        {
+            JObject tEvolution = openEvolution();
+            intOf(pRequest, "route_code");
+            int tBreedingId = tEvolution["breeding_master_ids"].Last.Value<int>();
+            int tGem = pay("gem", Masters.Table("master_animal_breeding")[tBreedingId.ToString()].Value<int>("breed_gem"));
+            tEvolution["retry_count"] = tEvolution.Value<int>("retry_count") + 1;
+            ((JArray)tEvolution["breeding_master_ids"]).Add(tBreedingId);
+            return new JObject { { "gem", new JObject { { "after_point", tGem } } }, { "animal_breeding", tEvolution.DeepClone() } };
+        }
+
+        /// <summary>
+        /// The player accepts the evolution: both animals go (their charms back to the box) and a breeding box of the last draw
+        /// is put where the base animal stood, to open after the breeding's breed_time.
+        /// </summary>
+        private JToken animalBreedingCommit(ServerRequest pRequest)
+        {
+            JObject tEvolution = openEvolution();
+            JObject tBase = placed("animal", tEvolution.Value<long>("base_instance_id"));
+            JObject tMaterial = placed("animal", tEvolution.Value<long>("material_instance_id"));
+            JObject tIsland = island(tBase.Value<int>("island_master_id"));
+            var tBox = new JObject {
+                { "id", nextId("breeding") },
+                { "island_master_id", tIsland["island_master_id"] },
+                { "x", tBase["x"] },
+                { "y", tBase["y"] },
+                { "breeding_master_id", tEvolution["breeding_master_ids"].Last },
+                { "ptime", DateTime.Now.ToString(TIME_FORMAT, CultureInfo.InvariantCulture) },
+                { "reduction", 0 },
+                { "step", 1 },
+            };
+            foreach (JObject tAnimal in new[] { tBase, tMaterial }) {
+                release(tAnimal);
+                tAnimal.Remove();
+            }
+            objects(tIsland, "breeding").Add(tBox);
+            Player.State.Remove("animal_breeding");
+            return new JObject {
+                { "user_breeding", tBox.DeepClone() },
+                { "base_animal_instance_id", tEvolution["base_instance_id"] },
+                { "material_animal_instance_id", tEvolution["material_instance_id"] },
+                { "user_animal_charm_stored", Player.State["user_animal_charm_stored"].DeepClone() },
+                { "user_deck", Player.State["user_deck"].DeepClone() },
+            };
+        }
+
+        /// <summary>The seconds a breeding box (step 1) still needs.</summary>
+        private double breedingLeft(JObject pBox)
+        {
+            var tMaster = Masters.Table("master_animal_breeding")[pBox.Value<string>("breeding_master_id")];
+            DateTime tStarted = DateTime.ParseExact(pBox.Value<string>("ptime"), TIME_FORMAT, CultureInfo.InvariantCulture);
+            return (tStarted.AddSeconds(tMaster.Value<int>("breed_time") - pBox.Value<int>("reduction")) - DateTime.Now).TotalSeconds;
+        }
+
+        /// <summary>A breeding box (instance_id) ripens at once for one magicberry a started hour it still needs.</summary>
+        private JToken reduceBreeding(ServerRequest pRequest)
+        {
+            JObject tBox = placed("breeding", long.Parse(pRequest["instance_id"] ?? "0"));
+            double tLeft = breedingLeft(tBox);
+            if (tBox.Value<int>("step") != 1 || tLeft <= 0) {
+                throw new ActionException(CODE_BREEDING_ALREADY_BORN, "already ripe");
+            }
+            int tGem = pay("gem", Math.Max(1, (int)Math.Ceiling(tLeft / 3600) * Player.State["balance"].Value<int>("gem_per_hour")));
+            tBox["reduction"] = tBox.Value<int>("reduction") + (int)Math.Ceiling(tLeft);
+            tBox["step"] = 2;
+            return new JObject { { "gem", new JObject { { "after_point", tGem } } }, { "breeding", tBox.DeepClone() } };
+        }
+
+        /// <summary>
+        /// A ripe breeding box (instance_id; step 2 or its time passed) opens: the breeding's breed_animal_id joins the island
+        /// where the box stood, within its animal_max.
+        /// </summary>
+        private JToken animalBreedingBorn(ServerRequest pRequest)
+        {
+            JObject tIsland = island(intOf(pRequest, "island_master_id"));
+            JObject tBox = placed("breeding", long.Parse(pRequest["instance_id"] ?? "0"));
+            if (tBox.Value<int>("step") != 2 && breedingLeft(tBox) > 0) {
+                throw new ActionException(CODE_BREEDING_NOT_BORN, "not ripe yet");
+            }
+            if (objects(tIsland, "animal").Count >= tIsland.Value<int>("animal_max")) {
+                throw new ActionException(CODE_OVER_ANIMAL_MAX, "animal_max reached");
+            }
+            int tAnimalId = Masters.Table("master_animal_breeding")[tBox.Value<string>("breeding_master_id")].Value<int>("breed_animal_id");
+            var tAnimal = new JObject {
+                { "id", nextAnimalId() }, { "island_master_id", tIsland["island_master_id"] }, { "x", tBox["x"] }, { "y", tBox["y"] },
+                { "animal_master_id", tAnimalId }, { "direction", 0 }, { "step", 1 }, { "charm_master_id", 0 },
+            };
+            tBox.Remove();
+            objects(tIsland, "animal").Add(tAnimal);
+            JObject tUserAnimal = (JObject)tAnimal.DeepClone();
+            tUserAnimal["quest"] = new JArray();
+            return new JObject {
+                { "user_animal", tUserAnimal }, { "user_animal_collection", collect(tAnimalId, 1) },
+                { "unlock_list", new JArray() }, { "minigame_event", new JArray() },
+            };
         }
     }
 }
