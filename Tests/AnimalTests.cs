@@ -532,5 +532,29 @@ namespace Tests
             Assert.Equal(0, UserStatusModel.Get().Gem); // the breeding's breed_gem
             Assert.Equal(0, mServer.Player.State.Value<int>("gem"));
         }
+
+        [Fact]
+        public void TwoAdultsEvolveFromTheMenuForCoins()
+        {
+            foreach (JToken tAnimal in mServer.Player.State["user_island"][0]["object_list"]["animal"])
+            {
+                tAnimal["step"] = 3;
+            }
+            start();
+            int tPoint = UserStatusModel.Get().Point;
+            tapAnimal(1);
+            press("Menu.Main.Animal", "EvolutionPress");
+            press("Menu.Main.Animal.Evolution", "HitEvent", null, 0);
+            press("Menu.Main.Animal.Evolution", "EvolutionPress");
+            answerPopup("OkPress");
+
+            Assert.True(answered("api_animal_breeding2"));
+            ServerRequest tBreeding = mServer.RequestsOf("api_animal_breeding2")[0];
+            Assert.Equal("1", tBreeding["base_instance_id"]);
+            Assert.Equal("2", tBreeding["material_instance_id"]);
+            Assert.True(runUntil(() => AnimalBreedingModel.TableExists && UserStatusModel.Get().Point == tPoint - 100)); // the pair's breed_lp
+            Assert.Equal(new[] { 1 }, AnimalBreedingModel.Get(true).BreedingMasterIds);
+            Assert.Equal(tPoint - 100, mServer.Player.State.Value<int>("local_point"));
+        }
     }
 }
