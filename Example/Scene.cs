@@ -36,6 +36,11 @@ namespace Example
             tLwfCamera.AddComponent<Camera>();
             tLwfCamera.AddComponent<LWFCamera>();
 
+            // the harvest puzzle's camera, which the puzzle turns on while it is played
+            var tHarvestCamera = new GameObject("HarvestCamera");
+            tHarvestCamera.AddComponent<Camera>();
+            tHarvestCamera.AddComponent<Jalsato.Service.Eden.MiniGame.Harvest.HarvestCamera>();
+
             new GameObject("DebugInfo").AddComponent<DebugInfo>();
 
             var tMain = new GameObject("AnimalMain").AddComponent<AnimalMain>();

@@ -14,6 +14,7 @@ namespace EdenServer
             AddAction("api_minigame_check", minigameCheck);
             AddAction("api_minigame_help_load", minigameHelpLoad);
             AddAction("api_minigame_start", minigameStart);
+            AddAction("api_minigame_end", minigameEnd);
             AddAction("api_gem_purchase_heart", gemPurchaseHeart);
             AddAction("api_concentration_start", concentrationStart);
             AddAction("api_concentration_open", concentrationOpen);
@@ -21,8 +22,12 @@ namespace EdenServer
             AddAction("api_gem_continue_concentration", concentrationContinue);
         }
 
-        /// <summary>MinigameModel.GameState of a play under way.</summary>
-        private const int MINIGAME_START = 1;
+        /// <summary>MinigameModel.GameState: a play under way, one ended by its time (to be continued), one over.</summary>
+        private const int MINIGAME_START = 1, MINIGAME_TIMEUP = 2, MINIGAME_END = 5;
+        /// <summary>MinigameModel.ScoreGrade.</summary>
+        private const int GRADE_S = 1, GRADE_A = 2, GRADE_B = 3, GRADE_C = 4;
+        /// <summary>MasterMinigameIncentive.condition_type: the stage's item (first clear), a treasure for a score.</summary>
+        private const int INCENTIVE_ITEM = 1, INCENTIVE_SCORE = 2;
         /// <summary>The help points a helper's player earns.</summary>
         private const int HELP_POINT = 1;
 
@@ -234,6 +239,60 @@ namespace EdenServer
             return new JObject {
                 { "minigame", tPlay.DeepClone() }, { "minigame_heart", minigameHeart(false) }, { "user_deck", Player.State["user_deck"].DeepClone() },
             };
+        }
+
+        /// <summary>Ends the play minigame_instance_id with its score: cleared at the stage's score_b, graded S/A/B by
+        /// score_s/score_a/score_b; the treasures (incentives of condition_type 2) whose score it reaches and, on the first
+        /// clear, the stage's item (condition_type 1) become presents. A clear ends the play and counts (user_minigame); a
+        /// score short of it leaves the play to be continued (time up), unless force_end.</summary>
+        private JToken minigameEnd(ServerRequest pRequest)
+        {
+            var tPlay = Player.State["minigame"] as JObject;
+            int tScore;
+            if (tPlay == null || tPlay.Value<string>("minigame_instance_id") != pRequest["minigame_instance_id"] || !int.TryParse(pRequest["score"], out tScore) || tScore < 0) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "api_minigame_end of no such play: " + pRequest["minigame_instance_id"]);
+            }
+            var tStage = Masters.Table("master_minigame")[tPlay.Value<string>("minigame_master_id")];
+            bool tClear = tScore >= tStage.Value<int>("score_b");
+            tPlay["score"] = tScore;
+            tPlay["time_left"] = 0;
+            tPlay["is_clear"] = tClear ? 1 : 0;
+            tPlay["grade"] = tScore >= tStage.Value<int>("score_s") ? GRADE_S : tScore >= tStage.Value<int>("score_a") ? GRADE_A : tClear ? GRADE_B : GRADE_C;
+            tPlay["state"] = tClear || pRequest["force_end"] == "1" ? MINIGAME_END : MINIGAME_TIMEUP;
+            var tResponse = new JObject { { "minigame", tPlay.DeepClone() } };
+            int tStageId = tStage.Value<int>("id");
+            var tRecords = (JArray)Player.State["user_minigame"];
+            var tRecord = tRecords.FirstOrDefault(r => r.Value<int>("minigame_master_id") == tStageId);
+            if (tRecord == null) {
+                tRecords.Add(tRecord = new JObject { { "minigame_master_id", tStageId }, { "play_count", 0 }, { "clear_count", 0 }, { "max_score", 0 } });
+            }
+            if (tPlay.Value<int>("state") == MINIGAME_END) {
+                tRecord["play_count"] = tRecord.Value<int>("play_count") + 1;
+                tRecord["max_score"] = Math.Max(tRecord.Value<int>("max_score"), tScore);
+                Player.State.Remove("minigame");
+            }
+            if (tClear) {
+                tRecord["clear_count"] = tRecord.Value<int>("clear_count") + 1;
+            }
+            if (tPlay.Value<int>("state") == MINIGAME_END) {
+                var tPresents = (JArray)Player.State["user_present"];
+                var tGiven = new JArray();
+                foreach (var tIncentive in Masters.Table("master_minigame_incentive").Values()
+                        .Where(i => i.Value<int>("minigame_master_id") == tStageId && (i.Value<int>("condition_type") == INCENTIVE_SCORE ? i.Value<int>("condition_value") <= tScore
+                            : i.Value<int>("condition_type") == INCENTIVE_ITEM && tClear && tRecord.Value<int>("clear_count") == 1))) {
+                    var tPresent = new JObject {
+                        { "id", tPresents.Select(p => p.Value<int>("id")).DefaultIfEmpty(0).Max() + 1 },
+                        { "item_type", tIncentive["item_type"] }, { "item_value", tIncentive["item_value"] }, { "quantity", 1 },
+                        { "text_master_name", "Present_Minigame" }, { "ctime", DateTime.Now.ToString(TIME_FORMAT) },
+                    };
+                    tPresents.Add(tPresent);
+                    tGiven.Add(tPresent.DeepClone());
+                    ((JArray)(tResponse["minigame"]["acquire_incentive"] ?? (tResponse["minigame"]["acquire_incentive"] = new JArray()))).Add(tIncentive["id"]);
+                }
+                tResponse["user_present"] = tGiven;
+            }
+            tResponse["user_minigame"] = tRecord.DeepClone();
+            return tResponse;
         }
 
         /// <summary>Buys minigame_balance.recovery_heart_for_gem hearts for exchange_heart_for_gem magicberries, up to stored_heart_max.</summary>

@@ -1,7 +1,8 @@
 // Stand-in for GREE's LWF runtime: the Unity renderer factories (LWF.UnityRenderer, LWF.CombinedMeshRenderer,
 // LWF.DrawMeshRenderer), the data cache LWF.UnityRenderer.ResourceCache, the font hooks (ISystemFontRenderer,
 // LWF.SystemFont, LWF.BitmapFont) and NativeTexture's loader. Nothing is drawn: a factory loads the file's
-// textures through the game's loader and gives them back to its unloader when the LWF is destroyed.
+// textures through the game's loader and gives them back to its unloader when the LWF is destroyed, and gives the
+// LWF's GameObject the renderer (a MeshRenderer) an LWF drawn on screen has in Unity.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,6 +30,10 @@ namespace LWF.UnityRenderer
 			this.renderQueueOffset = renderQueueOffset;
 			this.camera = camera;
 			mTextureUnloader = textureUnloader;
+			if (gameObject != null && gameObject.GetComponent<UnityEngine.Renderer>() == null)
+			{
+				gameObject.AddComponent<MeshRenderer>();
+			}
 			foreach (Format.Texture tTexture in data.textures)
 			{
 				Texture2D tLoaded = textureLoader == null ? null : textureLoader(texturePrefix + tTexture.filename);
