@@ -17,6 +17,7 @@ namespace Tests
     public class TutorialTests : IDisposable
     {
         private const int TIMEOUT_SECONDS = 60;
+        private const string ENCOUNTER = "Window.Animal.Encounter";
 
         private readonly GameServer mServer = new GameServer();
 
@@ -146,13 +147,17 @@ namespace Tests
             }
         }
 
-        /// <summary>The player taps the animal icon over the plant: its collider's release (the blank art has no collider
-        /// for the map's input to hit, so the test hands the release to it).</summary>
+        /// <summary>The player taps the animal icon over the plant. The blank art has no "collider" object, so the icon
+        /// gets the box its art would give it (LwfBase builds it on the icon's object), and the tap goes through the map.</summary>
         private static void tapAnimalIcon()
         {
             Func<LwfBase> tIcon = () => mapEffects().FirstOrDefault(e => e.Key == PresentationMapEffectModule.EffectType.effect_animal_encounter.ToString()).Value;
             Assert.True(play(() => tIcon() != null), "no animal icon");
-            tIcon().ColliderReleased();
+            tIcon().gameObject.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.1f);
+            Vector3 tScreen = Camera.main.WorldToScreenPoint(tIcon().transform.position);
+            PlayerLoop.QueueInput(null, tScreen, true);
+            PlayerLoop.QueueInput(null, tScreen, false);
+            PlayerLoop.Run(2);
         }
 
         /// <summary>Plays until the tutorial is at that step of that part.</summary>
@@ -168,6 +173,23 @@ namespace Tests
         {
             Assert.True(play(() => ViewEngine.GetInstance().IsPrepared(pView)), pView + " is not shown");
             ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
+        }
+
+        /// <summary>The screen transition closes (its movie ended), which runs what waited for it, and opens again.</summary>
+        private static void transition()
+        {
+            press("Common.Transition", "CloseEnd");
+            press("Common.Transition", "OpenEnd");
+        }
+
+        /// <summary>The encounter's events, one after the other, as its buttons and movie send them.</summary>
+        private static void encounter(params string[] pEvents)
+        {
+            foreach (string tEvent in pEvents)
+            {
+                press(ENCOUNTER, tEvent);
+                PlayerLoop.Run(3);
+            }
         }
 
         /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
@@ -236,7 +258,7 @@ namespace Tests
             at(TutorialId.BeginnerHarvesting, 7); press("Menu.Main.Plant", "HarvestPress");
             at(TutorialId.BeginnerHarvesting, 11); press("Window.Message.User.Levelupunlock", "UnlockFinish");
             // part 5, the animal encounter: shop index 1's plant put on the first one's place (its animal is the
-            // tutorial's), grown with a magicberry, its animal icon tapped
+            // tutorial's), grown with a magicberry, its animal icon tapped, the animal caught with a throw
             at(TutorialId.BeginnerAnimalEncounter, 1); press("Menu.Main.Top", "MenuPress");
             at(TutorialId.BeginnerAnimalEncounter, 2); press("Menu.Main.Menu", "ShopPress");
             at(TutorialId.BeginnerAnimalEncounter, 3); press("Menu.Main.Shop.Plant", "HitEvent", 1);
@@ -245,12 +267,13 @@ namespace Tests
             at(TutorialId.BeginnerAnimalEncounter, 6); tap(21, 18);
             at(TutorialId.BeginnerAnimalEncounter, 7); press("Menu.Sub.Info.Plant", "MagicberryPress");
             at(TutorialId.BeginnerAnimalEncounter, 11); tapAnimalIcon();
-            // here it stops: the icon's release selects the plant, but nothing tells the garden (Interaction's
-            // ActiveObjectUpdated is set by its own taps only), so the encounter does not start (Animal_Start)
-            at(TutorialId.BeginnerAnimalEncounter, 12);
+            at(TutorialId.BeginnerAnimalEncounter, 12); transition();
+            at(TutorialId.BeginnerAnimalEncounter, 13); encounter("AppearEnd", "HeartsShowEnd", "ThrowPress", "UIThrowEnd", "AcornThrowEnd", "AnimalGet", "ShowAnimalEnd");
+            at(TutorialId.BeginnerAnimalEncounter, 17); press(ENCOUNTER, "GetSuccessClosePress"); transition();
+            at(TutorialId.BeginnerRareAnimal, 1);
 
-            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 4 && !CommunicationEngine.GetInstance().IsBusy()));
-            Assert.Equal(new[] { "1", "2", "3", "4" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
+            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 5 && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
         }
     }
 }

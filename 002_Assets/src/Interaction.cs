@@ -163,6 +163,12 @@ namespace Jalsato.Service.Eden
 		// タップした要素を選択する
 		private void activate(RaycastHit pHit)
 		{
+			// 当たり判定にアクションを直接持つLWF（植物の上の動物アイコンなど）はそのアクションに任せる
+			LwfBase lwf = pHit.transform.gameObject.GetComponent<LwfBase>();
+			if (lwf != null && lwf.ColliderReleased()) {
+				mActiveObjectUpdated = true;
+				return;
+			}
 			TutorialEngine tutorial = TutorialEngine.GetInstance();
 			if (tutorial.ShouldSkip(TutorialEvent.MapInteraction_Activate, pHit)) {
 				return;
