@@ -270,7 +270,13 @@ namespace Tests
             at(TutorialId.BeginnerAnimalEncounter, 12); transition();
             at(TutorialId.BeginnerAnimalEncounter, 13); encounter("AppearEnd", "HeartsShowEnd", "ThrowPress", "UIThrowEnd", "AcornThrowEnd", "AnimalGet", "ShowAnimalEnd");
             at(TutorialId.BeginnerAnimalEncounter, 17); press(ENCOUNTER, "GetSuccessClosePress"); transition();
-            at(TutorialId.BeginnerRareAnimal, 1);
+            // part 6, the rare animal: the gift plant (master 7, instance 2) is put beside the first; its growth effect is
+            // awaited on the plant's map element
+            at(TutorialId.BeginnerRareAnimal, 3);
+            Assert.Equal(TutorialDefine.GIFT_PLANT, UserPlantModel.Get(TutorialDefine.RARE_ANIMAL_INSTANCE_ID, false).PlantMasterId);
+            // here it stops: the effect is hung on the load of the element's LWF, which is the blank row's "plant_0_0" (master
+            // 0, growth 0: no such archive, it never loads) until the row gets its master and the element swaps in "plant_7_3";
+            // the swap drops the waiting effect, so Effect_GrowthComplete never comes
 
             Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 5 && !CommunicationEngine.GetInstance().IsBusy()));
             Assert.Equal(new[] { "1", "2", "3", "4", "5" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
