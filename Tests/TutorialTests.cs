@@ -270,16 +270,34 @@ namespace Tests
             at(TutorialId.BeginnerAnimalEncounter, 12); transition();
             at(TutorialId.BeginnerAnimalEncounter, 13); encounter("AppearEnd", "HeartsShowEnd", "ThrowPress", "UIThrowEnd", "AcornThrowEnd", "AnimalGet", "ShowAnimalEnd");
             at(TutorialId.BeginnerAnimalEncounter, 17); press(ENCOUNTER, "GetSuccessClosePress"); transition();
-            // part 6, the rare animal: the gift plant (master 7, instance 2) is put beside the first; its growth effect is
-            // awaited on the plant's map element
+            // part 6, the rare animal: the gift plant's icon tapped, a throw that hits, one it runs off at, a magicberry
+            // that brings it back
             at(TutorialId.BeginnerRareAnimal, 3);
             Assert.Equal(TutorialDefine.GIFT_PLANT, UserPlantModel.Get(TutorialDefine.RARE_ANIMAL_INSTANCE_ID, false).PlantMasterId);
-            // here it stops: the effect is hung on the load of the element's LWF, which is the blank row's "plant_0_0" (master
-            // 0, growth 0: no such archive, it never loads) until the row gets its master and the element swaps in "plant_7_3";
-            // the swap drops the waiting effect, so Effect_GrowthComplete never comes
+            at(TutorialId.BeginnerRareAnimal, 4); tapAnimalIcon();
+            at(TutorialId.BeginnerRareAnimal, 6); transition();
+            at(TutorialId.BeginnerRareAnimal, 7); encounter("AppearEnd", "HeartsShowEnd");
+            at(TutorialId.BeginnerRareAnimal, 12); encounter("ThrowPress", "UIThrowEnd", "AcornThrowEnd", "HeartSuccessEnd", "UIShowAfterThrowEnd");
+            at(TutorialId.BeginnerRareAnimal, 15); encounter("ThrowPress", "UIThrowEnd", "AcornThrowEnd", "EscapeEnd");
+            at(TutorialId.BeginnerRareAnimal, 21); press("Popup.Window", "OkPress"); press("Popup.Window", "Done");
+            encounter("MagicBerryThrowEnd", "UIShowAfterThrowEnd");
+            // part 7, the animal max: one more throw catches the rare animal
+            at(TutorialId.BeginnerAnimalMax, 0); encounter("ThrowPress", "UIThrowEnd", "AcornThrowEnd", "HeartSuccessEnd", "UIShowAfterThrowEnd");
+            at(TutorialId.BeginnerAnimalMax, 1); encounter("AnimalGet", "ShowAnimalEnd");
+            at(TutorialId.BeginnerAnimalMax, 5); press(ENCOUNTER, "GetSuccessClosePress"); transition();
+            // part 8, the ending: the present popup, the quest letter and its window, and a plant of the shop's put
+            at(TutorialId.BeginnerEnding, 12); press("Window.Message.Present", "OkPress");
+            at(TutorialId.BeginnerEnding, 18); press("Menu.Sub.Quest.Top", "Done");
+            at(TutorialId.BeginnerEnding, 19); press("Menu.Sub.Quest.Top", "QuestPress");
+            at(TutorialId.BeginnerEnding, 21); press("Window.Menu.Quest", "BackPress");
+            at(TutorialId.BeginnerEnding, 22); press("Menu.Main.Top", "MenuPress");
+            at(TutorialId.BeginnerEnding, 23); press("Menu.Main.Menu", "ShopPress");
+            at(TutorialId.BeginnerEnding, 24); press("Menu.Main.Shop.Plant", "HitEvent", 0);
+            press("Map.Confirm.Normal", "OkPress");
+            Assert.True(play(() => !TutorialEngine.GetInstance().IsBusy), "the tutorial stopped at " + TutorialModel.Get().Id + "/" + TutorialModel.Get().Index);
 
-            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 5 && !CommunicationEngine.GetInstance().IsBusy()));
-            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
+            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 8 && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
         }
     }
 }
