@@ -7,4 +7,8 @@ if ! command -v mono >/dev/null; then
 fi
 dotnet build Tests/Tests.csproj -nologo -v q -clp:NoSummary
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
-mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" Tests/bin/Debug/net48/Tests.dll -noshadow -parallel none -appdomains denied
+# Mono's timer thread now and then crashes the runner at its shutdown, after the results are written: the results decide
+results=Tests/bin/results.xml
+rm -f "$results"
+mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" Tests/bin/Debug/net48/Tests.dll -noshadow -parallel none -appdomains denied -xml "$results" \
+  || grep -q '<assembly [^>]* failed="0" [^>]*errors="0"' "$results"
