@@ -38,7 +38,8 @@ namespace Example
 
             // the harvest puzzle's camera, which the puzzle turns on while it is played
             var tHarvestCamera = new GameObject("HarvestCamera");
-            tHarvestCamera.AddComponent<Camera>();
+            // at z 0 looking along +z as the map camera: the puzzle's front (z -4) is in front of its near plane too
+            tHarvestCamera.AddComponent<Camera>().nearClipPlane = -1000f;
             tHarvestCamera.AddComponent<Jalsato.Service.Eden.MiniGame.Harvest.HarvestCamera>();
 
             new GameObject("DebugInfo").AddComponent<DebugInfo>();

@@ -252,9 +252,14 @@ public class LWFObject : MonoBehaviour
 		}
 	}
 
+	/// <summary>The LWF goes with its movies: the LWFs attached to them are detached (and so destroyed, unless their handler keeps them).</summary>
 	public virtual void OnDestroy()
 	{
 		isAlive = false;
+		foreach (string tInstanceName in new List<string>(mAttached.Keys))
+		{
+			DetachAllLWFs(tInstanceName);
+		}
 		if (lwf != null)
 		{
 			lwf.Destroy();

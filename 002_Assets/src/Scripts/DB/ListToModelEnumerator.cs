@@ -16,6 +16,7 @@ namespace Jalsato.Ville.DB.enumerator{
 		}
 		
 		IEnumerator<T> IEnumerable<T>.GetEnumerator(){
+			Reset();
 			return ((IEnumerator<T>)this);
 		}
 		#endregion
