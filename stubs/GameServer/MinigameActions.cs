@@ -15,6 +15,8 @@ namespace EdenServer
             AddAction("api_minigame_help_load", minigameHelpLoad);
             AddAction("api_minigame_start", minigameStart);
             AddAction("api_minigame_end", minigameEnd);
+            AddAction("api_gem_continue_minigame", minigameContinue);
+            AddAction("api_minigame_restart", minigameRestart);
             AddAction("api_gem_purchase_heart", gemPurchaseHeart);
             AddAction("api_concentration_start", concentrationStart);
             AddAction("api_concentration_open", concentrationOpen);
@@ -22,8 +24,9 @@ namespace EdenServer
             AddAction("api_gem_continue_concentration", concentrationContinue);
         }
 
-        /// <summary>MinigameModel.GameState: a play under way, one ended by its time (to be continued), one over.</summary>
-        private const int MINIGAME_START = 1, MINIGAME_TIMEUP = 2, MINIGAME_END = 5;
+        /// <summary>MinigameModel.GameState: a play under way, one ended by its time (to be continued), one continued for
+        /// magicberries (to be restarted), one over.</summary>
+        private const int MINIGAME_START = 1, MINIGAME_TIMEUP = 2, MINIGAME_RETRY = 3, MINIGAME_END = 5;
         /// <summary>MinigameModel.ScoreGrade.</summary>
         private const int GRADE_S = 1, GRADE_A = 2, GRADE_B = 3, GRADE_C = 4;
         /// <summary>MasterMinigameIncentive.condition_type: the stage's item (first clear), a treasure for a score.</summary>
@@ -293,6 +296,36 @@ namespace EdenServer
             }
             tResponse["user_minigame"] = tRecord.DeepClone();
             return tResponse;
+        }
+
+        /// <summary>Continues the play minigame_instance_id, ended by its time short of a clear, for minigame_balance.continue_gem
+        /// magicberries: it is to be restarted with its score.</summary>
+        private JToken minigameContinue(ServerRequest pRequest)
+        {
+            var tPlay = playedMinigame(pRequest["minigame_instance_id"], MINIGAME_TIMEUP);
+            int tGem = pay("gem", Player.State["minigame_balance"].Value<int>("continue_gem"));
+            tPlay["state"] = MINIGAME_RETRY;
+            tPlay["continue_count"] = tPlay.Value<int>("continue_count") + 1;
+            return new JObject { { "minigame", tPlay.DeepClone() }, { "gem", new JObject { { "after_point", tGem } } } };
+        }
+
+        /// <summary>Restarts the continued play minigame_instance_id with minigame.play_time seconds.</summary>
+        private JToken minigameRestart(ServerRequest pRequest)
+        {
+            var tPlay = playedMinigame(pRequest["minigame_instance_id"], MINIGAME_RETRY);
+            tPlay["state"] = MINIGAME_START;
+            tPlay["time_left"] = Masters.Table("master_minigame")[tPlay.Value<string>("minigame_master_id")].Value<int>("play_time");
+            return new JObject { { "minigame", tPlay.DeepClone() } };
+        }
+
+        /// <summary>The player's play of that instance, in that state.</summary>
+        private JObject playedMinigame(string pInstanceId, int pState)
+        {
+            var tPlay = Player.State["minigame"] as JObject;
+            if (tPlay == null || tPlay.Value<string>("minigame_instance_id") != pInstanceId || tPlay.Value<int>("state") != pState) {
+                throw new ActionException(CODE_INVALID_ARGUMENT, "no such minigame play in state " + pState + ": " + pInstanceId);
+            }
+            return tPlay;
         }
 
         /// <summary>Buys minigame_balance.recovery_heart_for_gem hearts for exchange_heart_for_gem magicberries, up to stored_heart_max.</summary>
