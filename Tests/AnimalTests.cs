@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
@@ -293,6 +294,90 @@ namespace Tests
             Assert.Empty(mServer.RequestsOf("api_animal_stored"));
             Assert.Equal(1, UserAnimalModel.Get(2, false).IslandMasterId);
             answerPopup("OkPress");
+        }
+
+        /// <summary>The map object of a placed animal or breeding box gets the box collider its art's "collider" would give it
+        /// (LwfBase builds it from the art; the blank art has none), over the tile it stands on.</summary>
+        private static BoxCollider giveCollider(string pName, int pX, int pY)
+        {
+            Assert.True(runUntil(() => GameObject.Find(pName) != null && GameObject.Find(pName).GetComponent<LwfBase>() != null), pName + " is not on the map");
+            LwfBase tLwf = GameObject.Find(pName).GetComponent<LwfBase>();
+            BoxCollider tCollider = tLwf.gameObject.AddComponent<BoxCollider>();
+            tCollider.center = new GridPosition(pX, pY).ToCenterPosition() - tLwf.transform.position;
+            tCollider.size = new Vector3(0.3f, 0.3f, 0.1f);
+            typeof(LwfBase).GetField("mBoxCollider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tLwf, tCollider);
+            return tCollider;
+        }
+
+        [Fact]
+        public void AnimalRestedInTheOpenedHouseLeavesTheIsland()
+        {
+            mServer.Player.State["user_minigame"] = JArray.Parse("[{\"minigame_master_id\": 16, \"play_count\": 1, \"clear_count\": 1, \"max_score\": 100}]");
+            start();
+            tapAnimal(2);
+            BoxCollider tCollider = giveCollider("Animal_2_2", 10, 10);
+            press("Menu.Main.Animal", "RestPress");
+
+            Assert.True(answered("api_animal_stored"));
+            Assert.Equal("2", mServer.RequestsOf("api_animal_stored")[0].List("instance_ids").Single());
+            Assert.Null(serverAnimal(2));
+            Assert.Equal(2, mServer.Player.State["user_animal_stored"].Count());
+            Assert.True(runUntil(() => UserAnimalModel.Get(2, false) != null && UserAnimalModel.Get(2, false).IslandMasterId == 0));
+            Assert.False(tCollider.enabled); // the animal runs off into the house, no longer tapped
+        }
+
+        /// <summary>The box of the rabbit and the squirrel's evolution (the bear, rarity 3) at 12, 12, put now: growing (step 1,
+        /// an hour to go) or ripe (step 2).</summary>
+        private void putBreedingBox(int pStep)
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["breeding"] = new JArray(new JObject {
+                { "id", 1 }, { "island_master_id", 1 }, { "x", 12 }, { "y", 12 }, { "breeding_master_id", 1 },
+                { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", pStep },
+            });
+        }
+
+        /// <summary>The player taps the breeding box on the map.</summary>
+        private static void tapBreedingBox()
+        {
+            giveCollider("Breeding_3_1", 12, 12);
+            tap(12, 12);
+        }
+
+        [Fact]
+        public void BreedingBoxRipenedAtOnceForMagicberries()
+        {
+            putBreedingBox(1);
+            start();
+            tapBreedingBox();
+            press("Menu.Sub.Info.Evolution", "MagicberryPress");
+
+            Assert.True(answered("api_gem_reduce_breeding"));
+            ServerRequest tReduce = mServer.RequestsOf("api_gem_reduce_breeding")[0];
+            Assert.Equal("1", tReduce["instance_id"]);
+            Assert.Equal("21", tReduce["route_code"]);
+            Assert.True(runUntil(() => UserBreedingModel.Get(1, false).Step == 2));
+            Assert.Equal(6, UserStatusModel.Get().Gem); // 4 magicberries for up to an hour left
+            Assert.Equal(6, mServer.Player.State.Value<int>("gem"));
+            Assert.Equal(2, mServer.Player.State["user_island"][0]["object_list"]["breeding"][0].Value<int>("step"));
+        }
+
+        [Fact]
+        public void RipeBreedingBoxTappedOpensIntoItsAnimal()
+        {
+            putBreedingBox(2);
+            start();
+            tapBreedingBox();
+
+            Assert.True(answered("api_animal_breeding_born"));
+            ServerRequest tBorn = mServer.RequestsOf("api_animal_breeding_born")[0];
+            Assert.Equal("1", tBorn["instance_id"]);
+            Assert.Equal("1", tBorn["island_master_id"]);
+            Assert.Empty(mServer.Player.State["user_island"][0]["object_list"]["breeding"]);
+            JToken tBorne = mServer.Player.State["user_island"][0]["object_list"]["animal"].Last;
+            Assert.Equal(3, tBorne.Value<int>("animal_master_id"));
+            transition();
+            Assert.True(runUntil(() => UserBreedingModel.Get(1, false) == null && UserAnimalModel.Get(tBorne.Value<long>("id"), false) != null));
+            Assert.Equal(3, UserAnimalModel.Get(tBorne.Value<long>("id"), false).AnimalMasterId);
         }
 
         /// <summary>The player feeds the squirrel on the island with the one in the house (the list's first) and confirms.</summary>

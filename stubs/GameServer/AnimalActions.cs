@@ -536,7 +536,11 @@ namespace EdenServer
             return (tStarted.AddSeconds(tMaster.Value<int>("breed_time") - pBox.Value<int>("reduction")) - DateTime.Now).TotalSeconds;
         }
 
-        /// <summary>A breeding box (instance_id) ripens at once for one magicberry a started hour it still needs.</summary>
+        /// <summary>
+        /// A breeding box (instance_id) ripens at once for the magicberries of the time it still needs, as a plant's growth
+        /// (UserBalanceModel.GetGemNumByRestTime: 1 up to 5 minutes, 2 up to 20, 3 up to 30, 4 up to an hour, else 1 and
+        /// gem_per_hour a started hour).
+        /// </summary>
         private JToken reduceBreeding(ServerRequest pRequest)
         {
             JObject tBox = placed("breeding", long.Parse(pRequest["instance_id"] ?? "0"));
@@ -544,8 +548,9 @@ namespace EdenServer
             if (tBox.Value<int>("step") != 1 || tLeft <= 0) {
                 throw new ActionException(CODE_BREEDING_ALREADY_BORN, "already ripe");
             }
-            int tGem = pay("gem", Math.Max(1, (int)Math.Ceiling(tLeft / 3600) * Player.State["balance"].Value<int>("gem_per_hour")));
-            tBox["reduction"] = tBox.Value<int>("reduction") + (int)Math.Ceiling(tLeft);
+            int tRest = (int)Math.Ceiling(tLeft);
+            int tGem = pay("gem", tRest <= 300 ? 1 : tRest <= 1200 ? 2 : tRest <= 1800 ? 3 : tRest <= 3600 ? 4 : 1 + (tRest + 3599) / 3600 * Player.State["balance"].Value<int>("gem_per_hour"));
+            tBox["reduction"] = tBox.Value<int>("reduction") + tRest;
             tBox["step"] = 2;
             return new JObject { { "gem", new JObject { { "after_point", tGem } } }, { "breeding", tBox.DeepClone() } };
         }
