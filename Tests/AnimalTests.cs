@@ -296,14 +296,13 @@ namespace Tests
             answerPopup("OkPress");
         }
 
-        /// <summary>The map object of a placed animal or breeding box gets the box collider its art's "collider" would give it
-        /// (LwfBase builds it from the art; the blank art has none), over the tile it stands on.</summary>
-        private static BoxCollider giveCollider(string pName, int pX, int pY)
+        /// <summary>The map object of a placed animal gets the box collider its art's "collider" would give it (LwfBase builds
+        /// it from the art; the blank art has none).</summary>
+        private static BoxCollider giveCollider(string pName)
         {
             Assert.True(runUntil(() => GameObject.Find(pName) != null && GameObject.Find(pName).GetComponent<LwfBase>() != null), pName + " is not on the map");
             LwfBase tLwf = GameObject.Find(pName).GetComponent<LwfBase>();
             BoxCollider tCollider = tLwf.gameObject.AddComponent<BoxCollider>();
-            tCollider.center = new GridPosition(pX, pY).ToCenterPosition() - tLwf.transform.position;
             tCollider.size = new Vector3(0.3f, 0.3f, 0.1f);
             typeof(LwfBase).GetField("mBoxCollider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tLwf, tCollider);
             return tCollider;
@@ -315,7 +314,7 @@ namespace Tests
             mServer.Player.State["user_minigame"] = JArray.Parse("[{\"minigame_master_id\": 16, \"play_count\": 1, \"clear_count\": 1, \"max_score\": 100}]");
             start();
             tapAnimal(2);
-            BoxCollider tCollider = giveCollider("Animal_2_2", 10, 10);
+            BoxCollider tCollider = giveCollider("Animal_2_2");
             press("Menu.Main.Animal", "RestPress");
 
             Assert.True(answered("api_animal_stored"));
@@ -324,6 +323,22 @@ namespace Tests
             Assert.Equal(2, mServer.Player.State["user_animal_stored"].Count());
             Assert.True(runUntil(() => UserAnimalModel.Get(2, false) != null && UserAnimalModel.Get(2, false).IslandMasterId == 0));
             Assert.False(tCollider.enabled); // the animal runs off into the house, no longer tapped
+        }
+
+        [Fact]
+        public void RestingIntoAFullHouseOffersToExpandIt()
+        {
+            mServer.Player.State["user_minigame"] = JArray.Parse("[{\"minigame_master_id\": 16, \"play_count\": 1, \"clear_count\": 1, \"max_score\": 100}]");
+            mServer.Player.State["user"]["animal_stored_max"] = 1;
+            start();
+            tapAnimal(2);
+            press("Menu.Main.Animal", "RestPress");
+
+            Assert.True(answered("api_animal_stored"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.NotNull(serverAnimal(2));
+            Assert.Equal(1, UserAnimalModel.Get(2, false).IslandMasterId);
+            answerPopup("CancelPress");
         }
 
         /// <summary>The box of the rabbit and the squirrel's evolution (the bear, rarity 3) at 12, 12, put now: growing (step 1,
@@ -336,19 +351,12 @@ namespace Tests
             });
         }
 
-        /// <summary>The player taps the breeding box on the map.</summary>
-        private static void tapBreedingBox()
-        {
-            giveCollider("Breeding_3_1", 12, 12);
-            tap(12, 12);
-        }
-
         [Fact]
         public void BreedingBoxRipenedAtOnceForMagicberries()
         {
             putBreedingBox(1);
             start();
-            tapBreedingBox();
+            tap(12, 12);
             press("Menu.Sub.Info.Evolution", "MagicberryPress");
 
             Assert.True(answered("api_gem_reduce_breeding"));
@@ -362,11 +370,26 @@ namespace Tests
         }
 
         [Fact]
+        public void RipeningABreedingBoxWithTooFewMagicberriesOpensTheMagicberryShop()
+        {
+            mServer.Player.State["gem"] = 3;
+            putBreedingBox(1);
+            start();
+            tap(12, 12);
+            press("Menu.Sub.Info.Evolution", "MagicberryPress");
+            answerPopup("OkPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popupshop.Gem")));
+            Assert.Empty(mServer.RequestsOf("api_gem_reduce_breeding"));
+            Assert.Equal(1, UserBreedingModel.Get(1, false).Step);
+        }
+
+        [Fact]
         public void RipeBreedingBoxTappedOpensIntoItsAnimal()
         {
             putBreedingBox(2);
             start();
-            tapBreedingBox();
+            tap(12, 12);
 
             Assert.True(answered("api_animal_breeding_born"));
             ServerRequest tBorn = mServer.RequestsOf("api_animal_breeding_born")[0];
@@ -640,6 +663,20 @@ namespace Tests
             Assert.True(runUntil(() => AnimalBreedingModel.TableExists && UserStatusModel.Get().Point == tPoint - 100)); // the pair's breed_lp
             Assert.Equal(new[] { 1 }, AnimalBreedingModel.Get(true).BreedingMasterIds);
             Assert.Equal(tPoint - 100, mServer.Player.State.Value<int>("local_point"));
+        }
+
+        [Fact]
+        public void RipeBreedingBoxAtAnimalMaxOffersCapacityInsteadOfOpening()
+        {
+            mServer.Player.State["user_island"][0]["animal_max"] = 2;
+            putBreedingBox(2);
+            start();
+            tap(12, 12);
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Empty(mServer.RequestsOf("api_animal_breeding_born"));
+            Assert.NotNull(UserBreedingModel.Get(1, false));
+            answerPopup("CancelPress");
         }
     }
 }
