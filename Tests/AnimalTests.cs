@@ -218,6 +218,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AnimalThatRanOffIsLetGo()
+        {
+            openHunt(2);
+            mServer.Player.State["animal_balance"]["hunt"]["escape_after_throws"] = 1;
+            resumeHunt();
+            encounter("ThrowPress", "UIThrowEnd", "AcornThrowEnd");
+            Assert.True(runUntil(() => AnimalHuntModel.Get().HuntStatus == GameServer.HUNT_MISS_OUT));
+
+            encounter("EscapeEnd", "MessageHideEnd");
+            answerPopup("CancelPress"); // no magicberries
+            answerPopup("OkPress"); // it really goes
+
+            Assert.True(answered("api_animal_huntend"));
+            Assert.Equal("0", mServer.RequestsOf("api_animal_huntend")[0]["is_quit"]);
+            Assert.Null(mServer.Player.State["animal_hunt"]);
+            Assert.Empty(mServer.RequestsOf("api_gem_continue_animalhunt"));
+            Assert.Equal(10, mServer.Player.State.Value<int>("gem"));
+        }
+
+        [Fact]
         public void GivingUpEndsTheHuntWithoutTheAnimal()
         {
             openHunt(3);
@@ -641,20 +661,26 @@ namespace Tests
             Assert.Equal(0, mServer.Player.State.Value<int>("gem"));
         }
 
-        [Fact]
-        public void TwoAdultsEvolveFromTheMenuForCoins()
+        /// <summary>The rabbit and the squirrel are grown up; the player picks the squirrel to evolve the rabbit with and confirms.</summary>
+        private void evolveAdults()
         {
             foreach (JToken tAnimal in mServer.Player.State["user_island"][0]["object_list"]["animal"])
             {
                 tAnimal["step"] = 3;
             }
             start();
-            int tPoint = UserStatusModel.Get().Point;
             tapAnimal(1);
             press("Menu.Main.Animal", "EvolutionPress");
             press("Menu.Main.Animal.Evolution", "HitEvent", null, 0);
             press("Menu.Main.Animal.Evolution", "EvolutionPress");
             answerPopup("OkPress");
+        }
+
+        [Fact]
+        public void TwoAdultsEvolveFromTheMenuForCoins()
+        {
+            int tPoint = mServer.Player.State.Value<int>("local_point");
+            evolveAdults();
 
             Assert.True(answered("api_animal_breeding2"));
             ServerRequest tBreeding = mServer.RequestsOf("api_animal_breeding2")[0];
@@ -677,6 +703,21 @@ namespace Tests
             Assert.Empty(mServer.RequestsOf("api_animal_breeding_born"));
             Assert.NotNull(UserBreedingModel.Get(1, false));
             answerPopup("CancelPress");
+        }
+
+        [Fact]
+        public void AdultsEvolvedWithTooFewCoinsPayTheShortageInMagicberries()
+        {
+            mServer.Player.State["local_point"] = 50;
+            evolveAdults();
+            answerPopup("OkPress"); // magicberries for the 50 coins short
+
+            Assert.True(answered("api_gem_animal_breeding2"));
+            Assert.Empty(mServer.RequestsOf("api_animal_breeding2"));
+            Assert.Equal("18", mServer.RequestsOf("api_gem_animal_breeding2")[0]["route_code"]);
+            Assert.True(runUntil(() => AnimalBreedingModel.TableExists && UserStatusModel.Get().Gem == 5 && UserStatusModel.Get().Point == 0));
+            Assert.Equal(5, mServer.Player.State.Value<int>("gem")); // 10 coins a magicberry
+            Assert.Equal(0, mServer.Player.State.Value<int>("local_point"));
         }
     }
 }

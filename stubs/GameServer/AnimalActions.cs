@@ -442,7 +442,7 @@ namespace EdenServer
 
         /// <summary>
         /// Two placed animals (base_instance_id, material_instance_id) of a breeding master's pair start an evolution for its
-        /// breed_lp coins or breed_gem magicberries, within the island's breeding_max boxes; it waits for the player to accept
+        /// breed_lp coins, or all the coins and magicberries for the coins short, within the island's breeding_max boxes; it waits for the player to accept
         /// (animal_breeding, kept in the player's state until then).
         /// </summary>
         private JToken animalBreeding(ServerRequest pRequest, bool pWithGem)
@@ -458,11 +458,13 @@ namespace EdenServer
                 throw new ActionException(CODE_OVER_BREEDING_MAX, "breeding_max reached");
             }
             var tReply = new JObject();
+            int tPrice = tBreeding.Value<int>("breed_lp");
             if (pWithGem) {
-                tReply["gem"] = new JObject { { "after_point", pay("gem", tBreeding.Value<int>("breed_gem")) } };
-            } else {
-                tReply["local_point"] = new JObject { { "after_point", pay("local_point", tBreeding.Value<int>("breed_lp")) } };
+                int tShort = tPrice - Player.State.Value<int>("local_point");
+                tReply["gem"] = new JObject { { "after_point", pay("gem", gemForShortage(tShort)) } };
+                tPrice -= tShort;
             }
+            tReply["local_point"] = new JObject { { "after_point", pay("local_point", tPrice) } };
             var tEvolution = new JObject {
                 { "base_instance_id", tBase["id"] }, { "material_instance_id", tMaterial["id"] },
                 { "retry_count", 0 }, { "is_end", 0 }, { "breeding_master_ids", new JArray(tBreeding["id"]) },
