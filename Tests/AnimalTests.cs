@@ -405,6 +405,23 @@ namespace Tests
         }
 
         [Fact]
+        public void RipeningRefusedAsAlreadyBornSaysSoAndSpendsNothing()
+        {
+            mServer.SetError("api_gem_reduce_breeding", GameServer.CODE_BREEDING_ALREADY_BORN);
+            putBreedingBox(1);
+            start();
+            tap(12, 12);
+            press("Menu.Sub.Info.Evolution", "MagicberryPress");
+
+            Assert.True(answered("api_gem_reduce_breeding"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.False(ErrorEngine.IsBusy);
+            Assert.Equal(1, UserBreedingModel.Get(1, false).Step);
+            Assert.Equal(10, UserStatusModel.Get().Gem);
+            answerPopup("OkPress");
+        }
+
+        [Fact]
         public void RipeBreedingBoxTappedOpensIntoItsAnimal()
         {
             putBreedingBox(2);

@@ -370,9 +370,8 @@ namespace EdenServer
             int tPrice = (int)(Math.Round(tMaster.Value<int>("growth_lp_base") * tCoefficient / 10.0, MidpointRounding.AwayFromZero) * 10);
             var tReply = new JObject();
             if (pWithGem) {
-                int tShort = Math.Max(0, tPrice - Player.State.Value<int>("local_point"));
-                int tLpPerGem = Player.State["balance"]["exchange_lp"].First.Value<int>("lp_per_gem");
-                tReply["gem"] = new JObject { { "after_point", pay("gem", Math.Max(1, (int)Math.Round((double)tShort / tLpPerGem))) } };
+                int tShort = tPrice - Player.State.Value<int>("local_point");
+                tReply["gem"] = new JObject { { "after_point", pay("gem", gemForShortage(tShort)) } };
                 tPrice -= tShort;
             }
             tReply["local_point"] = new JObject { { "after_point", pay("local_point", tPrice) } };
