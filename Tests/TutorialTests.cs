@@ -293,11 +293,23 @@ namespace Tests
             at(TutorialId.BeginnerEnding, 22); press("Menu.Main.Top", "MenuPress");
             at(TutorialId.BeginnerEnding, 23); press("Menu.Main.Menu", "ShopPress");
             at(TutorialId.BeginnerEnding, 24); press("Menu.Main.Shop.Plant", "HitEvent", 0);
+            int tPuts = mServer.RequestsOf("api_plant_put").Count;
             press("Map.Confirm.Normal", "OkPress");
             Assert.True(play(() => !TutorialEngine.GetInstance().IsBusy), "the tutorial stopped at " + TutorialModel.Get().Id + "/" + TutorialModel.Get().Index);
+            // the garden: the shop's put goes on once the plant is put, until the player cancels it; the nickname asked
+            // right after the tutorial is given, then the news the garden opens with closed
+            Assert.True(play(() => mServer.RequestsOf("api_plant_put").Count > tPuts && !CommunicationEngine.GetInstance().IsBusy()));
+            PlayerLoop.Run(5);
+            press("Map.Confirm.Normal", "CancelPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1));
+            WebView.SharedInstance().CallFromJS("{\"command\":\"system.SendNickname\",\"params\":{\"nickname\":\"Hana\"}}");
+            press("Popup.Window", "OkPress"); press("Popup.Window", "Done");
+            press("Common.Announce", "ClosePress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top" && ViewEngine.GetInstance().IsPrepared("Menu.Main.Top")));
 
-            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 8 && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.True(play(() => !CommunicationEngine.GetInstance().IsBusy()));
             Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
+            Assert.Equal(0, TutorialModel.Get().Id);
         }
     }
 }

@@ -222,14 +222,19 @@ namespace EdenServer
                 // the session cookie goes first: the client keeps the first segment starting with eden_sessid=
                 pResponse.AppendHeader("Set-Cookie", SESSION_COOKIE + "=" + Player.SessionId + "; path=/");
             }
-            return new JObject {
+            var tReply = new JObject {
                 { "code", CODE_OK },
                 { "data", new JObject {
                     { "response", tData },
                     { "server_time", (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds },
-                    { "next_tutorial", Player.NextTutorial },
                 } },
             };
+            if (pRequest.Action == "login") {
+                // the tutorial the player is to play is told at the session's start only: a later reply (one to a
+                // request sent before a part's api_tutorial_end) would hand the client a part it has already ended
+                tReply["data"]["next_tutorial"] = Player.NextTutorial;
+            }
+            return tReply;
         }
 
         private JObject error(int pCode)

@@ -9,7 +9,7 @@ namespace EdenServer
     {
         /// <summary>Set by login; every other action needs it in the eden_sessid cookie.</summary>
         public string SessionId { get; set; }
-        /// <summary>data.next_tutorial of every reply: 1..8 the beginner tutorial, 0 none.</summary>
+        /// <summary>data.next_tutorial of login's reply: 1..8 the beginner tutorial, 9 the breeding one, 0 none.</summary>
         public int NextTutorial { get; set; }
         /// <summary>user, gem, local_point, user_island, ... as api_boot answers them.</summary>
         public JObject State { get; private set; }
