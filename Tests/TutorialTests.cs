@@ -9,6 +9,7 @@ using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Service.Eden.Tutorial;
 using Jalsato.Ville;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -217,6 +218,20 @@ namespace Tests
             PlayerLoop.Run(Math.Max(Math.Abs(pToX - pFromX), Math.Abs(pToY - pFromY)) + 3);
         }
 
+        /// <summary>The player taps a placed animal where it stands now (animals wander) until its menu shows: a tap while
+        /// the garden is still busy with its start goes unanswered.</summary>
+        private static void tapAnimal(long pId)
+        {
+            Assert.True(runUntil(() => AnimalMoveModel.Get(pId, false) != null));
+            for (int i = 0; i < 3 && ViewEngine.GetInstance().CurrentMainView != "Menu.Main.Animal"; i++)
+            {
+                tap(AnimalMoveModel.Get(pId, false).From.x, AnimalMoveModel.Get(pId, false).From.y);
+                DateTime tEnd = DateTime.Now.AddSeconds(5);
+                runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Animal" || DateTime.Now > tEnd);
+            }
+            Assert.Equal("Menu.Main.Animal", ViewEngine.GetInstance().CurrentMainView);
+        }
+
         [Fact]
         public void FinishedPartSendsTutorialEndWithItsId()
         {
@@ -309,6 +324,36 @@ namespace Tests
 
             Assert.True(play(() => !CommunicationEngine.GetInstance().IsBusy()));
             Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
+            Assert.Equal(0, TutorialModel.Get().Id);
+        }
+
+        [Fact]
+        public void BreedingTutorialEndsAtTheFirstEvolutionsMessage()
+        {
+            // an experienced player, who is to play the breeding tutorial, with the rabbit and the squirrel grown up
+            mServer.Player.NextTutorial = (int)TutorialId.ExperiencedAnimalBreeding;
+            foreach (JToken tAnimal in mServer.Player.State["user_island"][0]["object_list"]["animal"])
+            {
+                tAnimal["step"] = 3;
+            }
+            fire("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
+            press("Common.Announce", "ClosePress");
+            Assert.Equal((int)TutorialId.ExperiencedAnimalBreeding, TutorialModel.Get().Id);
+
+            // their evolution from the animal's menu; its movie judges it the first one and shows the girl's message
+            tapAnimal(1);
+            press("Menu.Main.Animal", "EvolutionPress");
+            press("Menu.Main.Animal.Evolution", "HitEvent", 0);
+            press("Menu.Main.Animal.Evolution", "EvolutionPress");
+            press("Popup.Window", "OkPress"); press("Popup.Window", "Done");
+            transition();
+            press("Popup.Effect.Evolution", "JudgeFirstTime");
+            Assert.True(runUntil(() => PresentationPopupEffectEvolutionModel.Get(true).Effect == "FIRST"));
+            press("Popup.Effect.Evolution", "Message1");
+
+            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 1 && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.Equal(((int)TutorialId.ExperiencedAnimalBreeding).ToString(), mServer.RequestsOf("api_tutorial_end")[0]["tutorial_id"]);
+            Assert.Equal(0, mServer.Player.NextTutorial);
             Assert.Equal(0, TutorialModel.Get().Id);
         }
     }
