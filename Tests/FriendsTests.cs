@@ -244,6 +244,45 @@ namespace Tests
         }
 
         [Fact]
+        public void FollowTabPagesToItsLastPageAndBack()
+        {
+            // the player follows 23: 20 a page
+            for (int i = 1; i <= 21; i++)
+            {
+                mServer.Neighbors.Add(new JObject { { "user_id", 2100 + i }, { "nickname", "Follow" + i }, { "level", 1 }, { "leader_animal", null },
+                    { "followed", true }, { "follows_player", false }, { "ignores_player", false } });
+            }
+            start();
+            openFriend();
+            PresentationWindowMenuFriendFollowModel tPage = PresentationWindowMenuFriendFollowModel.Get(true);
+            Assert.Equal(20, PresentationWindowMenuFriendFollowListModel.Count);
+            Assert.Equal(2, tPage.TotalPage.DisplayNumber);
+            Assert.Equal("DISABLED", tPage.PrevButton);
+            Assert.Equal("ENABLED", tPage.NextButton);
+
+            // the last page asks for the follows from the 21st: three, and no next page
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow").FireEvent("NextPagePress", null);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")
+                && PresentationWindowMenuFriendFollowModel.Get(true).CurrentPage.DisplayNumber == 2));
+            ServerRequest tLoad = mServer.RequestsOf("api_follow_load")[1];
+            Assert.Equal("1", tLoad["list_type"]);
+            Assert.Equal("20", tLoad["offset"]);
+            Assert.Equal(new long[] { 2119, 2120, 2121 }, ids(PresentationWindowMenuFriendFollowListModel.Find(), m => m.UserId));
+            tPage = PresentationWindowMenuFriendFollowModel.Get(true);
+            Assert.Equal("ENABLED", tPage.PrevButton);
+            Assert.Equal("DISABLED", tPage.NextButton);
+
+            // back to the first page, which has no previous one
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow").FireEvent("PrevPagePress", null);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")
+                && PresentationWindowMenuFriendFollowModel.Get(true).CurrentPage.DisplayNumber == 1));
+            Assert.Equal("0", mServer.RequestsOf("api_follow_load")[2]["offset"]);
+            Assert.Equal(20, PresentationWindowMenuFriendFollowListModel.Count);
+            Assert.Contains(2002, PresentationWindowMenuFriendFollowListModel.Find().Select(m => m.UserId));
+            Assert.Equal("DISABLED", PresentationWindowMenuFriendFollowModel.Get(true).PrevButton);
+        }
+
+        [Fact]
         public void NoVisitToAPlayerWhoIgnoresThePlayer()
         {
             start();
@@ -467,6 +506,24 @@ namespace Tests
             Assert.Equal("2001", mServer.RequestsOf("api_follow_add")[0]["follow_user_id"]);
             Assert.True(runUntil(() => NeighborUserModel.Get(true).IsFollow));
             Assert.NotNull(FollowUserModel.Get(2001, false));
+        }
+
+        [Fact]
+        public void NoFollowOfANeighbourWhoIgnoresThePlayer()
+        {
+            start();
+            openFriend();
+            press("Window.Menu.Friend", "NeighborPress");
+            arrive(2005);
+            mServer.Neighbors.Single(n => (long)n["user_id"] == 2005)["ignores_player"] = true;
+            press("Menu.Main.Neighbor", "FollowPress");
+
+            Assert.True(answered("api_ignorecheck"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Equal("2005", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
+            Assert.False(runUntil(() => mServer.RequestsOf("api_follow_add").Any(), 1));
+            Assert.False(NeighborUserModel.Get(true).IsFollow);
+            Assert.Null(FollowUserModel.Get(2005, false));
         }
 
         [Fact]
