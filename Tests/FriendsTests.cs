@@ -527,6 +527,46 @@ namespace Tests
         }
 
         [Fact]
+        public void NeighboursIslandListHoldsHerIslandsOnlyAndShowsTheOtherWithoutAMove()
+        {
+            // Ken has a second island with a decoration
+            JToken tKen = mServer.Neighbors.Single(n => (long)n["user_id"] == 2002);
+            JToken tSecond = tKen["user_island"][0].DeepClone();
+            tSecond["island_master_id"] = 2;
+            tSecond["object_list"]["decoration"] = new JArray(new JObject { { "id", 200202 }, { "island_master_id", 2 }, { "x", 4 }, { "y", 4 },
+                { "decoration_master_id", 2 }, { "direction", 0 } });
+            ((JArray)tKen["user_island"]).Add(tSecond);
+            start();
+            string tMine = garden();
+            press("Menu.Sub.Ticker.Neighbor", "TickerPress");
+            arrive(2001);
+
+            // Hana has island 1 only: her list holds it alone
+            press("Menu.Main.Neighbor", "IslandPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Island") && PresentationWindowMenuIslandListModel.Find().Any()));
+            Assert.Equal(new long[] { 1 }, ids(PresentationWindowMenuIslandListModel.Find(), m => m.IslandMasterId));
+            press("Window.Menu.Island", "BackPress");
+            Assert.True(shows("Menu.Main.Neighbor"));
+
+            // Ken's second island shows; the player moves nowhere
+            press("Menu.Main.Neighbor", "NeighborNextPress");
+            transit(() => NeighborUserModel.Get(true).UserId == 2002);
+            press("Menu.Main.Neighbor", "IslandPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Island") && PresentationWindowMenuIslandListModel.Find().Count() == 2));
+            press("Window.Menu.Island", "HitEvent", null, 1);
+            transit(() => NeighborUserModel.Get(true).ActiveIslandId == 2);
+            Assert.True(shows("Menu.Main.Neighbor"));
+            Assert.NotNull(PresentationDecorationModel.Get(200202, false));
+            Assert.Null(PresentationDecorationModel.Get(200201, false));
+            Assert.Empty(mServer.RequestsOf("api_island_move"));
+
+            press("Menu.Main.Neighbor", "MinePress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top");
+            Assert.Equal(tMine, garden());
+            Assert.Equal(1, EdenUserModel.Get().ActiveIslandId);
+        }
+
+        [Fact]
         public void RankingPageVisitsTheNeighbourChosenThere()
         {
             visitFromTheTicker();
