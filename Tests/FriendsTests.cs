@@ -58,6 +58,7 @@ namespace Tests
             }
             PlayerLoop.Reset();
             NativeMisc.InstalledApps.Clear();
+            NativeMisc.DisabledApps.Clear();
             mServer.Stop();
         }
 
@@ -651,6 +652,25 @@ namespace Tests
             Assert.DoesNotContain("market://details?id=com.facebook.katana", PlayerLoop.OpenedUrls);
             Assert.Empty(mServer.RequestsOf("api_share_animal"));
             Assert.Empty(UserPresentModel.Find());
+            Assert.Equal("Menu.Main.Top", ViewEngine.GetInstance().CurrentMainView);
+        }
+
+        [Fact]
+        public void ShareThroughADisabledAppAsksToEnableItAndSendsNothing()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["animal"][0]["is_first_animal"] = true;
+            NativeMisc.InstalledApps.Add("com.twitter.android");
+            NativeMisc.DisabledApps.Add("com.twitter.android");
+            start(false);
+            press("Window.Message.Share", "TwitterPress");
+            answer("OkPress");
+
+            // no frame, no store: the share window waits again
+            press("Window.Message.Share", "ClosePress", () => !ViewEngine.GetInstance().IsPrepared("Popup.Window"));
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Share")));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Window.Share.Frame"));
+            Assert.Empty(PlayerLoop.OpenedUrls);
+            Assert.Empty(mServer.RequestsOf("api_share_animal"));
             Assert.Equal("Menu.Main.Top", ViewEngine.GetInstance().CurrentMainView);
         }
 
