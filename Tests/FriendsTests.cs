@@ -58,6 +58,7 @@ namespace Tests
             }
             PlayerLoop.Reset();
             NativeMisc.InstalledApps.Clear();
+            NativeMisc.DisabledApps.Clear();
             mServer.Stop();
         }
 
@@ -241,6 +242,45 @@ namespace Tests
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.Empty(mServer.RequestsOf("api_follow_add"));
             Assert.Null(FollowUserModel.Get(2005, false));
+        }
+
+        [Fact]
+        public void FollowTabPagesToItsLastPageAndBack()
+        {
+            // the player follows 23: 20 a page
+            for (int i = 1; i <= 21; i++)
+            {
+                mServer.Neighbors.Add(new JObject { { "user_id", 2100 + i }, { "nickname", "Follow" + i }, { "level", 1 }, { "leader_animal", null },
+                    { "followed", true }, { "follows_player", false }, { "ignores_player", false } });
+            }
+            start();
+            openFriend();
+            PresentationWindowMenuFriendFollowModel tPage = PresentationWindowMenuFriendFollowModel.Get(true);
+            Assert.Equal(20, PresentationWindowMenuFriendFollowListModel.Count);
+            Assert.Equal(2, tPage.TotalPage.DisplayNumber);
+            Assert.Equal("DISABLED", tPage.PrevButton);
+            Assert.Equal("ENABLED", tPage.NextButton);
+
+            // the last page asks for the follows from the 21st: three, and no next page
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow").FireEvent("NextPagePress", null);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")
+                && PresentationWindowMenuFriendFollowModel.Get(true).CurrentPage.DisplayNumber == 2));
+            ServerRequest tLoad = mServer.RequestsOf("api_follow_load")[1];
+            Assert.Equal("1", tLoad["list_type"]);
+            Assert.Equal("20", tLoad["offset"]);
+            Assert.Equal(new long[] { 2119, 2120, 2121 }, ids(PresentationWindowMenuFriendFollowListModel.Find(), m => m.UserId));
+            tPage = PresentationWindowMenuFriendFollowModel.Get(true);
+            Assert.Equal("ENABLED", tPage.PrevButton);
+            Assert.Equal("DISABLED", tPage.NextButton);
+
+            // back to the first page, which has no previous one
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow").FireEvent("PrevPagePress", null);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")
+                && PresentationWindowMenuFriendFollowModel.Get(true).CurrentPage.DisplayNumber == 1));
+            Assert.Equal("0", mServer.RequestsOf("api_follow_load")[2]["offset"]);
+            Assert.Equal(20, PresentationWindowMenuFriendFollowListModel.Count);
+            Assert.Contains(2002, PresentationWindowMenuFriendFollowListModel.Find().Select(m => m.UserId));
+            Assert.Equal("DISABLED", PresentationWindowMenuFriendFollowModel.Get(true).PrevButton);
         }
 
         [Fact]
@@ -470,6 +510,64 @@ namespace Tests
         }
 
         [Fact]
+        public void NoFollowOfANeighbourWhoIgnoresThePlayer()
+        {
+            start();
+            openFriend();
+            press("Window.Menu.Friend", "NeighborPress");
+            arrive(2005);
+            mServer.Neighbors.Single(n => (long)n["user_id"] == 2005)["ignores_player"] = true;
+            press("Menu.Main.Neighbor", "FollowPress");
+
+            Assert.True(answered("api_ignorecheck"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Equal("2005", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
+            Assert.False(runUntil(() => mServer.RequestsOf("api_follow_add").Any(), 1));
+            Assert.False(NeighborUserModel.Get(true).IsFollow);
+            Assert.Null(FollowUserModel.Get(2005, false));
+        }
+
+        [Fact]
+        public void NeighboursIslandListHoldsHerIslandsOnlyAndShowsTheOtherWithoutAMove()
+        {
+            // Ken has a second island with a decoration
+            JToken tKen = mServer.Neighbors.Single(n => (long)n["user_id"] == 2002);
+            JToken tSecond = tKen["user_island"][0].DeepClone();
+            tSecond["island_master_id"] = 2;
+            tSecond["object_list"]["decoration"] = new JArray(new JObject { { "id", 200202 }, { "island_master_id", 2 }, { "x", 4 }, { "y", 4 },
+                { "decoration_master_id", 2 }, { "direction", 0 } });
+            ((JArray)tKen["user_island"]).Add(tSecond);
+            start();
+            string tMine = garden();
+            press("Menu.Sub.Ticker.Neighbor", "TickerPress");
+            arrive(2001);
+
+            // Hana has island 1 only: her list holds it alone
+            press("Menu.Main.Neighbor", "IslandPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Island") && PresentationWindowMenuIslandListModel.Find().Any()));
+            Assert.Equal(new long[] { 1 }, ids(PresentationWindowMenuIslandListModel.Find(), m => m.IslandMasterId));
+            press("Window.Menu.Island", "BackPress");
+            Assert.True(shows("Menu.Main.Neighbor"));
+
+            // Ken's second island shows; the player moves nowhere
+            press("Menu.Main.Neighbor", "NeighborNextPress");
+            transit(() => NeighborUserModel.Get(true).UserId == 2002);
+            press("Menu.Main.Neighbor", "IslandPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Island") && PresentationWindowMenuIslandListModel.Find().Count() == 2));
+            press("Window.Menu.Island", "HitEvent", null, 1);
+            transit(() => NeighborUserModel.Get(true).ActiveIslandId == 2);
+            Assert.True(shows("Menu.Main.Neighbor"));
+            Assert.NotNull(PresentationDecorationModel.Get(200202, false));
+            Assert.Null(PresentationDecorationModel.Get(200201, false));
+            Assert.Empty(mServer.RequestsOf("api_island_move"));
+
+            press("Menu.Main.Neighbor", "MinePress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top");
+            Assert.Equal(tMine, garden());
+            Assert.Equal(1, EdenUserModel.Get().ActiveIslandId);
+        }
+
+        [Fact]
         public void RankingPageVisitsTheNeighbourChosenThere()
         {
             visitFromTheTicker();
@@ -554,6 +652,25 @@ namespace Tests
             Assert.DoesNotContain("market://details?id=com.facebook.katana", PlayerLoop.OpenedUrls);
             Assert.Empty(mServer.RequestsOf("api_share_animal"));
             Assert.Empty(UserPresentModel.Find());
+            Assert.Equal("Menu.Main.Top", ViewEngine.GetInstance().CurrentMainView);
+        }
+
+        [Fact]
+        public void ShareThroughADisabledAppAsksToEnableItAndSendsNothing()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["animal"][0]["is_first_animal"] = true;
+            NativeMisc.InstalledApps.Add("com.twitter.android");
+            NativeMisc.DisabledApps.Add("com.twitter.android");
+            start(false);
+            press("Window.Message.Share", "TwitterPress");
+            answer("OkPress");
+
+            // no frame, no store: the share window waits again
+            press("Window.Message.Share", "ClosePress", () => !ViewEngine.GetInstance().IsPrepared("Popup.Window"));
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Share")));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Window.Share.Frame"));
+            Assert.Empty(PlayerLoop.OpenedUrls);
+            Assert.Empty(mServer.RequestsOf("api_share_animal"));
             Assert.Equal("Menu.Main.Top", ViewEngine.GetInstance().CurrentMainView);
         }
 
