@@ -538,9 +538,7 @@ namespace EdenServer
         }
 
         /// <summary>
-        /// A breeding box (instance_id) ripens at once for the magicberries of the time it still needs, as a plant's growth
-        /// (UserBalanceModel.GetGemNumByRestTime: 1 up to 5 minutes, 2 up to 20, 3 up to 30, 4 up to an hour, else 1 and
-        /// gem_per_hour a started hour).
+        /// A breeding box (instance_id) ripens at once for the magicberries of the time it still needs, as a plant's growth.
         /// </summary>
         private JToken reduceBreeding(ServerRequest pRequest)
         {
@@ -550,7 +548,7 @@ namespace EdenServer
                 throw new ActionException(CODE_BREEDING_ALREADY_BORN, "already ripe");
             }
             int tRest = (int)Math.Ceiling(tLeft);
-            int tGem = pay("gem", tRest <= 300 ? 1 : tRest <= 1200 ? 2 : tRest <= 1800 ? 3 : tRest <= 3600 ? 4 : 1 + (tRest + 3599) / 3600 * Player.State["balance"].Value<int>("gem_per_hour"));
+            int tGem = pay("gem", gemForRest(tRest));
             tBox["reduction"] = tBox.Value<int>("reduction") + tRest;
             tBox["step"] = 2;
             return new JObject { { "gem", new JObject { { "after_point", tGem } } }, { "breeding", tBox.DeepClone() } };

@@ -188,6 +188,15 @@ namespace EdenServer
             return tResponse;
         }
 
+        /// <summary>
+        /// The magicberries for the seconds a growth still needs, as the client counts them (UserBalanceModel.GetGemNumByRestTime:
+        /// 1 up to 5 minutes, 2 up to 20, 3 up to 30, 4 up to an hour, else 1 and gem_per_hour a started hour).
+        /// </summary>
+        private int gemForRest(int pRest)
+        {
+            return pRest <= 300 ? 1 : pRest <= 1200 ? 2 : pRest <= 1800 ? 3 : pRest <= 3600 ? 4 : 1 + (pRest + 3599) / 3600 * Player.State["balance"].Value<int>("gem_per_hour");
+        }
+
         /// <summary>The magicberries for coins short (at least 1): the shortage over the lp_per_gem of the first exchange_lp threshold it is within.</summary>
         private int gemForShortage(int pShortage)
         {
@@ -291,9 +300,7 @@ namespace EdenServer
         }
 
         /// <summary>
-        /// Makes a growing plant (instance_id) blossom for the magicberries the client asks for its growth left
-        /// (UserBalanceModel.GetGemNumByRestTime: 1 up to 5 minutes, 2 up to 20, 3 up to 30, 4 up to an hour, else 1 and
-        /// gem_per_hour a started hour).
+        /// Makes a growing plant (instance_id) blossom for the magicberries the client asks for its growth left.
         /// </summary>
         private JToken reducePlantGrowth(ServerRequest pRequest)
         {
@@ -305,7 +312,7 @@ namespace EdenServer
             DateTime tPlanted = DateTime.ParseExact(tPlant.Value<string>("ptime"), TIME_FORMAT, CultureInfo.InvariantCulture);
             double tLeft = (tPlanted.AddSeconds(tMaster.Value<int>("growth_time") - tPlant.Value<int>("reduction")) - DateTime.Now).TotalSeconds;
             int tRest = Math.Max(0, (int)Math.Ceiling(tLeft));
-            int tGem = pay("gem", tRest <= 300 ? 1 : tRest <= 1200 ? 2 : tRest <= 1800 ? 3 : tRest <= 3600 ? 4 : 1 + (tRest + 3599) / 3600 * Player.State["balance"].Value<int>("gem_per_hour"));
+            int tGem = pay("gem", gemForRest(tRest));
             tPlant["reduction"] = tPlant.Value<int>("reduction") + tRest;
             tPlant["step"] = 1;
             var tNewCollection = new JArray();
