@@ -114,6 +114,7 @@ namespace Tests
             finally
             {
                 CommunicationEngine.DestroyInstance();
+                AnimalDatabaseConnector.DestroyAll();
             }
             Assert.False(CommunicationEngine.GetInstance().IsBusy());
         }

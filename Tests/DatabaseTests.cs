@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,7 +11,7 @@ namespace Tests
 {
     /// <summary>The game database through its generated models: rows by primary key, finders, notifications, master loading.</summary>
     [Collection("PlayerLoop")]
-    public class DatabaseTests : IObserver
+    public class DatabaseTests : IObserver, IDisposable
     {
         private readonly List<ModelNotifier> mNotified = new List<ModelNotifier>();
 
@@ -20,6 +21,12 @@ namespace Tests
             AnimalDatabaseConnector connector = AnimalDatabaseConnector.GetInstance("Dictionary");
             UserDecorationModel.Initializer(connector);
             MasterObjectTypeModel.Initializer(connector);
+        }
+
+        /// <summary>The rows go as AnimalMain's restart drops them: a test starting the game next finds an empty database.</summary>
+        public void Dispose()
+        {
+            AnimalDatabaseConnector.DestroyAll();
         }
 
         public void Notify(object pObj)

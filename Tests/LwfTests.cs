@@ -29,6 +29,7 @@ public class LwfTests : IDisposable
     public void Dispose()
     {
         ViewEngine.GetInstance().ClearView();
+        AnimalDatabaseConnector.DestroyAll();
         PlayerLoop.Reset();
     }
 

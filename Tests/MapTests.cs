@@ -10,9 +10,15 @@ using Xunit;
 namespace Tests
 {
     [Collection("PlayerLoop")]
-    public class MapTests
+    public class MapTests : IDisposable
     {
         private const long PLANT_ID = 7;
+
+        // the garden's rows go as AnimalMain's restart drops them: a test starting the game next finds an empty database
+        public void Dispose()
+        {
+            AnimalDatabaseConnector.DestroyAll();
+        }
 
         // database and masters as main.cs and MasterDataModule leave them, one planted plant on island 1
         private static void setUpGarden()
