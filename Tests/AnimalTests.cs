@@ -1,10 +1,8 @@
 // Tests of the animal jobs: the scene the example builds, started into the garden against the server stand-in; the player
 // presses the live views' buttons (FireEvent; the encounter's movie events too, as its art sends them) and taps the map.
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -14,39 +12,16 @@ using Xunit;
 
 namespace Tests
 {
-    public class AnimalTests : IDisposable
+    public class AnimalTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
         private const string ENCOUNTER = "Window.Animal.Encounter";
         /// <summary>The rare animal of the masters (hunted with throws), its magicberries for a continue.</summary>
         private const int RARE_ANIMAL = 4;
 
-        private readonly GameServer mServer = new GameServer();
-
-        public AnimalTests()
-        {
-            mServer.Start(0);
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
-            mServer.Stop();
-        }
-
         /// <summary>The player starts the game and closes the news the garden opens with (when it opens with it).</summary>
-        private void start()
+        private new void start()
         {
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "animal-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
+            loadScene();
             press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") || ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             if (ViewEngine.GetInstance().IsPrepared("Common.Announce"))
@@ -69,26 +44,10 @@ namespace Tests
             return tHunt;
         }
 
-        private static bool runUntil(Func<bool> pCondition)
+        /// <summary>The player presses a button of a view once the view shows (and the condition holds); three frames run on.</summary>
+        private static new void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
         {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
-
-        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
-        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
-        {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
+            GameTest.press(pView, pEvent, pReady, pData);
             PlayerLoop.Run(3);
         }
 
@@ -113,15 +72,6 @@ namespace Tests
             {
                 press(ENCOUNTER, tEvent);
             }
-        }
-
-        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
-        private static void tap(int pX, int pY)
-        {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
         }
 
         /// <summary>The player taps a placed animal where it stands now (animals wander) and its menu shows.</summary>

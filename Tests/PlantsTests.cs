@@ -1,9 +1,7 @@
 // Tests of the garden's jobs with plants and decorations: the scene the example builds, started into the garden
 // against the server stand-in; the player presses the live views' buttons (FireEvent) and taps the map (Interaction).
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -13,12 +11,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class PlantsTests : IDisposable
+    public class PlantsTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
-
-        private readonly GameServer mServer = new GameServer();
-
         /// <summary>
         /// Beside the starting player's plant (blossomed, its animal to come) the island holds one whose animal has come (id 2
         /// at 5,7, to harvest) and one just planted (id 3 at 7,5, growing for 5 minutes); a test may change the player first.
@@ -34,66 +28,6 @@ namespace Tests
                 { "id", 3 }, { "island_master_id", 1 }, { "x", 7 }, { "y", 5 }, { "plant_master_id", 2 }, { "bonus_exp", 0 }, { "bonus_lp", 0 },
                 { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", 0 },
             });
-            mServer.Start(0);
-        }
-
-        /// <summary>The player starts the game, closes the news the garden opens with and is at the garden's top menu.</summary>
-        private void start()
-        {
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "plants-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
-            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
-            press("Common.Announce", "ClosePress");
-            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
-            PlayerLoop.Run(30);
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
-            mServer.Stop();
-        }
-
-        private static bool runUntil(Func<bool> pCondition)
-        {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
-
-        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
-        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
-        {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
-        }
-
-        /// <summary>The player presses a button of the popup; its closing animation ends (the LWF's "Done").</summary>
-        private static void answer(string pButton)
-        {
-            press("Popup.Window", pButton);
-            ViewEngine.GetInstance().FindPreparedView("Popup.Window").FireEvent("Done", null);
-        }
-
-        private static bool shows(string pMainView)
-        {
-            return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
         }
 
         /// <summary>The player drags the selected object from a tile to another: a touch down, moved and up.</summary>
@@ -121,15 +55,6 @@ namespace Tests
             };
             Assert.True(runUntil(() => tLwf() != null && tLwf().lwf != null), pEffect + " is not shown");
             tLwf().lwf.DispatchEvent("Done");
-        }
-
-        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
-        private static void tap(int pX, int pY)
-        {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
         }
 
         [Fact]

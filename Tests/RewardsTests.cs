@@ -2,9 +2,7 @@
 // runs from the player's press in the garden (a live view's event, a web page's command) through the hand-off from
 // Garden/Game to the job, to the server, and its result shows in the models.
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -15,67 +13,17 @@ using Xunit;
 
 namespace Tests
 {
-    public class RewardsTests : IDisposable
+    public class RewardsTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
-
-        private readonly GameServer mServer = new GameServer();
-
         public RewardsTests()
         {
-            mServer.Start(0);
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "rewards-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
+            loadScene();
         }
 
-        public void Dispose()
-        {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
-            mServer.Stop();
-        }
-
-        private static bool runUntil(Func<bool> pCondition)
-        {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
-
-        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
-        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
-        {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
-        }
-
-        private static bool shows(string pView)
+        /// <summary>Runs frames until the view shows (a window or popup over the main view too).</summary>
+        private static new bool shows(string pView)
         {
             return runUntil(() => ViewEngine.GetInstance().IsPrepared(pView));
-        }
-
-        /// <summary>The player starts the game, closes the news the garden opens with and is at the garden's top menu.</summary>
-        private void enterGarden()
-        {
-            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
-            press("Common.Announce", "ClosePress");
-            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
-            PlayerLoop.Run(30);
         }
 
         /// <summary>A command of the page shown in the web view.</summary>
@@ -108,13 +56,10 @@ namespace Tests
             Assert.True(shows("Menu.Main.Menu"));
         }
 
-        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows it at.</summary>
-        private static void tap(int pX, int pY)
+        /// <summary>The player taps the map at a tile, on the point the main camera shows its position (a corner, not the centre) at.</summary>
+        private static new void tap(int pX, int pY)
         {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToPosition());
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
+            GameTest.tap(new GridPosition(pX, pY).ToPosition());
         }
 
         [Fact]

@@ -1,9 +1,7 @@
 // The shops' jobs as the player does them from the garden, against the game server stand-in: the views' presses through
 // FireEvent, the pages' commands through the web view, the requests the server received and the models the answers leave.
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -14,64 +12,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>The shops reached from the garden: the game started from the example scene, the news closed, then the garden's buttons.</summary>
-    public class ShopsTests : IDisposable
+    public class ShopsTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
         private const string OPEN_UNTIL = "2099/12/31 23:59:59";
-
-        private readonly GameServer mServer = new GameServer();
-
-        public ShopsTests()
-        {
-            mServer.Start(0);
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "shops-tests-" + Guid.NewGuid().ToString("N"));
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
-            mServer.Stop();
-        }
-
-        /// <summary>The player (whose state the test has set on the server) starts the game and closes the news the garden opens with.</summary>
-        private void startGarden()
-        {
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
-            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
-            press("Common.Announce", "ClosePress");
-            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
-            PlayerLoop.Run(30);
-        }
-
-        private static bool runUntil(Func<bool> pCondition)
-        {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
-
-        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
-        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
-        {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
-        }
 
         /// <summary>The popup window's button once it shows the message, then the end of its closing animation.</summary>
         private static void answerPopup(string pMessage, string pButton)
@@ -97,20 +40,13 @@ namespace Tests
             return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
         }
 
-        /// <summary>The popup window's button, then the end of its closing animation.</summary>
-        private static void pressPopup(string pButton)
-        {
-            press("Popup.Window", pButton);
-            ViewEngine.GetInstance().FindPreparedView("Popup.Window").FireEvent("Done", null);
-        }
-
         // job 31: the coin button of the garden's info bar opens the coin shop; its first pack, confirmed
         private void buyFirstCoinPack()
         {
-            startGarden();
+            start();
             press("Info.Main", "BuyLpPress");
             press("Popupshop.Lp", "HitEvent", null, 0);
-            pressPopup("OkPress");
+            answer("OkPress");
             Assert.True(received("api_gem_purchase_lp", 1));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.False(ErrorEngine.IsBusy);
@@ -151,11 +87,11 @@ namespace Tests
         [Fact]
         public void BuyingMagicberriesThatAreNotPaidEndsAsCancelled()
         {
-            startGarden();
+            start();
             int tBalances = mServer.RequestsOf("api_coin_balance").Count;
             press("Info.Main", "BuyMagicberryPress");
             press("Popupshop.Gem", "HitEvent", null, 0);
-            pressPopup("OkPress");
+            answer("OkPress");
 
             Assert.True(received("api_coin_balance", tBalances + 2));
             answerPopup(MasterTextModel.GetMessage("PopupWindow_Purchase_Cancel"), "OkPress");
@@ -168,7 +104,7 @@ namespace Tests
         [Fact]
         public void TheAdOffersAddNothing()
         {
-            startGarden();
+            start();
             press("Info.Main", "BuyMagicberryPress");
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popupshop.Gem")));
             int tRequests = mServer.Requests.Count(r => r.Action != "api_check" && r.Action != "api_log_client");
@@ -186,7 +122,7 @@ namespace Tests
         public void SalePackThatIsNotPaidEndsAsCancelledAndStaysOnSale()
         {
             mServer.Player.State["user_salepack"] = new JObject { { "shop_master_id", 10 }, { "gem", 30 }, { "closed_at", OPEN_UNTIL }, { "remains", 2 } };
-            startGarden();
+            start();
 
             press("Menu.Sub.Sale", "MenuPress");
             Assert.True(received("user_salepack", 1));
@@ -208,7 +144,7 @@ namespace Tests
         public void InvitePackOpensTheInviteDialogAndGoesBackToTheGarden()
         {
             mServer.Player.State["user_invitepack"] = new JObject { { "master_id", 1 }, { "closed_at", OPEN_UNTIL } };
-            startGarden();
+            start();
             int tRequests = mServer.Requests.Count;
 
             press("Menu.Sub.Sale", "MenuPress");
@@ -227,7 +163,7 @@ namespace Tests
         {
             mServer.Player.State["user_invitepack"] = new JObject { { "master_id", 1 }, { "closed_at", OPEN_UNTIL } };
             mServer.Player.State["user_notice"] = new JObject { { "id", 1 }, { "type", (int)UserNoticeModel.NoticeType.InvitePack } };
-            startGarden();
+            start();
 
             Assert.Null(UserNoticeModel.Get(false));
             press("Menu.Main.Top", "MenuPress");
@@ -240,7 +176,7 @@ namespace Tests
         {
             mServer.Player.State["user_salepack"] = new JObject { { "shop_master_id", 10 }, { "gem", 30 }, { "closed_at", OPEN_UNTIL }, { "remains", 2 } };
             mServer.Player.State["user_notice"] = new JObject { { "id", 1 }, { "type", (int)UserNoticeModel.NoticeType.SalePack } };
-            startGarden();
+            start();
 
             Assert.True(received("user_salepack", 1));
             Assert.Null(UserNoticeModel.Get(false));
@@ -255,7 +191,7 @@ namespace Tests
         {
             mServer.Player.State["gacha_info"]["exists_gacha"] = true;
             mServer.Player.State["gacha_point"] = pGachaPoint;
-            startGarden();
+            start();
             press("Menu.Sub.Gacha.Menu", "MenuPress");
             Assert.True(received("gacha_top", 1));
             pageSends("system.Gacha", "{\"gachaId\":\"1\"}");

@@ -2,9 +2,7 @@
 // tapping the title's start button as an LWF button press does; then the session around the garden: the old app's
 // removal, quitting from the top menu and the user events the game shows as modals.
 using System;
-using System.IO;
 using System.Reflection;
-using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -14,75 +12,30 @@ using Xunit;
 
 namespace Tests
 {
-    public class StartTests : IDisposable
+    public class StartTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
-
-        private readonly GameServer mServer = new GameServer();
-
         public StartTests()
         {
-            mServer.Start(0);
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
+            loadScene();
         }
 
-        /// <summary>What the end of the process is on the device: the game's own restart destroys its engines (the
-        /// maintenance flag is the process's), and no scene is loaded again.</summary>
-        public void Dispose()
+        /// <summary>What the end of the process is on the device: beside the game's own restart, the process's flags (maintenance,
+        /// the update needed) go, as do the apps installed.</summary>
+        public override void Dispose()
         {
-            PlayerLoop.LoadScene = null;
             if (AnimalMain.Instance != null)
             {
                 AnimalMain.Instance.IsMaintenance = false;
                 typeof(Main).GetField("applicationNeedUpdate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
             }
-            PlayerLoop.Reset();
+            base.Dispose();
             NativeMisc.InstalledApps.Clear();
-            mServer.Stop();
-        }
-
-        /// <summary>Runs frames as the device does, the server answering in real time, until the condition holds.</summary>
-        private static bool runUntil(Func<bool> pCondition)
-        {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
         }
 
         /// <summary>The player taps the start button of the title once it shows it.</summary>
         private static void pressGameStart()
         {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Download") && PresentationCommonDownloadModel.Get().Login));
-            ViewEngine.GetInstance().FindPreparedView("Common.Download").FireEvent("GameStart", null);
-        }
-
-        /// <summary>The player presses a button of a view once the view shows.</summary>
-        private static void press(string pView, string pEvent)
-        {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView)), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, null);
-        }
-
-        /// <summary>The player starts the game and closes the news the garden opens with: the garden's top menu takes presses.</summary>
-        private static void enterGarden()
-        {
-            pressGameStart();
-            press("Common.Announce", "ClosePress");
-            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
-            PlayerLoop.Run(30);
+            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
         }
 
         /// <summary>The popup's opening animation ends, the player answers it (OK or cancel) and its closing animation ends.</summary>
@@ -95,13 +48,10 @@ namespace Tests
             PlayerLoop.Run(2);
         }
 
-        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows it at.</summary>
-        private static void tap(int pX, int pY)
+        /// <summary>The player taps the map at a tile, on the point the main camera shows its position (a corner, not the centre) at.</summary>
+        private static new void tap(int pX, int pY)
         {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToPosition());
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
+            GameTest.tap(new GridPosition(pX, pY).ToPosition());
         }
 
         [Fact]

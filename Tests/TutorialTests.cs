@@ -2,10 +2,7 @@
 // stand-in, the player pressing the views' buttons as an LWF button press does.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
-using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Service.Eden.Tutorial;
 using Jalsato.Ville;
@@ -15,59 +12,23 @@ using Xunit;
 
 namespace Tests
 {
-    public class TutorialTests : IDisposable
+    public class TutorialTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
         private const string ENCOUNTER = "Window.Animal.Encounter";
-
-        private readonly GameServer mServer = new GameServer();
 
         private static string sMessageLabel;
 
         public TutorialTests()
         {
             mServer.Player.NextTutorial = (int)TutorialId.BeginnerIntroduction;
-            mServer.Start(0);
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "tutorial-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
+            loadScene();
             sMessageLabel = null;
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
-            mServer.Stop();
-        }
-
-        /// <summary>Runs frames as the device does, the server answering in real time, until the condition holds.</summary>
-        private static bool runUntil(Func<bool> pCondition)
-        {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
         }
 
         /// <summary>Once the view shows (and what it waits for is there), it fires the event as its LWF does.</summary>
         private static void fire(string pView, string pEvent, Func<bool> pReady = null)
         {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, null);
+            GameTest.press(pView, pEvent, pReady);
         }
 
         /// <summary>The title's start, the opening movie played to its end (it plays while the assets download in the
@@ -155,10 +116,7 @@ namespace Tests
             Func<LwfBase> tIcon = () => mapEffects().FirstOrDefault(e => e.Key == PresentationMapEffectModule.EffectType.effect_animal_encounter.ToString()).Value;
             Assert.True(play(() => tIcon() != null), "no animal icon");
             tIcon().gameObject.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.1f);
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(tIcon().transform.position);
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
+            tap(tIcon().transform.position);
         }
 
         /// <summary>Plays until the tutorial is at that step of that part.</summary>
@@ -191,15 +149,6 @@ namespace Tests
                 press(ENCOUNTER, tEvent);
                 PlayerLoop.Run(3);
             }
-        }
-
-        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
-        private static void tap(int pX, int pY)
-        {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
         }
 
         /// <summary>The player drags on the map from one tile to another, a tile a frame, and lets go.</summary>
