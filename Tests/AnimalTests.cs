@@ -95,11 +95,6 @@ namespace Tests
             return (JObject)mServer.Player.State["user_island"][0]["object_list"]["animal"].FirstOrDefault(a => a.Value<long>("id") == pId);
         }
 
-        private bool answered(string pAction, int pCount = 1)
-        {
-            return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
-        }
-
         /// <summary>The hunt left open resumes at the start: its popup, then the encounter up to the throw.</summary>
         private void resumeHunt()
         {

@@ -3,9 +3,7 @@
 // follow, unfollow, invite) and the visit of a neighbour's garden (the next neighbour, home, follow, the neighbour's box).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -15,99 +13,36 @@ using Xunit;
 
 namespace Tests
 {
-    public class FriendsTests : IDisposable
+    public class FriendsTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
-
-        private readonly GameServer mServer = new GameServer();
-
         /// <summary>Hana's animal visits the player's island; the player starts the game, closes the news the garden opens
         /// with and is at the garden's top menu.</summary>
         public FriendsTests()
         {
-            mServer.Start(0);
             Jalsato.InviteDialog.Shown.Clear();
             mServer.Player.State["user_island"][0]["object_list"]["friend_animal"] = new JArray(new JObject {
                 { "id", EdenConstants.FRIEND_MODEL_INSTANCEID }, { "user_id", 2001 }, { "island_master_id", 1 }, { "x", 6 }, { "y", 8 },
                 { "animal_master_id", 1 }, { "direction", 0 }, { "step", 1 }, { "charm_master_id", 0 }, { "state", 0 }, { "can_follow", false } });
         }
 
+        /// <summary>The player starts the game from the example's scene; with the news, closes it and is at the garden's top menu.</summary>
         private void start(bool pNews = true)
         {
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "friends-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
-            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
-            if (!pNews)
+            if (pNews)
             {
+                base.start();
                 return;
             }
-            press("Common.Announce", "ClosePress");
-            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
-            PlayerLoop.Run(30);
+            loadScene();
+            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
         }
 
-        public void Dispose()
+        /// <summary>Beside the game's own restart, the apps installed and disabled on the device go.</summary>
+        public override void Dispose()
         {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
+            base.Dispose();
             NativeMisc.InstalledApps.Clear();
             NativeMisc.DisabledApps.Clear();
-            mServer.Stop();
-        }
-
-        private static bool runUntil(Func<bool> pCondition, int pSeconds = TIMEOUT_SECONDS)
-        {
-            DateTime tEnd = DateTime.Now.AddSeconds(pSeconds);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
-
-        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
-        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
-        {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
-        }
-
-        /// <summary>The player presses a button of the popup; its closing animation ends (the LWF's "Done").</summary>
-        private static void answer(string pButton)
-        {
-            press("Popup.Window", pButton);
-            ViewEngine.GetInstance().FindPreparedView("Popup.Window").FireEvent("Done", null);
-        }
-
-        private static bool shows(string pMainView)
-        {
-            return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
-        }
-
-        private bool answered(string pAction, int pCount = 1)
-        {
-            return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
-        }
-
-        /// <summary>The player taps the map at a point of the world: a touch down and up where the main camera shows it.</summary>
-        private static void tap(Vector3 pWorld)
-        {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(pWorld);
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
         }
 
         // ---- the follow window (job 37, 38) ----
@@ -347,7 +282,7 @@ namespace Tests
         {
             Assert.True(runUntil(() => mServer.RequestsOf("notice_banner").Any(r => r["route"] == ((int)pType).ToString()) && !CommunicationEngine.GetInstance().IsBusy()));
             int tRequests = mServer.Requests.Count;
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"invite\",\"id\":0}}");
+            pageSends("system.ChangeState", "{\"type\":\"invite\",\"id\":0}");
             Assert.True(runUntil(() => Jalsato.InviteDialog.Shown.Count == 1));
             Assert.Contains(EdenUserModel.Get().Friendcode, Jalsato.InviteDialog.Shown[0]);
             return tRequests;
@@ -388,7 +323,7 @@ namespace Tests
             mServer.Player.State["user"]["stored_max"] = 4;
             offerBanner(NoticeBannerModel.TypeCategory.ExpandStored);
             start();
-            tap(new GridPosition(3, 3).ToCenterPosition());
+            tap(3, 3);
             press("Menu.Main.Decoration", "PutawayPress");
 
             int tRequests = inviteFromTheBanner(NoticeBannerModel.TypeCategory.ExpandStored);
@@ -482,7 +417,7 @@ namespace Tests
             start();
             string tMine = garden();
             AnimalMoveModel tAnimal = AnimalMoveModel.Find().Single(m => m.Id == EdenConstants.FRIEND_MODEL_INSTANCEID);
-            tap(new GridPosition(tAnimal.From.x, tAnimal.From.y).ToCenterPosition());
+            tap(tAnimal.From.x, tAnimal.From.y);
             arrive(2001);
             Assert.Equal("2001", mServer.RequestsOf("api_island_load").Single()["visited_user_id"]);
 
@@ -573,7 +508,7 @@ namespace Tests
             visitFromTheTicker();
             press("Menu.Main.Neighbor", "RankingPress");
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Information")));
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.Visit\",\"params\":{\"userId\":\"2003\",\"eventId\":\"0\"}}");
+            pageSends("system.Visit", "{\"userId\":\"2003\",\"eventId\":\"0\"}");
 
             transit(() => NeighborUserModel.Get(true).UserId == 2003);
             Assert.Equal("2003", mServer.RequestsOf("api_ignorecheck")[1]["target_user_id"]);
@@ -601,7 +536,7 @@ namespace Tests
         {
             visitFromTheTicker();
             RandomBoxNeighborModel tBox = RandomBoxNeighborModel.Find().Single();
-            tap(new GridPosition(tBox.X, tBox.Y).ToCenterPosition());
+            tap(tBox.X, tBox.Y);
 
             press("Popup.Effect.Box.Neighbor", "Done");
             ServerRequest tOpen = mServer.RequestsOf("api_neighbor_box_open").Single();
@@ -621,7 +556,7 @@ namespace Tests
             visitFromTheTicker();
             mServer.SetError("api_neighbor_box_open", GameServer.CODE_NO_BOX);
             RandomBoxNeighborModel tBox = RandomBoxNeighborModel.Find().Single();
-            tap(new GridPosition(tBox.X, tBox.Y).ToCenterPosition());
+            tap(tBox.X, tBox.Y);
 
             Assert.True(answered("api_neighbor_box_open"));
             Assert.True(runUntil(() => ErrorEngine.IsBusy && ViewEngine.GetInstance().IsPrepared("Popup.Window")));
@@ -712,10 +647,9 @@ namespace Tests
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("news").Count == 1));
 
             // the news page's fortune, and its Facebook button
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"fortune\",\"id\":0}}");
+            pageSends("system.ChangeState", "{\"type\":\"fortune\",\"id\":0}");
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("fortune_top").Count == 1));
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ShareFortune\",\"params\":{\"type\":2,\"fortuneId\":1,\"assetDownloadUrl\":\""
-                + mServer.BaseUrl + "?action_fortune_top=true\"}}");
+            pageSends("system.ShareFortune", "{\"type\":2,\"fortuneId\":1,\"assetDownloadUrl\":\"" + mServer.BaseUrl + "?action_fortune_top=true\"}");
 
             // the image is downloaded and the incentive asked for before the post, which is not shared; the fortune ends
             Assert.True(answered("api_share_fortune"));

@@ -60,10 +60,10 @@ namespace Tests
             enterGarden();
         }
 
-        /// <summary>Runs frames as the device does, the server answering in real time, until the condition holds.</summary>
-        protected static bool runUntil(Func<bool> pCondition)
+        /// <summary>Runs frames as the device does, the server answering in real time, until the condition holds (or the seconds pass).</summary>
+        protected static bool runUntil(Func<bool> pCondition, int pSeconds = TIMEOUT_SECONDS)
         {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
+            DateTime tEnd = DateTime.Now.AddSeconds(pSeconds);
             while (!pCondition())
             {
                 if (DateTime.Now > tEnd)
@@ -74,6 +74,12 @@ namespace Tests
                 Thread.Sleep(1);
             }
             return true;
+        }
+
+        /// <summary>Runs frames until the server has received the action that many times and the game has its answer.</summary>
+        protected bool answered(string pAction, int pCount = 1)
+        {
+            return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
         }
 
         /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
@@ -94,6 +100,12 @@ namespace Tests
         protected static bool shows(string pMainView)
         {
             return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
+        }
+
+        /// <summary>A command of the page shown in the web view.</summary>
+        protected static void pageSends(string pCommand, string pParams)
+        {
+            WebView.SharedInstance().CallFromJS("{\"command\":\"" + pCommand + "\",\"params\":" + pParams + "}");
         }
 
         /// <summary>The player taps the map at a point of the world: a touch down and up where the main camera shows it.</summary>

@@ -26,12 +26,6 @@ namespace Tests
             return runUntil(() => ViewEngine.GetInstance().IsPrepared(pView));
         }
 
-        /// <summary>A command of the page shown in the web view.</summary>
-        private static void pageSends(string pCommand, string pParams)
-        {
-            WebView.SharedInstance().CallFromJS("{\"command\":\"" + pCommand + "\",\"params\":" + pParams + "}");
-        }
-
         private static string popupMessage()
         {
             return PresentationPopupWindowModel.Get(true).MessageM;

@@ -23,21 +23,10 @@ namespace Tests
             ViewEngine.GetInstance().FindPreparedView("Popup.Window").FireEvent("Done", null);
         }
 
-        /// <summary>A command of the page shown in the web view.</summary>
-        private static void pageSends(string pCommand, string pParams)
-        {
-            WebView.SharedInstance().CallFromJS("{\"command\":\"" + pCommand + "\",\"params\":" + pParams + "}");
-        }
-
         /// <summary>The end of the transition's closing or opening animation, as its movie reports it.</summary>
         private static void transitionEnds(string pMc, string pEvent)
         {
             press("Common.Transition", pEvent, () => PresentationCommonTransitionModel.Get().Mc == pMc);
-        }
-
-        private bool received(string pAction, int pCount)
-        {
-            return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
         }
 
         // job 31: the coin button of the garden's info bar opens the coin shop; its first pack, confirmed
@@ -47,7 +36,7 @@ namespace Tests
             press("Info.Main", "BuyLpPress");
             press("Popupshop.Lp", "HitEvent", null, 0);
             answer("OkPress");
-            Assert.True(received("api_gem_purchase_lp", 1));
+            Assert.True(answered("api_gem_purchase_lp"));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             Assert.False(ErrorEngine.IsBusy);
         }
@@ -93,7 +82,7 @@ namespace Tests
             press("Popupshop.Gem", "HitEvent", null, 0);
             answer("OkPress");
 
-            Assert.True(received("api_coin_balance", tBalances + 2));
+            Assert.True(answered("api_coin_balance", tBalances + 2));
             answerPopup(MasterTextModel.GetMessage("PopupWindow_Purchase_Cancel"), "OkPress");
             Assert.Equal(10, UserStatusModel.Get(true).Gem);
             Assert.Equal(10, mServer.Player.State.Value<int>("gem"));
@@ -125,12 +114,12 @@ namespace Tests
             start();
 
             press("Menu.Sub.Sale", "MenuPress");
-            Assert.True(received("user_salepack", 1));
+            Assert.True(answered("user_salepack"));
             Assert.Equal("10", mServer.RequestsOf("user_salepack")[0]["shop_master_id"]);
             pageSends("sale.PurchasePress", "{}");
             answerPopup(MasterTextModel.GetMessage("PopupWindow_Purchase_Finish"), "OkPress");
 
-            Assert.True(received("api_present_load", 1));
+            Assert.True(answered("api_present_load"));
             Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top" && !ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION)));
             Assert.Equal(MasterTextModel.GetMessage("PopupWindow_Purchase_Cancel"), LwfPopupWindow.mData.Message);
             Assert.NotEmpty(mServer.RequestsOf("api_coin_balance"));
@@ -178,7 +167,7 @@ namespace Tests
             mServer.Player.State["user_notice"] = new JObject { { "id", 1 }, { "type", (int)UserNoticeModel.NoticeType.SalePack } };
             start();
 
-            Assert.True(received("user_salepack", 1));
+            Assert.True(answered("user_salepack"));
             Assert.Null(UserNoticeModel.Get(false));
             pageSends("sale.ClosePress", "{}");
             Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top"));
@@ -193,7 +182,7 @@ namespace Tests
             mServer.Player.State["gacha_point"] = pGachaPoint;
             start();
             press("Menu.Sub.Gacha.Menu", "MenuPress");
-            Assert.True(received("gacha_top", 1));
+            Assert.True(answered("gacha_top"));
             pageSends("system.Gacha", "{\"gachaId\":\"1\"}");
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Gacha")));
         }
@@ -203,7 +192,7 @@ namespace Tests
         {
             press("Window.Gacha", pPlayPress);
             answerPopup(MasterTextModel.GetMessage(pConfirm), "OkPress");
-            Assert.True(received("api_gacha_lottery", 1));
+            Assert.True(answered("api_gacha_lottery"));
             JToken tPresent = mServer.Player.State["user_present"].Last;
             transitionEnds("CLOSE", "CloseEnd");
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Effect.Gacha")));
@@ -214,7 +203,7 @@ namespace Tests
             press("Popup.Effect.Gacha", "GetSuccessClosePress");
             transitionEnds("CLOSE", "CloseEnd");
             transitionEnds("OPEN", "OpenEnd");
-            Assert.True(received("api_gacha_load", 2));
+            Assert.True(answered("api_gacha_load", 2));
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Gacha") && !ViewEngine.GetInstance().IsPrepared("Popup.Effect.Gacha")));
             return tPresent;
         }
@@ -261,7 +250,7 @@ namespace Tests
 
             // back to the gacha page, closed: the garden again
             press("Window.Gacha", "BackPress");
-            Assert.True(received("gacha_top", 2));
+            Assert.True(answered("gacha_top", 2));
             press("Common.Announce", "ClosePress");
             Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top" && !ViewEngine.GetInstance().IsPrepared("Window.Gacha")));
             press("Menu.Main.Top", "MenuPress");
@@ -277,10 +266,10 @@ namespace Tests
 
             press("Window.Gacha", "PtPlayPress");
             answerPopup(MasterTextModel.GetErrorMessage(33002), "OkPress");
-            Assert.True(received("api_gacha_load", 2));
+            Assert.True(answered("api_gacha_load", 2));
             press("Window.Gacha", "GemPlayPress");
             answerPopup(MasterTextModel.GetErrorMessage(33003), "OkPress");
-            Assert.True(received("api_gacha_load", 3));
+            Assert.True(answered("api_gacha_load", 3));
 
             Assert.Empty(mServer.RequestsOf("api_gacha_lottery"));
             Assert.Equal(50, mServer.Player.State.Value<int>("gacha_point"));

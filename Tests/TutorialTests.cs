@@ -266,7 +266,7 @@ namespace Tests
             PlayerLoop.Run(5);
             press("Map.Confirm.Normal", "CancelPress");
             Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1));
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.SendNickname\",\"params\":{\"nickname\":\"Hana\"}}");
+            pageSends("system.SendNickname", "{\"nickname\":\"Hana\"}");
             press("Popup.Window", "OkPress"); press("Popup.Window", "Done");
             press("Common.Announce", "ClosePress");
             Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top" && ViewEngine.GetInstance().IsPrepared("Menu.Main.Top")));
