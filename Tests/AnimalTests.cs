@@ -1,9 +1,8 @@
 // Tests of the animal jobs: the scene the example builds, started into the garden against the server stand-in; the player
 // presses the live views' buttons (FireEvent; the encounter's movie events too, as its art sends them) and taps the map.
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Reflection;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -13,39 +12,16 @@ using Xunit;
 
 namespace Tests
 {
-    public class AnimalTests : IDisposable
+    public class AnimalTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
         private const string ENCOUNTER = "Window.Animal.Encounter";
         /// <summary>The rare animal of the masters (hunted with throws), its magicberries for a continue.</summary>
         private const int RARE_ANIMAL = 4;
 
-        private readonly GameServer mServer = new GameServer();
-
-        public AnimalTests()
-        {
-            mServer.Start(0);
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
-            mServer.Stop();
-        }
-
         /// <summary>The player starts the game and closes the news the garden opens with (when it opens with it).</summary>
-        private void start()
+        private new void start()
         {
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "animal-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
+            loadScene();
             press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") || ViewEngine.GetInstance().IsPrepared("Popup.Window")));
             if (ViewEngine.GetInstance().IsPrepared("Common.Announce"))
@@ -68,26 +44,10 @@ namespace Tests
             return tHunt;
         }
 
-        private static bool runUntil(Func<bool> pCondition)
+        /// <summary>The player presses a button of a view once the view shows (and the condition holds); three frames run on.</summary>
+        private static new void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
         {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
-
-        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
-        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
-        {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
+            GameTest.press(pView, pEvent, pReady, pData);
             PlayerLoop.Run(3);
         }
 
@@ -114,15 +74,6 @@ namespace Tests
             }
         }
 
-        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
-        private static void tap(int pX, int pY)
-        {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
-        }
-
         /// <summary>The player taps a placed animal where it stands now (animals wander) and its menu shows.</summary>
         private static void tapAnimal(long pId)
         {
@@ -142,11 +93,6 @@ namespace Tests
         private JObject serverAnimal(long pId)
         {
             return (JObject)mServer.Player.State["user_island"][0]["object_list"]["animal"].FirstOrDefault(a => a.Value<long>("id") == pId);
-        }
-
-        private bool answered(string pAction, int pCount = 1)
-        {
-            return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
         }
 
         /// <summary>The hunt left open resumes at the start: its popup, then the encounter up to the throw.</summary>
@@ -214,6 +160,26 @@ namespace Tests
             Assert.Equal(5, mServer.Player.State.Value<int>("gem"));
             Assert.Equal(0, AnimalHuntModel.Get().IsEscaping);
             Assert.Equal(1, mServer.Player.State["animal_hunt"].Value<int>("required_remains"));
+        }
+
+        [Fact]
+        public void AnimalThatRanOffIsLetGo()
+        {
+            openHunt(2);
+            mServer.Player.State["animal_balance"]["hunt"]["escape_after_throws"] = 1;
+            resumeHunt();
+            encounter("ThrowPress", "UIThrowEnd", "AcornThrowEnd");
+            Assert.True(runUntil(() => AnimalHuntModel.Get().HuntStatus == GameServer.HUNT_MISS_OUT));
+
+            encounter("EscapeEnd", "MessageHideEnd");
+            answerPopup("CancelPress"); // no magicberries
+            answerPopup("OkPress"); // it really goes
+
+            Assert.True(answered("api_animal_huntend"));
+            Assert.Equal("0", mServer.RequestsOf("api_animal_huntend")[0]["is_quit"]);
+            Assert.Null(mServer.Player.State["animal_hunt"]);
+            Assert.Empty(mServer.RequestsOf("api_gem_continue_animalhunt"));
+            Assert.Equal(10, mServer.Player.State.Value<int>("gem"));
         }
 
         [Fact]
@@ -293,6 +259,130 @@ namespace Tests
             Assert.Empty(mServer.RequestsOf("api_animal_stored"));
             Assert.Equal(1, UserAnimalModel.Get(2, false).IslandMasterId);
             answerPopup("OkPress");
+        }
+
+        /// <summary>The map object of a placed animal gets the box collider its art's "collider" would give it (LwfBase builds
+        /// it from the art; the blank art has none).</summary>
+        private static BoxCollider giveCollider(string pName)
+        {
+            Assert.True(runUntil(() => GameObject.Find(pName) != null && GameObject.Find(pName).GetComponent<LwfBase>() != null), pName + " is not on the map");
+            LwfBase tLwf = GameObject.Find(pName).GetComponent<LwfBase>();
+            BoxCollider tCollider = tLwf.gameObject.AddComponent<BoxCollider>();
+            tCollider.size = new Vector3(0.3f, 0.3f, 0.1f);
+            typeof(LwfBase).GetField("mBoxCollider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tLwf, tCollider);
+            return tCollider;
+        }
+
+        [Fact]
+        public void AnimalRestedInTheOpenedHouseLeavesTheIsland()
+        {
+            mServer.Player.State["user_minigame"] = JArray.Parse("[{\"minigame_master_id\": 16, \"play_count\": 1, \"clear_count\": 1, \"max_score\": 100}]");
+            start();
+            tapAnimal(2);
+            BoxCollider tCollider = giveCollider("Animal_2_2");
+            press("Menu.Main.Animal", "RestPress");
+
+            Assert.True(answered("api_animal_stored"));
+            Assert.Equal("2", mServer.RequestsOf("api_animal_stored")[0].List("instance_ids").Single());
+            Assert.Null(serverAnimal(2));
+            Assert.Equal(2, mServer.Player.State["user_animal_stored"].Count());
+            Assert.True(runUntil(() => UserAnimalModel.Get(2, false) != null && UserAnimalModel.Get(2, false).IslandMasterId == 0));
+            Assert.False(tCollider.enabled); // the animal runs off into the house, no longer tapped
+        }
+
+        [Fact]
+        public void RestingIntoAFullHouseOffersToExpandIt()
+        {
+            mServer.Player.State["user_minigame"] = JArray.Parse("[{\"minigame_master_id\": 16, \"play_count\": 1, \"clear_count\": 1, \"max_score\": 100}]");
+            mServer.Player.State["user"]["animal_stored_max"] = 1;
+            start();
+            tapAnimal(2);
+            press("Menu.Main.Animal", "RestPress");
+
+            Assert.True(answered("api_animal_stored"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.NotNull(serverAnimal(2));
+            Assert.Equal(1, UserAnimalModel.Get(2, false).IslandMasterId);
+            answerPopup("CancelPress");
+        }
+
+        /// <summary>The box of the rabbit and the squirrel's evolution (the bear, rarity 3) at 12, 12, put now: growing (step 1,
+        /// an hour to go) or ripe (step 2).</summary>
+        private void putBreedingBox(int pStep)
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["breeding"] = new JArray(new JObject {
+                { "id", 1 }, { "island_master_id", 1 }, { "x", 12 }, { "y", 12 }, { "breeding_master_id", 1 },
+                { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", pStep },
+            });
+        }
+
+        [Fact]
+        public void BreedingBoxRipenedAtOnceForMagicberries()
+        {
+            putBreedingBox(1);
+            start();
+            tap(12, 12);
+            press("Menu.Sub.Info.Evolution", "MagicberryPress");
+
+            Assert.True(answered("api_gem_reduce_breeding"));
+            ServerRequest tReduce = mServer.RequestsOf("api_gem_reduce_breeding")[0];
+            Assert.Equal("1", tReduce["instance_id"]);
+            Assert.Equal("21", tReduce["route_code"]);
+            Assert.True(runUntil(() => UserBreedingModel.Get(1, false).Step == 2));
+            Assert.Equal(6, UserStatusModel.Get().Gem); // 4 magicberries for up to an hour left
+            Assert.Equal(6, mServer.Player.State.Value<int>("gem"));
+            Assert.Equal(2, mServer.Player.State["user_island"][0]["object_list"]["breeding"][0].Value<int>("step"));
+        }
+
+        [Fact]
+        public void RipeningABreedingBoxWithTooFewMagicberriesOpensTheMagicberryShop()
+        {
+            mServer.Player.State["gem"] = 3;
+            putBreedingBox(1);
+            start();
+            tap(12, 12);
+            press("Menu.Sub.Info.Evolution", "MagicberryPress");
+            answerPopup("OkPress");
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popupshop.Gem")));
+            Assert.Empty(mServer.RequestsOf("api_gem_reduce_breeding"));
+            Assert.Equal(1, UserBreedingModel.Get(1, false).Step);
+        }
+
+        [Fact]
+        public void RipeningRefusedAsAlreadyBornSaysSoAndSpendsNothing()
+        {
+            mServer.SetError("api_gem_reduce_breeding", GameServer.CODE_BREEDING_ALREADY_BORN);
+            putBreedingBox(1);
+            start();
+            tap(12, 12);
+            press("Menu.Sub.Info.Evolution", "MagicberryPress");
+
+            Assert.True(answered("api_gem_reduce_breeding"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.False(ErrorEngine.IsBusy);
+            Assert.Equal(1, UserBreedingModel.Get(1, false).Step);
+            Assert.Equal(10, UserStatusModel.Get().Gem);
+            answerPopup("OkPress");
+        }
+
+        [Fact]
+        public void RipeBreedingBoxTappedOpensIntoItsAnimal()
+        {
+            putBreedingBox(2);
+            start();
+            tap(12, 12);
+
+            Assert.True(answered("api_animal_breeding_born"));
+            ServerRequest tBorn = mServer.RequestsOf("api_animal_breeding_born")[0];
+            Assert.Equal("1", tBorn["instance_id"]);
+            Assert.Equal("1", tBorn["island_master_id"]);
+            Assert.Empty(mServer.Player.State["user_island"][0]["object_list"]["breeding"]);
+            JToken tBorne = mServer.Player.State["user_island"][0]["object_list"]["animal"].Last;
+            Assert.Equal(3, tBorne.Value<int>("animal_master_id"));
+            transition();
+            Assert.True(runUntil(() => UserBreedingModel.Get(1, false) == null && UserAnimalModel.Get(tBorne.Value<long>("id"), false) != null));
+            Assert.Equal(3, UserAnimalModel.Get(tBorne.Value<long>("id"), false).AnimalMasterId);
         }
 
         /// <summary>The player feeds the squirrel on the island with the one in the house (the list's first) and confirms.</summary>
@@ -533,20 +623,26 @@ namespace Tests
             Assert.Equal(0, mServer.Player.State.Value<int>("gem"));
         }
 
-        [Fact]
-        public void TwoAdultsEvolveFromTheMenuForCoins()
+        /// <summary>The rabbit and the squirrel are grown up; the player picks the squirrel to evolve the rabbit with and confirms.</summary>
+        private void evolveAdults()
         {
             foreach (JToken tAnimal in mServer.Player.State["user_island"][0]["object_list"]["animal"])
             {
                 tAnimal["step"] = 3;
             }
             start();
-            int tPoint = UserStatusModel.Get().Point;
             tapAnimal(1);
             press("Menu.Main.Animal", "EvolutionPress");
             press("Menu.Main.Animal.Evolution", "HitEvent", null, 0);
             press("Menu.Main.Animal.Evolution", "EvolutionPress");
             answerPopup("OkPress");
+        }
+
+        [Fact]
+        public void TwoAdultsEvolveFromTheMenuForCoins()
+        {
+            int tPoint = mServer.Player.State.Value<int>("local_point");
+            evolveAdults();
 
             Assert.True(answered("api_animal_breeding2"));
             ServerRequest tBreeding = mServer.RequestsOf("api_animal_breeding2")[0];
@@ -555,6 +651,35 @@ namespace Tests
             Assert.True(runUntil(() => AnimalBreedingModel.TableExists && UserStatusModel.Get().Point == tPoint - 100)); // the pair's breed_lp
             Assert.Equal(new[] { 1 }, AnimalBreedingModel.Get(true).BreedingMasterIds);
             Assert.Equal(tPoint - 100, mServer.Player.State.Value<int>("local_point"));
+        }
+
+        [Fact]
+        public void RipeBreedingBoxAtAnimalMaxOffersCapacityInsteadOfOpening()
+        {
+            mServer.Player.State["user_island"][0]["animal_max"] = 2;
+            putBreedingBox(2);
+            start();
+            tap(12, 12);
+
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Empty(mServer.RequestsOf("api_animal_breeding_born"));
+            Assert.NotNull(UserBreedingModel.Get(1, false));
+            answerPopup("CancelPress");
+        }
+
+        [Fact]
+        public void AdultsEvolvedWithTooFewCoinsPayTheShortageInMagicberries()
+        {
+            mServer.Player.State["local_point"] = 50;
+            evolveAdults();
+            answerPopup("OkPress"); // magicberries for the 50 coins short
+
+            Assert.True(answered("api_gem_animal_breeding2"));
+            Assert.Empty(mServer.RequestsOf("api_animal_breeding2"));
+            Assert.Equal("18", mServer.RequestsOf("api_gem_animal_breeding2")[0]["route_code"]);
+            Assert.True(runUntil(() => AnimalBreedingModel.TableExists && UserStatusModel.Get().Gem == 5 && UserStatusModel.Get().Point == 0));
+            Assert.Equal(5, mServer.Player.State.Value<int>("gem")); // 10 coins a magicberry
+            Assert.Equal(0, mServer.Player.State.Value<int>("local_point"));
         }
     }
 }

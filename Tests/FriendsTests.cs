@@ -3,9 +3,7 @@
 // follow, unfollow, invite) and the visit of a neighbour's garden (the next neighbour, home, follow, the neighbour's box).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -15,98 +13,36 @@ using Xunit;
 
 namespace Tests
 {
-    public class FriendsTests : IDisposable
+    public class FriendsTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
-
-        private readonly GameServer mServer = new GameServer();
-
         /// <summary>Hana's animal visits the player's island; the player starts the game, closes the news the garden opens
         /// with and is at the garden's top menu.</summary>
         public FriendsTests()
         {
-            mServer.Start(0);
             Jalsato.InviteDialog.Shown.Clear();
             mServer.Player.State["user_island"][0]["object_list"]["friend_animal"] = new JArray(new JObject {
                 { "id", EdenConstants.FRIEND_MODEL_INSTANCEID }, { "user_id", 2001 }, { "island_master_id", 1 }, { "x", 6 }, { "y", 8 },
                 { "animal_master_id", 1 }, { "direction", 0 }, { "step", 1 }, { "charm_master_id", 0 }, { "state", 0 }, { "can_follow", false } });
         }
 
+        /// <summary>The player starts the game from the example's scene; with the news, closes it and is at the garden's top menu.</summary>
         private void start(bool pNews = true)
         {
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "friends-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
-            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
-            if (!pNews)
+            if (pNews)
             {
+                base.start();
                 return;
             }
-            press("Common.Announce", "ClosePress");
-            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
-            PlayerLoop.Run(30);
+            loadScene();
+            press("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
         }
 
-        public void Dispose()
+        /// <summary>Beside the game's own restart, the apps installed and disabled on the device go.</summary>
+        public override void Dispose()
         {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
+            base.Dispose();
             NativeMisc.InstalledApps.Clear();
-            mServer.Stop();
-        }
-
-        private static bool runUntil(Func<bool> pCondition, int pSeconds = TIMEOUT_SECONDS)
-        {
-            DateTime tEnd = DateTime.Now.AddSeconds(pSeconds);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
-
-        /// <summary>The player presses a button of a view once the view shows (and the condition holds).</summary>
-        private static void press(string pView, string pEvent, Func<bool> pReady = null, object pData = null)
-        {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, pData);
-        }
-
-        /// <summary>The player presses a button of the popup; its closing animation ends (the LWF's "Done").</summary>
-        private static void answer(string pButton)
-        {
-            press("Popup.Window", pButton);
-            ViewEngine.GetInstance().FindPreparedView("Popup.Window").FireEvent("Done", null);
-        }
-
-        private static bool shows(string pMainView)
-        {
-            return runUntil(() => ViewEngine.GetInstance().CurrentMainView == pMainView);
-        }
-
-        private bool answered(string pAction, int pCount = 1)
-        {
-            return runUntil(() => mServer.RequestsOf(pAction).Count == pCount && !CommunicationEngine.GetInstance().IsBusy());
-        }
-
-        /// <summary>The player taps the map at a point of the world: a touch down and up where the main camera shows it.</summary>
-        private static void tap(Vector3 pWorld)
-        {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(pWorld);
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
+            NativeMisc.DisabledApps.Clear();
         }
 
         // ---- the follow window (job 37, 38) ----
@@ -244,6 +180,45 @@ namespace Tests
         }
 
         [Fact]
+        public void FollowTabPagesToItsLastPageAndBack()
+        {
+            // the player follows 23: 20 a page
+            for (int i = 1; i <= 21; i++)
+            {
+                mServer.Neighbors.Add(new JObject { { "user_id", 2100 + i }, { "nickname", "Follow" + i }, { "level", 1 }, { "leader_animal", null },
+                    { "followed", true }, { "follows_player", false }, { "ignores_player", false } });
+            }
+            start();
+            openFriend();
+            PresentationWindowMenuFriendFollowModel tPage = PresentationWindowMenuFriendFollowModel.Get(true);
+            Assert.Equal(20, PresentationWindowMenuFriendFollowListModel.Count);
+            Assert.Equal(2, tPage.TotalPage.DisplayNumber);
+            Assert.Equal("DISABLED", tPage.PrevButton);
+            Assert.Equal("ENABLED", tPage.NextButton);
+
+            // the last page asks for the follows from the 21st: three, and no next page
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow").FireEvent("NextPagePress", null);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")
+                && PresentationWindowMenuFriendFollowModel.Get(true).CurrentPage.DisplayNumber == 2));
+            ServerRequest tLoad = mServer.RequestsOf("api_follow_load")[1];
+            Assert.Equal("1", tLoad["list_type"]);
+            Assert.Equal("20", tLoad["offset"]);
+            Assert.Equal(new long[] { 2119, 2120, 2121 }, ids(PresentationWindowMenuFriendFollowListModel.Find(), m => m.UserId));
+            tPage = PresentationWindowMenuFriendFollowModel.Get(true);
+            Assert.Equal("ENABLED", tPage.PrevButton);
+            Assert.Equal("DISABLED", tPage.NextButton);
+
+            // back to the first page, which has no previous one
+            ViewEngine.GetInstance().FindPreparedView("Window.Menu.Friend.Follow").FireEvent("PrevPagePress", null);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Friend.Follow")
+                && PresentationWindowMenuFriendFollowModel.Get(true).CurrentPage.DisplayNumber == 1));
+            Assert.Equal("0", mServer.RequestsOf("api_follow_load")[2]["offset"]);
+            Assert.Equal(20, PresentationWindowMenuFriendFollowListModel.Count);
+            Assert.Contains(2002, PresentationWindowMenuFriendFollowListModel.Find().Select(m => m.UserId));
+            Assert.Equal("DISABLED", PresentationWindowMenuFriendFollowModel.Get(true).PrevButton);
+        }
+
+        [Fact]
         public void NoVisitToAPlayerWhoIgnoresThePlayer()
         {
             start();
@@ -307,7 +282,7 @@ namespace Tests
         {
             Assert.True(runUntil(() => mServer.RequestsOf("notice_banner").Any(r => r["route"] == ((int)pType).ToString()) && !CommunicationEngine.GetInstance().IsBusy()));
             int tRequests = mServer.Requests.Count;
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"invite\",\"id\":0}}");
+            pageSends("system.ChangeState", "{\"type\":\"invite\",\"id\":0}");
             Assert.True(runUntil(() => Jalsato.InviteDialog.Shown.Count == 1));
             Assert.Contains(EdenUserModel.Get().Friendcode, Jalsato.InviteDialog.Shown[0]);
             return tRequests;
@@ -348,7 +323,7 @@ namespace Tests
             mServer.Player.State["user"]["stored_max"] = 4;
             offerBanner(NoticeBannerModel.TypeCategory.ExpandStored);
             start();
-            tap(new GridPosition(3, 3).ToCenterPosition());
+            tap(3, 3);
             press("Menu.Main.Decoration", "PutawayPress");
 
             int tRequests = inviteFromTheBanner(NoticeBannerModel.TypeCategory.ExpandStored);
@@ -442,7 +417,7 @@ namespace Tests
             start();
             string tMine = garden();
             AnimalMoveModel tAnimal = AnimalMoveModel.Find().Single(m => m.Id == EdenConstants.FRIEND_MODEL_INSTANCEID);
-            tap(new GridPosition(tAnimal.From.x, tAnimal.From.y).ToCenterPosition());
+            tap(tAnimal.From.x, tAnimal.From.y);
             arrive(2001);
             Assert.Equal("2001", mServer.RequestsOf("api_island_load").Single()["visited_user_id"]);
 
@@ -470,12 +445,70 @@ namespace Tests
         }
 
         [Fact]
+        public void NoFollowOfANeighbourWhoIgnoresThePlayer()
+        {
+            start();
+            openFriend();
+            press("Window.Menu.Friend", "NeighborPress");
+            arrive(2005);
+            mServer.Neighbors.Single(n => (long)n["user_id"] == 2005)["ignores_player"] = true;
+            press("Menu.Main.Neighbor", "FollowPress");
+
+            Assert.True(answered("api_ignorecheck"));
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Popup.Window")));
+            Assert.Equal("2005", mServer.RequestsOf("api_ignorecheck").Single()["target_user_id"]);
+            Assert.False(runUntil(() => mServer.RequestsOf("api_follow_add").Any(), 1));
+            Assert.False(NeighborUserModel.Get(true).IsFollow);
+            Assert.Null(FollowUserModel.Get(2005, false));
+        }
+
+        [Fact]
+        public void NeighboursIslandListHoldsHerIslandsOnlyAndShowsTheOtherWithoutAMove()
+        {
+            // Ken has a second island with a decoration
+            JToken tKen = mServer.Neighbors.Single(n => (long)n["user_id"] == 2002);
+            JToken tSecond = tKen["user_island"][0].DeepClone();
+            tSecond["island_master_id"] = 2;
+            tSecond["object_list"]["decoration"] = new JArray(new JObject { { "id", 200202 }, { "island_master_id", 2 }, { "x", 4 }, { "y", 4 },
+                { "decoration_master_id", 2 }, { "direction", 0 } });
+            ((JArray)tKen["user_island"]).Add(tSecond);
+            start();
+            string tMine = garden();
+            press("Menu.Sub.Ticker.Neighbor", "TickerPress");
+            arrive(2001);
+
+            // Hana has island 1 only: her list holds it alone
+            press("Menu.Main.Neighbor", "IslandPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Island") && PresentationWindowMenuIslandListModel.Find().Any()));
+            Assert.Equal(new long[] { 1 }, ids(PresentationWindowMenuIslandListModel.Find(), m => m.IslandMasterId));
+            press("Window.Menu.Island", "BackPress");
+            Assert.True(shows("Menu.Main.Neighbor"));
+
+            // Ken's second island shows; the player moves nowhere
+            press("Menu.Main.Neighbor", "NeighborNextPress");
+            transit(() => NeighborUserModel.Get(true).UserId == 2002);
+            press("Menu.Main.Neighbor", "IslandPress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Window.Menu.Island") && PresentationWindowMenuIslandListModel.Find().Count() == 2));
+            press("Window.Menu.Island", "HitEvent", null, 1);
+            transit(() => NeighborUserModel.Get(true).ActiveIslandId == 2);
+            Assert.True(shows("Menu.Main.Neighbor"));
+            Assert.NotNull(PresentationDecorationModel.Get(200202, false));
+            Assert.Null(PresentationDecorationModel.Get(200201, false));
+            Assert.Empty(mServer.RequestsOf("api_island_move"));
+
+            press("Menu.Main.Neighbor", "MinePress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top");
+            Assert.Equal(tMine, garden());
+            Assert.Equal(1, EdenUserModel.Get().ActiveIslandId);
+        }
+
+        [Fact]
         public void RankingPageVisitsTheNeighbourChosenThere()
         {
             visitFromTheTicker();
             press("Menu.Main.Neighbor", "RankingPress");
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Information")));
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.Visit\",\"params\":{\"userId\":\"2003\",\"eventId\":\"0\"}}");
+            pageSends("system.Visit", "{\"userId\":\"2003\",\"eventId\":\"0\"}");
 
             transit(() => NeighborUserModel.Get(true).UserId == 2003);
             Assert.Equal("2003", mServer.RequestsOf("api_ignorecheck")[1]["target_user_id"]);
@@ -503,7 +536,7 @@ namespace Tests
         {
             visitFromTheTicker();
             RandomBoxNeighborModel tBox = RandomBoxNeighborModel.Find().Single();
-            tap(new GridPosition(tBox.X, tBox.Y).ToCenterPosition());
+            tap(tBox.X, tBox.Y);
 
             press("Popup.Effect.Box.Neighbor", "Done");
             ServerRequest tOpen = mServer.RequestsOf("api_neighbor_box_open").Single();
@@ -523,7 +556,7 @@ namespace Tests
             visitFromTheTicker();
             mServer.SetError("api_neighbor_box_open", GameServer.CODE_NO_BOX);
             RandomBoxNeighborModel tBox = RandomBoxNeighborModel.Find().Single();
-            tap(new GridPosition(tBox.X, tBox.Y).ToCenterPosition());
+            tap(tBox.X, tBox.Y);
 
             Assert.True(answered("api_neighbor_box_open"));
             Assert.True(runUntil(() => ErrorEngine.IsBusy && ViewEngine.GetInstance().IsPrepared("Popup.Window")));
@@ -554,6 +587,25 @@ namespace Tests
             Assert.DoesNotContain("market://details?id=com.facebook.katana", PlayerLoop.OpenedUrls);
             Assert.Empty(mServer.RequestsOf("api_share_animal"));
             Assert.Empty(UserPresentModel.Find());
+            Assert.Equal("Menu.Main.Top", ViewEngine.GetInstance().CurrentMainView);
+        }
+
+        [Fact]
+        public void ShareThroughADisabledAppAsksToEnableItAndSendsNothing()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["animal"][0]["is_first_animal"] = true;
+            NativeMisc.InstalledApps.Add("com.twitter.android");
+            NativeMisc.DisabledApps.Add("com.twitter.android");
+            start(false);
+            press("Window.Message.Share", "TwitterPress");
+            answer("OkPress");
+
+            // no frame, no store: the share window waits again
+            press("Window.Message.Share", "ClosePress", () => !ViewEngine.GetInstance().IsPrepared("Popup.Window"));
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Window.Message.Share")));
+            Assert.False(ViewEngine.GetInstance().IsPrepared("Window.Share.Frame"));
+            Assert.Empty(PlayerLoop.OpenedUrls);
+            Assert.Empty(mServer.RequestsOf("api_share_animal"));
             Assert.Equal("Menu.Main.Top", ViewEngine.GetInstance().CurrentMainView);
         }
 
@@ -595,10 +647,9 @@ namespace Tests
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("news").Count == 1));
 
             // the news page's fortune, and its Facebook button
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ChangeState\",\"params\":{\"type\":\"fortune\",\"id\":0}}");
+            pageSends("system.ChangeState", "{\"type\":\"fortune\",\"id\":0}");
             Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Common.Announce") && mServer.RequestsOf("fortune_top").Count == 1));
-            WebView.SharedInstance().CallFromJS("{\"command\":\"system.ShareFortune\",\"params\":{\"type\":2,\"fortuneId\":1,\"assetDownloadUrl\":\""
-                + mServer.BaseUrl + "?action_fortune_top=true\"}}");
+            pageSends("system.ShareFortune", "{\"type\":2,\"fortuneId\":1,\"assetDownloadUrl\":\"" + mServer.BaseUrl + "?action_fortune_top=true\"}");
 
             // the image is downloaded and the incentive asked for before the post, which is not shared; the fortune ends
             Assert.True(answered("api_share_fortune"));

@@ -2,71 +2,33 @@
 // stand-in, the player pressing the views' buttons as an LWF button press does.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
-using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Service.Eden.Tutorial;
 using Jalsato.Ville;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-    public class TutorialTests : IDisposable
+    public class TutorialTests : GameTest
     {
-        private const int TIMEOUT_SECONDS = 60;
         private const string ENCOUNTER = "Window.Animal.Encounter";
-
-        private readonly GameServer mServer = new GameServer();
 
         private static string sMessageLabel;
 
         public TutorialTests()
         {
             mServer.Player.NextTutorial = (int)TutorialId.BeginnerIntroduction;
-            mServer.Start(0);
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "tutorial-tests-" + Guid.NewGuid().ToString("N"));
-            Example.Scene.ServerURL = mServer.BaseUrl;
-            Example.Scene.Load(0);
+            loadScene();
             sMessageLabel = null;
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.LoadScene = null;
-            if (AnimalMain.Instance != null)
-            {
-                AnimalMain.Instance.Restart();
-                runUntil(() => AnimalMain.Instance == null);
-            }
-            PlayerLoop.Reset();
-            mServer.Stop();
-        }
-
-        /// <summary>Runs frames as the device does, the server answering in real time, until the condition holds.</summary>
-        private static bool runUntil(Func<bool> pCondition)
-        {
-            DateTime tEnd = DateTime.Now.AddSeconds(TIMEOUT_SECONDS);
-            while (!pCondition())
-            {
-                if (DateTime.Now > tEnd)
-                {
-                    return false;
-                }
-                PlayerLoop.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
         }
 
         /// <summary>Once the view shows (and what it waits for is there), it fires the event as its LWF does.</summary>
         private static void fire(string pView, string pEvent, Func<bool> pReady = null)
         {
-            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared(pView) && (pReady == null || pReady())), pView + " is not shown");
-            ViewEngine.GetInstance().FindPreparedView(pView).FireEvent(pEvent, null);
+            GameTest.press(pView, pEvent, pReady);
         }
 
         /// <summary>The title's start, the opening movie played to its end (it plays while the assets download in the
@@ -154,10 +116,7 @@ namespace Tests
             Func<LwfBase> tIcon = () => mapEffects().FirstOrDefault(e => e.Key == PresentationMapEffectModule.EffectType.effect_animal_encounter.ToString()).Value;
             Assert.True(play(() => tIcon() != null), "no animal icon");
             tIcon().gameObject.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.1f);
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(tIcon().transform.position);
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
+            tap(tIcon().transform.position);
         }
 
         /// <summary>Plays until the tutorial is at that step of that part.</summary>
@@ -192,15 +151,6 @@ namespace Tests
             }
         }
 
-        /// <summary>The player taps the map at a tile: a touch down and up on the point the main camera shows its centre at.</summary>
-        private static void tap(int pX, int pY)
-        {
-            Vector3 tScreen = Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
-            PlayerLoop.QueueInput(null, tScreen, true);
-            PlayerLoop.QueueInput(null, tScreen, false);
-            PlayerLoop.Run(2);
-        }
-
         /// <summary>The player drags on the map from one tile to another, a tile a frame, and lets go.</summary>
         private static void drag(int pFromX, int pFromY, int pToX, int pToY)
         {
@@ -215,6 +165,20 @@ namespace Tests
             }
             PlayerLoop.QueueInput(null, tScreen(pToX, pToY), false);
             PlayerLoop.Run(Math.Max(Math.Abs(pToX - pFromX), Math.Abs(pToY - pFromY)) + 3);
+        }
+
+        /// <summary>The player taps a placed animal where it stands now (animals wander) until its menu shows: a tap while
+        /// the garden is still busy with its start goes unanswered.</summary>
+        private static void tapAnimal(long pId)
+        {
+            Assert.True(runUntil(() => AnimalMoveModel.Get(pId, false) != null));
+            for (int i = 0; i < 3 && ViewEngine.GetInstance().CurrentMainView != "Menu.Main.Animal"; i++)
+            {
+                tap(AnimalMoveModel.Get(pId, false).From.x, AnimalMoveModel.Get(pId, false).From.y);
+                DateTime tEnd = DateTime.Now.AddSeconds(5);
+                runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Animal" || DateTime.Now > tEnd);
+            }
+            Assert.Equal("Menu.Main.Animal", ViewEngine.GetInstance().CurrentMainView);
         }
 
         [Fact]
@@ -293,11 +257,53 @@ namespace Tests
             at(TutorialId.BeginnerEnding, 22); press("Menu.Main.Top", "MenuPress");
             at(TutorialId.BeginnerEnding, 23); press("Menu.Main.Menu", "ShopPress");
             at(TutorialId.BeginnerEnding, 24); press("Menu.Main.Shop.Plant", "HitEvent", 0);
+            int tPuts = mServer.RequestsOf("api_plant_put").Count;
             press("Map.Confirm.Normal", "OkPress");
             Assert.True(play(() => !TutorialEngine.GetInstance().IsBusy), "the tutorial stopped at " + TutorialModel.Get().Id + "/" + TutorialModel.Get().Index);
+            // the garden: the shop's put goes on once the plant is put, until the player cancels it; the nickname asked
+            // right after the tutorial is given, then the news the garden opens with closed
+            Assert.True(play(() => mServer.RequestsOf("api_plant_put").Count > tPuts && !CommunicationEngine.GetInstance().IsBusy()));
+            PlayerLoop.Run(5);
+            press("Map.Confirm.Normal", "CancelPress");
+            Assert.True(runUntil(() => mServer.RequestsOf("user_nickname_input").Count == 1));
+            pageSends("system.SendNickname", "{\"nickname\":\"Hana\"}");
+            press("Popup.Window", "OkPress"); press("Popup.Window", "Done");
+            press("Common.Announce", "ClosePress");
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top" && ViewEngine.GetInstance().IsPrepared("Menu.Main.Top")));
 
-            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 8 && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.True(play(() => !CommunicationEngine.GetInstance().IsBusy()));
             Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8" }, mServer.RequestsOf("api_tutorial_end").Select(r => r["tutorial_id"]));
+            Assert.Equal(0, TutorialModel.Get().Id);
+        }
+
+        [Fact]
+        public void BreedingTutorialEndsAtTheFirstEvolutionsMessage()
+        {
+            // an experienced player, who is to play the breeding tutorial, with the rabbit and the squirrel grown up
+            mServer.Player.NextTutorial = (int)TutorialId.ExperiencedAnimalBreeding;
+            foreach (JToken tAnimal in mServer.Player.State["user_island"][0]["object_list"]["animal"])
+            {
+                tAnimal["step"] = 3;
+            }
+            fire("Common.Download", "GameStart", () => PresentationCommonDownloadModel.Get().Login);
+            press("Common.Announce", "ClosePress");
+            Assert.Equal((int)TutorialId.ExperiencedAnimalBreeding, TutorialModel.Get().Id);
+
+            // their evolution from the animal's menu; its movie judges it the first one and shows the girl's message
+            tapAnimal(1);
+            press("Menu.Main.Animal", "EvolutionPress");
+            press("Menu.Main.Animal.Evolution", "HitEvent", 0);
+            press("Menu.Main.Animal.Evolution", "EvolutionPress");
+            press("Popup.Window", "OkPress"); press("Popup.Window", "Done");
+            transition();
+            press("Popup.Effect.Evolution", "JudgeFirstTime");
+            Assert.True(runUntil(() => PresentationPopupEffectEvolutionModel.Get(true).Effect == "FIRST"));
+            press("Popup.Effect.Evolution", "Message1");
+
+            Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count == 1 && !CommunicationEngine.GetInstance().IsBusy()));
+            Assert.Equal(((int)TutorialId.ExperiencedAnimalBreeding).ToString(), mServer.RequestsOf("api_tutorial_end")[0]["tutorial_id"]);
+            Assert.Equal(0, mServer.Player.NextTutorial);
+            Assert.Equal(0, TutorialModel.Get().Id);
         }
     }
 }

@@ -370,9 +370,8 @@ namespace EdenServer
             int tPrice = (int)(Math.Round(tMaster.Value<int>("growth_lp_base") * tCoefficient / 10.0, MidpointRounding.AwayFromZero) * 10);
             var tReply = new JObject();
             if (pWithGem) {
-                int tShort = Math.Max(0, tPrice - Player.State.Value<int>("local_point"));
-                int tLpPerGem = Player.State["balance"]["exchange_lp"].First.Value<int>("lp_per_gem");
-                tReply["gem"] = new JObject { { "after_point", pay("gem", Math.Max(1, (int)Math.Round((double)tShort / tLpPerGem))) } };
+                int tShort = tPrice - Player.State.Value<int>("local_point");
+                tReply["gem"] = new JObject { { "after_point", pay("gem", gemForShortage(tShort)) } };
                 tPrice -= tShort;
             }
             tReply["local_point"] = new JObject { { "after_point", pay("local_point", tPrice) } };
@@ -442,7 +441,7 @@ namespace EdenServer
 
         /// <summary>
         /// Two placed animals (base_instance_id, material_instance_id) of a breeding master's pair start an evolution for its
-        /// breed_lp coins or breed_gem magicberries, within the island's breeding_max boxes; it waits for the player to accept
+        /// breed_lp coins, or all the coins and magicberries for the coins short, within the island's breeding_max boxes; it waits for the player to accept
         /// (animal_breeding, kept in the player's state until then).
         /// </summary>
         private JToken animalBreeding(ServerRequest pRequest, bool pWithGem)
@@ -458,11 +457,13 @@ namespace EdenServer
                 throw new ActionException(CODE_OVER_BREEDING_MAX, "breeding_max reached");
             }
             var tReply = new JObject();
+            int tPrice = tBreeding.Value<int>("breed_lp");
             if (pWithGem) {
-                tReply["gem"] = new JObject { { "after_point", pay("gem", tBreeding.Value<int>("breed_gem")) } };
-            } else {
-                tReply["local_point"] = new JObject { { "after_point", pay("local_point", tBreeding.Value<int>("breed_lp")) } };
+                int tShort = tPrice - Player.State.Value<int>("local_point");
+                tReply["gem"] = new JObject { { "after_point", pay("gem", gemForShortage(tShort)) } };
+                tPrice -= tShort;
             }
+            tReply["local_point"] = new JObject { { "after_point", pay("local_point", tPrice) } };
             var tEvolution = new JObject {
                 { "base_instance_id", tBase["id"] }, { "material_instance_id", tMaterial["id"] },
                 { "retry_count", 0 }, { "is_end", 0 }, { "breeding_master_ids", new JArray(tBreeding["id"]) },
@@ -536,7 +537,9 @@ namespace EdenServer
             return (tStarted.AddSeconds(tMaster.Value<int>("breed_time") - pBox.Value<int>("reduction")) - DateTime.Now).TotalSeconds;
         }
 
-        /// <summary>A breeding box (instance_id) ripens at once for one magicberry a started hour it still needs.</summary>
+        /// <summary>
+        /// A breeding box (instance_id) ripens at once for the magicberries of the time it still needs, as a plant's growth.
+        /// </summary>
         private JToken reduceBreeding(ServerRequest pRequest)
         {
             JObject tBox = placed("breeding", long.Parse(pRequest["instance_id"] ?? "0"));
@@ -544,8 +547,9 @@ namespace EdenServer
             if (tBox.Value<int>("step") != 1 || tLeft <= 0) {
                 throw new ActionException(CODE_BREEDING_ALREADY_BORN, "already ripe");
             }
-            int tGem = pay("gem", Math.Max(1, (int)Math.Ceiling(tLeft / 3600) * Player.State["balance"].Value<int>("gem_per_hour")));
-            tBox["reduction"] = tBox.Value<int>("reduction") + (int)Math.Ceiling(tLeft);
+            int tRest = (int)Math.Ceiling(tLeft);
+            int tGem = pay("gem", gemForRest(tRest));
+            tBox["reduction"] = tBox.Value<int>("reduction") + tRest;
             tBox["step"] = 2;
             return new JObject { { "gem", new JObject { { "after_point", tGem } } }, { "breeding", tBox.DeepClone() } };
         }
