@@ -31,6 +31,8 @@ namespace EdenServer
         private const int GRADE_S = 1, GRADE_A = 2, GRADE_B = 3, GRADE_C = 4;
         /// <summary>MasterMinigameIncentive.condition_type: the stage's item (first clear), a treasure for a score.</summary>
         private const int INCENTIVE_ITEM = 1, INCENTIVE_SCORE = 2;
+        /// <summary>MasterUnlockModel: an island as the unlock's target, playing a stage as its condition.</summary>
+        private const int UNLOCK_ISLAND = 6, UNLOCK_PLAY_MINIGAME = 6;
         /// <summary>The help points a helper's player earns.</summary>
         private const int HELP_POINT = 1;
 
@@ -247,7 +249,8 @@ namespace EdenServer
         /// <summary>Ends the play minigame_instance_id with its score: cleared at the stage's score_b, graded S/A/B by
         /// score_s/score_a/score_b; the treasures (incentives of condition_type 2) whose score it reaches and, on the first
         /// clear, the stage's item (condition_type 1) become presents. A clear ends the play and counts (user_minigame); a
-        /// score short of it leaves the play to be continued (time up), unless force_end.</summary>
+        /// score short of it leaves the play to be continued (time up), unless force_end. A clear also unlocks what waits on
+        /// playing that stage (master_unlock condition_type 6); an island so unlocked is the player's, new.</summary>
         private JToken minigameEnd(ServerRequest pRequest)
         {
             var tPlay = Player.State["minigame"] as JObject;
@@ -295,7 +298,38 @@ namespace EdenServer
                 tResponse["user_present"] = tGiven;
             }
             tResponse["user_minigame"] = tRecord.DeepClone();
+            if (tClear) {
+                unlockByMinigame(tStageId, tResponse);
+            }
             return tResponse;
+        }
+
+        /// <summary>The unlocks of playing stage pStageId the player has not yet, as unlock_list; an island among them is added
+        /// to the player's islands (not expanded yet, nothing on it) and answered as user_island.</summary>
+        private void unlockByMinigame(int pStageId, JObject pResponse)
+        {
+            var tUnlocks = new JArray();
+            foreach (var tRow in Masters.Table("master_unlock").Properties().Select(p => p.Value)) {
+                int tType = tRow.Value<int>("target_type"), tValue = tRow.Value<int>("target_value");
+                if (tRow.Value<int>("condition_type") != UNLOCK_PLAY_MINIGAME || tRow.Value<int>("condition_value") != pStageId
+                        || Player.State["user_unlock"].Any(u => u.Value<int>("target_type") == tType && u.Value<int>("target_value") == tValue)) {
+                    continue;
+                }
+                var tUnlock = new JObject { { "target_type", tType }, { "target_value", tValue } };
+                ((JArray)Player.State["user_unlock"]).Add(tUnlock.DeepClone());
+                tUnlocks.Add(tUnlock);
+                if (tType == UNLOCK_ISLAND && !Player.State["user_island"].Any(i => i.Value<int>("island_master_id") == tValue)) {
+                    var tIsland = (JObject)Player.State["user_island"][0].DeepClone();
+                    tIsland["island_master_id"] = tValue;
+                    tIsland["expand_num"] = 0;
+                    foreach (JProperty tList in tIsland["object_list"].Children<JProperty>()) {
+                        tList.Value = new JArray();
+                    }
+                    ((JArray)Player.State["user_island"]).Add(tIsland);
+                    pResponse["user_island"] = tIsland.DeepClone();
+                }
+            }
+            pResponse["unlock_list"] = tUnlocks;
         }
 
         /// <summary>Continues the play minigame_instance_id, ended by its time short of a clear, for minigame_balance.continue_gem

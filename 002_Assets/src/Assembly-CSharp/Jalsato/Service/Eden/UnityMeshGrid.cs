@@ -12,15 +12,26 @@ namespace Jalsato.Service.Eden
 
 		public Color MainColor {
 			get {
-				return mMaterial.color;
+				return material().color;
 			}
 			set {
-				mMaterial.color = value;
+				material().color = value;
 			}
 		}
 
 		void Awake()
 		{
+			material();
+		}
+
+		/// <summary>
+		/// 面を作る（非アクティブな地図の下に作られた島は Awake より先に色を設定される）
+		/// </summary>
+		private Material material()
+		{
+			if (mMaterial != null) {
+				return mMaterial;
+			}
 			Mesh mesh = new Mesh();
 			mesh.vertices = new Vector3[] {
 				new Vector3(0f, -0.5f, 0f), new Vector3(1f, -0.5f, 0f), new Vector3(0f, 0.5f, 0f), new Vector3(1f, 0.5f, 0f)
@@ -36,6 +47,7 @@ namespace Jalsato.Service.Eden
 			BoxCollider collider = gameObject.AddComponent<BoxCollider>();
 			collider.center = new Vector3(0.5f, 0f, 0f);
 			collider.size = new Vector3(1f, 1f, 0f);
+			return mMaterial;
 		}
 	}
 }
