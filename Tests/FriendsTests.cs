@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using EdenServer;
 using Jalsato.Service.Eden;
+using Jalsato.Service.Eden.MiniGame.Harvest;
 using Jalsato.Ville;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -336,6 +337,73 @@ namespace Tests
             Assert.Empty(mServer.RequestsOf("api_decoration_stored"));
             Assert.Equal(4, EdenUserModel.Get().StoredMax);
             Assert.NotNull(UserDecorationModel.Get(1, false));
+        }
+
+        private static readonly List<GameObject> sObjects = (List<GameObject>)typeof(PlayerLoop)
+            .GetField("sObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
+        /// <summary>Runs frames until the condition holds; each harvest target gets, before it loads, the box its blank art lacks.</summary>
+        private static bool harvestUntil(Func<bool> pCondition)
+        {
+            return runUntil(() =>
+            {
+                foreach (GameObject tTarget in sObjects.Where(o => o.name.StartsWith("target_") && o.GetComponent<BoxCollider>() == null).ToList())
+                {
+                    tTarget.AddComponent<BoxCollider>();
+                }
+                return pCondition();
+            });
+        }
+
+        /// <summary>A cue of the harvest puzzle's art (an animation's end), given once the game has sent that movie to that label.</summary>
+        private static void harvestCue(string pName, string pMovie, string pLabel, string pEvent)
+        {
+            Func<LWF.LWF> tLwf = () => HarvestTarget.MiniGameRoot == null ? null : HarvestTarget.MiniGameRoot.transform.Cast<Transform>()
+                .Where(t => t.name == pName).Select(t => t.gameObject.GetComponent<LWFObject>().lwf).FirstOrDefault();
+            Assert.True(harvestUntil(() => tLwf() != null && tLwf()[pMovie].currentLabel == pLabel), pName + " is not at " + pLabel);
+            tLwf().DispatchEvent(pEvent);
+        }
+
+        [Fact]
+        public void InviteFromTheBannerOfAMinigameGivenUpGoesBackToTheGarden()
+        {
+            // the app starts with a harvest play of the full team and Hana's help whose time was up, short of its score
+            mServer.Player.State["minigame"] = new JObject { { "minigame_instance_id", "left-open" }, { "minigame_master_id", 1 }, { "time_left", 0 },
+                { "score", 100 }, { "continue_count", 0 }, { "state", 2 }, { "help_info", new JObject { { "user_id", 2001 }, { "level", 4 },
+                { "nickname", "Hana" }, { "animal_master_id", 1 }, { "step", 2 }, { "charm_master_id", 0 }, { "can_follow", 0 } } } };
+            JArray tAnimals = (JArray)mServer.Player.State["user_island"][0]["object_list"]["animal"];
+            for (int i = 2; i <= 5; i++)
+            {
+                JObject tAnimal = (JObject)tAnimals[0].DeepClone();
+                tAnimal["id"] = i;
+                tAnimal["x"] = 8 + i;
+                tAnimals.Add(tAnimal);
+            }
+            for (int i = 1; i <= 5; i++)
+            {
+                mServer.Player.State["user_deck"]["slot" + i] = i;
+            }
+            offerBanner(NoticeBannerModel.TypeCategory.MinigameEnd);
+            start(false);
+            answer("OkPress");
+            press("Common.Transition", "CloseEnd");
+            Assert.True(harvestUntil(() => PresentationCommonTransitionModel.Get().Mc == "OPEN"));
+            press("Common.Transition", "OpenEnd");
+            harvestCue("ui", "_root", "TIME_UP", "TimeUpEnd");
+            harvestCue("sign", "Mc", "TIME_UP", "JudgeResult");
+
+            // given up
+            press("Popup.Effect.Minigame.Result", "NoPress", () => mServer.RequestsOf("api_minigame_end").Any() && MinigameModel.Get().State == 2);
+            answer("OkPress");
+            int tRequests = inviteFromTheBanner(NoticeBannerModel.TypeCategory.MinigameEnd);
+            Assert.Equal("1", mServer.RequestsOf("api_minigame_end").Last()["force_end"]);
+
+            // the dialog closed with no one: the puzzle ends into the garden, with the news the start left for later
+            transit(() => PresentationCommonTransitionModel.Get().Mc == "OPEN");
+            press("Common.Announce", "ClosePress", () => mServer.RequestsOf("news").Any());
+            Assert.True(shows("Menu.Main.Top"));
+            Assert.Equal(new[] { "news" }, sentSince(tRequests));
+            Assert.Empty(PlayerLoop.Errors);
         }
 
         // ---- the neighbour's garden (job 35, 36) ----
