@@ -339,31 +339,6 @@ namespace Tests
             Assert.NotNull(UserDecorationModel.Get(1, false));
         }
 
-        private static readonly List<GameObject> sObjects = (List<GameObject>)typeof(PlayerLoop)
-            .GetField("sObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-
-        /// <summary>Runs frames until the condition holds; each harvest target gets, before it loads, the box its blank art lacks.</summary>
-        private static bool harvestUntil(Func<bool> pCondition)
-        {
-            return runUntil(() =>
-            {
-                foreach (GameObject tTarget in sObjects.Where(o => o.name.StartsWith("target_") && o.GetComponent<BoxCollider>() == null).ToList())
-                {
-                    tTarget.AddComponent<BoxCollider>();
-                }
-                return pCondition();
-            });
-        }
-
-        /// <summary>A cue of the harvest puzzle's art (an animation's end), given once the game has sent that movie to that label.</summary>
-        private static void harvestCue(string pName, string pMovie, string pLabel, string pEvent)
-        {
-            Func<LWF.LWF> tLwf = () => HarvestTarget.MiniGameRoot == null ? null : HarvestTarget.MiniGameRoot.transform.Cast<Transform>()
-                .Where(t => t.name == pName).Select(t => t.gameObject.GetComponent<LWFObject>().lwf).FirstOrDefault();
-            Assert.True(harvestUntil(() => tLwf() != null && tLwf()[pMovie].currentLabel == pLabel), pName + " is not at " + pLabel);
-            tLwf().DispatchEvent(pEvent);
-        }
-
         [Fact]
         public void InviteFromTheBannerOfAMinigameGivenUpGoesBackToTheGarden()
         {
