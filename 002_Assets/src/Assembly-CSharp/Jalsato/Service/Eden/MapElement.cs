@@ -154,11 +154,11 @@ namespace Jalsato.Service.Eden
             }
             else if (presentationModelType == typeof(PresentationPlantModel))
             {
-                return PresentationPlantModel.Get(instanceId) != null ? true : false;
+                return PresentationPlantModel.Get(instanceId, false) != null ? true : false;
             }
             else if (presentationModelType == typeof(PresentationDecorationModel))
             {
-                return PresentationDecorationModel.Get(instanceId) != null ? true : false;
+                return PresentationDecorationModel.Get(instanceId, false) != null ? true : false;
             }
             else if (presentationModelType == typeof(PresentationAnimalModel))
             {
