@@ -124,6 +124,34 @@ namespace Tests
         }
 
         [Fact]
+        public void ShopPlantDraggedOntoTheFountainCannotBeConfirmedAndOntoAFreeTileIsPutThere()
+        {
+            start();
+
+            press("Menu.Main.Top", "MenuPress");
+            press("Menu.Main.Menu", "ShopPress");
+            press("Menu.Main.Shop.Plant", "HitEvent", null, 0);
+            Assert.True(runUntil(() => ViewEngine.GetInstance().IsPrepared("Map.Confirm.Normal")));
+            PresentationActiveMapElementModel tActive = PresentationActiveMapElementModel.Get(false);
+            drag(tActive.GridX, tActive.GridY, 3, 3);
+
+            Assert.Equal((int)MapCursor.Color.RED, PresentationActiveMapElementModel.Get(false).Color);
+            Assert.Equal("DISABLED", PresentationMapConfirmNormalModel.Get(true).OkButton);
+            drag(3, 3, 2, 6);
+            Assert.Equal("ENABLED", PresentationMapConfirmNormalModel.Get(true).OkButton);
+            Assert.Empty(mServer.RequestsOf("api_plant_put"));
+            press("Map.Confirm.Normal", "OkPress");
+
+            Assert.True(answered("api_plant_put"));
+            ServerRequest tPut = mServer.RequestsOf("api_plant_put")[0];
+            Assert.Equal(new[] { "2", "6" }, new[] { tPut.List("x_list").Single(), tPut.List("y_list").Single() });
+            JToken tPlaced = mServer.Player.State["user_island"][0]["object_list"]["plant"].Last;
+            Assert.Equal(new[] { 2, 6 }, new[] { tPlaced.Value<int>("x"), tPlaced.Value<int>("y") });
+            Assert.True(runUntil(() => GameObject.Find("Plant_1_" + tPlaced.Value<long>("id")) != null));
+            Assert.Null(GameObject.Find("Plant_0_-100000"));
+        }
+
+        [Fact]
         public void PlantBoughtShortOfCoinsIsPaidWithMagicberriesForTheShortage()
         {
             // plant 1 costs 10 coins: 6 short, 1 magicberry at the balance's 10 coins a magicberry

@@ -259,6 +259,7 @@ namespace Jalsato.Service.Eden
 			if (floatingObject != null && floatingObject.InstanceId != 0 && floatingObject.InstanceId == instanceId) {
 				floatingObject.GridPosition = pActive.GridPosition;
 				floatingObject.Save();
+				new ActiveMapElementModule().UpdateCursor();
 			}
 		}
 
