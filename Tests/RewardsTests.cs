@@ -272,6 +272,14 @@ namespace Tests
             Assert.Empty(LocalPush.Pending);
         }
 
+        /// <summary>The labels the settings window shows its music, sound effects and notifications buttons at.</summary>
+        private static string[] configButtons()
+        {
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Window.Config" && ViewEngine.GetInstance().IsPrepared("Window.Config")));
+            LWF.LWF tLwf = ViewEngine.GetInstance().FindPreparedView("Window.Config").lwf;
+            return new[] { "Bgm", "Se", "Notification" }.Select(b => tLwf["WindowConfig_" + b + "Button_Frame"].currentLabel).ToArray();
+        }
+
         [Fact]
         public void OthersMenuKeepsTheSettingsAndOpensTheInquiry()
         {
@@ -282,8 +290,9 @@ namespace Tests
             press("Menu.Main.Top", "MenuPress");
             press("Menu.Main.Menu", "OthersPress");
 
-            // settings: music, sound effects and notifications off
+            // settings: music, sound effects and notifications shown on as saved, turned off, shown off when opened again
             press("Window.Menu.Others", "ConfigPress");
+            Assert.Equal(new[] { "ENABLED_ON", "ENABLED_ON", "ENABLED_ON" }, configButtons());
             foreach (string tEvent in new[] { "OnBgmPress", "OnSePress", "OnNotificationPress" }) {
                 press("Window.Config", tEvent);
             }
@@ -291,6 +300,9 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt("ConfigBGM"));
             Assert.Equal(0, PlayerPrefs.GetInt("ConfigSe"));
             Assert.True(GameObject.Find("BGM").GetComponent<AudioSource>().mute);
+            press("Window.Config", "BackPress");
+            press("Window.Menu.Others", "ConfigPress");
+            Assert.Equal(new[] { "ENABLED_OFF", "ENABLED_OFF", "ENABLED_OFF" }, configButtons());
 
             press("Window.Config", "BackPress");
             press("Window.Menu.Others", "InquiryPress");
@@ -300,6 +312,7 @@ namespace Tests
         [Fact]
         public void OthersMenuShowsHelpAndThePlantBookOfTheOneIsland()
         {
+            ((JArray)mServer.Player.State["user_plant_collection"]).Add(new JObject { { "plant_master_id", 1 }, { "total_count", 3 }, { "gimmick_animal1", 1 }, { "gimmick_animal2", 0 }, { "gimmick_animal3", 0 } });
             enterGarden();
             press("Menu.Main.Top", "MenuPress");
             press("Menu.Main.Menu", "OthersPress");
@@ -309,8 +322,22 @@ namespace Tests
             press(EdenConstants.COMMON_INFORMATION, "ClosePress");
             Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared(EdenConstants.COMMON_INFORMATION)));
 
-            // one island and no limited plants: the plant book opens at once, and Back returns to the menu
+            // one island and no limited plants: the plant book opens at once on the island's plants, the one harvested
+            // found; its detail opens with its collection (3 of 10 harvests, its animal found); Back returns to the menu
             press("Window.Menu.Others", "ReferencePress");
+            Assert.True(shows("Window.Book.Plant"));
+            Assert.Equal(new[] { 1, 2, 3 }, PresentationWindowBookPlantListModel.Find().Select(m => m.PlantMasterId));
+            Assert.Equal(new[] { "NORMAL", "LOCKED", "LOCKED" }, PresentationWindowBookPlantListModel.Find().Select(m => m.Stamp));
+            LwfIntegration tBook = ViewEngine.GetInstance().FindPreparedView("Window.Book.Plant");
+            Assert.Equal("NORMAL", tBook.lwf["_root.Pane.List.Row0.Column0.WindowBookPlantList_Stamp_Frame"].currentLabel);
+            Assert.Equal(MasterIslandModel.Get(1).Name, tBook.lwf.GetText("WindowBookPlant_IslandName_Text"));
+            press("Window.Book.Plant", "HitEvent", null, 0);
+            Assert.True(runUntil(() => tBook.lwf.rootMovie.currentLabel == "OPEN"));
+            Assert.Equal(MasterPlantModel.Get(1).Name, tBook.lwf.GetText("WindowBookPlant_Name2_Text"));
+            Assert.Equal("HIDE", tBook.lwf["WindowBookPlant_AnimalStampMask1_Frame"].currentLabel);
+            Assert.Equal(3, PresentationWindowBookPlantModel.Get().MasterProgress);
+            tBook.FireEvent("OpenEnd", null); // the art's cue: the detail is open
+            press("Window.Book.Plant", "ClosePress");
             press("Window.Book.Plant", "BackPress");
             Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == "Window.Menu.Others"));
         }
