@@ -510,6 +510,25 @@ namespace Tests
         }
 
         [Fact]
+        public void CommonAnimalCalledByATapIsCaughtIntoThePlantsCollection()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["plant"][0]["step"] = 1; // its gimmick calls the rabbit
+            start();
+            tap(5, 5);
+            transition();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == ENCOUNTER));
+            encounter("SKIP", "ShowAnimalEnd", "GetSuccessClosePress");
+            transition();
+
+            Assert.Single(mServer.RequestsOf("api_animal_come"));
+            JToken tCaught = mServer.Player.State["user_island"][0]["object_list"]["animal"].Last;
+            Assert.True(runUntil(() => AnimalHuntModel.Get(false) == null && UserAnimalModel.Get(tCaught.Value<long>("id"), false) != null));
+            Assert.Equal(1, UserAnimalModel.Get(tCaught.Value<long>("id"), false).AnimalMasterId);
+            Assert.Equal(1, UserPlantCollectionModel.Get(1, false).GimmickAnimal1);
+            Assert.Equal(1, mServer.Player.State["user_plant_collection"].Single().Value<int>("gimmick_animal1"));
+        }
+
+        [Fact]
         public void TapOnABlossomedPlantCallsItsAnimalAndStartsTheHunt()
         {
             blossomBearPlant();

@@ -192,12 +192,18 @@ namespace EdenServer
 
         /// <summary>
         /// The hunted animal joins the island of its plant beside the plant, first step; the hunt is over. Answers hunt_result:
-        /// the animal, the collection rows it adds, unlocks, the plant's collection.
+        /// the animal, the collection rows it adds, unlocks, the plant's collection (the animal of its n-th gimmick as gimmick_animal n).
         /// </summary>
         private JObject catchAnimal(JObject pHunt)
         {
             JObject tPlant = placed("plant", pHunt.Value<long>("plant_instance_id"));
             int tAnimalId = pHunt.Value<int>("animal_master_id");
+            JObject tCollection = plantCollection(tPlant.Value<int>("plant_master_id"));
+            var tGimmicks = Masters.Table("master_plant_gimmick").Values().Where(g => g.Value<int>("plant_master_id") == tPlant.Value<int>("plant_master_id"))
+                .Select(g => g.Value<int>("animal_master_id")).ToList();
+            if (tGimmicks.Contains(tAnimalId)) {
+                tCollection["gimmick_animal" + (tGimmicks.IndexOf(tAnimalId) + 1)] = tAnimalId;
+            }
             var tAnimal = new JObject {
                 { "id", nextAnimalId() },
                 { "island_master_id", tPlant["island_master_id"] },
@@ -217,7 +223,7 @@ namespace EdenServer
                 { "user_animal_collection", collect(tAnimalId, 1) },
                 { "unlock_list", new JArray() },
                 { "minigame_event", new JArray() },
-                { "user_plant_collection", new JArray() },
+                { "user_plant_collection", tCollection.DeepClone() },
             };
         }
 

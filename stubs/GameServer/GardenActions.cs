@@ -227,6 +227,17 @@ namespace EdenServer
             return new JObject { { "local_point", new JObject { { "after_point", pay("local_point", -tEarned) } } } };
         }
 
+        /// <summary>The player's collection row of the plant (made when missing).</summary>
+        private JObject plantCollection(int pPlantMasterId)
+        {
+            var tCollection = (JObject)Player.State["user_plant_collection"].FirstOrDefault(c => c.Value<int>("plant_master_id") == pPlantMasterId);
+            if (tCollection == null) {
+                tCollection = new JObject { { "plant_master_id", pPlantMasterId }, { "total_count", 0 }, { "gimmick_animal1", 0 }, { "gimmick_animal2", 0 }, { "gimmick_animal3", 0 } };
+                ((JArray)Player.State["user_plant_collection"]).Add(tCollection);
+            }
+            return tCollection;
+        }
+
         /// <summary>
         /// Harvests blossomed plants (instance_ids; step 1, or 2 once their animal came): their coins and experience, the
         /// level reached (Balance's exp is where a level starts) with its unlocks, and the plant collection counted up to its
@@ -253,11 +264,7 @@ namespace EdenServer
                 tExp += tMaster.Value<int>("aquire_exp") + tPlant.Value<int>("bonus_exp");
                 tPlant.Remove();
                 int tMasterId = tMaster.Value<int>("id");
-                var tCollection = Player.State["user_plant_collection"].FirstOrDefault(c => c.Value<int>("plant_master_id") == tMasterId);
-                if (tCollection == null) {
-                    tCollection = new JObject { { "plant_master_id", tMasterId }, { "total_count", 0 }, { "gimmick_animal1", 0 }, { "gimmick_animal2", 0 }, { "gimmick_animal3", 0 } };
-                    ((JArray)Player.State["user_plant_collection"]).Add(tCollection);
-                }
+                JObject tCollection = plantCollection(tMasterId);
                 int tBorder = Masters.Table("master_plant_growth")[tMaster.Value<string>("growth_master_id")].Value<int>("border_count");
                 bool tIsMaster = tCollection.Value<int>("total_count") + 1 == tBorder;
                 if (tCollection.Value<int>("total_count") < tBorder) {
