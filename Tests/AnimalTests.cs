@@ -642,15 +642,16 @@ namespace Tests
             Assert.Equal(0, mServer.Player.State.Value<int>("gem"));
         }
 
-        /// <summary>The rabbit and the squirrel are grown up; the player picks the squirrel to evolve the rabbit with and confirms.</summary>
-        private void evolveAdults()
+        /// <summary>The rabbit and the squirrel are grown up; the player picks the other to evolve the tapped one (the rabbit
+        /// unless said) with and confirms.</summary>
+        private void evolveAdults(long pBase = 1)
         {
             foreach (JToken tAnimal in mServer.Player.State["user_island"][0]["object_list"]["animal"])
             {
                 tAnimal["step"] = 3;
             }
             start();
-            tapAnimal(1);
+            tapAnimal(pBase);
             press("Menu.Main.Animal", "EvolutionPress");
             press("Menu.Main.Animal.Evolution", "HitEvent", null, 0);
             press("Menu.Main.Animal.Evolution", "EvolutionPress");
@@ -670,6 +671,20 @@ namespace Tests
             Assert.True(runUntil(() => AnimalBreedingModel.TableExists && UserStatusModel.Get().Point == tPoint - 100)); // the pair's breed_lp
             Assert.Equal(new[] { 1 }, AnimalBreedingModel.Get(true).BreedingMasterIds);
             Assert.Equal(tPoint - 100, mServer.Player.State.Value<int>("local_point"));
+        }
+
+        [Fact]
+        public void AdultsEvolveWithTheMaterialOfTheMastersPairAsTheBase()
+        {
+            evolveAdults(2);
+
+            Assert.True(answered("api_animal_breeding2"));
+            ServerRequest tBreeding = mServer.RequestsOf("api_animal_breeding2")[0];
+            Assert.Equal("2", tBreeding["base_instance_id"]);
+            Assert.Equal("1", tBreeding["material_instance_id"]);
+            Assert.True(runUntil(() => AnimalBreedingModel.TableExists));
+            Assert.Equal(new[] { 1 }, AnimalBreedingModel.Get(true).BreedingMasterIds);
+            Assert.Equal(2, mServer.Player.State["animal_breeding"].Value<long>("base_instance_id"));
         }
 
         [Fact]

@@ -438,15 +438,16 @@ namespace EdenServer
             return new JObject { { "user_animal", tAnimal.DeepClone() }, { "user_animal_charm_stored", Player.State["user_animal_charm_stored"].DeepClone() } };
         }
 
-        /// <summary>The breeding master of the two animals' masters, or null.</summary>
+        /// <summary>The breeding master of the two animals' masters, either of them its base, or null.</summary>
         private JToken breedingOf(JObject pBase, JObject pMaterial)
         {
-            return Masters.Table("master_animal_breeding").Values().FirstOrDefault(b => b.Value<int>("base_animal_id") == pBase.Value<int>("animal_master_id")
-                && b.Value<int>("material_animal_id") == pMaterial.Value<int>("animal_master_id"));
+            int tBase = pBase.Value<int>("animal_master_id"), tMaterial = pMaterial.Value<int>("animal_master_id");
+            return Masters.Table("master_animal_breeding").Values().FirstOrDefault(b => b.Value<int>("base_animal_id") == tBase && b.Value<int>("material_animal_id") == tMaterial
+                || b.Value<int>("base_animal_id") == tMaterial && b.Value<int>("material_animal_id") == tBase);
         }
 
         /// <summary>
-        /// Two placed animals (base_instance_id, material_instance_id) of a breeding master's pair start an evolution for its
+        /// Two placed animals (base_instance_id, material_instance_id) of a breeding master's pair, in either order, start an evolution for its
         /// breed_lp coins, or all the coins and magicberries for the coins short, within the island's breeding_max boxes; it waits for the player to accept
         /// (animal_breeding, kept in the player's state until then).
         /// </summary>
