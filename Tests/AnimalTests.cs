@@ -367,6 +367,18 @@ namespace Tests
         }
 
         [Fact]
+        public void BreedingBoxRipensOnceItsTimeIsUp()
+        {
+            putBreedingBox(1);
+            mServer.Player.State["user_island"][0]["object_list"]["breeding"][0]["ptime"] = DateTime.Now.AddHours(-1).ToString(GameServer.TIME_FORMAT);
+            start();
+
+            Assert.True(runUntil(() => UserBreedingModel.Get(1, false).Step == 2));
+            Assert.Equal("1", mServer.RequestsOf("api_check").Last(r => r["check_breeding_growth"] != null)["check_breeding_growth"]);
+            Assert.Equal(2, mServer.Player.State["user_island"][0]["object_list"]["breeding"][0].Value<int>("step"));
+        }
+
+        [Fact]
         public void RipeBreedingBoxTappedOpensIntoItsAnimal()
         {
             putBreedingBox(2);

@@ -66,10 +66,21 @@ namespace EdenServer
             return Player.State.DeepClone();
         }
 
-        /// <summary>Unless skip_plant_growth=1, the plants whose growth time has passed blossom (step 1).</summary>
+        /// <summary>
+        /// With check_breeding_growth=1 the breeding boxes whose time has passed ripen (step 2); unless skip_plant_growth=1, the
+        /// plants whose growth time has passed blossom (step 1).
+        /// </summary>
         private JToken check(ServerRequest pRequest)
         {
             var tResponse = new JObject();
+            if (pRequest["check_breeding_growth"] == "1") {
+                var tRipe = new JArray();
+                foreach (JObject tBox in Player.State["user_island"].SelectMany(i => i["object_list"]["breeding"]).Where(b => b.Value<int>("step") == 1 && breedingLeft((JObject)b) <= 0)) {
+                    tBox["step"] = 2;
+                    tRipe.Add(tBox.DeepClone());
+                }
+                tResponse["breeding_growth"] = tRipe;
+            }
             if (pRequest["skip_plant_growth"] == "1") {
                 return tResponse;
             }
