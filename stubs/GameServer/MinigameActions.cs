@@ -207,13 +207,13 @@ namespace EdenServer
             return new JObject { { "help_user_list", tList }, { "help_user_count", tHelpers.Count } };
         }
 
-        /// <summary>Starts stage minigame_master_id with the five animal_instance_ids (the player's, kept as the deck) and the
+        /// <summary>Starts stage minigame_master_id with the five animal_instance_ids (the player's, on an island or in the house, kept as the deck) and the
         /// helper help_user_id, for the stage's required_heart hearts; the play is kept in the state (api_boot resumes it).</summary>
         private JToken minigameStart(ServerRequest pRequest)
         {
             var tStage = Masters.Table("master_minigame")[pRequest["minigame_master_id"] ?? string.Empty];
             var tAnimals = pRequest.List("animal_instance_ids").Select(long.Parse).ToList();
-            var tOwned = Player.State["user_island"].SelectMany(i => i["object_list"]["animal"]).Select(a => a.Value<long>("id")).ToList();
+            var tOwned = Player.State["user_island"].SelectMany(i => i["object_list"]["animal"]).Concat(Player.State["user_animal_stored"]).Select(a => a.Value<long>("id")).ToList();
             if (tStage == null || tAnimals.Count != 5 || tAnimals.Distinct().Count() != 5 || tAnimals.Any(a => !tOwned.Contains(a))) {
                 throw new ActionException(CODE_INVALID_ARGUMENT, "api_minigame_start without a stage and five of the player's animals");
             }
