@@ -367,6 +367,18 @@ namespace Tests
         }
 
         [Fact]
+        public void BreedingBoxRipensOnceItsTimeIsUp()
+        {
+            putBreedingBox(1);
+            mServer.Player.State["user_island"][0]["object_list"]["breeding"][0]["ptime"] = DateTime.Now.AddHours(-1).ToString(GameServer.TIME_FORMAT);
+            start();
+
+            Assert.True(runUntil(() => UserBreedingModel.Get(1, false).Step == 2));
+            Assert.Equal("1", mServer.RequestsOf("api_check").Last(r => r["check_breeding_growth"] != null)["check_breeding_growth"]);
+            Assert.Equal(2, mServer.Player.State["user_island"][0]["object_list"]["breeding"][0].Value<int>("step"));
+        }
+
+        [Fact]
         public void RipeBreedingBoxTappedOpensIntoItsAnimal()
         {
             putBreedingBox(2);
@@ -510,6 +522,25 @@ namespace Tests
         }
 
         [Fact]
+        public void CommonAnimalCalledByATapIsCaughtIntoThePlantsCollection()
+        {
+            mServer.Player.State["user_island"][0]["object_list"]["plant"][0]["step"] = 1; // its gimmick calls the rabbit
+            start();
+            tap(5, 5);
+            transition();
+            Assert.True(runUntil(() => ViewEngine.GetInstance().CurrentMainView == ENCOUNTER));
+            encounter("SKIP", "ShowAnimalEnd", "GetSuccessClosePress");
+            transition();
+
+            Assert.Single(mServer.RequestsOf("api_animal_come"));
+            JToken tCaught = mServer.Player.State["user_island"][0]["object_list"]["animal"].Last;
+            Assert.True(runUntil(() => AnimalHuntModel.Get(false) == null && UserAnimalModel.Get(tCaught.Value<long>("id"), false) != null));
+            Assert.Equal(1, UserAnimalModel.Get(tCaught.Value<long>("id"), false).AnimalMasterId);
+            Assert.Equal(1, UserPlantCollectionModel.Get(1, false).GimmickAnimal1);
+            Assert.Equal(1, mServer.Player.State["user_plant_collection"].Single().Value<int>("gimmick_animal1"));
+        }
+
+        [Fact]
         public void TapOnABlossomedPlantCallsItsAnimalAndStartsTheHunt()
         {
             blossomBearPlant();
@@ -623,15 +654,16 @@ namespace Tests
             Assert.Equal(0, mServer.Player.State.Value<int>("gem"));
         }
 
-        /// <summary>The rabbit and the squirrel are grown up; the player picks the squirrel to evolve the rabbit with and confirms.</summary>
-        private void evolveAdults()
+        /// <summary>The rabbit and the squirrel are grown up; the player picks the other to evolve the tapped one (the rabbit
+        /// unless said) with and confirms.</summary>
+        private void evolveAdults(long pBase = 1)
         {
             foreach (JToken tAnimal in mServer.Player.State["user_island"][0]["object_list"]["animal"])
             {
                 tAnimal["step"] = 3;
             }
             start();
-            tapAnimal(1);
+            tapAnimal(pBase);
             press("Menu.Main.Animal", "EvolutionPress");
             press("Menu.Main.Animal.Evolution", "HitEvent", null, 0);
             press("Menu.Main.Animal.Evolution", "EvolutionPress");
@@ -651,6 +683,20 @@ namespace Tests
             Assert.True(runUntil(() => AnimalBreedingModel.TableExists && UserStatusModel.Get().Point == tPoint - 100)); // the pair's breed_lp
             Assert.Equal(new[] { 1 }, AnimalBreedingModel.Get(true).BreedingMasterIds);
             Assert.Equal(tPoint - 100, mServer.Player.State.Value<int>("local_point"));
+        }
+
+        [Fact]
+        public void AdultsEvolveWithTheMaterialOfTheMastersPairAsTheBase()
+        {
+            evolveAdults(2);
+
+            Assert.True(answered("api_animal_breeding2"));
+            ServerRequest tBreeding = mServer.RequestsOf("api_animal_breeding2")[0];
+            Assert.Equal("2", tBreeding["base_instance_id"]);
+            Assert.Equal("1", tBreeding["material_instance_id"]);
+            Assert.True(runUntil(() => AnimalBreedingModel.TableExists));
+            Assert.Equal(new[] { 1 }, AnimalBreedingModel.Get(true).BreedingMasterIds);
+            Assert.Equal(2, mServer.Player.State["animal_breeding"].Value<long>("base_instance_id"));
         }
 
         [Fact]

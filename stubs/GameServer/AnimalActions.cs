@@ -192,12 +192,18 @@ namespace EdenServer
 
         /// <summary>
         /// The hunted animal joins the island of its plant beside the plant, first step; the hunt is over. Answers hunt_result:
-        /// the animal, the collection rows it adds, unlocks, the plant's collection.
+        /// the animal, the collection rows it adds, unlocks, the plant's collection (the animal of its n-th gimmick as gimmick_animal n).
         /// </summary>
         private JObject catchAnimal(JObject pHunt)
         {
             JObject tPlant = placed("plant", pHunt.Value<long>("plant_instance_id"));
             int tAnimalId = pHunt.Value<int>("animal_master_id");
+            JObject tCollection = plantCollection(tPlant.Value<int>("plant_master_id"));
+            var tGimmicks = Masters.Table("master_plant_gimmick").Values().Where(g => g.Value<int>("plant_master_id") == tPlant.Value<int>("plant_master_id"))
+                .Select(g => g.Value<int>("animal_master_id")).ToList();
+            if (tGimmicks.Contains(tAnimalId)) {
+                tCollection["gimmick_animal" + (tGimmicks.IndexOf(tAnimalId) + 1)] = tAnimalId;
+            }
             var tAnimal = new JObject {
                 { "id", nextAnimalId() },
                 { "island_master_id", tPlant["island_master_id"] },
@@ -217,7 +223,7 @@ namespace EdenServer
                 { "user_animal_collection", collect(tAnimalId, 1) },
                 { "unlock_list", new JArray() },
                 { "minigame_event", new JArray() },
-                { "user_plant_collection", new JArray() },
+                { "user_plant_collection", tCollection.DeepClone() },
             };
         }
 
@@ -432,15 +438,16 @@ namespace EdenServer
             return new JObject { { "user_animal", tAnimal.DeepClone() }, { "user_animal_charm_stored", Player.State["user_animal_charm_stored"].DeepClone() } };
         }
 
-        /// <summary>The breeding master of the two animals' masters, or null.</summary>
+        /// <summary>The breeding master of the two animals' masters, either of them its base, or null.</summary>
         private JToken breedingOf(JObject pBase, JObject pMaterial)
         {
-            return Masters.Table("master_animal_breeding").Values().FirstOrDefault(b => b.Value<int>("base_animal_id") == pBase.Value<int>("animal_master_id")
-                && b.Value<int>("material_animal_id") == pMaterial.Value<int>("animal_master_id"));
+            int tBase = pBase.Value<int>("animal_master_id"), tMaterial = pMaterial.Value<int>("animal_master_id");
+            return Masters.Table("master_animal_breeding").Values().FirstOrDefault(b => b.Value<int>("base_animal_id") == tBase && b.Value<int>("material_animal_id") == tMaterial
+                || b.Value<int>("base_animal_id") == tMaterial && b.Value<int>("material_animal_id") == tBase);
         }
 
         /// <summary>
-        /// Two placed animals (base_instance_id, material_instance_id) of a breeding master's pair start an evolution for its
+        /// Two placed animals (base_instance_id, material_instance_id) of a breeding master's pair, in either order, start an evolution for its
         /// breed_lp coins, or all the coins and magicberries for the coins short, within the island's breeding_max boxes; it waits for the player to accept
         /// (animal_breeding, kept in the player's state until then).
         /// </summary>
