@@ -1,7 +1,10 @@
 // Stand-in for GREE's LWF runtime: LWF.Data and the LWF.Format records it holds, the file as loaded.
 // The art is not shipped, so a file is a blank placeholder: it is checked for the "LWF" signature and
-// gives no textures, movies, program objects or events of its own; its movie tree is made as the game
-// looks movies up (see Movie.cs).
+// gives no textures, movies or events of its own; its movie tree is made as the game looks movies up (see
+// Movie.cs). The placeholder of art the player taps holds its hit box after the signature, as the art's
+// "collider" program object: "collider <width> <height> <x> <y>" (pixels; x, y its top left from the origin).
+using System;
+using System.Globalization;
 using System.Text;
 
 namespace LWF
@@ -22,6 +25,15 @@ namespace LWF
 		public Data(byte[] bytes)
 		{
 			mValid = bytes != null && bytes.Length >= 3 && Encoding.ASCII.GetString(bytes, 0, 3) == "LWF";
+			string[] tCollider = mValid ? Encoding.ASCII.GetString(bytes, 3, bytes.Length - 3)
+				.Split((char[])null, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+			if (tCollider.Length == 5 && tCollider[0] == "collider")
+			{
+				strings = new[] { "collider" };
+				programObjects = new[] { new Format.ProgramObject { width = int.Parse(tCollider[1]), height = int.Parse(tCollider[2]) } };
+				translates = new[] { new Translate { translateX = float.Parse(tCollider[3], CultureInfo.InvariantCulture),
+					translateY = float.Parse(tCollider[4], CultureInfo.InvariantCulture) } };
+			}
 		}
 
 		public bool Check()

@@ -228,9 +228,10 @@ namespace LWF
 		public void Update(Matrix matrix = null, ColorTransform colorTransform = null)
 		{
 			rootMovie.Walk(m => CallMovieHandlers(m, h => h.update));
+			// a program object's renderer is given the object's own matrix: no movie of the blank art moves or scales it
 			foreach (Renderer tRenderer in mProgramObjects)
 			{
-				tRenderer.Update(matrix ?? property.matrix, colorTransform ?? property.colorTransform);
+				tRenderer.Update(new Matrix(), colorTransform ?? property.colorTransform);
 			}
 		}
 
