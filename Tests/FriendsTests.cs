@@ -1,6 +1,7 @@
 // Tests of the friends' jobs: the scene the example builds, started into the garden against the server stand-in; the
 // player presses the live views' buttons (FireEvent) and taps the map (Interaction): the follow window (its tabs,
-// follow, unfollow, invite) and the visit of a neighbour's garden (the next neighbour, home, follow, the neighbour's box).
+// follow, unfollow, invite) and the visit of a neighbour's garden (the next neighbour, home, follow, the neighbour's box and
+// magicberry).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -610,6 +611,33 @@ namespace Tests
             // the error's OK starts the game again from its title
             answer("OkPress");
             Assert.True(runUntil(() => !ErrorEngine.IsBusy && ViewEngine.GetInstance().IsPrepared("Common.Download")));
+        }
+
+        [Fact]
+        public void NeighboursMagicberryTappedOnHerIslandIsPickedUpAndGoneAtTheNextVisit()
+        {
+            visitFromTheTicker();
+            int tGems = UserStatusModel.Get(true).Gem;
+            GemNeighborModel tGem = GemNeighborModel.Find().Single();
+            Assert.True(runUntil(() => GameObject.Find("GemNeighbor_1") != null));
+            tap(tGem.X, tGem.Y);
+
+            press("Popup.Effect.Gem.Neighbor", "Done");
+            Assert.Equal("2001", mServer.RequestsOf("api_neighbor_incentive_pickup").Single()["neighbor_user_id"]);
+            Assert.Equal(tGems + 1, UserStatusModel.Get(true).Gem);
+            Assert.Equal(tGems + 1, mServer.Player.State.Value<int>("gem"));
+            Assert.Equal(1, PresentationPopupEffectGemNeighborModel.Get(true).Gem.DisplayNumber);
+            Assert.Empty(GemNeighborModel.Find());
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Popup.Effect.Gem.Neighbor") && GameObject.Find("GemNeighbor_1") == null));
+
+            // home and to her garden again: she has no magicberry left for the player
+            press("Menu.Main.Neighbor", "MinePress");
+            transit(() => ViewEngine.GetInstance().CurrentMainView == "Menu.Main.Top");
+            press("Menu.Sub.Ticker.Neighbor", "TickerPress");
+            arrive(2001);
+            Assert.Equal(2, mServer.RequestsOf("api_island_load").Count);
+            Assert.Empty(GemNeighborModel.Find());
+            Assert.Null(GameObject.Find("GemNeighbor_1"));
         }
 
         // ---- shares (job 39) ----

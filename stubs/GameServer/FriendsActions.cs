@@ -1,6 +1,6 @@
 // Stands in for the game's server: the actions of follows and neighbours (follow lists, follow and unfollow, the ignore check,
-// the visit of a neighbour's garden and the opening of its box) over the other players it keeps in Data/neighbors.json, and the
-// shares of an animal and of a fortune.
+// the visit of a neighbour's garden, the opening of its box and the pickup of its magicberries) over the other players it
+// keeps in Data/neighbors.json, and the shares of an animal and of a fortune.
 using System;
 using System.IO;
 using System.Linq;
@@ -15,11 +15,13 @@ namespace EdenServer
         public const int CODE_IGNORED = 31901;
         public const int CODE_NO_USER = 31902;
         public const int CODE_NO_BOX = 31903;
+        public const int CODE_NO_GEM = 31904;
         /// <summary>api_follow_load's list_type that pages no list (the first load).</summary>
         public const int LIST_ALL = 0, LIST_FOLLOW = 1, LIST_FOLLOWER = 2;
 
         /// <summary>The other players: user_id, nickname, level, leader_animal, and followed (by the player), follows_player, ignores_player;
-        /// active_island_id, user_island (api_boot's shape) and a random_box (x, y, island_master_id, is_friend_animal and its present).</summary>
+        /// active_island_id, user_island (api_boot's shape), a random_box (x, y, island_master_id, is_friend_animal and its present)
+        /// and a gem_neighbor (x, y, island_master_id and the quantity of magicberries).</summary>
         public JArray Neighbors { get; private set; }
 
         private void addFriendsActions()
@@ -32,6 +34,7 @@ namespace EdenServer
             AddAction("api_island_load", islandLoad);
             AddAction("api_recommend_island_load", recommendIslandLoad);
             AddAction("api_neighbor_box_open", boxOpen);
+            AddAction("api_neighbor_incentive_pickup", gemPickup);
             AddAction("api_share_animal", shareAnimal);
             AddAction("api_share_fortune", shareFortune);
         }
@@ -86,8 +89,9 @@ namespace EdenServer
             return new JObject { { "is_ignored", (bool)neighborOf(pRequest, "target_user_id")["ignores_player"] } };
         }
 
-        /// <summary>The garden of visited_user_id (not of one who ignores the player), whether the player follows them, the box the
-        /// player has not opened yet there, and the next neighbour of the round: the next in the list who does not ignore the player.</summary>
+        /// <summary>The garden of visited_user_id (not of one who ignores the player), whether the player follows them, the box and
+        /// the magicberries the player has not taken yet there, and the next neighbour of the round: the next in the list who does
+        /// not ignore the player.</summary>
         private JToken islandLoad(ServerRequest pRequest)
         {
             JToken tNeighbor = neighborOf(pRequest, "visited_user_id");
@@ -116,8 +120,11 @@ namespace EdenServer
                 { pPrefix + "user_island", pNeighbor["user_island"].DeepClone() },
                 { "is_follow", (bool)pNeighbor["followed"] ? 1 : 0 },
             };
-            if (pNeighbor["random_box"] != null && !openedBoxes().Any(i => (long)i == (long)pNeighbor["user_id"])) {
-                tResponse["random_box"] = pNeighbor["random_box"].DeepClone();
+            foreach (string tKind in new[] { "random_box", "gem_neighbor" }) {
+                JToken tLeft = leftFor(pNeighbor, tKind);
+                if (tLeft != null) {
+                    tResponse[tKind] = tLeft.DeepClone();
+                }
             }
             return tResponse;
         }
@@ -125,13 +132,8 @@ namespace EdenServer
         /// <summary>Opens the box in neighbor_user_id's garden once: its present goes into the player's present box.</summary>
         private JToken boxOpen(ServerRequest pRequest)
         {
-            JToken tNeighbor = neighborOf(pRequest, "neighbor_user_id");
-            if (tNeighbor["random_box"] == null || openedBoxes().Any(i => (long)i == (long)tNeighbor["user_id"])) {
-                throw new ActionException(CODE_NO_BOX, "no box to open at " + tNeighbor["user_id"]);
-            }
-            openedBoxes().Add(tNeighbor["user_id"]);
             var tPresents = (JArray)Player.State["user_present"];
-            var tPresent = (JObject)tNeighbor["random_box"]["present"].DeepClone();
+            var tPresent = (JObject)take(neighborOf(pRequest, "neighbor_user_id"), "random_box", CODE_NO_BOX)["present"].DeepClone();
             tPresent["id"] = tPresents.Select(p => p.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
             tPresent["ctime"] = DateTime.Now.ToString(TIME_FORMAT);
             tPresents.Add(tPresent);
@@ -173,10 +175,30 @@ namespace EdenServer
             return (JObject)tPresent.DeepClone();
         }
 
-        /// <summary>The neighbours whose box the player has opened.</summary>
-        private JArray openedBoxes()
+        /// <summary>Picks up the magicberries in neighbor_user_id's garden once: their quantity goes to the player's.</summary>
+        private JToken gemPickup(ServerRequest pRequest)
         {
-            return (JArray)(Player.State["opened_neighbor_box"] ?? (Player.State["opened_neighbor_box"] = new JArray()));
+            int tGem = take(neighborOf(pRequest, "neighbor_user_id"), "gem_neighbor", CODE_NO_GEM).Value<int>("quantity");
+            return new JObject { { "gem", new JObject { { "after_point", pay("gem", -tGem) } } } };
+        }
+
+        /// <summary>The neighbour's pKind (random_box, gem_neighbor) the player has not taken yet, or null (the neighbours the
+        /// player has taken it from are kept in the state's taken_&lt;pKind&gt;).</summary>
+        private JToken leftFor(JToken pNeighbor, string pKind)
+        {
+            var tTaken = (JArray)(Player.State["taken_" + pKind] ?? (Player.State["taken_" + pKind] = new JArray()));
+            return tTaken.Any(i => (long)i == (long)pNeighbor["user_id"]) ? null : pNeighbor[pKind];
+        }
+
+        /// <summary>Takes the neighbour's pKind once; with none left, refuses with pCode.</summary>
+        private JToken take(JToken pNeighbor, string pKind, int pCode)
+        {
+            JToken tLeft = leftFor(pNeighbor, pKind);
+            if (tLeft == null) {
+                throw new ActionException(pCode, "no " + pKind + " left at " + pNeighbor["user_id"]);
+            }
+            ((JArray)Player.State["taken_" + pKind]).Add(pNeighbor["user_id"]);
+            return tLeft;
         }
 
         /// <summary>A row of the follow lists; is_mutual when both follow each other.</summary>

@@ -109,6 +109,16 @@ namespace Jalsato.Service.Eden
                 randomBox.IsFriendAnimal = isFriendAnimal;
                 randomBox.Save(true);
             }
+            // みんなの庭のマジベリ
+            if (data["gem_neighbor"] != null && data["gem_neighbor"].Count > 0)
+            {
+                long gemIslandMasterId = Convert.ToInt64(data["gem_neighbor"]["island_master_id"].ToString());
+                GemNeighborModel gem = GemNeighborModel.Get(gemIslandMasterId, true);
+                gem.IslandMasterId = gemIslandMasterId;
+                gem.GridPosition = new GridPosition(Convert.ToInt32(data["gem_neighbor"]["x"].ToString()), Convert.ToInt32(data["gem_neighbor"]["y"].ToString()));
+                gem.Visible = gemIslandMasterId == model.ActiveIslandId;
+                gem.Save(true);
+            }
             // 友達動物獲得演出時のフレンド動物の情報を更新します.
             if (Game.Current.IsFriendRandomBoxOpen == true)
             {

@@ -223,7 +223,10 @@ namespace Jalsato.Service.Eden
         private void UpdateBerriesDisplay()
         {
             UserCommonModule module = new UserCommonModule();
+            this.gemsBefore = UserStatusModel.Get(true).Gem;
             module.UpdateStatus(this.response.Data, true);
+            this.gemsAfter = UserStatusModel.Get(true).Gem;
+            currentGemsToAdd = this.gemsAfter - this.gemsBefore;
         }
 
         private void StateWaitGetRandomBox()

@@ -166,7 +166,7 @@ namespace Jalsato.Service.Eden
             }
             else if (presentationModelType == typeof(PresentationGemNeighborModel))
             {
-                return PresentationGemNeighborModel.Get(instanceId) != null ? true : false;
+                return PresentationGemNeighborModel.Get(instanceId, false) != null ? true : false;
             }
             else if (presentationModelType == typeof(PresentationRandomBoxNeighborModel))
             {
