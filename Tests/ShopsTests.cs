@@ -65,7 +65,9 @@ namespace Tests
 
             buyFirstCoinPack();
 
-            Assert.True(runUntil(() => LwfPopupWindow.mData.Message == MasterTextModel.GetErrorMessage(30202)));
+            // the error's own text, its row of the masters (not the generic error's)
+            string tTooFew = MasterTextModel.Get("ErrorCode_" + GameServer.CODE_GEM_INSUFFICIENT).Content;
+            Assert.True(runUntil(() => LwfPopupWindow.mData.Message == tTooFew));
             Assert.Equal(0, UserStatusModel.Get(true).Gem);
             Assert.Equal(500, UserStatusModel.Get(true).Point);
             Assert.Equal(500, mServer.Player.State.Value<int>("local_point"));

@@ -187,7 +187,10 @@ namespace Tests
             firstLaunch();
             Assert.Equal((int)TutorialId.BeginnerIntroduction, TutorialModel.Get().Id);
 
-            // the introduction: the island, the girl's greetings tapped through
+            // the introduction: the island, the girl's greetings (her first line is its row of the tutorial texts) tapped through
+            string tGreeting = MasterTutorialTextModel.Get("Introduction_Greeting").Content;
+            Assert.True(play(() => ViewEngine.GetInstance().IsPrepared("Tutorialplus.Message")
+                && ViewEngine.GetInstance().FindPreparedView("Tutorialplus.Message").lwf.GetText("TutorialplusMessage_MessageText_Text") == tGreeting));
             Assert.True(play(() => mServer.RequestsOf("api_tutorial_end").Count > 0));
             Assert.Equal(((int)TutorialId.BeginnerIntroduction).ToString(), Assert.Single(mServer.RequestsOf("api_tutorial_end"))["tutorial_id"]);
             Assert.Equal((int)TutorialId.BeginnerPlanting, TutorialModel.Get().Id);
