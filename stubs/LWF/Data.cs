@@ -2,7 +2,7 @@
 // The art is not shipped, so a file is a blank placeholder: it is checked for the "LWF" signature and
 // gives no textures, movies or events of its own; its movie tree is made as the game looks movies up (see
 // Movie.cs). The placeholder of art the player taps holds its hit box after the signature, as the art's
-// "collider" program object: "collider <width> <height> <x> <y>" (pixels; x, y its top left from the origin).
+// "collider" program object: "collider <width> <height> <x> <y>" (pixels; x, y its top left from the origin, y down).
 using System;
 using System.Globalization;
 using System.Text;
@@ -29,9 +29,10 @@ namespace LWF
 				.Split((char[])null, StringSplitOptions.RemoveEmptyEntries) : new string[0];
 			if (tCollider.Length == 5 && tCollider[0] == "collider")
 			{
+				// matrix id 0 is no placement (translates[0] unused), as LwfProgramObjectUtility.GetMatrix reads it
 				strings = new[] { "collider" };
-				programObjects = new[] { new Format.ProgramObject { width = int.Parse(tCollider[1]), height = int.Parse(tCollider[2]) } };
-				translates = new[] { new Translate { translateX = float.Parse(tCollider[3], CultureInfo.InvariantCulture),
+				programObjects = new[] { new Format.ProgramObject { width = int.Parse(tCollider[1]), height = int.Parse(tCollider[2]), matrixId = 1 } };
+				translates = new[] { new Translate(), new Translate { translateX = float.Parse(tCollider[3], CultureInfo.InvariantCulture),
 					translateY = float.Parse(tCollider[4], CultureInfo.InvariantCulture) } };
 			}
 		}

@@ -152,6 +152,10 @@ public class LWFObject : MonoBehaviour
 			}
 			tAttached[attachName] = new AttachedLWF { child = child, detachHandler = detachHandler };
 			child.lwf.parent = lwf[instanceName];
+			// drawn in the parent's movie, the child's object (and the box on it) goes where the parent's is
+			child.transform.parent = transform;
+			child.transform.localPosition = Vector3.zero;
+			child.transform.localScale = Vector3.one;
 			if (attached != null)
 			{
 				attached(child);
