@@ -2,7 +2,6 @@
 // presses the live views' buttons (FireEvent; the encounter's movie events too, as its art sends them) and taps the map.
 using System;
 using System.Linq;
-using System.Reflection;
 using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Ville;
@@ -261,25 +260,13 @@ namespace Tests
             answerPopup("OkPress");
         }
 
-        /// <summary>The map object of a placed animal gets the box collider its art's "collider" would give it (LwfBase builds
-        /// it from the art; the blank art has none).</summary>
-        private static BoxCollider giveCollider(string pName)
-        {
-            Assert.True(runUntil(() => GameObject.Find(pName) != null && GameObject.Find(pName).GetComponent<LwfBase>() != null), pName + " is not on the map");
-            LwfBase tLwf = GameObject.Find(pName).GetComponent<LwfBase>();
-            BoxCollider tCollider = tLwf.gameObject.AddComponent<BoxCollider>();
-            tCollider.size = new Vector3(0.3f, 0.3f, 0.1f);
-            typeof(LwfBase).GetField("mBoxCollider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tLwf, tCollider);
-            return tCollider;
-        }
-
         [Fact]
         public void AnimalRestedInTheOpenedHouseLeavesTheIsland()
         {
             mServer.Player.State["user_minigame"] = JArray.Parse("[{\"minigame_master_id\": 16, \"play_count\": 1, \"clear_count\": 1, \"max_score\": 100}]");
             start();
             tapAnimal(2);
-            BoxCollider tCollider = giveCollider("Animal_2_2");
+            LwfBase tAnimal = GameObject.Find("Animal_2_2").GetComponent<LwfBase>();
             press("Menu.Main.Animal", "RestPress");
 
             Assert.True(answered("api_animal_stored"));
@@ -287,7 +274,7 @@ namespace Tests
             Assert.Null(serverAnimal(2));
             Assert.Equal(2, mServer.Player.State["user_animal_stored"].Count());
             Assert.True(runUntil(() => UserAnimalModel.Get(2, false) != null && UserAnimalModel.Get(2, false).IslandMasterId == 0));
-            Assert.False(tCollider.enabled); // the animal runs off into the house, no longer tapped
+            Assert.False(tAnimal.Collider().enabled); // the animal runs off into the house, no longer tapped
         }
 
         [Fact]

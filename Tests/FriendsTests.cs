@@ -325,7 +325,7 @@ namespace Tests
             mServer.Player.State["user"]["stored_max"] = 4;
             offerBanner(NoticeBannerModel.TypeCategory.ExpandStored);
             start();
-            tap(3, 3);
+            tap(3, 2); // the fountain, beside the animal icon over the plant at 5,5
             press("Menu.Main.Decoration", "PutawayPress");
 
             int tRequests = inviteFromTheBanner(NoticeBannerModel.TypeCategory.ExpandStored);
@@ -363,7 +363,7 @@ namespace Tests
             start(false);
             answer("OkPress");
             press("Common.Transition", "CloseEnd");
-            Assert.True(harvestUntil(() => PresentationCommonTransitionModel.Get().Mc == "OPEN"));
+            Assert.True(runUntil(() => PresentationCommonTransitionModel.Get().Mc == "OPEN"));
             press("Common.Transition", "OpenEnd");
             harvestCue("ui", "_root", "TIME_UP", "TimeUpEnd");
             harvestCue("sign", "Mc", "TIME_UP", "JudgeResult");
@@ -618,9 +618,11 @@ namespace Tests
         {
             visitFromTheTicker();
             int tGems = UserStatusModel.Get(true).Gem;
-            GemNeighborModel tGem = GemNeighborModel.Find().Single();
-            Assert.True(runUntil(() => GameObject.Find("GemNeighbor_1") != null));
-            tap(tGem.X, tGem.Y);
+            Assert.Single(GemNeighborModel.Find());
+            Assert.True(runUntil(() => GameObject.Find("GemNeighbor_1") != null && GameObject.Find("GemNeighbor_1").GetComponent<LwfBase>().HasCollider()));
+            // her plant at 4,6 stands in front of its tile: the player taps the magicberry in the middle of its art's box
+            LwfBase tGem = GameObject.Find("GemNeighbor_1").GetComponent<LwfBase>();
+            tap(tGem.transform.position + tGem.Collider().center);
 
             press("Popup.Effect.Gem.Neighbor", "Done");
             Assert.Equal("2001", mServer.RequestsOf("api_neighbor_incentive_pickup").Single()["neighbor_user_id"]);

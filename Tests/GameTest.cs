@@ -1,8 +1,7 @@
 // What the job tests share: the server stand-in each test starts and stops, the example's scene loaded against it, the
 // frames run until something holds, and the player's presses on the live views (FireEvent) and taps on the map; the
-// harvest puzzle's targets given the boxes their blank art lacks, and its art's cues.
+// harvest puzzle's art's cues.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -127,23 +126,6 @@ namespace Tests
             tap(new GridPosition(pX, pY).ToCenterPosition());
         }
 
-        private static readonly List<GameObject> sObjects = (List<GameObject>)typeof(PlayerLoop)
-            .GetField("sObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-
-        /// <summary>Runs frames until the condition holds. The blank art has no "collider" object, so each harvest target
-        /// (plant or gem) gets, before it loads, the box its art would give it (LwfBase builds it on the target's object).</summary>
-        protected static bool harvestUntil(Func<bool> pCondition)
-        {
-            return runUntil(() =>
-            {
-                foreach (GameObject tTarget in sObjects.Where(o => o.name.StartsWith("target_") && o.GetComponent<BoxCollider>() == null).ToList())
-                {
-                    tTarget.AddComponent<BoxCollider>();
-                }
-                return pCondition();
-            });
-        }
-
         /// <summary>The puzzle's LWF of that name (under MiniGameRoot once loaded).</summary>
         protected static LWF.LWF harvestLwf(string pName)
         {
@@ -155,7 +137,7 @@ namespace Tests
         /// <summary>A cue of the puzzle's art (an animation's end), given once the game has sent that movie to that label.</summary>
         protected static void harvestCue(string pName, string pMovie, string pLabel, string pEvent)
         {
-            Assert.True(harvestUntil(() => harvestLwf(pName) != null && harvestLwf(pName)[pMovie].currentLabel == pLabel), pName + " is not at " + pLabel + ": " + string.Join("\n", PlayerLoop.Errors));
+            Assert.True(runUntil(() => harvestLwf(pName) != null && harvestLwf(pName)[pMovie].currentLabel == pLabel), pName + " is not at " + pLabel + ": " + string.Join("\n", PlayerLoop.Errors));
             harvestLwf(pName).DispatchEvent(pEvent);
         }
     }

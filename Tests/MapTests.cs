@@ -1,74 +1,30 @@
 // Tests of the map input: a tap picks the map element under it, a drag moves the active one while movable.
 using System;
-using System.IO;
-using System.Text;
+using EdenServer;
 using Jalsato.Service.Eden;
-using Jalsato.Ville;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-    [Collection("PlayerLoop")]
-    public class MapTests : IDisposable
+    public class MapTests : GameTest
     {
-        private const long PLANT_ID = 7;
+        private const long PLANT_ID = 3;
 
-        // the garden's rows go as AnimalMain's restart drops them: a test starting the game next finds an empty database
-        public void Dispose()
+        /// <summary>Beside the starting player's objects, a plant just planted at 7, 5 (growing: a tap only picks it).</summary>
+        public MapTests()
         {
-            AnimalDatabaseConnector.DestroyAll();
+            mServer.Player.State["user_island"][0]["object_list"]["plant"].Value<JArray>().Add(new JObject {
+                { "id", PLANT_ID }, { "island_master_id", 1 }, { "x", 7 }, { "y", 5 }, { "plant_master_id", 2 }, { "bonus_exp", 0 }, { "bonus_lp", 0 },
+                { "ptime", DateTime.Now.ToString(GameServer.TIME_FORMAT) }, { "reduction", 0 }, { "step", 0 },
+            });
         }
 
-        // database and masters as main.cs and MasterDataModule leave them, one planted plant on island 1
-        private static void setUpGarden()
+        /// <summary>Where the main camera shows the centre of the tile.</summary>
+        private static Vector3 onScreen(int pX, int pY)
         {
-            PlayerLoop.Reset();
-            PlayerLoop.DataPath = Path.Combine(Path.GetTempPath(), "map-tests-" + Guid.NewGuid().ToString("N"));
-            AnimalDatabaseConnector.DestroyAll();
-            var tConnector = AnimalDatabaseConnector.GetInstance("Dictionary");
-            ModelInitializer.Initialize(tConnector);
-            MastermodelInitializer.Initialize(tConnector);
-            CommonPresentationmodelInitializer.Initialize(tConnector);
-            PresentationmodelInitializer.Initialize(tConnector);
-
-            string tMasters = Path.Combine(PlayerLoop.AssetsRoot, "stubs/GameServer/Data/master");
-            FileUtility.CreateDirectory(EdenConstants.MASTER_DATA_PATH);
-            foreach (string tName in new[] { "Island", "Plant", "ObjectType" })
-            {
-                TripleDESUtility.WriteEncryptedBytes(EdenConstants.MASTER_DATA_PATH + tName + ".txt",
-                    Encoding.UTF8.GetBytes(File.ReadAllText(Path.Combine(tMasters, tName + ".json"))));
-            }
-            IslandMasterLoader.Instance.Load();
-            PlantMasterLoader.Instance.Load();
-            ObjectTypeMasterLoader.Instance.Load();
-
-            new Game();
-            EdenUserModel tUser = EdenUserModel.Get(true);
-            tUser.ActiveIslandId = 1;
-            tUser.Save(false);
-            UserPlantModel tPlant = UserPlantModel.Get(PLANT_ID, true);
-            tPlant.Id = PLANT_ID;
-            tPlant.PlantMasterId = 1;
-            tPlant.X = 3;
-            tPlant.Y = 4;
-            tPlant.Save(false);
-        }
-
-        // the main camera carries the map camera and the map input; the plant is named and collides as MapPlant/LwfBase make it
-        private static GameObject setUpScene()
-        {
-            var tCamera = new GameObject("Main Camera");
-            tCamera.AddComponent<Camera>().orthographicSize = MapCamera.ORTHOGRAPHIC_SIZE_DEFAULT;
-            tCamera.transform.position = new Vector3(0f, -0.5f, -30f);
-            tCamera.AddComponent<MapCamera>();
-            tCamera.AddComponent<Interaction>();
-
-            var tPlant = new GameObject("Plant_1_" + PLANT_ID);
-            tPlant.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.1f);
-            tPlant.transform.position = new GridPosition(3, 4).ToCenterPosition();
-            PlayerLoop.Run(2);
-            return tPlant;
+            return Camera.main.WorldToScreenPoint(new GridPosition(pX, pY).ToCenterPosition());
         }
 
         private static void touch(TouchPhase pPhase, Vector3 pPosition)
@@ -85,11 +41,9 @@ namespace Tests
         [Fact]
         public void TapPicksThePlantAndDragMovesItWhileMovable()
         {
-            setUpGarden();
-            GameObject tPlant = setUpScene();
-            Interaction.Instance.SetMapEnable(true);
-            Vector3 tOnPlant = Camera.main.WorldToScreenPoint(tPlant.transform.position);
-            Vector3 tTwoRight = Camera.main.WorldToScreenPoint(new GridPosition(5, 4).ToCenterPosition());
+            start();
+            Vector3 tOnPlant = onScreen(7, 5);
+            Vector3 tTwoRight = onScreen(9, 5);
 
             touch(TouchPhase.Began, tOnPlant);
             touch(TouchPhase.Ended, tOnPlant);
@@ -104,28 +58,27 @@ namespace Tests
             touch(TouchPhase.Moved, tTwoRight);
             touch(TouchPhase.Moved, tTwoRight);
             release();
-            Assert.Equal(3, PresentationActiveMapElementModel.Get(false).GridX);
+            Assert.Equal(7, PresentationActiveMapElementModel.Get(false).GridX);
 
             Interaction.Instance.SetMovable(true);
-            tOnPlant = Camera.main.WorldToScreenPoint(tPlant.transform.position);
-            tTwoRight = Camera.main.WorldToScreenPoint(new GridPosition(5, 4).ToCenterPosition());
+            tOnPlant = onScreen(7, 5);
+            tTwoRight = onScreen(9, 5);
             touch(TouchPhase.Began, tOnPlant);
             touch(TouchPhase.Moved, tTwoRight);
             touch(TouchPhase.Moved, tTwoRight);
             release();
             tActive = PresentationActiveMapElementModel.Get(false);
-            Assert.Equal(5, tActive.GridX);
-            Assert.Equal(4, tActive.GridY);
+            Assert.Equal(9, tActive.GridX);
+            Assert.Equal(5, tActive.GridY);
             Assert.False(tActive.IsDragging);
         }
 
         [Fact]
         public void NoTapReachesTheMapWhileItIsDisabled()
         {
-            setUpGarden();
-            GameObject tPlant = setUpScene();
+            start();
             Interaction.Instance.SetMapEnable(false);
-            Vector3 tOnPlant = Camera.main.WorldToScreenPoint(tPlant.transform.position);
+            Vector3 tOnPlant = onScreen(7, 5);
 
             touch(TouchPhase.Began, tOnPlant);
             touch(TouchPhase.Ended, tOnPlant);

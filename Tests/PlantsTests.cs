@@ -16,6 +16,7 @@ namespace Tests
         /// <summary>
         /// Beside the starting player's plant (blossomed, its animal to come) the island holds one whose animal has come (id 2
         /// at 5,7, to harvest) and one just planted (id 3 at 7,5, growing for 5 minutes); a test may change the player first.
+        /// The fountain covers 2,2 to 3,3; the player taps it at 3,2, as the animal icon over the plant at 5,5 stands in front of 3,3.
         /// </summary>
         public PlantsTests()
         {
@@ -417,7 +418,7 @@ namespace Tests
         {
             start();
 
-            tap(3, 3);
+            tap(3, 2);
             Assert.True(shows("Menu.Main.Decoration"));
             drag(3, 3, 3, 9);
             press("Map.Confirm.Normal", "TurnPress");
@@ -437,7 +438,7 @@ namespace Tests
         {
             start();
 
-            tap(3, 3);
+            tap(3, 2);
             Assert.True(shows("Menu.Main.Decoration"));
             drag(3, 3, 3, 9);
             press("Map.Confirm.Normal", "CancelPress");
@@ -499,7 +500,7 @@ namespace Tests
             start();
             int tPoint = UserStatusModel.Get().Point;
 
-            tap(3, 3);
+            tap(3, 2);
             press("Menu.Main.Decoration", "SellPress");
             answer("OkPress");
 
@@ -517,7 +518,7 @@ namespace Tests
             start();
             int tRemains = DecorationItemBoxModel.Get(2, false) == null ? 0 : DecorationItemBoxModel.Get(2, false).Remains;
 
-            tap(3, 3);
+            tap(3, 2);
             press("Menu.Main.Decoration", "PutawayPress");
 
             Assert.True(runUntil(() => UserDecorationModel.Get(1, false) == null));
@@ -536,7 +537,7 @@ namespace Tests
             int tGem = UserStatusModel.Get().Gem, tCost = mServer.Player.State["balance"].Value<int>("gem_to_expand_stored_max");
             int tNext = mServer.Player.State["balance"].Value<int>("next_stored_max");
 
-            tap(3, 3);
+            tap(3, 2);
             press("Menu.Main.Decoration", "PutawayPress");
             answer("OkPress");
             Assert.True(runUntil(() => mServer.RequestsOf("api_gem_expand_storedmax").Count == 1));

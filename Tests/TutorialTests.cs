@@ -109,14 +109,12 @@ namespace Tests
             }
         }
 
-        /// <summary>The player taps the animal icon over the plant. The blank art has no "collider" object, so the icon
-        /// gets the box its art would give it (LwfBase builds it on the icon's object), and the tap goes through the map.</summary>
+        /// <summary>The player taps the animal icon over the plant, in the middle of the box its art gives it; the tap goes through the map.</summary>
         private static void tapAnimalIcon()
         {
             Func<LwfBase> tIcon = () => mapEffects().FirstOrDefault(e => e.Key == PresentationMapEffectModule.EffectType.effect_animal_encounter.ToString()).Value;
-            Assert.True(play(() => tIcon() != null), "no animal icon");
-            tIcon().gameObject.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.1f);
-            tap(tIcon().transform.position);
+            Assert.True(play(() => tIcon() != null && tIcon().HasCollider()), "no animal icon");
+            tap(tIcon().transform.position + tIcon().Collider().center);
         }
 
         /// <summary>Plays until the tutorial is at that step of that part.</summary>
