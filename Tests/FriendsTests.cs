@@ -347,14 +347,7 @@ namespace Tests
             mServer.Player.State["minigame"] = new JObject { { "minigame_instance_id", "left-open" }, { "minigame_master_id", 1 }, { "time_left", 0 },
                 { "score", 100 }, { "continue_count", 0 }, { "state", 2 }, { "help_info", new JObject { { "user_id", 2001 }, { "level", 4 },
                 { "nickname", "Hana" }, { "animal_master_id", 1 }, { "step", 2 }, { "charm_master_id", 0 }, { "can_follow", 0 } } } };
-            JArray tAnimals = (JArray)mServer.Player.State["user_island"][0]["object_list"]["animal"];
-            for (int i = 2; i <= 5; i++)
-            {
-                JObject tAnimal = (JObject)tAnimals[0].DeepClone();
-                tAnimal["id"] = i;
-                tAnimal["x"] = 8 + i;
-                tAnimals.Add(tAnimal);
-            }
+            addAnimals();
             for (int i = 1; i <= 5; i++)
             {
                 mServer.Player.State["user_deck"]["slot" + i] = i;

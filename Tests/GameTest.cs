@@ -9,6 +9,7 @@ using EdenServer;
 using Jalsato.Service.Eden;
 using Jalsato.Service.Eden.MiniGame.Harvest;
 using Jalsato.Ville;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +17,7 @@ namespace Tests
 {
     public abstract class GameTest : IDisposable
     {
-        private const int TIMEOUT_SECONDS = 60;
+        protected const int TIMEOUT_SECONDS = 60;
 
         protected readonly GameServer mServer = new GameServer();
 
@@ -61,6 +62,19 @@ namespace Tests
         {
             loadScene();
             enterGarden();
+        }
+
+        /// <summary>The player has four more animals (2 to 5) on island 1 like her first, beside it: five, a full team.</summary>
+        protected void addAnimals()
+        {
+            JArray tAnimals = (JArray)mServer.Player.State["user_island"][0]["object_list"]["animal"];
+            for (int i = 2; i <= 5; i++)
+            {
+                JObject tAnimal = (JObject)tAnimals[0].DeepClone();
+                tAnimal["id"] = i;
+                tAnimal["x"] = 8 + i;
+                tAnimals.Add(tAnimal);
+            }
         }
 
         /// <summary>Runs frames as the device does, the server answering in real time, until the condition holds (or the seconds pass).</summary>
