@@ -624,6 +624,15 @@ namespace Tests
             transition();
             answerPopup("OkPress"); // the box will open when the animal is born
             Assert.True(runUntil(() => !AnimalBreedingModel.TableExists));
+
+            press("Common.Announce", "ClosePress"); // the news the garden shows again
+            Assert.True(runUntil(() => !ViewEngine.GetInstance().IsPrepared("Common.Announce")));
+            PlayerLoop.Run(30);
+            // the evolved animals have left the map: a tap on the box's tile opens the box's menu
+            Assert.Null(GameObject.Find("Animal_1_1"));
+            Assert.Null(GameObject.Find("Animal_2_2"));
+            tap(tBox.Value<int>("x"), tBox.Value<int>("y"));
+            Assert.True(shows("Menu.Sub.Info.Evolution"));
         }
 
         [Fact]

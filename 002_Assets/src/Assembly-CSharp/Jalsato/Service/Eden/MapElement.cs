@@ -162,7 +162,7 @@ namespace Jalsato.Service.Eden
             }
             else if (presentationModelType == typeof(PresentationAnimalModel))
             {
-                return PresentationAnimalModel.Get(instanceId) != null ? true : false;
+                return PresentationAnimalModel.Get(instanceId, false) != null ? true : false;
             }
             else if (presentationModelType == typeof(PresentationGemNeighborModel))
             {
@@ -170,7 +170,7 @@ namespace Jalsato.Service.Eden
             }
             else if (presentationModelType == typeof(PresentationRandomBoxNeighborModel))
             {
-                return PresentationRandomBoxNeighborModel.Get(instanceId) != null ? true : false;
+                return PresentationRandomBoxNeighborModel.Get(instanceId, false) != null ? true : false;
             }
             else if (presentationModelType == typeof(PresentationMapEffectModel))
             {
@@ -186,7 +186,7 @@ namespace Jalsato.Service.Eden
             }
             else if (presentationModelType == typeof(PresentationBreedingModel))
             {
-                return PresentationBreedingModel.Get(instanceId) != null ? true : false;
+                return PresentationBreedingModel.Get(instanceId, false) != null ? true : false;
             }
             return false;
         }
