@@ -236,7 +236,7 @@ public class JalsatoReceiver : MonoBehaviour {
                 cb.onEvent(type, message);
                 
                 // 絶対に終了するので消す
-                if (type == DialogResult.Closed) {
+                if (type == DialogResult.Closed && cb.done) {
                     _dialogReceiveTable.Remove(guid);
                 }
                 
