@@ -11,7 +11,9 @@ public class JalsatoUtility : MonoBehaviour {
     
     /// Use this for initialization
     void Start () {
-        _instance = null;
+        if(_instance == null){
+            _instance = this;
+        }
     }
     
     /// Update is called once per frame
