@@ -396,7 +396,9 @@ namespace Jalsato.Service.Eden
 
         private void StateDeleteOldApp ()
         {
-            NativeMisc.DeleteApp (this.oldBundleIdentifier);
+            if (deleteOldAppAccepted) {
+                NativeMisc.DeleteApp (this.oldBundleIdentifier);
+            }
             mStateMachine.SwitchTo (StatePrepareJalsatoLogin);
         }
 
@@ -609,12 +611,14 @@ namespace Jalsato.Service.Eden
         }
 
         private bool isOkDeleteOldApp = false;
+        private bool deleteOldAppAccepted = false;
         private void StateShowDeleteOldAppPopup ()
         {
             var lTitle = MasterTextModel.GetMessage ("DeleteOldAppPopup_Title");
             var lMessage = MasterTextModel.GetMessage ("DeleteOldAppPopup_Message");
             NativeDialogManager.Instance.ShowSubmitDialog (lTitle, lMessage, (bool result) =>
             {
+                deleteOldAppAccepted = result;
                 isOkDeleteOldApp = true;
             });
             mStateMachine.SwitchTo (StateWaitDeleteOldAppPopup);
