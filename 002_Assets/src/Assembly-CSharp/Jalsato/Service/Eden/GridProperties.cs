@@ -60,8 +60,18 @@ namespace Jalsato.Service.Eden
 			this.mWidth 	= width;
 			this.mHeight 	= height;
 
-			if( mProperties == null ){
+			if( mProperties == null || mProperties.GetLength( 0 ) < mWidth || mProperties.GetLength( 1 ) < mHeight ){
+				var oldProperties = mProperties;
 				mProperties = new Property[ mWidth, mHeight ];
+				if( oldProperties != null ){
+					int copyWidth = Mathf.Min( oldProperties.GetLength( 0 ), mWidth );
+					int copyHeight = Mathf.Min( oldProperties.GetLength( 1 ), mHeight );
+					for( int i = 0; i < copyWidth; i++ ){
+						for( int j = 0; j < copyHeight; j++ ){
+							mProperties[i,j] = oldProperties[i,j];
+						}
+					}
+				}
 			}
 			for( int i = 0; i < width; i++ ){
 				for( int j = 0; j < height; j++ ){
