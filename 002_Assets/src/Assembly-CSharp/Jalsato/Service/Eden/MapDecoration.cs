@@ -52,7 +52,7 @@ namespace Jalsato.Service.Eden
 
 	    private void applyAssetChange()
 	    {
-	        var parent = mRoot.transform.parent.gameObject;
+	        var parent = mRoot.transform.parent != null ? mRoot.transform.parent.gameObject : null;
 	        UnityEngine.Object.DestroyImmediate(mRoot);
 	        this.addObject(parent);
 	    }
