@@ -348,7 +348,7 @@ namespace Jalsato.Ville
                             Directory.CreateDirectory(tDirectory);
                             ErrorEngine.Log("AssetDownloadEngine.getDownloadList: Create Directory {path=" + tDirectory + "}");
                         }
-                        tDestinationFile = new FileStream(tDestinationFilePath, FileMode.OpenOrCreate, FileAccess.Write);
+                        tDestinationFile = new FileStream(tDestinationFilePath, FileMode.Create, FileAccess.Write);
                         FileUtility.WriteFromBytesToFile(tDestinationFile, tDownloadByte);
 
                         ErrorEngine.Log("AssetDownloadEngine.threadLoop: Downloaded {from=" + tOriginUrl + ", to=" + tDestinationFilePath + "}");
