@@ -42,6 +42,7 @@ namespace Jalsato.Animal
                     throw new Exception(pName + "Module is not a Module derivative");
                 }
 
+                mModules[pName] = tOutput;
                 return tOutput;
             }
         }
