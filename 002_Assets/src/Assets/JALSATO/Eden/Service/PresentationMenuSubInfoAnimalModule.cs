@@ -15,6 +15,7 @@ namespace Jalsato.Service.Eden
                 animalMasterId = aModel.AnimalMasterId;
             }else{
                 ErrorEngine.LogError("UserAnimalModel is Null" );
+                return;
             }
 
             // 動物マスタの取得
