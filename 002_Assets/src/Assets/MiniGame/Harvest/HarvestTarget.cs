@@ -1025,6 +1025,7 @@ namespace Jalsato.Service.Eden.MiniGame.Harvest
 								isOnOherPlant = true;
 							}
 							ComboCount = 1;
+							ComboCountUpTime = ( new TimeModule() ).GetCurrentTime();
 							ComboPlantId = mPlantId;
 						}
 
