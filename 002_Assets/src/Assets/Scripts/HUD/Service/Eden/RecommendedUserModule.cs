@@ -25,7 +25,7 @@ namespace Jalsato.Service.Eden
 				recommendedUserModel.IsLeaderAnimal = true;
 				recommendedUserModel.AnimalMasterId = System.Convert.ToInt32(json[i]["leader_animal"]["animal_master_id"].ToString());
 				recommendedUserModel.AnimalStep = System.Convert.ToInt32(json[i]["leader_animal"]["step"].ToString());
-				recommendedUserModel.AnimalCharmMasterId = System.Convert.ToInt32(json[i]["leader_animal"]["charm_master_id"].ToString());
+				recommendedUserModel.AnimalCharmMasterId = json[i]["leader_animal"]["charm_master_id"] != null ? System.Convert.ToInt32(json[i]["leader_animal"]["charm_master_id"].ToString()) : 0;
 			}
 			else{
 				recommendedUserModel.IsLeaderAnimal = false;
