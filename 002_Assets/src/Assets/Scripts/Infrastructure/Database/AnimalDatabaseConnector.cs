@@ -651,7 +651,7 @@ namespace Jalsato.Ville
 
         public bool ClearLocalCaches(Type pType)
         {
-            if (true == sLocalCaches.ContainsKey(pType))
+            if (null != sLocalCaches && true == sLocalCaches.ContainsKey(pType))
             {
                 sLocalCaches.Remove(pType);
             }
