@@ -250,7 +250,7 @@ namespace Jalsato.Service.Eden
 			}
 			
 			string ptime = modelUserPlant.Ptime.Replace ("-", "/");
-			DateTime putTime = System.DateTime.ParseExact (ptime, "yyyy/MM/dd HH:mm:ss", null);
+			DateTime putTime = System.DateTime.ParseExact (ptime, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			return putTime;
 		}
 		#endregion
