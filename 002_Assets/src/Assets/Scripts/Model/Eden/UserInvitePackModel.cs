@@ -10,7 +10,7 @@ namespace Jalsato.Service.Eden
             try
             {
                 var format = ClosedAt.Replace("-", "/");
-                return System.DateTime.ParseExact(format, "yyyy/MM/dd HH:mm:ss", null);
+                return System.DateTime.ParseExact(format, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             }
             catch(FormatException)
             {
