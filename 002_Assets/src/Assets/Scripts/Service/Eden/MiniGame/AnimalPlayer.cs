@@ -336,6 +336,7 @@ namespace Jalsato.Service.Eden.MiniGame
 			{
 				setAnimationState(AnimationState.WAIT);
 				this.mStateMachine.SwitchTo(StateWaiting);
+				return;
 			}
 
 			//ターゲット地点によって移動状態へ
