@@ -39,6 +39,11 @@ namespace Jalsato.Service.Eden {
 				position = new Vector2(info.GetSingle("positionX"), info.GetSingle("positionY"));
 				prevPosition = new Vector2(info.GetSingle("prevPositionX"), info.GetSingle("prevPositionY"));
 				time = info.GetSingle("time");
+				foreach (SerializationEntry entry in info) {
+					if (entry.Name == "keyCode") {
+						keyCode = (KeyCode)Convert.ToInt32(entry.Value);
+					}
+				}
 			}
 			
 			public override string ToString() {
@@ -55,6 +60,7 @@ namespace Jalsato.Service.Eden {
 				info.AddValue("prevPositionX", prevPosition.x);
 				info.AddValue("prevPositionY", prevPosition.y);
 				info.AddValue("time", time);
+				info.AddValue("keyCode", (int)keyCode);
 			}
 		}
 		
