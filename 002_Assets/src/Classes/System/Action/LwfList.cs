@@ -246,7 +246,7 @@ public class LwfList : LwfIntegration {
         var horizontalScroll = !ScrollHorizontal();
         if (mScrollHorizontalDelegator != null)
         {
-            horizontalScroll = mScrollHorizontalDelegator();
+            horizontalScroll = !mScrollHorizontalDelegator();
         }
 
         int squareCount;
