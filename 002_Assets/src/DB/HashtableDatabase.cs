@@ -74,7 +74,7 @@ namespace Jalsato.Ville.DB {
 				}
 				lDirectDataTable = (Hashtable)lDirectDataTable[lKey];
 			}
-			foreach(string lKey in pData.Keys){
+			if(pData != null) foreach(string lKey in pData.Keys){
 				lDirectDataTable[lKey] = pData[lKey];
 			}
 			return;
