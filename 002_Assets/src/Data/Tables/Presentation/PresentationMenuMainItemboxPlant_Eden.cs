@@ -71,6 +71,7 @@ namespace Jalsato.Service.Eden
 		public static void Truncate(bool pNotify)
 		{
 			sConnector.Truncate<PresentationMenuMainItemboxPlantModel>(pNotify);
+			sInstance = null;
 		}
 
 		protected override Jalsato.Ville.DatabaseConnector DBConnector { get { return sConnector; } }
