@@ -460,6 +460,10 @@ namespace Jalsato.Service.Eden
                     {
                         logBuffer.overflow = false;
                     }
+                    catch (System.Runtime.Serialization.SerializationException)
+                    {
+                        logBuffer.overflow = false;
+                    }
                 }
                 else
                 {
