@@ -49,7 +49,7 @@ namespace Jalsato.Service.Eden
 		{
 			try {
 				string str = time.Replace("-", "/");
-				DateTime result = DateTime.ParseExact(str, "yyyy/MM/dd HH:mm:ss", null);
+				DateTime result = DateTime.ParseExact(str, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 				return result;
 			} catch (FormatException) {
 				return new DateTime( 0 );
