@@ -70,6 +70,8 @@ namespace Jalsato.Service.Eden.MiniGame.Drop {
 			if (mIsGiveup) {
 				mStateMachine.SwitchTo(() => StateFinish());
 			} else if (mIsContinued) {
+				mIsFailed = false;
+				mIsContinued = false;
 				mStateMachine.SwitchTo(() => StateMain());	
 			}
 		}
