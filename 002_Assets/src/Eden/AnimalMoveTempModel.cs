@@ -260,6 +260,8 @@ namespace Jalsato.Service.Eden
 			animalMove.Save(true);
 
 			var presentationAnimal = PresentationAnimalModel.Get(animalMoveTemp.Id, false);
+			if (presentationAnimal == null)
+				return;
 			presentationAnimal.Position = animalMoveTemp.From.ToPosition();
 			presentationAnimal.State = animalMoveTemp.State;
 			presentationAnimal.Save(true);
