@@ -64,6 +64,7 @@ namespace Jalsato.Service.Eden
 			
 		public void Clear(bool pNotify){
 			sConnector.Remove(this, pNotify);
+			sInstance = null;
 		}
 		
 		public static bool TableExists{
@@ -76,6 +77,7 @@ namespace Jalsato.Service.Eden
 
 		public static void Truncate(bool pNotify){
 			sConnector.Truncate<UserBalanceModel>(pNotify);
+			sInstance = null;
 		}
 		
 		protected override DatabaseConnector DBConnector {
