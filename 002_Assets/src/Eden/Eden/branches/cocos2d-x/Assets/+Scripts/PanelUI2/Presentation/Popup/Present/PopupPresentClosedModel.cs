@@ -231,7 +231,7 @@ namespace Jalsato.Service.Eden
             try
             {
                 string    lDateTimeString = ClosedAt.Replace("-", "/");
-                DateTime  lDateTime       = DateTime.ParseExact(lDateTimeString, "yyyy/MM/dd HH:mm:ss", null);
+                DateTime  lDateTime       = DateTime.ParseExact(lDateTimeString, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
                 return lDateTime;
             }
