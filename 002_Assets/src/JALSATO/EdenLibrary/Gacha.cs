@@ -514,7 +514,7 @@ namespace Jalsato.Service.Eden
                         ViewEngine.GetInstance().UnlockInteraction(EdenConstants.CONFIRM_GACHA);
                         this.mStateMachine.SwitchTo(this.StateWaitGachaTop);
                     }
-                } else if (this.errorCode == 33001) {
+                } else if (this.errorCode != 33002 && this.errorCode != 33003) {
                     this.mStateMachine.SwitchTo(this.StateReceiveFailed);
                 } else if (this.errorCode == 33002 || this.errorCode == 33003) {
                     this.ShowPopup(MasterTextModel.GetErrorMessage(this.errorCode));
