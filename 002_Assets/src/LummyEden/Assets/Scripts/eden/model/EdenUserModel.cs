@@ -96,7 +96,7 @@ namespace Jalsato.Service.Eden
         {
             try
             {
-                String timeString = TutorialEndTime.Replace("-", "/");
+                String timeString = (TutorialEndTime ?? string.Empty).Replace("-", "/");
                 DateTime dateTime = DateTime.ParseExact(timeString, "yyyy/MM/dd HH:mm:ss", null);
                 return dateTime;
             }
