@@ -139,7 +139,7 @@ namespace Jalsato.Service.Eden
                     model.StartTime = (DateTime.Now + TimeSpan.FromMilliseconds(mRandom.Next(MAX_DELAY_TO_START)));
                     break;
                 case (int)MoveState.WAIT: // Wait stand.
-                    if (model.StartTime > DateTime.Now)
+                    if (model.StartTime <= DateTime.Now)
                     {
                         model.State = (int)MoveState.MOVE;
                     }
