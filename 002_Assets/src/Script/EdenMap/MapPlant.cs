@@ -51,7 +51,7 @@ namespace Jalsato.Service.Eden {
 		}
 
 		private void applyAssetChange() {
-			UnityEngine.GameObject parent = mRoot.transform.parent.gameObject;
+			UnityEngine.GameObject parent = mRoot.transform.parent != null ? mRoot.transform.parent.gameObject : null;
 
 			UnityEngine.Object.DestroyImmediate(mRoot);
 
