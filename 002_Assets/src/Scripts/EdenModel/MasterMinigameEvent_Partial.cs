@@ -58,7 +58,7 @@ namespace Jalsato.Service.Eden
 		{
 			try {
 				string str = time.Replace("-", "/");
-				return DateTime.ParseExact(str, "yyyy/MM/dd HH:mm:ss", null);
+				return DateTime.ParseExact(str, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			} catch (FormatException) {
 				return new DateTime(0);
 			}
