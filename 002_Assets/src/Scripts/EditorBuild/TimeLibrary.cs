@@ -409,7 +409,15 @@ public class TimeLibrary
 
                 if (lTimer.Fire(GetTime()))
                 {
-                    RemoveTimer(key);
+                    string lKey = key;
+                    mAddRemoveAction += () =>
+                    {
+                        Timer lCurrent;
+                        if (mTimers.TryGetValue(lKey, out lCurrent) && lCurrent == lTimer)
+                        {
+                            mTimers.Remove(lKey);
+                        }
+                    };
                 }
             }
         }
