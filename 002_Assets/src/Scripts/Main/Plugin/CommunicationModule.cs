@@ -500,7 +500,7 @@ namespace Jalsato.Service.Eden
                 string[] pair = parameters[n].Split('=');
                 if (pair.Length == 2)
                 {
-                    httpParameterObj.Add(pair[0], pair[1]);
+                    httpParameterObj.Add(pair[0], method.ToUpper() == "GET" ? Uri.UnescapeDataString(pair[1]) : pair[1]);
                 }
             }
 
@@ -1857,11 +1857,11 @@ namespace Jalsato.Service.Eden
 
                 foreach (string key in param.Keys)
                 {
-                    str[i] = key + "=" + param[key] ;
+                    str[i] = Uri.EscapeUriString(key) + "=" + Uri.EscapeDataString(param[key]);
                     i++;
                 }
 
-                url += Uri.EscapeUriString("?" + String.Join("&", str));
+                url += "?" + String.Join("&", str);
             }
             return url;
         }
