@@ -160,14 +160,14 @@ public class SoundEngine : IDisposable {
 		float volume = VOLUME_NORMAL;
 		// FadeInFadeOutとPeriodを考慮する
 		if(bgmSoud != null && bgmSoud.Attr != null && bgmSoud.IsPlaying) {// 再生中だけ処理する
-			if(bgmSoud.StartTime + bgmSoud.Attr.Period < DateTime.Now) {
+			if(DateTime.Now - bgmSoud.StartTime > bgmSoud.Attr.Period) {
 				stop(mBGMAudioSource);
 			} else {
 				TimeSpan clipPeriod = new TimeSpan((long)(bgmSoud.Clip.length * 1000) * 10000L);
-				DateTime finishTime = bgmSoud.StartTime + (clipPeriod < bgmSoud.Attr.Period ? clipPeriod : bgmSoud.Attr.Period);
-				DateTime fadeOutTime = finishTime - bgmSoud.Attr.FadeOut;
-				if(fadeOutTime < DateTime.Now) {
-					volume = VOLUME_NORMAL * (1 - (float)(DateTime.Now - fadeOutTime).Ticks / (float)(finishTime - fadeOutTime).Ticks);
+				TimeSpan limit = (mBGMAudioSource.loop || bgmSoud.Attr.Period < clipPeriod) ? bgmSoud.Attr.Period : clipPeriod;
+				TimeSpan remaining = limit - (DateTime.Now - bgmSoud.StartTime);
+				if(bgmSoud.Attr.FadeOut.Ticks > 0 && remaining < bgmSoud.Attr.FadeOut) {
+					volume = VOLUME_NORMAL * Mathf.Clamp01((float)remaining.Ticks / (float)bgmSoud.Attr.FadeOut.Ticks);
 				}
 			}
 		}

@@ -10,6 +10,7 @@ namespace UnityEngine
         public static int Abs(int value) { return Math.Abs(value); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
