@@ -17,6 +17,7 @@ namespace Jalsato.Service.Eden
 				public void Clear (bool pNotify)
 				{
 						sConnector.Remove (this, pNotify);
+						sInstance = null;
 				}
 
 				public static TutorialModel Create ()
@@ -55,6 +56,7 @@ namespace Jalsato.Service.Eden
 				public static void Truncate (bool pNotify)
 				{
 						sConnector.Truncate<TutorialModel> (pNotify);
+						sInstance = null;
 				}
 
 				public static ICollection Keys {
