@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Jalsato.Ville;
 
@@ -152,7 +153,7 @@ namespace Jalsato.Service.Eden
 			try
 			{
 				string dateString = this.Ctime.Replace("-", "/");
-				DateTime createdTime = DateTime.ParseExact(dateString, "yyyy/MM/dd HH:mm:ss", null);
+				DateTime createdTime = DateTime.ParseExact(dateString, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 				return createdTime;
 			}
 			catch (FormatException)
