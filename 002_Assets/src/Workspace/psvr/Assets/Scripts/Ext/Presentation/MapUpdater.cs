@@ -490,6 +490,9 @@ namespace Jalsato.Service.Eden
 		#region 友達の動物移動
 		// 友達の動物移動モデルの作成/変更
 		private void updateFriendAnimalMoveModel(Jalsato.Ville.ModelNotifier pMN) {
+			if(pMN.PrimaryValues.GetLength(0) == 0) {
+				return;
+			}
 			long instanceId = (long)pMN.PrimaryValues[0];
 			UserFriendAnimalModel animalModel = UserFriendAnimalModel.Get(instanceId);
 			AnimalMoveModel moveModel = AnimalMoveModel.Get(instanceId, false);
