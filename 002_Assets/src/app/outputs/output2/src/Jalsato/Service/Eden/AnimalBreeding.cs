@@ -375,7 +375,7 @@ namespace Jalsato.Service.Eden
                         if (this.mIsSkipped)
                         {
                             this.mRarityStarsEnd++;
-                            if (this.mRarityStarsAnimationEnd >= AnimalBreedingModel.Get(true).BreedingMasterIds.Count)
+                            if (this.mRarityStarsEnd >= AnimalBreedingModel.Get(true).BreedingMasterIds.Count)
                             {
                                 new PresentationPopupEffectEvolutionModule().SetEffect("RARITY" + AnimalBreedingModel.Get(true).BreedingMasterIds.Count.ToString() + "_END");
                             }
