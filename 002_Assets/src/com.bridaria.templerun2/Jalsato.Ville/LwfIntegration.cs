@@ -102,9 +102,12 @@ public class LwfIntegration : LWFFireEventObject, IObserver
                 });
             }
 
-            FitForHeight((int)lwfCamera.stageHeight);
+            if (lwfCamera != null)
+            {
+                FitForHeight((int)lwfCamera.stageHeight);
 
-            lwfCamera.Add(this);
+                lwfCamera.Add(this);
+            }
 
             lwf.Update();
 
