@@ -36,7 +36,7 @@ public class AnimalBreedingModel : Model {
 	}
 	public static bool TableExists { get { return sConnector.TableExists<AnimalBreedingModel>(); } }
 	public static void NotifyAll() { sConnector.NotifyAll<AnimalBreedingModel>(); }
-	public static void Truncate(bool pNotify) { sConnector.Truncate<AnimalBreedingModel>(pNotify); }
+	public static void Truncate(bool pNotify) { sConnector.Truncate<AnimalBreedingModel>(pNotify); sInstance = null; }
 
 	protected override DatabaseConnector DBConnector { get { return sConnector;  } }
 	public override Dictionary<string,Type> Fields { get { return sFields; } }

@@ -62,6 +62,7 @@ namespace Jalsato.Service.Eden
 		public static void Truncate(bool pNotify)
 		{
 			sConnector.Truncate<AnimalHuntModel>(pNotify);
+			sInstance = null;
 		}
 	#region ------------------ abstract ------------------
 		protected override DatabaseConnector DBConnector

@@ -123,6 +123,7 @@ namespace Jalsato.Service.Eden
 		public static void Truncate(bool pNotify)
 		{
 			sConnector.Truncate<PresentationPopupEffectConcentrationModel>(pNotify);
+			sInstance = null;
 		}
 
 		protected override Jalsato.Ville.DatabaseConnector DBConnector { get { return sConnector; } }

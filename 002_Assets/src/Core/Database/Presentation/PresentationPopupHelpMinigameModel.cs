@@ -79,6 +79,7 @@ namespace Jalsato.Service.Eden
 		public static void Truncate(bool pNotify)
 		{
 			sConnector.Truncate<PresentationPopupHelpMinigameModel>(pNotify);
+			sInstance = null;
 		}
 
 		protected override DatabaseConnector DBConnector { get { return sConnector; } }

@@ -55,6 +55,7 @@ namespace Jalsato.Ville
         public static void Truncate( bool pNotify )
         {
             sConnector.Truncate<PresentationCameraModel>( pNotify );
+            sInstance = null;
         }
 
         public void Clear( bool pNotify )

@@ -41,7 +41,7 @@ namespace Jalsato.Service.Eden
         public void Clear(bool pNotify) { sConnector.Remove(this, pNotify); }
         public static bool TableExists { get { return sConnector.TableExists<ConcentrationModel>(); } }
         public static void NotifyAll() { sConnector.NotifyAll<ConcentrationModel>(); }
-        public static void Truncate(bool pNotify) { sConnector.Truncate<ConcentrationModel>(pNotify); }
+        public static void Truncate(bool pNotify) { sConnector.Truncate<ConcentrationModel>(pNotify); sInstance = null; }
         protected override Jalsato.Ville.DatabaseConnector DBConnector { get { return sConnector; } }
         public override Dictionary<string, Type> Fields { get { return sFields; } }
         public string ConcentrationInstanceId { get { return getData<string>("ConcentrationInstanceId"); } set { setData("ConcentrationInstanceId", value); } }

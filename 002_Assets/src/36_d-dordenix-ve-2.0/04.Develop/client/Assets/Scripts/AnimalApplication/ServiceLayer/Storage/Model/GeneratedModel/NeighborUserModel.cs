@@ -79,6 +79,7 @@ namespace Jalsato.Service.Eden
 		public static void Truncate(bool pNotify)
 		{
 			sConnector.Truncate<NeighborUserModel>(pNotify);
+			sInstance = null;
 		}
 
 
