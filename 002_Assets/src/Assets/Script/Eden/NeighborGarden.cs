@@ -75,7 +75,7 @@ namespace Jalsato.Service.Eden
                 {
                     model.LeaderAnimalMasterId = Convert.ToInt32(data2["leader_animal"]["animal_master_id"].ToString());
                     model.LeaderAnimalStep = Convert.ToInt32(data2["leader_animal"]["step"].ToString());
-                    model.LeaderAnimalCharmMasterId = Convert.ToInt32(data2["leader_animal"]["charm_master_id"].ToString());
+                    model.LeaderAnimalCharmMasterId = data2["leader_animal"]["charm_master_id"] != null ? Convert.ToInt32(data2["leader_animal"]["charm_master_id"].ToString()) : 0;
                 }
             }
             if (data["is_follow"] != null)

@@ -29,7 +29,7 @@ namespace Jalsato.Service.Eden
 				followUserModel.IsLeaderAnimal = true;
 				followUserModel.AnimalMasterId = System.Convert.ToInt32(json[i]["leader_animal"]["animal_master_id"].ToString());
 				followUserModel.AnimalStep = System.Convert.ToInt32(json[i]["leader_animal"]["step"].ToString());
-				followUserModel.AnimalCharmMasterId = System.Convert.ToInt32(json[i]["leader_animal"]["charm_master_id"].ToString());
+				followUserModel.AnimalCharmMasterId = json[i]["leader_animal"]["charm_master_id"] != null ? System.Convert.ToInt32(json[i]["leader_animal"]["charm_master_id"].ToString()) : 0;
 			}
 			else{
 				followUserModel.IsLeaderAnimal = false;
@@ -54,7 +54,7 @@ namespace Jalsato.Service.Eden
 			followUserModel.IsLeaderAnimal = true;
 			followUserModel.AnimalMasterId = System.Convert.ToInt32(json["leader_animal"]["animal_master_id"].ToString());
 			followUserModel.AnimalStep = System.Convert.ToInt32(json["leader_animal"]["step"].ToString());
-			followUserModel.AnimalCharmMasterId = System.Convert.ToInt32(json["leader_animal"]["charm_master_id"].ToString());
+			followUserModel.AnimalCharmMasterId = json["leader_animal"]["charm_master_id"] != null ? System.Convert.ToInt32(json["leader_animal"]["charm_master_id"].ToString()) : 0;
 		}
 		else{
 			followUserModel.IsLeaderAnimal = false;

@@ -25,7 +25,7 @@ namespace Jalsato.Service.Eden
 				followerUserModel.IsLeaderAnimal = true;
 				followerUserModel.AnimalMasterId = System.Convert.ToInt32(json[i]["leader_animal"]["animal_master_id"].ToString());
 				followerUserModel.AnimalStep = System.Convert.ToInt32(json[i]["leader_animal"]["step"].ToString());
-				followerUserModel.AnimalCharmMasterId = System.Convert.ToInt32(json[i]["leader_animal"]["charm_master_id"].ToString());
+				followerUserModel.AnimalCharmMasterId = json[i]["leader_animal"]["charm_master_id"] != null ? System.Convert.ToInt32(json[i]["leader_animal"]["charm_master_id"].ToString()) : 0;
 			}
 			else{
 				followerUserModel.IsLeaderAnimal = false;

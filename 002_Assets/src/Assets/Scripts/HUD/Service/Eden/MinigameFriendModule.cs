@@ -31,7 +31,7 @@ namespace Jalsato.Service.Eden
                 int animalInstanceId = System.Convert.ToInt32(animalRootNode["instance_id"].ToString());
                 int animalStep = System.Convert.ToInt32(animalRootNode["step"].ToString());
                 int animalMasterId = System.Convert.ToInt32(animalRootNode["animal_master_id"].ToString());
-                int animalCharm = System.Convert.ToInt32(animalRootNode["charm_master_id"].ToString());
+                int animalCharm = animalRootNode["charm_master_id"] != null ? System.Convert.ToInt32(animalRootNode["charm_master_id"].ToString()) : 0;
                 
                 minigameFriendModel.AnimalInstanceId = animalInstanceId;
                 minigameFriendModel.AnimalMasterId = animalMasterId;
