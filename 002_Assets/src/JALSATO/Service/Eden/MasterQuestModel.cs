@@ -299,7 +299,7 @@ namespace Jalsato.Service.Eden
 		{
 			try {
 				var text = ClosedAt.Replace("-", "/");
-				var date = DateTime.ParseExact(text, "yyyy/MM/dd HH:mm:ss", null);
+				var date = DateTime.ParseExact(text, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 				return date;
 			} catch (FormatException) {
 				return new DateTime();

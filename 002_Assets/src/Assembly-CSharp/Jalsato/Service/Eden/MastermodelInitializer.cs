@@ -155,7 +155,7 @@ namespace Jalsato.Service.Eden
             try {
                 var time = this.ClosedAt.Replace("-", "/");
                 var format = "yyyy/MM/dd HH:mm:ss";
-                DateTime dt = DateTime.ParseExact(time, format, null);
+                DateTime dt = DateTime.ParseExact(time, format, System.Globalization.CultureInfo.InvariantCulture);
                 return dt;
             }
             catch (FormatException) {

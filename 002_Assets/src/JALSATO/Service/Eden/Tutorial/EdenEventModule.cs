@@ -92,7 +92,7 @@ namespace Eden {
 			model.IslandMasterId = islandId;
 			model.BonusExp = pm.AquireExp;
 			model.BonusLp = pm.AquireLp;
-			model.Ptime = new TimeModule().GetCurrentTime().ToString("yyyy/MM/dd HH:mm:ss");
+			model.Ptime = new TimeModule().GetCurrentTime().ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			model.Reduction = 0;
 			model.Step = 0;
 			model.Save(true);
@@ -150,7 +150,7 @@ namespace Eden {
 			if (model == null) {
 				return;
 			}
-			model.Ptime = dt.ToString("yyyy/MM/dd HH:mm:ss");
+			model.Ptime = dt.ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			model.Save(true);
 		}
 

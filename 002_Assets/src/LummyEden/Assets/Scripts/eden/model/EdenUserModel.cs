@@ -97,7 +97,7 @@ namespace Jalsato.Service.Eden
             try
             {
                 String timeString = (TutorialEndTime ?? string.Empty).Replace("-", "/");
-                DateTime dateTime = DateTime.ParseExact(timeString, "yyyy/MM/dd HH:mm:ss", null);
+                DateTime dateTime = DateTime.ParseExact(timeString, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 return dateTime;
             }
             catch (FormatException)

@@ -83,7 +83,7 @@ namespace Jalsato.Service.Eden
 			plant["plant_master_id"] = MasterId;
 			plant["bonus_exp"] = masterPlant.AquireExp;
 			plant["bonus_lp"] = masterPlant.AquireLp;
-			plant["ptime"] = new TimeModule().GetCurrentTime().ToString("yyyy/MM/dd HH:mm:ss");
+			plant["ptime"] = new TimeModule().GetCurrentTime().ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			plant["reduction"] = 0;
 			plant["step"] = 0;
 			PresentationPlantModel worldPlant = PresentationPlantModel.Get(-1, false);
