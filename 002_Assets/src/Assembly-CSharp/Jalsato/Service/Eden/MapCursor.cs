@@ -42,7 +42,7 @@ namespace Jalsato.Service.Eden
 	            if (mSize != size || !model.Arrow)
 	            {
 	                //アイテム移動中にカーソルのサイズが変わる事があるので、カーソルのサイズが変わったら読み直す
-                    GameObject parent = this.mRoot.transform.parent.gameObject;
+                    GameObject parent = this.mRoot.transform.parent != null ? this.mRoot.transform.parent.gameObject : null;
                     UnityEngine.Object.DestroyImmediate(this.mRoot);
 	                mIsUpdateFirst = true;
 	                this.addObject(parent);
