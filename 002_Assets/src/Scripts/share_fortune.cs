@@ -191,8 +191,8 @@ namespace Jalsato.Service.Eden {
 
         private void StateStartShare()
         {
-            this.mShareFinished = true;
-            this.mShareSuccess = true;
+            this.mShareFinished = false;
+            this.mShareSuccess = false;
 
             string message = MasterTextModel.GetMessage("ShareFortune_ShareMessage");
 
