@@ -696,6 +696,17 @@ namespace Tests
         }
 
         [Fact]
+        public void EvolutionSkippedEndsItsRarityStars()
+        {
+            evolveAdults();
+            transition();
+            press("Popup.Effect.Evolution", "SkipPressEvent");
+            press("Popup.Effect.Evolution", "RarityStarEnd"); // the skipped movie has shown the one box's rarity
+
+            Assert.True(runUntil(() => PresentationPopupEffectEvolutionModel.Get(true).Effect == "RARITY1_END"));
+        }
+
+        [Fact]
         public void RipeBreedingBoxAtAnimalMaxOffersCapacityInsteadOfOpening()
         {
             mServer.Player.State["user_island"][0]["animal_max"] = 2;
