@@ -96,8 +96,8 @@ namespace Jalsato.Service.Eden
         {
             try
             {
-                String timeString = TutorialEndTime.Replace("-", "/");
-                DateTime dateTime = DateTime.ParseExact(timeString, "yyyy/MM/dd HH:mm:ss", null);
+                String timeString = (TutorialEndTime ?? string.Empty).Replace("-", "/");
+                DateTime dateTime = DateTime.ParseExact(timeString, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 return dateTime;
             }
             catch (FormatException)
