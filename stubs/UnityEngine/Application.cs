@@ -31,17 +31,16 @@ namespace UnityEngine
         public static string temporaryCachePath { get { return Folder("TemporaryCache"); } }
         static string sStreamingAssetsPath;
 
-        /// <summary>The game's folder named StreamingAssets below PlayerLoop.AssetsRoot (001_Assets, 002_Assets), else one
-        /// under the data folder.</summary>
+        /// <summary>The game's folder named StreamingAssets below PlayerLoop.AssetsRoot's Assets, else one under the data
+        /// folder.</summary>
         public static string streamingAssetsPath
         {
             get
             {
                 if (sStreamingAssetsPath != null) return sStreamingAssetsPath;
-                foreach (string tTop in new[] { "001_Assets", "002_Assets" })
+                string tPath = Path.Combine(PlayerLoop.AssetsRoot, "Assets");
+                if (Directory.Exists(tPath))
                 {
-                    string tPath = Path.Combine(PlayerLoop.AssetsRoot, tTop);
-                    if (!Directory.Exists(tPath)) continue;
                     string[] tFound = Directory.GetDirectories(tPath, "StreamingAssets", SearchOption.AllDirectories);
                     if (tFound.Length > 0) return sStreamingAssetsPath = tFound[0];
                 }
@@ -182,8 +181,8 @@ namespace UnityEngine
         public byte[] bytes { get { return mBytes; } }
     }
 
-    /// <summary>Loads from the files under every folder named Resources below PlayerLoop.AssetsRoot's 001_Assets and
-    /// 002_Assets: pictures as Texture2D, sounds as AudioClip, anything else as TextAsset.</summary>
+    /// <summary>Loads from the files under every folder named Resources below PlayerLoop.AssetsRoot's Assets: pictures
+    /// as Texture2D, sounds as AudioClip, anything else as TextAsset.</summary>
     public sealed class Resources
     {
         static Dictionary<string, string> sFiles;
@@ -196,20 +195,17 @@ namespace UnityEngine
             {
                 if (sFiles != null) return sFiles;
                 sFiles = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                foreach (string tTop in new[] { "001_Assets", "002_Assets" })
+                string tPath = Path.Combine(PlayerLoop.AssetsRoot, "Assets");
+                if (!Directory.Exists(tPath)) return sFiles;
+                foreach (string tFolder in Directory.GetDirectories(tPath, "Resources", SearchOption.AllDirectories))
                 {
-                    string tPath = Path.Combine(PlayerLoop.AssetsRoot, tTop);
-                    if (!Directory.Exists(tPath)) continue;
-                    foreach (string tFolder in Directory.GetDirectories(tPath, "Resources", SearchOption.AllDirectories))
+                    foreach (string tFile in Directory.GetFiles(tFolder, "*", SearchOption.AllDirectories))
                     {
-                        foreach (string tFile in Directory.GetFiles(tFolder, "*", SearchOption.AllDirectories))
-                        {
-                            string tExtension = Path.GetExtension(tFile).ToLowerInvariant();
-                            if (tExtension == ".cs" || tExtension == ".meta") continue;
-                            string tName = tFile.Substring(tFolder.Length + 1);
-                            tName = tName.Substring(0, tName.Length - tExtension.Length).Replace('\\', '/');
-                            if (!sFiles.ContainsKey(tName)) sFiles[tName] = tFile;
-                        }
+                        string tExtension = Path.GetExtension(tFile).ToLowerInvariant();
+                        if (tExtension == ".cs" || tExtension == ".meta") continue;
+                        string tName = tFile.Substring(tFolder.Length + 1);
+                        tName = tName.Substring(0, tName.Length - tExtension.Length).Replace('\\', '/');
+                        if (!sFiles.ContainsKey(tName)) sFiles[tName] = tFile;
                     }
                 }
                 return sFiles;

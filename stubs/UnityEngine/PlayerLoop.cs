@@ -65,7 +65,7 @@ namespace UnityEngine
 
         /// <summary>Folder under which every folder named Resources serves Resources.Load, and the one named
         /// StreamingAssets is streamingAssetsPath:
-        /// $UNITY_ASSETS_ROOT, else the nearest folder above the working folder or this assembly that holds 002_Assets.</summary>
+        /// $UNITY_ASSETS_ROOT, else the nearest folder above the working folder or this assembly that holds Assets.</summary>
         public static string AssetsRoot
         {
             get
@@ -85,7 +85,7 @@ namespace UnityEngine
         {
             for (DirectoryInfo tDir = string.IsNullOrEmpty(pFolder) ? null : new DirectoryInfo(pFolder); tDir != null; tDir = tDir.Parent)
             {
-                if (Directory.Exists(Path.Combine(tDir.FullName, "002_Assets"))) return tDir.FullName;
+                if (Directory.Exists(Path.Combine(tDir.FullName, "Assets"))) return tDir.FullName;
             }
             return null;
         }
