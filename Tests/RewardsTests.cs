@@ -136,6 +136,19 @@ namespace Tests
             Assert.True(shows("Menu.Main.Menu"));
         }
 
+        [Fact]
+        public void NewsPageRewardActionsOpenEachItsOwnOfferwall()
+        {
+            startToTheNews();
+            Func<int> tMetapsAsked = () => AndroidJavaObject.Calls.Count(c => c.Method == "isInitializationFinished");
+            int tBefore = tMetapsAsked();
+
+            pageSends("system.gree_reward", "{}");
+            Assert.Equal(tBefore, tMetapsAsked());
+            pageSends("system.metaps_reward", "{}");
+            Assert.Equal(tBefore + 1, tMetapsAsked());
+        }
+
         /// <summary>The player opens the special offers from the garden's top menu.</summary>
         private void openSpecialOffers()
         {

@@ -89,7 +89,7 @@ namespace Jalsato.Ville
                         GreeAdsReward.ShowOfferwall(user.id);
                     }
                 });
-                mWebView.AddHandler("system.gree_reward", delegate(Hashtable h)
+                mWebView.AddHandler("system.metaps_reward", delegate(Hashtable h)
                 {
                     Ggeeplugin.User user = Ggeeplugin.Platform.GetLocalUser();
                     if (user != null && MetapsPluginAndroid.IsInitializationFinished())

@@ -55,6 +55,7 @@ namespace Jalsato.Service.Eden
 	        var parent = mRoot.transform.parent != null ? mRoot.transform.parent.gameObject : null;
 	        UnityEngine.Object.DestroyImmediate(mRoot);
 	        this.addObject(parent);
+	        this.mDirection = DirectionType.DEFAULT;
 	    }
 	}
 }

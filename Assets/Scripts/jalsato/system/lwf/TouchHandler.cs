@@ -107,7 +107,18 @@ namespace jalsato.system.lwf
 				  					float pDeltaX2, float pDeltaY2,
 				  					float pScaleX, float pScaleY)
 		{
-				CommandEngine.GetInstance().Execute("CameraPinching",pScreenX1);
+			 Dictionary<string, float> tDic = new Dictionary<string, float>();
+			 tDic["x1"] = pScreenX1;
+			 tDic["y1"] = pScreenY1;
+			 tDic["x2"] = pScreenX2;
+			 tDic["y2"] = pScreenY2;
+			 tDic["dx1"] = pDeltaX1;
+			 tDic["dy1"] = pDeltaY1;
+			 tDic["dx2"] = pDeltaX2;
+			 tDic["dy2"] = pDeltaY2;
+			 tDic["sx"] = pScaleX;
+			 tDic["sy"] = pScaleY;
+			 CommandEngine.GetInstance().Execute("CameraPinching",tDic);
 			
 			return false;
 		}
